@@ -1,0 +1,10 @@
+using DG.Tweening;
+using Slash.Unity.DataBind.Core.Data;
+using UnityEngine;
+
+/// <summary>
+/// Empty Data Bind context, with nothing bound on it here.
+/// </summary>
+public class ClanGridMembersContexLobby : Context
+{
+}

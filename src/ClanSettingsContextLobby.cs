@@ -1,0 +1,9 @@
+using Slash.Unity.DataBind.Core.Data;
+using UnityEngine;
+
+/// <summary>
+/// Empty Data Bind context, with nothing bound on it here.
+/// </summary>
+public class ClanSettingsContextLobby : Context
+{
+}

@@ -1,0 +1,5 @@
+public enum FingerHoverPhase {
+    None,
+    Enter,
+    Exit
+}

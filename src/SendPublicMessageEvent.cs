@@ -1,0 +1,88 @@
+using Newtonsoft.Json;
+using Sfs2X.Entities.Data;
+using Sfs2X.Core;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Sends one chat line to the public channel under "msg". Both callbacks default to no-ops, so they
+/// can be invoked without null checks.
+/// </summary>
+public class SendPublicMessageEvent : IResponse, IRequest, IResponseError
+{
+    public event Action<int, IResponse> ResponseError = (a, b) => { };
+
+    public Action<int> ResponseSuccess = (a) => { };
+
+    private ISFSObject _roomSend;
+
+    /// <summary>
+    /// _roomSend stays null until SetParamRequest is given a message, so MakeRequest returns null
+    /// before that.
+    /// </summary>
+    public SendPublicMessageEvent(string parentRoom)
+    {
+        ParentRoom = parentRoom;
+ 
+    }
+
+    public string Name
+    {
+        get
+        {
+            return "sendPublicMessage";
+        }
+    }
+
+    public string ParentRoom { get; }
+
+    public void SetParamRequest(params object[] param)
+    {
+        // With no arguments only an error is logged, and any previously built payload is kept. A
+        // non-string first argument throws on the cast.
+        if (param.Length > 0)
+        {
+            _roomSend = SFSObject.NewInstance();
+            _roomSend.PutUtfString("msg", (string)param[0]);
+        }
+        else
+        {
+            Debug.LogError("Отсутствует обязательный параметр в запросе " + Name);
+        }
+
+    }
+
+    public ISFSObject MakeRequest()
+    {
+        return _roomSend;
+    }
+    private SFSObject responseParams;
+    private int result;
+    public void HandleResponse(BaseEvent evt)
+    {
+        try
+        {
+            responseParams = (SFSObject)evt.Params["params"];
+            result = responseParams.GetInt("result");
+        }
+        catch (System.Exception e)
+        {
+            throw new Exception(string.Format("{0} HandleResponse error responseParams. \n {1}", Name, e.StackTrace));
+        }
+        // Unlike the setter events, a failure here keeps ResponseSuccess attached for later
+        // replies.
+        if (result == 0)
+        {
+            ResponseSuccess(result);
+        }
+        else
+        {
+            ResponseError(result, this);
+        }
+    }
+
+    public bool CheckData()
+    {
+        return true;
+    }
+}

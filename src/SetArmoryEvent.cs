@@ -1,0 +1,97 @@
+using Newtonsoft.Json;
+using Sfs2X.Entities.Data;
+using Sfs2X.Core;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Selects the player's armor by sending its identifier under "uarmor". Success passes the result
+/// code, always 0, to the callback.
+/// </summary>
+public class SetArmoryEvent : IResponse, IRequest, IResponseError
+{
+    public event Action<int, IResponse> ResponseError = (a, b) => { };
+
+    public Action<int> ResponseSuccess;
+
+    private ISFSObject _roomSend;
+
+    /// <summary>
+    /// No payload exists until SetParamRequest runs, so MakeRequest returns null if it is called
+    /// first.
+    /// </summary>
+    public SetArmoryEvent(string parentRoom)
+    {
+        ParentRoom = parentRoom;
+    }
+    public string Name
+    {
+        get
+        {
+            return "setArmory";
+        }
+    }
+
+    public string ParentRoom { get; }
+
+    public void SetParamRequest(params object[] param)
+    {
+        // Only the first argument is read, and it must be a string or the cast throws. With none,
+        // only an error is logged and the old payload is kept.
+        if (param.Length > 0)
+        {
+            _roomSend = SFSObject.NewInstance();
+            _roomSend.PutUtfString("uarmor", (string)param[0]);
+        }
+        else
+        {
+            Debug.LogError("Отсутствует обязательный параметр в запросе " + Name);
+        }
+
+    }
+    public ISFSObject MakeRequest()
+    {
+        return _roomSend;
+    }
+    private SFSObject responseParams;
+    private int result;
+    public void HandleResponse(BaseEvent evt)
+    {
+        try
+        {
+            responseParams = (SFSObject)evt.Params["params"];
+            result = responseParams.GetInt("result");
+        }
+        catch (System.Exception e)
+        {
+            throw new Exception(string.Format("{0} HandleResponse error responseParams. \n {1}", Name, e.StackTrace));
+        }
+
+        if (result == 0)
+        {
+            if (ResponseSuccess != null)
+            {
+                ResponseSuccess(result);
+            }
+        }
+        else
+        {
+            // The success callback is detached before the error is raised, so the caller must
+            // reassign it before retrying with this instance.
+            ErrorHandler(result);
+            ResponseError(result, this);
+        }
+    }
+
+    public bool CheckData()
+    {
+        return true;
+    }
+    private void ErrorHandler(int errorCode)
+    {
+        if (ResponseSuccess != null )
+        {
+            ResponseSuccess = null;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using Debug = UnityEngine.Debug;
+
+
+public class UtilsAuxiliary
+{	
+
+}

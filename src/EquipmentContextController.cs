@@ -4,7 +4,6 @@ using Slash.Unity.DataBind.Core.Presentation;
 using System;
 using System.Linq;
 using UnityEngine;
-using TMPro;
 
 /// <summary>
 /// Контроллер окна Arms у арсенала.

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using I2.Loc;
-using AssemblyCSharp;
 using Slash.Unity.DataBind.Core.Data;
 using UnityEngine;
 

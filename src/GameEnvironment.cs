@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using DRARITEC.NotificationAndroid;
-using SF.DTO;
-using SmartFox2X.Entities;
 using UnityEngine;
 using UnityEngine.Advertisements;
 

@@ -1,4 +1,3 @@
-using Carrot;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using Lannovel.Server.Share.Data.Response;
 
 /// <summary>
 /// Passes the whole params object to the hitBonusBroadcastEvent constructor as JSON text; the

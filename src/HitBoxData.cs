@@ -1,18 +1,5 @@
 using UnityEngine;
 
-public enum SpawnPointType
-{
-	spawn,
-	respawn,
-	bonus
-}
-
-public enum SpawnPointPosType
-{
-    main,
-    altenative
-}
-
 /// <summary>
 /// A spawn, respawn or bonus hit box that can project a point onto its trace plane.
 /// </summary>

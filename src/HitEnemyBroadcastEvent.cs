@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using Lannovel.Server.Share.Data.Response;
 using UnityEngine;
 
 public class HitEnemyBroadcastEvent : IResponse

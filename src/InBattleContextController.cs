@@ -1,12 +1,10 @@
 using DG.Tweening;
-using FingerGestures;
-using I2.Loc;
+using static FingerGestures;
 using ModestTree;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Mayhem;
 using Slash.Unity.DataBind.Core.Data;
 using UnityEngine;
 

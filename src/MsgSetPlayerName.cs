@@ -1,11 +1,7 @@
 using System;
-using BrinoRen.Sockets;
 using TypeExtensions;
-using UI;
-using UI.Window;
 using UnityEngine;
 using UnityEngine.UI;
-using SFS = SmartFoxClientAPI.Data;
 
 /// <summary>
 /// Dialog that asks the player for a name. Typing trims invalid input and the dialog closes only

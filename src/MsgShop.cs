@@ -2,7 +2,6 @@ using System;
 
 using UnityEngine;
 
-using BrinoRen.Sockets;
 
 using TypeExtensions;
 

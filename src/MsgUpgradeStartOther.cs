@@ -5,7 +5,6 @@ using TypeExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 
-using UI.Window;
 
 /// <summary>
 /// Data for the upgrade confirmation: cost text plus separate agree and close callbacks.

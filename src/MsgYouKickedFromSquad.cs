@@ -1,11 +1,7 @@
 using System;
-using BrinoRen.Sockets;
 using TypeExtensions;
-using UI;
-using UI.Window;
 using UnityEngine;
 using UnityEngine.UI;
-using SFS = SmartFoxClientAPI.Data;
 
 /// <summary>
 /// Data handed from Open to OnEnable through the controller's window queue.

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Stores;
 using System;
 using System.Linq;
 using System.Collections.Generic;

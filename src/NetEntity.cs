@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Code;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Requests;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Data;
 using DG.Tweening;
 using Facebook.Unity;
 using Slash.Unity.DataBind.Core.Data;

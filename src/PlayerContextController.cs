@@ -6,7 +6,6 @@ using MLSpace;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 /// <summary>
 /// HUD controller for the battle screen. It subscribes to the player, battle and weapon models in

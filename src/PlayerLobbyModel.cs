@@ -1,36 +1,8 @@
-using CandyCoded.HapticFeedback;
-using Client.Core;
-using Client.Entities;
-using Client.MonoBehaviours;
-using Client.UI;
-using Database;
-using Engine.Common.Entities;
-using Engine.Common.MonoBehaviours;
-using Game.Item;
-using Game.UI;
 using GameAnalyticsSDK;
-using GameAnalyticsSDK.SimpleJSON;
-using GameMechanics.IAP;
-using GameMechanics.NetworkActions.GroupNetworkActions.GroupPlayersNetworkActions;
-using GameMechanics.NetworkActions.InteractionWithNetworkActions;
-using GameMechanics.NetworkProvider;
-using GameMechanics.NetworkProvider.UnetNetworkProvider;
-using GameMechanics.NetworkProvider.UnetNetworkProvider.NetworkActions;
-using GameMechanics.NetworkProvider.UnetNetworkProvider.NetworkActions.SystemNetworkActions;
 using Newtonsoft.Json;
-using Scripts.Core;
-using RSG;
 using System;
-using Client;
-using ClientServices.CrateAPI.Models;
-using ClientServices.NetworkAPI;
-using Database.Repositories.PlayerRepositories;
 using Debug = UnityEngine.Debug;
-using GameMechanics.NetworkProvider.UnetNetworkProvider.NetworkActions.LoadPlayerData;
 using Random = UnityEngine.Random;
-using Client.Modules;
-using ClientServices.CrateAPI;
-using ClientServices.NetworkAPI.Models;
 
 [System.Serializable]
 public class PlayerLobbyData {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using Stores.IAP;
 
 public class SubsSubscriptionValidate
 {

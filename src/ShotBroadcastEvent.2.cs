@@ -4,8 +4,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using Lannovel.Server.Share.Data.Response;
-using Battle;
 using UnityEngine;
 
 public class ShotBroadcastEvent : IResponse

@@ -1,5 +1,4 @@
 using Slash.Unity.DataBind.Core.Data;
-using LobbyEnums;
 using UnityEngine;
 
 /// <summary>

@@ -1,14 +1,5 @@
-using Client.UI.Items;
-using Client.UI.Screens.Items;
-using Database;
-using GameAnalyticsSDK.SimpleJSON;
-using GameMechanics.NetworkProvider;
 using Newtonsoft.Json;
-using RSG;
 using System.Collections.Generic;
-using Client.Core;
-using ClientServices.INotificationServices.Models;
-using ClientServices.NetworkAPI.Models;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

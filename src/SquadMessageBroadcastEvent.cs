@@ -1,6 +1,5 @@
 using System;
 using Sfs2X.Entities.Data;
-using Lannovel.Server.Share.Data.Response;
 using Newtonsoft.Json;
 using Sfs2X.Core;
 

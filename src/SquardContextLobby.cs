@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Slash.Unity.DataBind.Core.Data;
-using LobbyEnums;
 
 /// <summary>
 /// Bound state for the team screen; setting any property or changing any collection here updates

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using Lannovel.Server.Share.Data.Response;
 using UnityEngine;
 
 /// <summary>

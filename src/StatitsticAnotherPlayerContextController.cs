@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using I2.Loc;
-using LobbyDataModels;
 using DG.Tweening;
 
 

@@ -1,4 +1,3 @@
-using Carrot;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;

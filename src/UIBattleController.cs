@@ -1,6 +1,4 @@
 using UnityEngine;
-using Carrot;
-using Carrot.SFXPostprocessing;
 using DG.Tweening;
 
 /// <summary>

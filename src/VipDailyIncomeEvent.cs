@@ -1,7 +1,6 @@
 using System;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using Lannovel.Server.Share.Data.Response;
 using Newtonsoft.Json;
 using UnityEngine;
 

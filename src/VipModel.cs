@@ -1,4 +1,3 @@
-using Ixlaro.Calendar.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;

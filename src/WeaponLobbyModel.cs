@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FlyingWormConsole3;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using CryptoProviders;
-using SimpleJSON;
 using UnityEngine;
 
 /// <summary>

@@ -1,0 +1,31 @@
+// Stand-in for UnityEngine.Application and RuntimePlatform: a headless desktop player; Quit ends EngineLoop.Run, OpenURL/ExternalEval are logged.
+namespace UnityEngine
+{
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+
+    public static class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived;
+
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        public static bool isMobilePlatform => false;
+        public static bool isEditor => false;
+        public static bool isPlaying => true;
+        public static string version => "1.0";
+        public static int targetFrameRate { get; set; } = -1;
+
+        public static void Quit() { Debug.Log("[Engine] Application.Quit"); EngineLoop.Quit(); }
+        public static void CancelQuit() => EngineLoop.QuitRequested = false;
+        public static void OpenURL(string url) => Debug.Log("[Engine] Application.OpenURL " + url);
+        public static void ExternalEval(string script) => Debug.Log("[Engine] Application.ExternalEval " + script);
+
+        internal static void RaiseLog(string condition, string stackTrace, LogType type)
+        {
+            var handler = logMessageReceived;
+            if (handler == null) return;
+            try { handler(condition, stackTrace, type); }
+            catch (System.Exception e) { System.Console.Out.WriteLine("[Exception] in logMessageReceived: " + e.Message); }
+        }
+    }
+}

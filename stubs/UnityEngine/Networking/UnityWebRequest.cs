@@ -1,0 +1,108 @@
+// Stand-in for UnityEngine.Networking.UnityWebRequest and its helpers: real HTTP GET through HttpClient (which honours http_proxy), finished asynchronously and read on the caller's thread.
+using System;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest : IDisposable
+    {
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        readonly CancellationTokenSource cancel = new CancellationTokenSource();
+        Task<(long code, byte[] body)> task;
+        bool finished;
+
+        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
+
+        public string url { get; set; }
+        public string method { get; set; }
+        public DownloadHandler downloadHandler { get; set; }
+        public long responseCode { get; private set; }
+        public string error { get; private set; }
+        public bool isNetworkError { get; private set; }
+        public bool isHttpError => responseCode >= 400;
+        public bool isDone { get { Poll(); return finished; } }
+
+        public UnityWebRequestAsyncOperation SendWebRequest()
+        {
+            if (task != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be modified");
+            task = Fetch(url, cancel.Token);
+            return new UnityWebRequestAsyncOperation(this);
+        }
+
+        static async Task<(long, byte[])> Fetch(string url, CancellationToken token)
+        {
+            using (var response = await client.GetAsync(url, token).ConfigureAwait(false))
+                return ((long)response.StatusCode, await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false));
+        }
+
+        internal void Poll()
+        {
+            if (finished || task == null || !task.IsCompleted) return;
+            finished = true;
+            if (task.IsCompletedSuccessfully)
+            {
+                var (code, body) = task.Result;
+                responseCode = code;
+                if (code >= 400) error = "HTTP/1.1 " + code + " " + (System.Net.HttpStatusCode)code;
+                downloadHandler?.Receive(body, this);
+            }
+            else
+            {
+                isNetworkError = true;
+                error = cancel.IsCancellationRequested ? "Request aborted" : Describe(task.Exception?.GetBaseException());
+            }
+        }
+        static string Describe(Exception e) => e is TaskCanceledException ? "Request timeout" : e is HttpRequestException h ? (h.InnerException?.Message ?? h.Message) : e?.Message ?? "Unknown error";
+        internal void Fail(string message) => error = message;
+
+        public void Abort() { if (!finished) cancel.Cancel(); }
+        public void Dispose() => Abort();
+    }
+
+    public class UnityWebRequestAsyncOperation : AsyncOperation
+    {
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
+        public UnityWebRequest webRequest { get; }
+        internal override void Poll() { if (webRequest.isDone) Complete(); }
+    }
+
+    public abstract class DownloadHandler
+    {
+        public byte[] data { get; private set; }
+        public string text => data == null ? null : System.Text.Encoding.UTF8.GetString(data);
+        internal virtual void Receive(byte[] body, UnityWebRequest request) => data = body;
+    }
+
+    public sealed class DownloadHandlerBuffer : DownloadHandler { }
+
+    public sealed class DownloadHandlerAssetBundle : DownloadHandler
+    {
+        AssetBundle bundle;
+        public DownloadHandlerAssetBundle(string url, uint crc) { }
+        public AssetBundle assetBundle => bundle;
+        public static AssetBundle GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAssetBundle)?.bundle;
+
+        internal override void Receive(byte[] body, UnityWebRequest request)
+        {
+            base.Receive(body, request);
+            if (request.responseCode >= 400) return;
+            try { bundle = AssetBundle.FromJson(text, request.url); }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                if (request.url.Contains("/scenes/")) bundle = AssetBundle.FromJson("{\"assets\":[]}", request.url);
+                else request.Fail("Failed to decompress data for the AssetBundle '" + request.url + "'.");
+            }
+        }
+    }
+
+    public static class UnityWebRequestAssetBundle
+    {
+        public static UnityWebRequest GetAssetBundle(string uri) => GetAssetBundle(uri, 0u);
+        public static UnityWebRequest GetAssetBundle(string uri, uint crc) =>
+            new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerAssetBundle(uri, crc) };
+        public static UnityWebRequest GetAssetBundle(string uri, Hash128 hash, uint crc) => GetAssetBundle(uri, crc);
+    }
+}

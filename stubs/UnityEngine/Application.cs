@@ -15,8 +15,8 @@ namespace UnityEngine
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
 
-        public static void Quit() { Debug.Log("[Engine] Application.Quit"); EngineLoop.Quit(); }
-        public static void CancelQuit() => EngineLoop.QuitRequested = false;
+        public static void Quit() { Debug.Log("[Engine] Application.Quit"); EngineLoop.RequestQuit(); }
+        public static void CancelQuit() => EngineLoop.CancelQuit();
         public static void OpenURL(string url) => Debug.Log("[Engine] Application.OpenURL " + url);
         public static void ExternalEval(string script) => Debug.Log("[Engine] Application.ExternalEval " + script);
 

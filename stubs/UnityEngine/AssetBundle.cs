@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle, AssetBundleManifest, AssetBundleRequest, Hash128 and Caching: a bundle is the JSON the web stand-in serves, {"assets":[{"name","type"[,"bundles"]}]}; its assets are blank instances of the named type.
+// Stand-in for UnityEngine.AssetBundle, AssetBundleManifest, AssetBundleRequest, Hash128 and Caching: a bundle is the JSON the web stand-in serves, {"assets":[{"name","type"[,"bundles"]}]}; its assets are blank instances of the named type (a GameObject asset is the prefab registered under its name, if any).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,6 +39,7 @@ namespace UnityEngine
             switch (typeName)
             {
                 case "GameObject":
+                    if (EngineLoop.prefabs.TryGetValue(name, out var build)) return EngineLoop.BuildPrefab(build);
                     EngineLoop.assetDepth++;
                     try { return new GameObject(name); } finally { EngineLoop.assetDepth--; }
                 case "AssetBundleManifest":

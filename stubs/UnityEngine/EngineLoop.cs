@@ -45,7 +45,6 @@ namespace UnityEngine
         public static void Run(int maxFrames = int.MaxValue)
         {
             for (int i = 0; i < maxFrames && !QuitRequested; i++) Frame();
-            if (QuitRequested) Quit();
         }
 
         /// <summary>Destroys every object (DontDestroyOnLoad ones too) and clears scenes, prefabs, coroutines, invokes, time and the quit flag. PlayerPrefs are kept.</summary>
@@ -54,17 +53,22 @@ namespace UnityEngine
             foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingLoads.Clear();
             scenes.Clear(); prefabs.Clear(); Resources.Forget(null);
-            deferDepth = assetDepth = 0; activeScene = ""; loadingScene = null; QuitRequested = false; quitSent = false;
+            deferDepth = assetDepth = 0; activeScene = ""; loadingScene = null; QuitRequested = quitPending = false;
             Time.Reset();
         }
 
-        static bool quitSent;
-        internal static void Quit()
+        static bool quitPending;
+        internal static void RequestQuit() => quitPending = true;
+        internal static void CancelQuit() { quitPending = false; QuitRequested = false; }
+        // As in the player: at the end of the frame OnApplicationQuit goes to every active script; unless one cancels, every object is then destroyed.
+        static void RunQuit()
         {
+            if (!quitPending) return;
+            quitPending = false;
             QuitRequested = true;
-            if (quitSent) return;
-            quitSent = true;
-            foreach (var b in Behaviours()) Send(b, "OnApplicationQuit");
+            foreach (var b in Behaviours()) if (b.enableCalled) Send(b, "OnApplicationQuit");
+            if (!QuitRequested) return;
+            foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
         }
         /// <summary>Sends OnApplicationFocus(focus) to every active behaviour (a host may call this).</summary>
         public static void SendApplicationFocus(bool focus) { foreach (var b in Behaviours()) Send(b, "OnApplicationFocus", focus); }
@@ -81,6 +85,7 @@ namespace UnityEngine
             RunCoroutines(true);
             RunDestroys();
             RunLoads();
+            RunQuit();
             if (FrameSleepMs > 0) System.Threading.Thread.Sleep(FrameSleepMs);
         }
 
@@ -132,10 +137,19 @@ namespace UnityEngine
             }
             return methodCache[key] = found;
         }
-        internal static void SendMessage(GameObject go, string name, object value)
+        internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options)
         {
+            bool received = false;
             foreach (var c in go.components.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) { if (value == null) Send(mb, name); else Send(mb, name, value); }
+            {
+                if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
+                var args = value == null ? new object[0] : new[] { value };
+                if (FindMethod(mb.GetType(), name, args.Length) == null && FindMethod(mb.GetType(), name, 0) == null) continue;
+                received = true;
+                Send(mb, name, args);
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + name + " has no receiver!");
         }
 
         // ---- lifecycle ----
@@ -222,10 +236,10 @@ namespace UnityEngine
         internal static void QueueLoad(string name, LoadSceneMode mode, AsyncOperation op) => pendingLoads.Add((name, mode, op));
         static void RunLoads()
         {
-            while (pendingLoads.Count > 0)
+            var due = pendingLoads.ToList();
+            pendingLoads.Clear();
+            foreach (var (name, mode, op) in due)
             {
-                var (name, mode, op) = pendingLoads[0];
-                pendingLoads.RemoveAt(0);
                 LoadNow(name, mode);
                 op?.Complete();
             }

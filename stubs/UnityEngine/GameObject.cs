@@ -5,6 +5,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -86,8 +88,9 @@ namespace UnityEngine
             return default;
         }
 
-        public void SendMessage(string methodName, object value) => EngineLoop.SendMessage(this, methodName, value);
-        public void SendMessage(string methodName) => EngineLoop.SendMessage(this, methodName, null);
+        public void SendMessage(string methodName, object value, SendMessageOptions options) => EngineLoop.SendMessage(this, methodName, value, options);
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 
         public static GameObject Find(string name)
         {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests.Engine
 {
     // Tests that drive EngineLoop share its static state: keep them in this one collection so they run one at a time.
-    [Collection("EngineLoop")]
+    [Collection("Engine")]
     public class FrameLoopTests
     {
         [Fact]

@@ -90,5 +90,6 @@ public enum AchievementEventType
     HK416KILL,
     AKALPHAKILL,
     DXL3KILL,
-    SR25KILL
+    SR25KILL,
+    PERFECTRIFLE = PERFECTRIFFLE
 }

@@ -45,7 +45,15 @@ public enum AnalyticsEventName {
     AwardTracking_v1=34,
     VipStatus_v1=35,
     SubsStatus_v1=36,
-    AbilityUsage_v1=37
+    AbilityUsage_v1=37,
+    AdRewardVideoIOS=38,
+    AdRewardVideoAndroid=39,
+    AdInterstitialVideoIOS=40,
+    AdInterstitialVideoAndroid=41,
+    Battles=42,
+    ClanWar=43,
+    Modes_Single=44,
+    Modes_Collective=45
 }
 
 /// <summary>
@@ -111,5 +119,10 @@ public enum AnalyticsResoucesCurrency {
     tickets=5, 
     points=6,
     energy=7,
-    hp=8
+    hp=8,
+    Money=9, MoneyBonus=10, Real=11, RealBonus=12, Soft=13,
+    money_real=14, money_free=15, real_real=16, real_free=17,
+    ingame_resource_money=18, ingame_bonus_money=19, ingame_resource_real=20, ingame_bonus_real=21,
+    real=22, soft=23, hard=24, premium=25,
+    coin=26, bought_coin=27, bought_gold=28
 }

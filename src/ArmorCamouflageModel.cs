@@ -213,7 +213,7 @@ public class ArmorCamouflageModel
     }
 
     //Покупка камуфляжа
-    public void BuyCamouflage(string upaint, bool isAskOtherCamouflage)
+    public void BuyCamouflage(string upaint, bool isAskOtherCamouflage = false)
     {
         // Blocks a second purchase of the same camouflage while the server request for it is still
         // pending.

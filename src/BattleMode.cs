@@ -5,5 +5,6 @@ public enum BattleMode{
     DEATH_MATCH,
     SQUAD_MATCH,
     TERRITORY,
-    RATING_DEATH_MATCH
+    RATING_DEATH_MATCH,
+    DeathMatch = DEATH_MATCH
 }

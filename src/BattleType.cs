@@ -5,5 +5,6 @@ public enum BattleType {
     deathmatch,
     squadmatch,
     territory,
-    ratingmatch    
+    ratingmatch,
+    commandmatch = squadmatch
 }

@@ -5,5 +5,6 @@
 public enum ButtonSoundType {
     BIG,
     USUAL,
-    INACTIVE
+    INACTIVE,
+    NORMAL = USUAL
 }

@@ -47,7 +47,9 @@ public enum TypeStateUpgrades
     Show,
     Force,
     Finish,
-    Maximum
+    Maximum,
+    Good,
+    HideAll
 }
 
 public enum JoinSquadState
@@ -86,7 +88,8 @@ public enum WeaponListState
     /// </summary>
     Automatic = 0,
     Sniper = 1,
-    Both = 2
+    Both = 2,
+    Rifle = Automatic
 }
 public enum StateTypeLobby
 {
@@ -153,7 +156,8 @@ public enum TypeIDNoticeButtonProfile
 public enum TypeNoticeButtonProfile
 {
     Hidden,
-    Constant
+    Constant,
+    Once
 }
 
 public enum TypeValuesCamouflage
@@ -294,7 +298,9 @@ public enum TypeColors
     WHITE_ALFA75,// # FFFFFF белый 75%
 
     BATTLERESULT_WIN_BLUE, // #235fff - синий
-    BATTLERESULT_FAIL_RED // # ff1717 - красный
+    BATTLERESULT_FAIL_RED, // # ff1717 - красный
+    WIN_RESULT_WIN_BACKGROUND = BATTLERESULT_WIN_BLUE,
+    WIN_RESULT_DEF_BACKGROUND = BATTLERESULT_FAIL_RED
 }
 
 public enum NamesSquadTestBots
@@ -396,7 +402,8 @@ public enum SubTabType
     tickets,
     offers,
     avatars,
-    emblems
+    emblems,
+    none
 }
 
 public enum TypeWindowSection
@@ -588,7 +595,8 @@ public enum ServerType
 internal enum ServerStatus
 {
     offline, // Off
-    online //On
+    online, //On
+    engineeringWorks // технические работы
 }
 
 public enum PlatformSocial
@@ -602,6 +610,7 @@ public enum PlatformSocial
     fb,
     rambler,
     torvelin,
+    unknown = editor,
 }
 
 /// <summary>
@@ -717,7 +726,9 @@ public enum QuestEventType
     BATTLE_ENERGY_SPEND_DAY,
     SQUAD_BATTLE_ENERGY_SPEND_DAY,
     BATTLES_WIN_UNLIM,
-    SQUAD_BATTLES_WIN_UNLIM
+    SQUAD_BATTLES_WIN_UNLIM,
+    death_match = BATTLE_ENERGY_SPEND_DAY,
+    squad_match = SQUAD_BATTLE_ENERGY_SPEND_DAY
 }
 
 // Режим луча зумирования во FPS
@@ -746,7 +757,10 @@ public enum TournamentId
     PLAYER_MONTH_TOURNAMENT,
     SQUAD_DAY_TOURNAMENT,
     SQUAD_WEEK_TOURNAMENT,
-    SQUAD_MONTH_TOURNAMENT
+    SQUAD_MONTH_TOURNAMENT,
+    None = NONE,
+    none = NONE,
+    Tiger = PLAYER_DAY_TOURNAMENT
 }
 
 public enum TournamentLockType
@@ -869,14 +883,17 @@ public enum WeaponType
     weapon_sr25,
     weapon_akalpha,
     weapon_dxl3,
-    weapon_hk416
+    weapon_hk416,
+    assault_rifle
 }
 
 //Тип режима стрельбы (используется для анимации)
 public enum WeaponShootType
 {
     SniperRifle = 0, //режим одного выстрела: снайперка
-    Automatic = 1  //автоматный режим стрельбы
+    Automatic = 1,  //автоматный режим стрельбы
+    Single = SniperRifle,
+    Manual = SniperRifle
 }
 
 //Коллекция состояний оружия, используется для анимации

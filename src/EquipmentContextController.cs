@@ -660,7 +660,7 @@ public class EquipmentContextController : MonoBehaviour
         if (string.IsNullOrEmpty(idActiveCamouflage) || !isOwnedArmor())
 		{
 			this._lobbySceneManager.SetСamouflageDefault();
-            this._armoryContext.SetInfoCamuflage(null, null);
+            this._armoryContext.SetInfoCamuflage((CamouflagesData)null, null);
         }
         else
         {

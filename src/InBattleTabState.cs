@@ -7,5 +7,7 @@ public enum InBattleTabState
     Squad = 1,
     Join = 2,
     PreStart = 3,
-    Ranked = 4
+    Ranked = 4,
+    BATTLES_TAB = DeathMatch,
+    CLAN_TAB = Squad
 }

@@ -7,5 +7,6 @@ public enum ItemUnlockType
     Weapon = 1,
     Equipment = 2,
     WeaponCamouflage = 3,
-    EquipmentCamouflage = 4
+    EquipmentCamouflage = 4,
+    Warehouse_Content = 5
 }

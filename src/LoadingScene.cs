@@ -9,7 +9,7 @@ public class LoadingScene
 	public static bool IsBundleScene = false;
     public static bool IsShowFade = false;
 
-	public static void LoadScene(string newSceneName, bool isBundle, System.Action succes)
+	public static void LoadScene(string newSceneName, bool isBundle = false, System.Action succes = null)
 	{
         // "level_2" is always loaded as a non-bundle scene, whatever the caller asked.
         if (newSceneName == "level_2")

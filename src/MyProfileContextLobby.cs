@@ -1049,9 +1049,10 @@ public class MyProfileContextLobby : BaseStateContextLobby
 	/// <summary>
 	/// For the local player's own messages, the name, avatar and squad come from current local data
 	/// rather than from the message. Fresh messages are stamped with the current local time. Cached
-	/// ones use the message's Unix millisecond time.
+	/// ones use the message's Unix millisecond time. A single new message (isRememberMessage) scrolls
+	/// the chat down to it; a history batch scrolls once after the whole batch.
 	/// </summary>
-	public void ShowPublicMessage(msgs message, bool isCachedMessage = false, bool isUpdateScrollrect = true)
+	public void ShowPublicMessage(msgs message, bool isHistoryMessage = false, bool isRememberMessage = true)
 	{
 		bool hasSquad = !string.IsNullOrEmpty(message.squadName);
 
@@ -1060,7 +1061,7 @@ public class MyProfileContextLobby : BaseStateContextLobby
 			hasSquad = GameEnvironment.Instance.LobbyModel.SquadLobbyModel.IsHaveSquad();
 			// Read even when the player has no squad. It is used only when hasSquad is true.
 			SquadData squad = GameEnvironment.Instance.LobbyModel.SquadLobbyModel.GetMySquadLobbyData().data;
-			string timeStr = isCachedMessage ? Utils.GetUnixStartTime().AddMilliseconds(message.time).ToLocalTime().ToString("HH:mm") : DateTime.Now.ToString("HH:mm");
+			string timeStr = isHistoryMessage ? Utils.GetUnixStartTime().AddMilliseconds(message.time).ToLocalTime().ToString("HH:mm") : DateTime.Now.ToString("HH:mm");
 
             this.ItemChatMessage.Add(
                 new PublicChatMessageData
@@ -1093,7 +1094,7 @@ public class MyProfileContextLobby : BaseStateContextLobby
             );				
 		}
 
-		if (isUpdateScrollrect)
+		if (isRememberMessage)
 		{
 			LobbySceneManager.Instance.GetPublicChatMessage();
 		}

@@ -56,6 +56,7 @@ public class RagDollTools : MonoBehaviour
 		InvisibleOnPauseProsess,
 		ManifestedProcess,
 		ManifestedComplete,
+		AlreadyNoDisplay = Invisible,
 	}
 
     //HUM

@@ -357,7 +357,7 @@ public class WeaponCamouflageModel
         _weaponLobbyModel.CorrectValuesCamouflage(idTarget, idCam);
     }
 
-    public void BuyCamouflage(string upaint, bool isAskOtherCamouflage)
+    public void BuyCamouflage(string upaint, bool isAskOtherCamouflage = false)
     {
         // A purchase of the same camouflage that is still waiting for its confirmation is dropped.
         // The check matches on camouflage id only, not on the weapon.

@@ -1035,6 +1035,31 @@ public static class Constants
 
     // Умолчательный множитель приближения камер предпросмотра на этаже
     public const float DefaultCameraMinZoomFactor = 0.5f;
+
+    // Команды сервера, которые отправляет клиент, и ключи их параметров
+    public static class Request
+    {
+        public const string syncClient = "syncClient";
+
+        public static class var
+        {
+            public const string ad_id = "ad_id", payload = "payload", sdesk = "sdesk", st1 = "st1", st2 = "st2", st3 = "st3", step = "step",
+                subs = "subs", transactionID = "transactionID", tutorialStep = "tutorialStep", uname = "uname", utype = "utype";
+        }
+    }
+
+    // Команды, которыми отвечает сервер, и ключи их параметров
+    public static class Response
+    {
+        public const string awardBattle = "awardBattle", changePositionBroadcastEvent = "changePositionBroadcastEvent", customPlayer = "customPlayer",
+            dailyVisitAward = "dailyVisitAward", gameOverBroadcastEvent = "gameOverBroadcastEvent";
+
+        public static class var
+        {
+            public const string data = "data", dayNumber = "dayNumber", id = "id", newSpawn = "newSpawn", oldSpawn = "oldSpawn", result = "result",
+                squads = "squads", status = "status", time = "time", vip = "vip", voteTimer = "voteTimer";
+        }
+    }
 }
 
 /// <summary>

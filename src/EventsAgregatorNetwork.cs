@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Network.Events;
 
 /// <summary>
 /// Holds one instance of every network message handler and a lookup table from message name to

@@ -1,0 +1,8 @@
+/// <summary>
+/// Raw tournament record; id is the TournamentId name.
+/// </summary>
+public class TournamentsBalanceDataDeserialize
+{
+	public string id;
+	public int unlockLevel;
+}

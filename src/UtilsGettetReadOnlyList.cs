@@ -15,7 +15,7 @@ public static class UtilsGettetReadOnlyList
     /// A null list or null predicate logs an error and returns default(T). That result cannot be
     /// told apart from no match.
     /// </summary>
-    public static T FindElement<T>(List<T> list, Predicate<T> predicat)
+    public static T FindElement<T>(this List<T> list, Predicate<T> predicat)
     {
         if (predicat == null)
         {
@@ -32,7 +32,7 @@ public static class UtilsGettetReadOnlyList
         return list.Find(predicat);
     }
 
-    public static List<T> FindAllElement<T>(List<T> list, Predicate<T> predicat)
+    public static List<T> FindAllElement<T>(this List<T> list, Predicate<T> predicat)
     {
         if (predicat == null)
         {
@@ -51,7 +51,7 @@ public static class UtilsGettetReadOnlyList
         return list.FindAll(predicat);
     }
 
-    public static bool ExistsElement<T>(List<T> list, Predicate<T> predicat)
+    public static bool ExistsElement<T>(this List<T> list, Predicate<T> predicat)
     {
         if (predicat == null)
         {

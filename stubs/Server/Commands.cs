@@ -1,0 +1,119 @@
+// Stand-in for the game server's extension: a handler per command the client sends. A handler gets the session
+// (user, room, player record) and the request's parameters and returns the reply's parameters, or null for none.
+using System;
+using System.Collections.Generic;
+using Sfs2X.Entities.Data;
+
+namespace StandInServer
+{
+    public sealed class Commands
+    {
+        // Requests whose reply the client handles (EventsAgregatorNetwork.eventsResponse): each answers result 0
+        // until a handler of its own replaces the entry.
+        private static readonly string[] Replied =
+        {
+            "updateUsername", "startNightVision", "reviveEvent", "sendPublicMessage", "getSquadMessages", "sendSquadMessage",
+            "finishUpgradeWeapon", "forceUpgradeWeapon", "startUpgradeWeapon", "setAvatar", "updateBanner", "restoreEnergy",
+            "getPlayer", "getAwards", "buyWeapon", "setWeapon", "buyArmory", "startUpgradeArmory", "forceUpgradeArmory",
+            "finishUpgradeArmory", "setArmory", "buyAvatar", "buyEmblem", "buyWeaponPaint", "buyArmoryPaint", "createSquad",
+            "findSquad", "suggestSquads", "getSquad", "increaseSquad", "updateSquadName", "joinSquad", "leaveSquad", "kickSquad",
+            "updateSquadInfo", "getSquadBattles", "joinSquadBattle", "setEmblem", "acceptSquadJoin", "applyToJoinSquad",
+            "checkSquadJoinRequest", "declineAllSquadJoin", "declineSquadJoin", "getSquadJoinRequests", "updateSquadType",
+            "getPlayerGroup", "getSquadGroup", "buyTicketsPackLobby", "buyTicketsPackBattle", "awardAchievement",
+            "awardDailyQuest", "startBattle", "readyToJoin", "trackTutorial", "trackTutorialStep", "trackAttribution", "adv",
+            "advEnergy", "getNews", "executePayment", "debugCommand", "debugCommand2", "subscriptionValidate",
+            "enableDailyVisitAwards", "getDailyQuests",
+        };
+
+        // Requests the client sends without expecting a reply.
+        private static readonly string[] Unanswered =
+        {
+            "shotEvent", "rotateEvent", "targetingEvent", "newRoundVoteEvent", "requestStatsEvent", "disableBots",
+            "wipePlayer", "throwGrenade", "changePosition", "reportDownloadTime",
+        };
+
+        private readonly GameServer _server;
+
+        public Commands(GameServer server)
+        {
+            _server = server;
+            foreach (var cmd in Replied) Handlers[cmd] = (s, p) => Ok();
+            foreach (var cmd in Unanswered) Handlers[cmd] = (s, p) => null;
+
+            Handlers["syncClient"] = (s, p) =>
+            {
+                var r = Ok();
+                r.PutLong("time", GameServer.NowMs);
+                return r;
+            };
+            // Public chat is a room of its own; stopping goes back to the lobby.
+            Handlers["startPublicMessaging"] = (s, p) => ReplyThenJoin(s, "startPublicMessaging", GameServer.PublicChatRoom);
+            Handlers["stopPublicMessaging"] = (s, p) => ReplyThenJoin(s, "stopPublicMessaging", GameServer.LobbyRoom);
+            // Leaving a battle puts the player back in the lobby.
+            Handlers["leaveEvent"] = (s, p) =>
+            {
+                _server.Join(s, _server.GetOrCreateRoom(GameServer.LobbyRoom, "default", false));
+                return null;
+            };
+            // The old test client's battle-room request: join (or open) the battle room of that map.
+            Handlers["battleRoomRequest"] = (s, p) =>
+            {
+                string name = p.GetUtfString("roomId") ?? string.Empty;
+                if (!name.StartsWith("level")) name = "level_" + name;
+                var r = Ok();
+                r.PutBool("success", true);
+                r.PutUtfString("battleRoomName", name);
+                s.Send("battleRoomRequest", r);
+                _server.Join(s, _server.GetOrCreateRoom(name, "DEATH_MATCH", true));
+                return null;
+            };
+        }
+
+        /// <summary>Command name → handler; add or replace entries to give a command its answer.</summary>
+        public Dictionary<string, Func<Session, ISFSObject, ISFSObject>> Handlers { get; } =
+            new Dictionary<string, Func<Session, ISFSObject, ISFSObject>>();
+
+        /// <summary>A reply with result 0 (success).</summary>
+        public static SFSObject Ok()
+        {
+            var r = new SFSObject();
+            r.PutInt("result", 0);
+            return r;
+        }
+
+        /// <summary>A reply with an error result.</summary>
+        public static SFSObject Error(int result)
+        {
+            var r = new SFSObject();
+            r.PutInt("result", result);
+            return r;
+        }
+
+        private ISFSObject ReplyThenJoin(Session s, string cmd, string room)
+        {
+            s.Send(cmd, Ok());
+            _server.Join(s, _server.GetOrCreateRoom(room, "default", false));
+            return null;
+        }
+
+        internal void Handle(Session s, string cmd, ISFSObject parameters, ServerRoom room)
+        {
+            if (cmd == null || !Handlers.TryGetValue(cmd, out var handler))
+            {
+                Console.WriteLine("[server] no handler for command " + cmd);
+                return;
+            }
+            ISFSObject reply;
+            try
+            {
+                reply = handler(s, parameters);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("[server] command " + cmd + " failed: " + e);
+                reply = Error(1);
+            }
+            if (reply != null) s.Send(cmd, reply, room ?? s.Room);
+        }
+    }
+}

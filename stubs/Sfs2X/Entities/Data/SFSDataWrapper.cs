@@ -1,0 +1,19 @@
+// Stand-in for Sfs2X.Entities.Data.SFSDataWrapper: one typed value (Type is an SFSDataType code).
+namespace Sfs2X.Entities.Data
+{
+    public class SFSDataWrapper
+    {
+        public SFSDataWrapper(int type, object data)
+        {
+            Type = type;
+            Data = data;
+        }
+
+        public SFSDataWrapper(SFSDataType type, object data) : this((int)type, data)
+        {
+        }
+
+        public int Type { get; }
+        public object Data { get; }
+    }
+}

@@ -38,8 +38,8 @@ public class StressTestClient
     /// </summary>
     private SmartFox sfs;
 
-    private string ProdServerIp = "203.0.113.10";
-    private int ServerPort = 9933;
+    public static string ProdServerIp = "203.0.113.10";
+    public static int ServerPort = 9933;
 
     private RoomBattleData roomBattleData;
     private List<PlayersData> PlayersDataList = new List<PlayersData>();

@@ -19,6 +19,8 @@ public class StressTestSFSX : MonoBehaviour
     public float timeWakeUp;
 
     public float ConnectionTimeOut = 3f;
+    public string ServerHost = "sfs-host.example";
+    public int ServerPort = 9933;
 
     [HideInInspector] public string UserName = string.Empty;
 
@@ -142,8 +144,8 @@ public class StressTestSFSX : MonoBehaviour
         sfs.ThreadSafeMode = true;
         AddEvent();
         cfg = new ConfigData();
-        cfg.Host = "sfs-host.example";
-        cfg.Port = 9933;
+        cfg.Host = ServerHost;
+        cfg.Port = ServerPort;
         cfg.Zone = "Staya";
 
         Debug.LogFormat("smartFox ip:{0}:{1}", cfg.Host, cfg.Port);

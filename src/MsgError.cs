@@ -34,7 +34,7 @@ public class MsgError : MonoBehaviour
 	/// The button reads the localized continue key in upper case, or "CONTINUE" when that key is
 	/// missing.
 	/// </summary>
-	public static void Open(string _titleText, string _errorMsg, Action _closeAction)
+	public static void Open(string _titleText, string _errorMsg, Action _closeAction = null)
 	{
 		MsgError._modaleWindowsController = ModaleWindowsController.Instance;
 		MsgErrorData value = new MsgErrorData

@@ -29,23 +29,23 @@ public class MsgInfo : MonoBehaviour
 		}
 	}
 
-	public static void Open(string titleText, string infoText, Action agreeAction, Action closeAction, string textButton = "")
+	public static void Open(string titleText, string infoText, Action agreeAction = null, Action noAction = null, string okButton = "")
 	{
 		MsgInfo._modaleWindowsController = ModaleWindowsController.Instance;
 		MsgInfoData msgInfoData = new MsgInfoData();
 		msgInfoData.titleText = titleText;
 		msgInfoData.infoText = infoText;
 		// A null or empty label selects the localized continue text.
-		if (string.IsNullOrEmpty(textButton))
+		if (string.IsNullOrEmpty(okButton))
 		{
 			msgInfoData.buttonContinueText = string.Format("{0}", (!Localization.IsKeyExist("TK_CONTINUE_NAME")) ? "CONTINUE" : Localization.CheckKey("TK_CONTINUE_NAME").ToUpper());
 		}
 		else
 		{
-			msgInfoData.buttonContinueText = textButton;
+			msgInfoData.buttonContinueText = okButton;
 		}
 		msgInfoData.agreeAction = agreeAction;
-		msgInfoData.closeAction = closeAction;
+		msgInfoData.closeAction = noAction;
 		MsgInfo._modaleWindowsController.AddWindow(msgInfoData, TypeModaleWindow.InfoSystem, false, false);
 	}
 

@@ -50,7 +50,7 @@ public class MsgUpgradeStartOther : MonoBehaviour
     /// <summary>
     /// Cost is passed as already formatted text and shown exactly as given.
     /// </summary>
-    public static void Open(string titleText, string infoMsg, string cost, Action _agreeAction, Action _closeAction)
+    public static void Open(string titleText, string infoMsg, string cost, Action _agreeAction, Action _closeAction = null)
     {
         _modaleWindowsController = ModaleWindowsController.Instance;
 

@@ -298,7 +298,7 @@ public class VipModel
 		}
 	}
 
-	public string GetVipStorePrice(VipsBalanceData vipData, int mobileCurrencyFontSize = 25, bool isAddValuteTypeText = false)
+	public string GetVipStorePrice(VipsBalanceData vipData, int format = 25, bool appendCurrency = false)
 	{
 		string priceStr = string.Empty;
 		PlatformSocial useSocialPlatform = GameEnvironment.Instance.SocialGateway.GetPlatform();
@@ -309,10 +309,10 @@ public class VipModel
 		{
 			case PlatformSocial.android:
 			case PlatformSocial.ios:
-				priceStr = string.Format("<size={0}>{1}</size> {2}", mobileCurrencyFontSize, vipData.mobileStoreCurrency, vipData.mobileStorePrice);
+				priceStr = string.Format("<size={0}>{1}</size> {2}", format, vipData.mobileStoreCurrency, vipData.mobileStorePrice);
 				break;
 			default:
-				priceStr = string.Format("{0}", isAddValuteTypeText ? Utils.GetStorePriceText(storePrice) : storePrice.ToString());
+				priceStr = string.Format("{0}", appendCurrency ? Utils.GetStorePriceText(storePrice) : storePrice.ToString());
 				break;
 		}
 		return priceStr;

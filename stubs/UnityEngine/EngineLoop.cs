@@ -317,8 +317,9 @@ namespace UnityEngine
         }
         static void Advance(Coroutine co)
         {
-            while (!co.done)
+            for (int steps = 0; !co.done; steps++)
             {
+                if (steps > 10000) { co.Wait(null); return; } // a loop over nested routines that never wait: go on next frame
                 var top = co.stack.Peek();
                 bool moved;
                 try { moved = top.MoveNext(); }

@@ -20,12 +20,15 @@ namespace UnityEngine
         public static void OpenURL(string url) => Debug.Log("[Engine] Application.OpenURL " + url);
         public static void ExternalEval(string script) => Debug.Log("[Engine] Application.ExternalEval " + script);
 
+        [System.ThreadStatic] static bool inHandler;
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             var handler = logMessageReceived;
-            if (handler == null) return;
+            if (handler == null || inHandler) return;
+            inHandler = true;
             try { handler(condition, stackTrace, type); }
             catch (System.Exception e) { System.Console.Out.WriteLine("[Exception] in logMessageReceived: " + e.Message); }
+            finally { inHandler = false; }
         }
     }
 }

@@ -124,6 +124,7 @@ namespace UnityEngine
             if (m == null) return null;
             try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+            catch (ArgumentException e) { Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": " + e.Message); return null; }
         }
         static MethodInfo FindMethod(Type type, string name, int argCount)
         {
@@ -258,7 +259,6 @@ namespace UnityEngine
                     if (!go.destroyed && !go.isAsset && go.transform.parent == null && !go.dontDestroyOnLoad) DestroyNow(go);
                 if (!string.IsNullOrEmpty(old)) SceneManager.RaiseUnloaded(new Scene(old));
                 activeScene = name;
-                Time.LevelLoaded();
             }
             int first = objects.Count;
             Debug.Log("[Engine] building scene " + name);
@@ -343,7 +343,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
             invokes.Add(new Invocation { owner = owner, method = method, time = Time.time + time, repeat = repeat });
         internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.owner == owner && (method == null || i.method == method));
         static void RunInvokes()
         {
             foreach (var inv in invokes.ToArray())

@@ -30,7 +30,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; foreach (var p in source.props) props[p.Key] = p.Value; }
         internal Material() : this(Shader.Find("Standard")) { }
         public Shader shader { get; set; }
         public Color color { get => props.TryGetValue("_Color", out var c) ? (Color)c : Color.white; set => props["_Color"] = value; }

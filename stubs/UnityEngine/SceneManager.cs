@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
         readonly string sceneName;
         internal Scene(string name) { sceneName = name; }
         public string name => sceneName ?? "";
-        public bool IsValid() => !string.IsNullOrEmpty(sceneName);
         public override string ToString() => name;
     }
 

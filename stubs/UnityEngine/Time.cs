@@ -5,15 +5,13 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
+        static float unscaledTime;
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float timeSinceLevelLoad => time - levelLoadTime;
         /// <summary>Loop time, unscaled (the stand-in's clock is the frame loop, so runs are repeatable).</summary>
         public static float realtimeSinceStartup => unscaledTime;
-        static float levelLoadTime;
 
         internal static void Advance(float step)
         {
@@ -22,7 +20,6 @@ namespace UnityEngine
             deltaTime = step * timeScale; time += deltaTime;
             fixedDeltaTime = step;
         }
-        internal static void LevelLoaded() => levelLoadTime = time;
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = levelLoadTime = 0f; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; frameCount = 0; timeScale = 1f; }
     }
 }

@@ -11,16 +11,13 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         float current;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get; set; }
         public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
         public float value
         {
             get => current;
             set
             {
-                var v = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) v = Mathf.Round(v);
+                var v = Mathf.Clamp(value, 0f, maxValue);
                 if (current == v) return;
                 current = v;
                 onValueChanged.Invoke(v);

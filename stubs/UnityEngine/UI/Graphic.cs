@@ -17,7 +17,6 @@ namespace UnityEngine.UI
     {
         string value = "";
         public virtual string text { get => value; set => this.value = value ?? ""; }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic

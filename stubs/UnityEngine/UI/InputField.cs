@@ -6,15 +6,13 @@ namespace UnityEngine.UI
     public class InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
 
         string value = "";
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public int characterLimit { get; set; }
         public Text textComponent { get; set; }
         public Graphic placeholder { get; set; }
-        public bool isFocused { get; private set; }
+        bool focused;
 
         public string text
         {
@@ -30,8 +28,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(value); }
+        public void ActivateInputField() => focused = true;
         public void ForceLabelUpdate() { if (textComponent != null) textComponent.text = value; }
         public void MoveTextEnd(bool shift) { }
     }

@@ -7,9 +7,7 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
         public Color32 color;
-        public Vector2 uv0;
     }
 }
 
@@ -19,7 +17,7 @@ namespace UnityEngine.UI
     {
         readonly List<UIVertex> vertices = new List<UIVertex>();
         public int currentVertCount => vertices.Count;
-        public void AddVert(UIVertex v) => vertices.Add(v);
+        internal void AddVert(UIVertex v) => vertices.Add(v);
         public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = vertices[i];
         public void SetUIVertex(UIVertex vertex, int i) => vertices[i] = vertex;
         public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(vertices); }

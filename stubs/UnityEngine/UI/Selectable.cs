@@ -8,8 +8,6 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        public Sprite highlightedSprite { get; set; }
-        public Sprite pressedSprite { get; set; }
         public Sprite disabledSprite { get; set; }
     }
 
@@ -19,8 +17,7 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
         public Transition transition { get; set; } = Transition.ColorTint;
         public SpriteState spriteState { get; set; }
-        public Graphic targetGraphic { get; set; }
-        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public Image image { get; set; }
         public virtual void Select()
         {
             var es = EventSystem.current;

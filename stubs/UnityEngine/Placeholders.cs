@@ -26,7 +26,9 @@ namespace UnityEngine
             while (queue.Count > 0)
             {
                 var (c, depth) = queue.Dequeue();
-                if (c == null || c.destroyed || !done.Add(c) || c.GetType().Assembly == Cloner.EngineAssembly) continue;
+                if (c == null || c.destroyed || !done.Add(c)) continue;
+                if (c is UI.InputField input) FillInputField(input);
+                if (c.GetType().Assembly == Cloner.EngineAssembly) continue;
                 for (var t = c.GetType(); t != null && t.Assembly != Cloner.EngineAssembly; t = t.BaseType)
                     foreach (var f in t.GetFields(Fields))
                     {
@@ -41,8 +43,7 @@ namespace UnityEngine
                             f.SetValue(c, made);
                             if (newComponent != null && depth + 1 < MaxDepth) queue.Enqueue((newComponent, depth + 1));
                         }
-                        else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (EmptyCollection(ft) is object empty) f.SetValue(c, empty);
                         else if (ft.IsClass && !ft.IsAbstract && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null
                                  && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string))
                             f.SetValue(c, Activator.CreateInstance(ft));
@@ -70,7 +71,15 @@ namespace UnityEngine
                 domain.Add(go);
                 return newComponent;
             }
-            if (typeof(ScriptableObject).IsAssignableFrom(type)) { var so = ScriptableObject.CreateInstance(type); so.name = fieldName; return so; }
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                var so = ScriptableObject.CreateInstance(type);
+                so.name = fieldName;
+                for (var t = type; t != null && t.Assembly != Cloner.EngineAssembly; t = t.BaseType)
+                    foreach (var f in t.GetFields(Fields))
+                        if (!f.IsInitOnly && Cloner.IsSerialized(f) && f.GetValue(so) == null && EmptyCollection(f.FieldType) is object empty) f.SetValue(so, empty);
+                return so;
+            }
             try
             {
                 var o = (Object)Activator.CreateInstance(type, true);
@@ -78,6 +87,17 @@ namespace UnityEngine
                 return o;
             }
             catch (MissingMethodException) { return null; }
+        }
+
+        static object EmptyCollection(Type t) =>
+            t.IsArray && t.GetArrayRank() == 1 ? Array.CreateInstance(t.GetElementType(), 0)
+            : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(t) : null;
+
+        // An input field in a scene file always has its Text and placeholder children.
+        static void FillInputField(UI.InputField input)
+        {
+            if (input.textComponent == null) input.textComponent = Child("Text", input.gameObject).AddComponent<UI.Text>();
+            if (input.placeholder == null) input.placeholder = Child("Placeholder", input.gameObject).AddComponent<UI.Text>();
         }
 
         static GameObject Child(string name, GameObject owner)

@@ -33,7 +33,6 @@ namespace UnityEngine.UI
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
             public string text { get; set; }
-            public Sprite image { get; set; }
         }
         public class DropdownEvent : UnityEvent<int> { }
 

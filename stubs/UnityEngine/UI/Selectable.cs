@@ -17,7 +17,6 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
         public Transition transition { get; set; } = Transition.ColorTint;
         public SpriteState spriteState { get; set; }
-        public Image image { get; set; }
         public virtual void Select()
         {
             var es = EventSystem.current;

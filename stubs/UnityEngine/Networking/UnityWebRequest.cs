@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Networking.UnityWebRequest and its helpers: real HTTP GET through HttpClient (which honours http_proxy), finished asynchronously and read on the caller's thread.
 using System;
+using System.Net;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -8,9 +9,27 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequest : IDisposable
     {
-        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(60) };
+        static HttpClient client;
+        static string clientProxy;
+
+        // The http_proxy variable is read when a request is sent (not once per process), so a test can point it at a web stand-in it starts.
+        static HttpClient Client()
+        {
+            var proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+            if (client != null && proxy == clientProxy) return client;
+            var handler = new HttpClientHandler();
+            if (!string.IsNullOrEmpty(proxy))
+            {
+                var noProxy = (Environment.GetEnvironmentVariable("no_proxy") ?? Environment.GetEnvironmentVariable("NO_PROXY") ?? "")
+                    .Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
+                handler.Proxy = new WebProxy(proxy, true, Array.ConvertAll(noProxy, h => System.Text.RegularExpressions.Regex.Escape(h.TrimStart('.', '*'))));
+                handler.UseProxy = true;
+            }
+            clientProxy = proxy;
+            return client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(60) };
+        }
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
-        Task<(long code, byte[] body)> task;
+        Task<(long code, string reason, byte[] body)> task;
         bool finished;
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
@@ -32,10 +51,10 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation(this);
         }
 
-        static async Task<(long, byte[])> Fetch(string url, CancellationToken token)
+        static async Task<(long, string, byte[])> Fetch(string url, CancellationToken token)
         {
-            using (var response = await client.GetAsync(url, token).ConfigureAwait(false))
-                return ((long)response.StatusCode, await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false));
+            using (var response = await Client().GetAsync(url, token).ConfigureAwait(false))
+                return ((long)response.StatusCode, response.ReasonPhrase, await response.Content.ReadAsByteArrayAsync(token).ConfigureAwait(false));
         }
 
         internal void Poll()
@@ -44,9 +63,9 @@ namespace UnityEngine.Networking
             finished = true;
             if (task.IsCompletedSuccessfully)
             {
-                var (code, body) = task.Result;
+                var (code, reason, body) = task.Result;
                 responseCode = code;
-                if (code >= 400) error = "HTTP/1.1 " + code + " " + (System.Net.HttpStatusCode)code;
+                if (code >= 400) error = "HTTP/1.1 " + code + " " + reason;
                 downloadHandler?.Receive(body, this);
             }
             else

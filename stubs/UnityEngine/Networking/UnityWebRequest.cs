@@ -47,8 +47,18 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (task != null) throw new InvalidOperationException("UnityWebRequest has already been sent; its field cannot be modified");
-            task = Fetch(url, cancel.Token);
+            task = Allowed(url) ? Fetch(url, cancel.Token)
+                : Task.FromException<(long, string, byte[])>(new HttpRequestException("Cannot resolve destination host (this stand-in reaches only 127.0.0.1: set http_proxy to a loopback web stand-in)"));
             return new UnityWebRequestAsyncOperation(this);
+        }
+
+        // Runs never leave the machine: a request goes out only to a loopback address, or through a loopback http_proxy.
+        static bool Allowed(string url)
+        {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out var uri)) return true; // HttpClient reports the bad address
+            if (uri.IsLoopback) return true;
+            var proxy = Environment.GetEnvironmentVariable("http_proxy") ?? Environment.GetEnvironmentVariable("HTTP_PROXY");
+            return uri.Scheme == "http" && Uri.TryCreate(proxy, UriKind.Absolute, out var p) && p.IsLoopback;
         }
 
         static async Task<(long, string, byte[])> Fetch(string url, CancellationToken token)

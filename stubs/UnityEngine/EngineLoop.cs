@@ -27,14 +27,13 @@ namespace UnityEngine
         public static int FrameSleepMs { get; set; }
         /// <summary>The file PlayerPrefs are kept in (default: a file under the user's local app-data or temp folder); setting it reloads them.</summary>
         public static string PlayerPrefsPath { get => PlayerPrefs.FilePath; set => PlayerPrefs.FilePath = value; }
-        /// <summary>True once Application.Quit was called.</summary>
+        /// <summary>True once a quit asked by Application.Quit went through at the end of a frame (no script cancelled it).</summary>
         public static bool QuitRequested { get; internal set; }
 
         /// <summary>Registers what a scene holds: the delegate adds its GameObjects and components.</summary>
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
         /// <summary>Registers a prefab that Resources.Load(path) returns (its template GameObject, built once on first load).</summary>
         public static void RegisterPrefab(string resourcesPath, Func<GameObject> build) { prefabs[resourcesPath] = build; Resources.Forget(resourcesPath); }
-        internal static bool HasScene(string name) => scenes.ContainsKey(name);
 
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
         public static bool RunUntil(Func<bool> condition, int maxFrames)
@@ -47,7 +46,7 @@ namespace UnityEngine
             for (int i = 0; i < maxFrames && !QuitRequested; i++) Frame();
         }
 
-        /// <summary>Destroys every object (DontDestroyOnLoad ones too) and clears scenes, prefabs, coroutines, invokes, time and the quit flag. PlayerPrefs are kept.</summary>
+        /// <summary>Destroys every object (DontDestroyOnLoad ones too) and clears scenes, prefabs, coroutines, invokes, time and the quit flag. PlayerPrefs, DeltaTime and FrameSleepMs are kept.</summary>
         public static void Reset()
         {
             foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
@@ -71,13 +70,13 @@ namespace UnityEngine
             foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
         }
         /// <summary>Sends OnApplicationFocus(focus) to every active behaviour (a host may call this).</summary>
-        public static void SendApplicationFocus(bool focus) { foreach (var b in Behaviours()) Send(b, "OnApplicationFocus", focus); }
+        public static void SendApplicationFocus(bool focus) { foreach (var b in Behaviours()) if (b.enableCalled) Send(b, "OnApplicationFocus", focus); }
 
         static void Frame()
         {
             Time.Advance(DeltaTime);
-            foreach (var b in Behaviours()) if (b.enableCalled) Send(b, "FixedUpdate");
             foreach (var b in Behaviours()) if (b.enableCalled && !b.startCalled) { b.startCalled = true; var r = Send(b, "Start"); if (r is IEnumerator e) b.StartCoroutine(e); }
+            foreach (var b in Behaviours()) if (b.enableCalled && b.startCalled) Send(b, "FixedUpdate");
             foreach (var b in Behaviours()) if (b.enableCalled && b.startCalled) Send(b, "Update");
             RunInvokes();
             RunCoroutines(false);

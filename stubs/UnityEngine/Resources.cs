@@ -32,7 +32,8 @@ namespace UnityEngine
             var prefix = path.Trim('/');
             var names = EngineLoop.prefabs.Keys.Where(k => prefix.Length == 0 || k.StartsWith(prefix + "/")).ToList();
             var dir = Path.Combine(Root, prefix);
-            if (Directory.Exists(dir))
+            bool filesMayMatch = !typeof(GameObject).IsAssignableFrom(typeof(T)) && !typeof(Component).IsAssignableFrom(typeof(T));
+            if (filesMayMatch && Directory.Exists(dir))
                 foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
                 {
                     var rel = Path.GetRelativePath(Root, f).Replace('\\', '/');

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AssetBundle, AssetBundleManifest, AssetBundleRequest, Hash128 and Caching: a bundle is the JSON the web stand-in serves, {"assets":[{"name","type"[,"bundles"]}]}; its assets are blank instances of the named type (a GameObject asset is the prefab registered under its name, if any).
+// Stand-in for UnityEngine.AssetBundle, AssetBundleManifest, AssetBundleRequest, Hash128 and Caching: a bundle is the JSON the web stand-in serves, {"assets":[{"name","type",...}]}; its assets are instances of the named type filled from the other keys (a GameObject asset is the prefab registered under its name, else one built from its "components").
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,7 +32,7 @@ namespace UnityEngine
             destroyed = true;
         }
 
-        static Object Make(JObject a)
+        Object Make(JObject a)
         {
             var name = (string)a["name"];
             var typeName = (string)a["type"] ?? "Object";
@@ -40,23 +40,46 @@ namespace UnityEngine
             {
                 case "GameObject":
                     if (EngineLoop.prefabs.TryGetValue(name, out var build)) return EngineLoop.BuildPrefab(build);
-                    EngineLoop.assetDepth++;
-                    try { return new GameObject(name); } finally { EngineLoop.assetDepth--; }
+                    return EngineLoop.BuildPrefab(() => MakeGameObject(name, (JArray)a["components"]));
                 case "AssetBundleManifest":
                     var m = new AssetBundleManifest { name = name };
                     foreach (var p in (JObject)a["bundles"] ?? new JObject()) m.hashes[p.Key] = Hash128.Parse((string)p.Value);
                     return m;
             }
-            var type = typeof(Object).Assembly.GetType("UnityEngine." + typeName)
-                       ?? AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType(typeName, false)).FirstOrDefault(t => t != null);
-            if (type == null || !typeof(Object).IsAssignableFrom(type) || type.IsAbstract || typeof(Component).IsAssignableFrom(type))
+            var type = AssetJson.FindType(typeName, typeof(Object));
+            if (type == null || type.IsAbstract || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
             {
                 Debug.LogWarning("Asset '" + name + "' has a type the stand-in cannot make: " + typeName);
                 return null;
             }
             var o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
             o.name = name;
+            var values = (JObject)a.DeepClone();
+            values.Remove("name"); values.Remove("type");
+            if (values.Count > 0) AssetJson.Populate(o, values, Resolve);
             return o;
+        }
+
+        // A GameObject asset: {"name", "type": "GameObject", "components": [{"type": "<Component>", "<field>": value, ...}]}.
+        GameObject MakeGameObject(string name, JArray components)
+        {
+            var go = new GameObject(name);
+            foreach (JObject c in components ?? new JArray())
+            {
+                var type = AssetJson.FindType((string)c["type"], typeof(Component));
+                if (type == null || type.IsAbstract) { Debug.LogWarning("Asset '" + name + "' names an unknown component: " + c["type"]); continue; }
+                var component = go.GetComponent(type) is Component existing && typeof(Transform).IsAssignableFrom(type) ? existing : go.AddComponent(type);
+                var values = (JObject)c.DeepClone();
+                values.Remove("type");
+                if (values.Count > 0) AssetJson.Populate(component, values, Resolve);
+            }
+            return go;
+        }
+
+        Object Resolve(string assetName, Type type)
+        {
+            var o = LoadAsset(assetName);
+            return o != null && type.IsInstanceOfType(o) ? o : null;
         }
     }
 

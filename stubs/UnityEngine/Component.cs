@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Component: a part of a GameObject, with the GameObject's look-ups.
+// Stand-in for UnityEngine.Component and Behaviour: a part of a GameObject, with the GameObject's look-ups; a Behaviour can be enabled or disabled.
 using System;
 
 namespace UnityEngine

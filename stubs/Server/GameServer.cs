@@ -23,7 +23,7 @@ namespace StandInServer
         private readonly List<Session> _sessions = new List<Session>();
         private readonly Dictionary<string, ServerRoom> _rooms = new Dictionary<string, ServerRoom>();
         private readonly Dictionary<string, PlayerRecord> _players = new Dictionary<string, PlayerRecord>();
-        private IDisposable _web;
+        private WebHost _web;
         private int _nextSessionId, _nextRoomId;
         private volatile bool _stopped;
 
@@ -68,10 +68,11 @@ namespace StandInServer
             return server;
         }
 
-        // The web host (stubs/Server/Web, branch `web`) is started here once it is in the build.
+        // The web host (router.json naming this SmartFox port, bundles, localisation) on 127.0.0.1:webPort.
         private void StartWeb(int webPort)
         {
-            WebPort = webPort;
+            _web = WebHost.Start(webPort, DataDir, SfsPort);
+            WebPort = _web.Port;
         }
 
         public void Dispose()

@@ -1,21 +1,32 @@
-// Stand-in for the game's servers' start: runs the web host on 127.0.0.1 until stopped (the SmartFox part joins it on branch sfs).
+// Stand-in for the game's servers as a program: starts GameServer on 127.0.0.1 and runs until killed.
+// Ports: args `<sfsPort> [webPort] [dataDir]` or the variables SFS_PORT, WEB_PORT, DATA_DIR (defaults 9933, 8080).
 using System;
-using System.IO;
 using System.Threading;
 
-public static class Program
+namespace StandInServer
 {
-    /// <summary>Arguments: [web port, 0 = any free one] [SmartFox port named in router.json, default 9933].</summary>
-    public static void Main(string[] args)
+    public static class Program
     {
-        int webPort = args.Length > 0 ? int.Parse(args[0]) : 0;
-        int sfsPort = args.Length > 1 ? int.Parse(args[1]) : 9933;
-        using (WebHost web = WebHost.Start(webPort, Path.Combine(AppContext.BaseDirectory, "data"), sfsPort))
+        public static int Main(string[] args)
         {
-            ManualResetEventSlim stop = new ManualResetEventSlim();
-            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
-            stop.Wait();
+            int sfsPort = Arg(args, 0, "SFS_PORT", 9933);
+            int webPort = Arg(args, 1, "WEB_PORT", 8080);
+            string dataDir = args.Length > 2 ? args[2] : Environment.GetEnvironmentVariable("DATA_DIR");
+            using (var server = GameServer.Start(sfsPort, webPort, string.IsNullOrEmpty(dataDir) ? null : dataDir))
+            {
+                Console.WriteLine("[server] SmartFox on 127.0.0.1:" + server.SfsPort + ", web on 127.0.0.1:" + server.WebPort);
+                var stop = new ManualResetEventSlim();
+                Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+                AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
+                stop.Wait();
+            }
+            return 0;
+        }
+
+        private static int Arg(string[] args, int index, string env, int fallback)
+        {
+            string v = args.Length > index ? args[index] : Environment.GetEnvironmentVariable(env);
+            return int.TryParse(v, out int port) ? port : fallback;
         }
     }
 }

@@ -379,7 +379,7 @@ public class WeaponData : MonoBehaviour
 	public float BulletSpeed = 830f;
 
 	[Header("Root оружия")]
-	public UnityEngine.Object WeaponPointRoot;
+	public Transform WeaponPointRoot;
 }
 
 public class ZoomSlider : MonoBehaviour

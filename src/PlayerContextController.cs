@@ -1057,7 +1057,7 @@ public class PlayerContextController : MonoBehaviour
                 (valVector) =>
                 {
                     PlayerContext.CrosshairScale = valVector;
-                    _crosshairRecoilMultiply =  1 + (valVector.value.x - 1);
+                    _crosshairRecoilMultiply =  1 + (valVector.x - 1);
                 },
                 Vector3.one, 
                 Mathf.Clamp(_weaponModel.GetStartRecoilTimeout() + 0.1f - 0.2f, 0.1f, float.PositiveInfinity)))

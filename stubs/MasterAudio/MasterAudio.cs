@@ -14,6 +14,7 @@ namespace DarkTonic.MasterAudio
         public List<Playlist> musicPlaylists = new List<Playlist>();
 
         public static MasterAudio Instance => instance;
+        public static SystemLanguage DynamicLanguage { get; set; } = SystemLanguage.English;
 
         public List<string> BusNames => groupBuses.ConvertAll(b => b.busName);
 

@@ -6,7 +6,7 @@ using Sfs2X.Entities.Data;
 
 namespace StandInServer
 {
-    public sealed class Commands
+    public sealed partial class Commands
     {
         // Requests whose reply the client handles (EventsAgregatorNetwork.eventsResponse): each answers result 0
         // until a handler of its own replaces the entry.
@@ -67,7 +67,19 @@ namespace StandInServer
                 _server.Join(s, _server.GetOrCreateRoom(name, "DEATH_MATCH", true));
                 return null;
             };
+            // The jobs' own answers, one file of this partial class each (stubs/Server/Jobs/).
+            RegisterLobbyItems();
+            RegisterSquadsAndChat();
+            RegisterLobbyServices();
+            RegisterBattle();
+            RegisterTutorialAdminStress();
         }
+
+        partial void RegisterLobbyItems();
+        partial void RegisterSquadsAndChat();
+        partial void RegisterLobbyServices();
+        partial void RegisterBattle();
+        partial void RegisterTutorialAdminStress();
 
         /// <summary>Command name → handler; add or replace entries to give a command its answer.</summary>
         public Dictionary<string, Func<Session, ISFSObject, ISFSObject>> Handlers { get; } =

@@ -24,8 +24,9 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static string[] names { get; } = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
-        internal static int level = 5;
+        // The project's quality levels as its code names them (Defaults.cs QualityPlatform); its QualitySettings asset is not here.
+        public static string[] names { get; } = { "Android", "Android_low", "iOS", "iOS_low", "WebGL", "WebGL_low" };
+        internal static int level;
         public static void SetQualityLevel(int index) => level = Math.Max(0, Math.Min(index, names.Length - 1));
     }
 }

@@ -15,17 +15,20 @@ namespace UnityEngine
         public static string version => "1.0";
         public static int targetFrameRate { get; set; } = -1;
 
-        public static void Quit() { Debug.Log("[Engine] Application.Quit"); EngineLoop.Quit(); }
-        public static void CancelQuit() => EngineLoop.QuitRequested = false;
+        public static void Quit() { Debug.Log("[Engine] Application.Quit"); EngineLoop.RequestQuit(); }
+        public static void CancelQuit() => EngineLoop.CancelQuit();
         public static void OpenURL(string url) => Debug.Log("[Engine] Application.OpenURL " + url);
         public static void ExternalEval(string script) => Debug.Log("[Engine] Application.ExternalEval " + script);
 
+        [System.ThreadStatic] static bool inHandler;
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             var handler = logMessageReceived;
-            if (handler == null) return;
+            if (handler == null || inHandler) return;
+            inHandler = true;
             try { handler(condition, stackTrace, type); }
             catch (System.Exception e) { System.Console.Out.WriteLine("[Exception] in logMessageReceived: " + e.Message); }
+            finally { inHandler = false; }
         }
     }
 }

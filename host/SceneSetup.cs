@@ -1,0 +1,203 @@
+// What each scene file and Resources prefab of the game would hold: the scripts on their objects and the inspector
+// values the code needs. The engine stand-in builds a scene from these when SceneManager loads it and fills the
+// serialized references left null with blank placeholders. Used by Program and by the tests.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using DarkTonic.MasterAudio;
+using Slash.Unity.DataBind.Core.Presentation;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class SceneSetup
+{
+    /// <summary>The entry scene (GameLauncher, VideoManager).</summary>
+    public const string StartScene = "Start";
+    public const string LoadingScene = "Loading";
+    public const string LobbyScene = "Lobby";
+    public const string TutorialScene = "level_tutorial";
+
+    /// <summary>The server address GameLauncher's inspector gives for the Test server type.</summary>
+    public const string ServerIpTest = "127.0.0.1";
+
+    /// <summary>The battle maps the balance's rooms name (staticBalance rooms[].roomId).</summary>
+    public static readonly string[] BattleMaps = { "level_1", "level_2", "level_3", "level_4" };
+
+    /// <summary>The languages offered in the settings (the localisation data holds these).</summary>
+    public static readonly (string code, string name)[] Languages = { ("en", "English"), ("ru", "Русский") };
+
+    /// <summary>Registers every scene and Resources prefab with the engine stand-in. Call after EngineLoop.Reset().</summary>
+    public static void RegisterAll(IEnumerable<string> battleMaps = null)
+    {
+        EngineLoop.RegisterScene(StartScene, BuildStart);
+        EngineLoop.RegisterScene(LoadingScene, BuildLoading);
+        EngineLoop.RegisterScene(LobbyScene, BuildLobby);
+        EngineLoop.RegisterScene(TutorialScene, BuildTutorial);
+        foreach (var map in battleMaps ?? BattleMaps) EngineLoop.RegisterScene(map, BuildBattleMap);
+
+        EngineLoop.RegisterPrefab("CanvasModaleWindow", BuildCanvasModaleWindow);
+        EngineLoop.RegisterPrefab("MasterAudio", BuildMasterAudio);
+    }
+
+    // ---- scenes ----
+
+    /// <summary>"Start": GameLauncher with its inspector values, the loading canvas, VideoManager with its player.</summary>
+    public static void BuildStart()
+    {
+        var launcher = Add<GameLauncher>("GameLauncher");
+        launcher.ServerIpTest = ServerIpTest;
+        launcher.IsShowStartVideo = true;
+        launcher.languageFlags = Languages.Select(l => new LanguageFlagTemplate { languageCode = l.code, languageName = l.name }).ToList();
+        launcher.CanvasLoading = Add<Canvas>("CanvasLoading").GetComponent<RectTransform>();
+
+        var video = Add<VideoManager>("VideoManager");
+        video.EMTMediaPlayer = Add<MediaPlayerCtrl>("VideoPlane", video.transform);
+        video.EMTMediaPlayer.m_bAutoPlay = false;
+    }
+
+    /// <summary>"Loading": LoadingSceneManager, its canvas (LoadingCanvasManager) with the "LoadingScreen" group.</summary>
+    public static void BuildLoading()
+    {
+        var manager = Add<LoadingSceneManager>("LoadingSceneManager");
+        var canvas = Add<LoadingCanvasManager>("LoadingCanvas");
+        canvas.gameObject.AddComponent<Canvas>();
+        var screen = Add<CanvasGroup>("LoadingScreen", canvas.transform);
+        screen.gameObject.AddComponent<FadeLoadingScreen>();
+        manager.LoadingScreenCanvasGroup = screen;
+        manager.LoadingSceneCamera = Add<Camera>("LoadingSceneCamera").gameObject;
+    }
+
+    /// <summary>The lobby windows whose scripts wait, on an inactive object, until the window is shown (their OnEnable needs the lobby started).</summary>
+    public static readonly Type[] LobbyWindows =
+    {
+        typeof(ShopWindowController), typeof(WeaponContextController), typeof(EquipmentContextController),
+        typeof(MyProfileContextController), typeof(SquadContextController), typeof(BattleResultContextController),
+    };
+
+    /// <summary>"Lobby": LobbySceneManager (first, so that it starts before the scripts that read its context), the window canvas
+    /// with the main context, the context controllers (windows inactive), the tutorial and the lobby managers.</summary>
+    public static void BuildLobby()
+    {
+        var manager = Add<LobbySceneManager>("LobbySceneManager");
+        var canvas = Add<Canvas>("CanvasWindowGUI");
+        Holder(canvas.gameObject, typeof(MainContextLobby));
+        manager.CanvasWindowGUI = canvas.gameObject;
+        manager.CanvasGui = canvas;
+        manager.Camera3D = Add<Camera>("Camera3D");
+        manager.CameraGUI = Add<Camera>("CameraGUI");
+
+        foreach (var type in new[]
+                 {
+                     typeof(MainContextController), typeof(SettingsContextController), typeof(StatisticPlayerContextController),
+                     typeof(InBattleContextController), typeof(StatitsticAnotherPlayerContextController), typeof(ViewSquadContextController),
+                     typeof(VipContextController), typeof(DownPanelController), typeof(StoryController), typeof(ProgressIndicator),
+                 })
+            Add(type, type.Name, canvas.transform);
+        foreach (var type in LobbyWindows) Add(type, type.Name, canvas.transform).gameObject.SetActive(false);
+
+        var sprites = Add<SpritesLobbyContainer>("SpritesLobbyContainer");
+        foreach (var field in typeof(SpritesLobbyContainer).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
+            field.SetValue(sprites, new List<Sprite> { new Sprite { name = field.Name } });
+
+        foreach (var type in new[] { typeof(LobbyAnimationsManager), typeof(AdvertisementManager), typeof(NotificationsManager) })
+            Add(type, type.Name);
+
+        var tutorialCanvas = Add<Canvas>("CanvasTutorial");
+        Holder(tutorialCanvas.gameObject, typeof(TutorialUIContext));
+        Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
+    }
+
+    /// <summary>"level_tutorial": the shooting range with TutorialSceneManager.</summary>
+    public static void BuildTutorial()
+    {
+        var canvas = Add<Canvas>("CanvasTutorial");
+        Holder(canvas.gameObject, typeof(TutorialUIContext));
+        var manager = Add<TutorialSceneManager>("TutorialSceneManager");
+        manager.gameObject.AddComponent<HeadshotHUDManager>();
+        manager.CanvasTitorial = canvas.gameObject;
+    }
+
+    /// <summary>A battle map: BattleSceneManager and its managers, the GUI canvas with the battle context, spawn points.</summary>
+    public static void BuildBattleMap()
+    {
+        var canvas = Add<Canvas>("CanvasGUI");
+        Holder(canvas.gameObject, typeof(BattleSceneMainContext));
+
+        var manager = Add<BattleSceneManager>("BattleSceneManager");
+        manager.gameObject.AddComponent<MobsManager>();
+        manager.gameObject.AddComponent<GrenadeManager>();
+        manager.gameObject.AddComponent<BattleSceneUtils>();
+        manager.CanvasGUI = canvas.gameObject;
+        foreach (var type in new[] { typeof(SceneSettings), typeof(SpawnPointsManager), typeof(NightVisionManager), typeof(ChangePositionManager), typeof(BattleSoundManager) })
+            Add(type, type.Name);
+        new GameObject("SpawnPoints");
+        new GameObject("HitBoxGameObject");
+    }
+
+    // ---- Resources prefabs ----
+
+    /// <summary>"CanvasModaleWindow": ModaleWindowsController and, for each window type, the window prefab with its Msg script.</summary>
+    public static GameObject BuildCanvasModaleWindow()
+    {
+        var root = new GameObject("CanvasModaleWindow");
+        root.AddComponent<Canvas>();
+        var controller = root.AddComponent<ModaleWindowsController>();
+        controller.ImageBack = Add<Image>("ImageBack", root.transform).gameObject;
+        // The window prefabs: kept inactive beside the controller, so that only the copies it opens run.
+        var windows = new GameObject("Windows").transform;
+        windows.SetParent(root.transform);
+        windows.gameObject.SetActive(false);
+        foreach (var field in typeof(ModaleWindowsController).GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => f.FieldType == typeof(GameObject)))
+        {
+            var script = WindowScript(field.Name);
+            if (script == null) continue;
+            var window = new GameObject(field.Name);
+            window.transform.SetParent(windows);
+            window.AddComponent(script);
+            field.SetValue(controller, window);
+        }
+        return root;
+    }
+
+    static readonly Dictionary<string, string> WindowScriptNames = new Dictionary<string, string>
+    {
+        { "InfoSystem", "MsgInfo" }, { "InfoFrontLoadingScreenSystem", "MsgInfoFrontLoadingScreen" }, { "AbilityUnlock", "MsgAilityUnlock" },
+        { "SetplayerName", "MsgSetPlayerName" }, { "YouKikedFromSquad", "MsgYouKickedFromSquad" },
+    };
+
+    static Type WindowScript(string field)
+    {
+        var name = WindowScriptNames.TryGetValue(field, out var n) ? n : "Msg" + field;
+        return typeof(ModaleWindowsController).Assembly.GetType(name);
+    }
+
+    /// <summary>"MasterAudio": the audio manager with the lobby's playlist controller.</summary>
+    public static GameObject BuildMasterAudio()
+    {
+        var root = new GameObject("MasterAudio");
+        var audio = root.AddComponent<MasterAudio>();
+        audio.musicPlaylists.Add(new MasterAudio.Playlist { playlistName = "Lobby" });
+        var playlist = Add<PlaylistController>("LobbyPlaylistController", root.transform);
+        playlist.startPlaylistName = "Lobby";
+        return root;
+    }
+
+    // ---- helpers ----
+
+    static T Add<T>(string name, Transform parent = null) where T : Component => (T)Add(typeof(T), name, parent);
+
+    static Component Add(Type type, string name, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
+    }
+
+    static ContextHolder Holder(GameObject go, Type contextType)
+    {
+        var holder = go.AddComponent<ContextHolder>();
+        holder.ContextType = contextType;
+        return holder;
+    }
+}

@@ -6,6 +6,7 @@ namespace Sfs2X.Entities.Data
     public interface ISFSArray : IEnumerable
     {
         int Size();
+        int Count { get; }
         object GetElementAt(int index);
         ISFSObject GetSFSObject(int index);
         void AddSFSObject(ISFSObject val);

@@ -13,6 +13,7 @@ namespace Sfs2X.Entities.Data
         public static SFSArray NewInstance() => new SFSArray();
 
         public int Size() => _data.Count;
+        public int Count => _data.Count;
         public object GetElementAt(int index) => _data[index].Data;
         public ISFSObject GetSFSObject(int index) => _data[index].Data as ISFSObject;
 

@@ -136,8 +136,9 @@ namespace Sfs2X
 
         public void Disconnect()
         {
-            if (!_connected) return;
+            // A connection still being made is dropped when it completes.
             Interlocked.Increment(ref _generation);
+            if (!_connected) return;
             _connected = false;
             StopLagMonitor();
             try { _tcp?.Close(); } catch (Exception) { }

@@ -11,7 +11,9 @@ using UnityEngine.Networking;
 /// Texts of the game in the chosen language. Each language is one JSON object of key → text, fetched from
 /// the localisation folder the router names ("&lt;localizationURL&gt;&lt;langCode&gt;.json") and handed to
 /// SmartLocalization's LanguageManager, which raises OnChangeLanguage for the screens. When no address is
-/// known yet (the admin scene) or the download fails, the copy shipped in Resources/Localization is used.
+/// known yet (the admin scene) the copy shipped in Resources/Localization is used; when the download fails, the
+/// texts last downloaded (kept in PlayerPrefs, their folder URL as version in Prefs "&lt;code&gt;_version"), else
+/// the shipped copy.
 /// A key the loaded language has no text for reads as the key itself.
 /// </summary>
 public static class Localization
@@ -80,11 +82,23 @@ public static class Localization
             return;
         }
 
-        LanguageManager.Instance.StartCoroutine(LoadRoutine(code, url + code + ".json", onComplete));
+        // The texts last downloaded from this same folder are reused unless a fresh load is asked for.
+        if (!isLoadFromServer && Prefs.GetLocalizationVersion(code) == url && LoadCached(code))
+        {
+            if (onComplete != null) onComplete();
+            return;
+        }
+
+        LanguageManager.Instance.StartCoroutine(LoadRoutine(code, url, onComplete));
     }
 
-    private static IEnumerator LoadRoutine(string code, string url, Action onComplete)
+    /// <summary>
+    /// Downloads "&lt;folder&gt;&lt;code&gt;.json". On success the texts are shown and kept in PlayerPrefs with the
+    /// folder as their version (Prefs "&lt;code&gt;_version"); on failure the kept copy, else the shipped one, is used.
+    /// </summary>
+    private static IEnumerator LoadRoutine(string code, string folderUrl, Action onComplete)
     {
+        string url = folderUrl + code + ".json";
         Debug.LogFormat("Localization. Loading {0}", url);
         using (UnityWebRequest request = UnityWebRequest.Get(url))
         {
@@ -103,14 +117,35 @@ public static class Localization
             if (texts != null)
             {
                 Apply(code, texts);
+                PlayerPrefs.SetString(CachedTextsKey(code), request.downloadHandler.text);
+                Prefs.SetLocalizationVersion(folderUrl, code);
             }
-            else
+            else if (!LoadCached(code))
             {
                 LoadLocal(code);
             }
         }
 
         if (onComplete != null) onComplete();
+    }
+
+    private static string CachedTextsKey(string code)
+    {
+        return code + "_texts";
+    }
+
+    /// <summary>The texts last downloaded for the language, kept in PlayerPrefs; false when none are kept.</summary>
+    private static bool LoadCached(string code)
+    {
+        string json = PlayerPrefs.GetString(CachedTextsKey(code), string.Empty);
+        Dictionary<string, string> texts = string.IsNullOrEmpty(json) ? null : Parse(json, "PlayerPrefs " + CachedTextsKey(code));
+        if (texts == null)
+        {
+            return false;
+        }
+
+        Apply(code, texts);
+        return true;
     }
 
     /// <summary>The copy of a language shipped in Resources/Localization; without one, the texts stay as they are.</summary>

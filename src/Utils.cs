@@ -127,10 +127,15 @@ public static class Utils
         return Mathf.Approximately(a, b);
     }
 
-    /// <summary>An angle brought into (-360, 360) and clamped to [min, max].</summary>
+    /// <summary>
+    /// An angle brought into (-180, 180] and clamped to [min, max], so an euler angle of 350 counts as -10:
+    /// ClampAngle(350, -45, 45) gives -10, ClampAngle(300, -45, 45) gives -45.
+    /// </summary>
     public static float ClampAngle(float angle, float min, float max)
     {
         angle %= 360f;
+        if (angle > 180f) angle -= 360f;
+        else if (angle <= -180f) angle += 360f;
         return Mathf.Clamp(angle, min, max);
     }
 
@@ -647,7 +652,8 @@ public static class Utils
     public static bool IsUnlockTickets()
     {
         var environment = GameEnvironment.Instance;
-        var battle = environment.StaticData != null ? environment.StaticData.GetSettings().battle : null;
+        var settings = environment.StaticData != null ? environment.StaticData.GetSettings() : null;
+        var battle = settings != null ? settings.battle : null;
         if (battle == null || environment.Player == null) return false;
         int unlockLevel = Math.Min(battle.positionUnlockLevel, Math.Min(battle.nightVisionUnlockLevel, battle.grenadeUnlockLevel));
         return environment.Player.GetCurrentRankLevel() >= unlockLevel;
@@ -687,12 +693,15 @@ public static class Utils
 
     #region Scene objects, layout and textures
 
-    /// <summary>Logs an error naming the missing reference when a required scene object is not set.</summary>
-    public static void CheckNullObjects(UnityEngine.Object obj, string name)
+    /// <summary>
+    /// Logs an error when an object a script needs was not found; <paramref name="ownerName"/> is the name
+    /// of the object whose script looked it up.
+    /// </summary>
+    public static void CheckNullObjects(UnityEngine.Object obj, string ownerName)
     {
         if (obj == null)
         {
-            Debug.LogErrorFormat("Object {0} is null. Check the scene references.", name);
+            Debug.LogErrorFormat("{0}: a required object is missing. Check the scene.", ownerName);
         }
     }
 

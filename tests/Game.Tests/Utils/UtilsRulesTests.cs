@@ -66,6 +66,7 @@ namespace Game.Tests.Utils
             Assert.Equal("TK_NO_SUCH_KEY", Localization.CheckKey("TK_NO_SUCH_KEY"));
             Assert.False(Localization.IsKeyExist("TK_NO_SUCH_KEY"));
             Assert.Equal("en", Localization.GetCurrentLangCode());
+            Assert.Equal($"http://127.0.0.1:{port}/localization/4.2/", Prefs.GetLocalizationVersion("en"));
             EngineLoop.FrameSleepMs = 0;
             EngineLoop.Reset();
         }

@@ -49,7 +49,9 @@ namespace UnityEngine
         /// <summary>Destroys every object (DontDestroyOnLoad ones too) and clears scenes, prefabs, coroutines, invokes, time and the quit flag. PlayerPrefs, DeltaTime and FrameSleepMs are kept.</summary>
         public static void Reset()
         {
-            foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
+            // OnDestroy handlers may create objects again (a singleton asked for while tearing down): those go too.
+            for (int pass = 0; pass < 8 && objects.Any(g => !g.destroyed); pass++)
+                foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingLoads.Clear();
             scenes.Clear(); prefabs.Clear(); Resources.Forget(null);
             deferDepth = assetDepth = 0; activeScene = ""; loadingScene = null; QuitRequested = quitPending = false;

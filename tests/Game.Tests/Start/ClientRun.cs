@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using StandInServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Game.Tests.Start
+{
+    /// <summary>
+    /// One run of the client as the host starts it: the server stand-in in-process on free loopback ports, http_proxy
+    /// pointed at its web part, PlayerPrefs in a temp file, the scenes of SceneSetup, "Start" loaded. Dispose resets
+    /// the engine, stops the server and restores the environment. Tests of the jobs start from <see cref="ToLobby"/>.
+    /// </summary>
+    public sealed class ClientRun : IDisposable
+    {
+        public const int FrameLimit = 3000;
+
+        private readonly string _oldProxy = Environment.GetEnvironmentVariable("http_proxy");
+        private readonly string _prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+        private bool _lobbyStarted;
+
+        public GameServer Server { get; }
+
+        /// <summary>True once LobbySceneManager.Start has announced the lobby (GameEnvironment.ActionStartLobby).</summary>
+        public bool LobbyStarted => _lobbyStarted;
+
+        /// <summary>Starts the server stand-in (its data from <paramref name="dataDir"/>, default the build's data/) and loads "Start".</summary>
+        public ClientRun(string dataDir = null, string playerFile = null)
+        {
+            EngineLoop.Reset();
+            EngineLoop.FrameSleepMs = 5;
+            EngineLoop.PlayerPrefsPath = _prefsFile;
+            Server = GameServer.Start(0, 0, dataDir);
+            if (playerFile != null) Server.PlayerFile = playerFile;
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.WebPort);
+            SceneSetup.RegisterAll();
+            SceneManager.LoadScene(SceneSetup.StartScene);
+        }
+
+        /// <summary>Runs frames until the lobby has started; false if it did not within <paramref name="maxFrames"/>.</summary>
+        public bool ToLobby(int maxFrames = FrameLimit)
+        {
+            _lobbyStarted = false;
+            if (!EngineLoop.RunUntil(() => GameEnvironment.HasInstance, maxFrames)) return false;
+            GameEnvironment.Instance.ActionStartLobby += () => _lobbyStarted = true;
+            return EngineLoop.RunUntil(() => _lobbyStarted, maxFrames);
+        }
+
+        public bool RunUntil(Func<bool> condition, int maxFrames = FrameLimit) => EngineLoop.RunUntil(condition, maxFrames);
+
+        public void Dispose()
+        {
+            EngineLoop.Reset();
+            Server.Dispose();
+            Environment.SetEnvironmentVariable("http_proxy", _oldProxy);
+            EngineLoop.PlayerPrefsPath = null;
+            File.Delete(_prefsFile);
+        }
+    }
+}

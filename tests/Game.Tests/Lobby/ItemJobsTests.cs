@@ -1,0 +1,181 @@
+using System.Linq;
+using Sfs2X.Entities.Data;
+using Xunit;
+using static Game.Tests.Lobby.LobbyStart;
+
+namespace Game.Tests.Lobby
+{
+    // The lobby's item jobs (program-flow.md section 3, rows 3 to 12), each from its UI entry point in the Lobby the
+    // host builds, against the server stand-in; asserts on the client's own model and the player's record.
+    [Collection("Engine")]
+    public class ItemJobsTests
+    {
+        static LobbySceneManager Scene => LobbySceneManager.Instance;
+        static WeaponLobbyModel Weapons => Env.LobbyModel.WeaponLobbyModel;
+        static ArmorLobbyModel Armors => Env.LobbyModel.ArmorLobbyModel;
+
+        static bool OwnsWeapon(string id) => Me.weapon.Exists(w => w.weaponId == id);
+        static string[] Upgrades(SFSObject record, string list, string key, string id) =>
+            record.GetSFSArray(list).Cast<ISFSObject>().First(o => o.GetUtfString(key) == id).GetSFSArray("upgrades").Cast<object>().Select(o => (string)o).ToArray();
+
+        [Fact]
+        public void ChoosingAnOwnedWeaponEquipsIt()
+        {
+            using var lobby = new LobbyStart();
+            Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_svd"));
+
+            Assert.True(RunUntil(() => lobby.Record.GetUtfString("weaponActive") == "weapon_svd"));
+            Assert.Equal("weapon_svd", Me.weaponActive);
+        }
+
+        [Fact]
+        public void BuyingAWeaponAddsItAndTakesItsPrice()
+        {
+            using var lobby = new LobbyStart();
+            Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
+            Scene.WeaponContextController.PressButtonBuy();
+
+            Assert.True(RunUntil(() => OwnsWeapon("weapon_ak") && lobby.Record.GetUtfString("weaponActive") == "weapon_ak"));
+            Assert.Equal(3500, Me.resource_money);
+            Assert.Equal(3500, lobby.Record.GetInt("resource_money"));
+            Assert.Equal(3, lobby.Record.GetSFSArray("weapon").Size());
+        }
+
+        [Fact]
+        public void AWeaponThePlayerCannotPayForIsNotBought()
+        {
+            using var lobby = new LobbyStart(p => p.PutInt("resource_money", 100));
+            Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
+            Scene.WeaponContextController.PressButtonBuy();
+            RunUntil(() => false, 60);
+
+            Assert.False(OwnsWeapon("weapon_ak"));
+            Assert.Equal(100, Me.resource_money);
+            Assert.Equal(2, lobby.Record.GetSFSArray("weapon").Size());
+        }
+
+        [Fact]
+        public void AWeaponTheServerRefusesStaysUnowned()
+        {
+            using var lobby = new LobbyStart();
+            lobby.Record.PutInt("resource_money", 0); // spent elsewhere: the server answers BUY_WEAPON_NOT_ENOUGH_MONEY
+            Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
+            Scene.WeaponContextController.PressButtonBuy();
+
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
+            Assert.False(OwnsWeapon("weapon_ak"));
+            Assert.Equal(2, lobby.Record.GetSFSArray("weapon").Size());
+        }
+
+        [Fact]
+        public void AWeaponUpgradeStartsIsForcedForGoldAndFinishes()
+        {
+            using var lobby = new LobbyStart();
+            var upgrades = Weapons.WeaponUpgradesModel;
+            upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2");
+            Assert.True(RunUntil(() => upgrades.UpgradeWeaponIsOn() && lobby.Record.GetUtfString("weaponUpgrade") == "weapon_m16_damage_2"));
+            Assert.Equal(4600, Me.resource_money);
+
+            upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2"); // forced: 120 s left at 30 s a gold
+            Assert.True(RunUntil(() => Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16").Contains("weapon_m16_damage_2")));
+            Assert.Equal(116, Me.resource_real);
+            Assert.Equal(116, lobby.Record.GetInt("resource_real"));
+            Assert.Contains("weapon_m16_damage_2", Me.weapon.Find(w => w.weaponId == "weapon_m16").upgrades);
+
+            upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
+            Assert.True(RunUntil(() => lobby.Record.GetUtfString("weaponUpgrade") == "weapon_m16_recoil_1"));
+            // Its minute runs out on both sides.
+            lobby.Record.PutLong("weaponUpgradeTime", StandInServer.GameServer.NowMs / 1000 - 1);
+            Me.SetWeaponUpgradeTime(Env.Timers.GetServerTimeSeconds() + 1);
+            Assert.True(RunUntil(() => upgrades.UpgradeWeaponIsFinish(), 300));
+            upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
+
+            Assert.True(RunUntil(() => Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16").Contains("weapon_m16_recoil_1")));
+            Assert.Contains("weapon_m16_recoil_1", Me.weapon.Find(w => w.weaponId == "weapon_m16").upgrades);
+            Assert.Equal(string.Empty, lobby.Record.GetUtfString("weaponUpgrade"));
+        }
+
+        [Fact]
+        public void BuyingArmourEquipsIt()
+        {
+            using var lobby = new LobbyStart();
+            Scene.EquipmentContextController.GoToChooseArmory(Env.StaticData.GetArmorDataFromID("armory_military_tier2"));
+            Scene.EquipmentContextController.PressButtonBuy();
+
+            Assert.True(RunUntil(() => lobby.Record.GetUtfString("armoryActive") == "armory_military_tier2"));
+            Assert.Equal("armory_military_tier2", Me.armoryActive);
+            Assert.Equal("armory_military_tier2", Armors.GetActiveArmor().idArmor);
+            Assert.Equal(3000, Me.resource_money);
+            Assert.Equal(3000, lobby.Record.GetInt("resource_money"));
+        }
+
+        [Fact]
+        public void AnArmourUpgradeStartsAndIsForced()
+        {
+            using var lobby = new LobbyStart();
+            var upgrades = Armors.ArmorUpgradesModel;
+            upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1");
+            Assert.True(RunUntil(() => lobby.Record.GetUtfString("armoryUpgrade") == "armory_military_tier1_health_1"));
+            Assert.Equal(4850, Me.resource_money);
+
+            upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1");
+            Assert.True(RunUntil(() => Upgrades(lobby.Record, "armory", "armorId", "armory_military_tier1").Contains("armory_military_tier1_health_1")));
+            Assert.Contains("armory_military_tier1_health_1", Me.armory.Find(a => a.armorId == "armory_military_tier1").upgrades);
+            Assert.Equal(118, Me.resource_real);
+        }
+
+        [Fact]
+        public void CamouflageIsBoughtForTheActiveWeaponAndArmour()
+        {
+            using var lobby = new LobbyStart();
+            Scene.WeaponContextController.PressButtonBuyCam("weapon_cam_1");
+            Scene.EquipmentContextController.PressButtonBuyCam("armor_cam_1");
+
+            Assert.True(RunUntil(() => lobby.Record.GetSFSArray("camouflagesUsed").Size() == 2));
+            Assert.Equal("weapon_cam_1", Me.weapon.Find(w => w.weaponId == "weapon_m16").paint);
+            Assert.Equal("armor_cam_1", Me.armory.Find(a => a.armorId == "armory_military_tier1").paint);
+            Assert.Equal(4400, Me.resource_money);
+            Assert.Equal(4400, lobby.Record.GetInt("resource_money"));
+        }
+
+        [Fact]
+        public void AnAvatarIsBoughtThenSet()
+        {
+            using var lobby = new LobbyStart();
+            Env.MainContext.ShopContextLobby.ItemsMoneyAvatars.First(a => a.ID == "avatar_2").BuyAvatar();
+
+            Assert.True(RunUntil(() => lobby.Record.GetUtfString("avatar") == "avatar_2"));
+            Assert.Equal("avatar_2", Me.avatar);
+            Assert.True(Me.IsAvailableAvatar("avatar_2"));
+            Assert.Equal(4500, Me.resource_money);
+        }
+
+        [Fact]
+        public void TheNicknameChangesForGoldAndAnInvalidOneIsRefused()
+        {
+            using var lobby = new LobbyStart();
+            var statistic = Scene.StatisticPlayerContextController;
+            statistic.InputFieldName.text = "a<b";
+            statistic.ButtonChangeName();
+            statistic.InputFieldName.text = "Hunter";
+            statistic.ButtonChangeName();
+
+            Assert.True(RunUntil(() => Me.name == "Hunter"));
+            Assert.Equal("Hunter", lobby.Record.GetUtfString("name"));
+            Assert.Equal(70, Me.resource_real);
+            Assert.Equal(70, lobby.Record.GetInt("resource_real"));
+        }
+
+        [Fact]
+        public void TheBannerIsKeptAndAnUnknownOneRefused()
+        {
+            using var lobby = new LobbyStart();
+            Env.Player.UpdateBanner("emblem_2");
+            Assert.True(RunUntil(() => lobby.Record.GetUtfString("banner") == "emblem_2"));
+
+            Env.Player.UpdateBanner("no_such_emblem");
+            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
+            Assert.Equal("emblem_2", lobby.Record.GetUtfString("banner"));
+        }
+    }
+}

@@ -1,9 +1,7 @@
-// Stand-in for UnityEngine.Application, RuntimePlatform and SystemLanguage: a headless desktop player; Quit ends EngineLoop.Run, OpenURL/ExternalEval are logged.
+// Stand-in for UnityEngine.Application, RuntimePlatform: a headless desktop player; Quit ends EngineLoop.Run, OpenURL/ExternalEval are logged.
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-
-    public enum SystemLanguage { English = 10, Russian = 30, Unknown = 42 }
 
     public static class Application
     {

@@ -45,6 +45,9 @@ namespace StandInServer
 
         public Commands Commands { get; }
 
+        /// <summary>The connected clients (read under Sync).</summary>
+        public IReadOnlyList<Session> Sessions => _sessions;
+
         /// <summary>The staticBalance push, from DataDir/staticBalance.json.</summary>
         public SFSObject StaticBalance { get; }
 

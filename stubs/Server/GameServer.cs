@@ -200,6 +200,10 @@ namespace StandInServer
             return _players[login] = new PlayerRecord(login, data);
         }
 
+        /// <summary>Every player record the server holds, and whether one is logged in now.</summary>
+        public IEnumerable<PlayerRecord> Players => _players.Values;
+        public bool IsOnline(PlayerRecord p) => _sessions.Any(s => s.LoggedIn && s.Player == p);
+
         public static long NowMs => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
         // ---- rooms ----

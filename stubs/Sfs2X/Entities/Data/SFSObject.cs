@@ -30,7 +30,7 @@ namespace Sfs2X.Entities.Data
         private object Value(string key) => GetData(key)?.Data;
 
         // Numbers are read whatever numeric type they were put with; an absent key reads as 0/false/null.
-        public bool GetBool(string key) => Value(key) is bool b ? b : Value(key) != null && Convert.ToBoolean(Value(key));
+        public bool GetBool(string key) => Value(key) is object v && Convert.ToBoolean(v);
         public int GetInt(string key) => Value(key) == null ? 0 : Convert.ToInt32(Value(key));
         public long GetLong(string key) => Value(key) == null ? 0L : Convert.ToInt64(Value(key));
         public float GetFloat(string key) => Value(key) == null ? 0f : Convert.ToSingle(Value(key));

@@ -42,7 +42,7 @@ public static class SceneSetup
 
     // ---- scenes ----
 
-    /// <summary>"Start": GameLauncher with its inspector values, the loading canvas, VideoManager with its player.</summary>
+    /// <summary>"Start": GameLauncher with its inspector values, the loading canvas, NetController (the run goes through the server), VideoManager with its player.</summary>
     public static void BuildStart()
     {
         var launcher = Add<GameLauncher>("GameLauncher");
@@ -50,6 +50,8 @@ public static class SceneSetup
         launcher.IsShowStartVideo = true;
         launcher.languageFlags = Languages.Select(l => new LanguageFlagTemplate { languageCode = l.code, languageName = l.name }).ToList();
         launcher.CanvasLoading = Add<Canvas>("CanvasLoading").GetComponent<RectTransform>();
+
+        Add<NetController>("NetController");
 
         var video = Add<VideoManager>("VideoManager");
         video.EMTMediaPlayer = Add<MediaPlayerCtrl>("VideoPlane", video.transform);
@@ -108,31 +110,75 @@ public static class SceneSetup
         Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
     }
 
-    /// <summary>"level_tutorial": the shooting range with TutorialSceneManager.</summary>
+    /// <summary>"level_tutorial": the shooting range with TutorialSceneManager (HeadshotHUDManager beside it), its canvas, the weapons (an automatic, then a rifle of the balance), the targets (each with its Light) and the player.</summary>
     public static void BuildTutorial()
     {
-        var canvas = Add<Canvas>("CanvasTutorial");
-        Holder(canvas.gameObject, typeof(TutorialUIContext));
         var manager = Add<TutorialSceneManager>("TutorialSceneManager");
         manager.gameObject.AddComponent<HeadshotHUDManager>();
+        var canvas = Add<Canvas>("CanvasTutorial");
+        Holder(canvas.gameObject, typeof(TutorialUIContext));
         manager.CanvasTitorial = canvas.gameObject;
+        manager.FirstWeaponType = WeaponType.weapon_m16;
+        manager.SecondWeaponType = WeaponType.weapon_svd;
+        manager.TargetsList = new List<GameObject>();
+        for (int i = 1; i <= TutorialTargets; i++)
+        {
+            var target = Add<PlayersDataBattle>("Target_" + i).gameObject;
+            Add<Light>("Light", target.transform);
+            manager.TargetsList.Add(target);
+        }
+        Add<SceneSettings>("SceneSettings");
+        manager.PlayerPrefabController = BuildPlayer();
     }
 
-    /// <summary>A battle map: BattleSceneManager and its managers, the GUI canvas with the battle context, spawn points.</summary>
+    /// <summary>The shooting range's targets (the tutorial shows the first, then two at once, then the fourth).</summary>
+    public const int TutorialTargets = 4;
+
+    /// <summary>A battle map: BattleSceneManager (MobsManager, GrenadeManager and BattleSceneUtils beside it), the GUI canvas with the
+    /// battle context, the map's managers and settings, the player, the "SpawnPoints" and "HitBoxGameObject" roots MobsManager finds.</summary>
     public static void BuildBattleMap()
     {
-        var canvas = Add<Canvas>("CanvasGUI");
-        Holder(canvas.gameObject, typeof(BattleSceneMainContext));
-
         var manager = Add<BattleSceneManager>("BattleSceneManager");
         manager.gameObject.AddComponent<MobsManager>();
         manager.gameObject.AddComponent<GrenadeManager>();
         manager.gameObject.AddComponent<BattleSceneUtils>();
+        var canvas = Add<Canvas>("CanvasGUI");
+        Holder(canvas.gameObject, typeof(BattleSceneMainContext));
         manager.CanvasGUI = canvas.gameObject;
         foreach (var type in new[] { typeof(SceneSettings), typeof(SpawnPointsManager), typeof(NightVisionManager), typeof(ChangePositionManager), typeof(BattleSoundManager) })
             Add(type, type.Name);
+        BuildPlayer();
         new GameObject("SpawnPoints");
         new GameObject("HitBoxGameObject");
+    }
+
+    /// <summary>The player prefab as a scene holds it: PlayerPrefabController with its controllers, the FPS camera (with its animator)
+    /// and a gun for each weapon type, each with its WeaponData and the point the loaded model hangs on.</summary>
+    public static PlayerPrefabController BuildPlayer()
+    {
+        var player = new GameObject("Player");
+        var controller = player.AddComponent<PlayerPrefabController>();
+        controller.FPSPlayerController = player.AddComponent<FPSPlayerController>();
+        controller.ShootingController = player.AddComponent<ShootingController>();
+        controller.ZoomController = player.AddComponent<ZoomController>();
+        controller.DragRecognizer = player.AddComponent<DragRecognizer>();
+        controller.PlayersDataBattle = player.AddComponent<PlayersDataBattle>();
+        controller.GunSound = player.AddComponent<GunSound>();
+        controller.FPSCamera = Add<Camera>("FPSCamera", player.transform);
+        controller.FPSCamera.gameObject.AddComponent<Animator>();
+        controller.GunList = new List<Gun>();
+        foreach (WeaponType type in Enum.GetValues(typeof(WeaponType)))
+        {
+            if (type == WeaponType.None) continue;
+            var gun = Add<Gun>(type.ToString(), controller.FPSCamera.transform);
+            gun.TypeWeapon = type;
+            gun.WeaponData = gun.gameObject.AddComponent<WeaponData>();
+            gun.WeaponData.WeaponType = type;
+            gun.WeaponData.WeaponPointRoot = new GameObject("WeaponPointRoot").transform;
+            gun.WeaponData.WeaponPointRoot.SetParent(gun.transform, false);
+            controller.GunList.Add(gun);
+        }
+        return controller;
     }
 
     // ---- Resources prefabs ----

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources: registered prefabs first, then files under <output>/Resources: <path>.asset.json → ScriptableObject, .txt/.bytes/.json → TextAsset.
+// Stand-in for UnityEngine.Resources: registered prefabs first, then files under <output>/Resources: <path>.asset.json → ScriptableObject ("script") or another asset type ("type"), .txt/.bytes/.json → TextAsset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,7 +53,7 @@ namespace UnityEngine
             else
             {
                 var file = Path.Combine(Root, path);
-                if (File.Exists(file + ".asset.json")) asset = ScriptableObject.FromJson(File.ReadAllText(file + ".asset.json"));
+                if (File.Exists(file + ".asset.json")) asset = AssetFromJson(File.ReadAllText(file + ".asset.json"));
                 else
                     foreach (var ext in TextExtensions)
                         if (File.Exists(file + ext)) { asset = new TextAsset(File.ReadAllBytes(file + ext)); break; }
@@ -61,6 +61,24 @@ namespace UnityEngine
             if (asset == null) return null;
             asset.name = Path.GetFileName(path);
             return cache[path] = asset;
+        }
+
+        // {"script": "<ScriptableObject class>", ...} or {"type": "<Object type>", ...} (an animator controller, a render
+        // texture, ...): the asset, its serialized fields filled from the other keys.
+        static Object AssetFromJson(string json)
+        {
+            var values = JObject.Parse(json);
+            if (values["script"] != null) return ScriptableObject.FromJson(json);
+            var type = AssetJson.FindType((string)values["type"] ?? "", typeof(Object));
+            if (type == null || type.IsAbstract || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject))
+            {
+                Debug.LogError("Resources asset names a type the stand-in cannot make: " + values["type"]);
+                return null;
+            }
+            values.Remove("type");
+            var asset = (Object)Activator.CreateInstance(type, true);
+            AssetJson.Populate(asset, values, Load);
+            return asset;
         }
     }
 

@@ -45,6 +45,9 @@ namespace StandInServer
 
         public Commands Commands { get; }
 
+        /// <summary>The connected clients (read under Sync).</summary>
+        public IReadOnlyList<Session> Sessions => _sessions;
+
         /// <summary>The staticBalance push, from DataDir/staticBalance.json.</summary>
         public SFSObject StaticBalance { get; }
 
@@ -199,6 +202,10 @@ namespace StandInServer
             if (data.GetLong("createdAt") == 0) data.PutLong("createdAt", NowMs);
             return _players[login] = new PlayerRecord(login, data);
         }
+
+        /// <summary>Every player record the server holds, and whether one is logged in now.</summary>
+        public IEnumerable<PlayerRecord> Players => _players.Values;
+        public bool IsOnline(PlayerRecord p) => _sessions.Any(s => s.LoggedIn && s.Player == p);
 
         public static long NowMs => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Application, RuntimePlatform: a headless desktop player; Quit ends EngineLoop.Run, OpenURL/ExternalEval are logged.
+// Stand-in for UnityEngine.Application and RuntimePlatform: a headless desktop player; Quit ends EngineLoop.Run, OpenURL/ExternalEval are logged.
 namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }

@@ -44,6 +44,13 @@ namespace Game.Tests.Network
                 Assert.Equal((int)weapon["moneyPrice"], env.StaticData.GetWeaponDataFromID((string)weapon["id"]).moneyPrice);
                 Assert.Equal("Lobby", LoadingScene.NewLoadedScene);
                 Assert.True(SFSX2Manager.Instance.IsLobbyRoomActive());
+
+                // Back from a battle room to the lobby, the data is complete already: the lobby loads again.
+                LoadingScene.NewLoadedScene = null;
+                env.NetProvider.CreateBattleRoom("level_1");
+                Assert.True(EngineLoop.RunUntil(() => SFSX2Manager.Instance.IsInBattleRoom(), 3000));
+                env.NetProvider.LeaveEvent();
+                Assert.True(EngineLoop.RunUntil(() => LoadingScene.NewLoadedScene == "Lobby", 3000));
                 EngineLoop.Reset();
             }
         }

@@ -38,6 +38,7 @@ public static class SceneSetup
 
         EngineLoop.RegisterPrefab("CanvasModaleWindow", BuildCanvasModaleWindow);
         EngineLoop.RegisterPrefab("MasterAudio", BuildMasterAudio);
+        ToolScenesSetup.RegisterAll();
     }
 
     // ---- scenes ----

@@ -565,6 +565,7 @@ public class GameEnvironment : MonoBehaviourSingleton<GameEnvironment> {
 
          this.Player.LoadDataComplete();
          this.OfferModel.LoadDataComplete();
+         CheckSendAttribution();
 
          if (!string.IsNullOrEmpty(this.Player.GetData().squadJoinRequest[0].id))
          {

@@ -119,7 +119,7 @@ public class TutorialSceneManager : MonoBehaviour {
         // shown" in showMobId.
         if (TargetsList.Count > 0) {
             for (int i = 0; i < TargetsList.Count; i++) {
-                PlayersDataBattle data = TargetsList[i].GetComponentInChildren<PlayersDataBattle>();
+                PlayersDataBattle data = TargetsList[i].GetComponentInChildren<PlayersDataBattle>(true);
                 data.name = Localization.CheckKey("TK_ENEMYTUTORIAL_NAME");
                 data.hp = 100;
                 data.id = i + 1;

@@ -40,6 +40,9 @@ namespace StandInServer
         /// <summary>Logins the server refuses (a banned user).</summary>
         public ISet<string> BannedUsers { get; } = new HashSet<string>();
 
+        /// <summary>Admin logins and their passwords: such a login must give its password and is joined to room "Admin".</summary>
+        public IDictionary<string, string> Admins { get; } = new Dictionary<string, string>();
+
         /// <summary>The data file (in DataDir) a user's record starts from on the first login.</summary>
         public string PlayerFile { get; set; } = "player.json";
 
@@ -166,18 +169,29 @@ namespace StandInServer
                 LoginError(s, 4, "User is banned: " + user);
                 return;
             }
+            bool admin = Admins.TryGetValue(user, out string adminPass);
+            if (admin && adminPass != pass)
+            {
+                LoginError(s, 2, "Wrong password for " + user);
+                return;
+            }
             foreach (var old in _sessions.Where(o => o != s && o.LoggedIn && o.UserName == user).ToList()) old.Close();
 
             s.UserName = user;
             s.LoginParams = prms;
             s.LoggedIn = true;
-            s.Player = GetOrCreatePlayer(user);
+            s.Player = admin ? null : GetOrCreatePlayer(user);
             Console.WriteLine("[server] login " + user + " to " + zone);
             s.Write(new JObject
             {
                 ["op"] = "login", ["zone"] = zone, ["user"] = new JObject { ["id"] = s.Id, ["name"] = user },
                 ["params"] = SFSCodec.ObjectToTyped(null),
             });
+            if (admin)
+            {
+                Join(s, GetOrCreateRoom(AdminRoom, "default", false));
+                return;
+            }
             Join(s, GetOrCreateRoom(LobbyRoom, "default", false));
             s.Send("staticBalance", StaticBalance);
             SFSObject player = s.Player.Data;

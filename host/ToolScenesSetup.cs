@@ -1,0 +1,144 @@
+// What the tool scenes (the entry scenes "Admin" and "StressTest") and the tutorial's shooting range would hold: the
+// scripts on their objects and the inspector values the code needs. The admin panel's IP and port fields come typed
+// with this machine's server; the bots' serialized server addresses name it. With the variables below the host also
+// does the user's part: ADMIN_LOGIN/ADMIN_PASSWORD press the admin login; STRESS_BOTS (default 2) bots are started and
+// STRESS_SECONDS (default 20) later the program quits. SFS_PORT names the server's port (default 9933).
+using System;
+using System.Collections;
+using System.Linq;
+using Slash.Unity.DataBind.Core.Presentation;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class ToolScenesSetup
+{
+    public const string AdminScene = "Admin";
+    public const string StressTestScene = "StressTest";
+
+    /// <summary>The server the admin panel's fields and the bots' settings name.</summary>
+    public const string ServerIp = "127.0.0.1";
+
+    public static int ServerPort = int.TryParse(Environment.GetEnvironmentVariable("SFS_PORT"), out int p) ? p : 9933;
+
+    public static void RegisterAll()
+    {
+        EngineLoop.RegisterScene(AdminScene, BuildAdmin);
+        EngineLoop.RegisterScene(StressTestScene, BuildStressTest);
+        EngineLoop.RegisterScene(SceneSetup.TutorialScene, BuildTutorial);
+    }
+
+    /// <summary>"level_tutorial": SceneSetup's shooting range, and the texts under the reload indicator and the ammo panel
+    /// that the shooting controller reads.</summary>
+    public static void BuildTutorial()
+    {
+        SceneSetup.BuildTutorial();
+        var manager = UnityEngine.Object.FindObjectOfType<TutorialSceneManager>();
+        manager.CooldownIndicator_Reload = Add<Image>("CooldownIndicator_Reload", manager.CanvasTitorial.transform);
+        Add<Text>("Text", manager.CooldownIndicator_Reload.transform);
+        manager.PanelAmmoIndicator = Add<RectTransform>("PanelAmmoIndicator", manager.CanvasTitorial.transform).gameObject;
+        Add<Text>("Text", manager.PanelAmmoIndicator.transform);
+    }
+
+    /// <summary>"Admin": the network manager, the main canvas (AdminUIContext, AdminUIController with the platform list)
+    /// and AdminSceneManager; the IP and port fields typed with this machine's server.</summary>
+    public static void BuildAdmin()
+    {
+        Add<AdminSFSX2Manager>("AdminSFSX2Manager");
+        var canvas = Add<Canvas>("CanvasMain");
+        var holder = Holder(canvas.gameObject, typeof(AdminUIContext));
+        var ui = canvas.gameObject.AddComponent<AdminUIController>();
+        ui.PlatformDropdown = Add<Dropdown>("PlatformDropdown", canvas.transform);
+        ui.PlatformDropdown.options = Enum.GetNames(typeof(PlatformSocial)).Select(n => new Dropdown.OptionData(n.ToUpperInvariant())).ToList();
+        var manager = Add<AdminSceneManager>("AdminSceneManager");
+        manager.CanvasMain = canvas.gameObject;
+        manager.PanelSquad = Add<CanvasGroup>("PanelSquad", canvas.transform);
+        Add<ToolSceneDriver>("ToolSceneDriver").Admin = holder;
+    }
+
+    /// <summary>"StressTest": StressTestManager with its input fields and the bot prefab (StressTestSFSX naming this
+    /// machine's server), and StressManager (the old StressTestClient bots) with its canvas and fields.</summary>
+    public static void BuildStressTest()
+    {
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var bot = Add<StressTestSFSX>("StressTestSFSX", prefabs.transform);
+        bot.ServerHost = ServerIp;
+        bot.ServerPort = ServerPort;
+        StressTestClient.ProdServerIp = ServerIp;
+        StressTestClient.ServerPort = ServerPort;
+
+        var canvas = Add<Canvas>("CanvasGUI");
+        Holder(canvas.gameObject, typeof(StressTestSceneContext));
+        var tests = Add<StressTestManager>("StressTestManager");
+        tests.prefabSfsx = bot.gameObject;
+        tests.prefabLog = Add<Text>("LogText", prefabs.transform).gameObject;
+        tests.parentLog = Add<RectTransform>("LogPanel", canvas.transform).transform;
+        tests.InputCountBots = Field("InputCountBots", canvas, "2");
+        tests.InputMinTimetBots = Field("InputMinTimetBots", canvas, "1");
+        tests.InputMaxTimeBots = Field("InputMaxTimeBots", canvas, "2");
+        tests.InputCountShootsBots = Field("InputCountShootsBots", canvas, "3");
+        tests.InputGroupBots = Field("InputGroupBots", canvas, "A");
+
+        var old = Add<StressManager>("StressManager");
+        old.CanvasGUI = canvas;
+        old.countBots = Field("countBots", canvas, "0");
+        old.numberChooseLevel = Field("numberChooseLevel", canvas, "2");
+        old.speedShot = Field("speedShot", canvas, "1000");
+        old.minDelayStart = Field("minDelayStart", canvas, "1000");
+        old.maxDelayStart = Field("maxDelayStart", canvas, "2000");
+        Add<ToolSceneDriver>("ToolSceneDriver").Stress = tests;
+    }
+
+    static InputField Field(string name, Canvas canvas, string text)
+    {
+        var field = Add<InputField>(name, canvas.transform);
+        field.text = text;
+        return field;
+    }
+
+    static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return typeof(T) == typeof(RectTransform) ? (T)(Component)go.transform : go.AddComponent<T>();
+    }
+
+    static ContextHolder Holder(GameObject go, Type contextType)
+    {
+        var holder = go.AddComponent<ContextHolder>();
+        holder.ContextType = contextType;
+        return holder;
+    }
+
+    /// <summary>Does the user's part in a tool scene when the variables ask for it (see the file's head).</summary>
+    public sealed class ToolSceneDriver : MonoBehaviour
+    {
+        public ContextHolder Admin;
+        public StressTestManager Stress;
+
+        IEnumerator Start()
+        {
+            yield return null;
+            if (Admin != null)
+            {
+                var context = (AdminUIContext)Admin.Context;
+                context.IPAddressText = ServerIp;
+                context.PortText = ServerPort.ToString();
+                string login = Environment.GetEnvironmentVariable("ADMIN_LOGIN");
+                if (string.IsNullOrEmpty(login)) yield break;
+                context.LoginText = login;
+                context.PasswordText = Environment.GetEnvironmentVariable("ADMIN_PASSWORD") ?? string.Empty;
+                Admin.GetComponent<AdminUIController>().ButtonLoggin();
+            }
+            else if (Stress != null && Environment.GetEnvironmentVariable("STRESS_BOTS") is string bots)
+            {
+                Stress.InputCountBots.text = bots;
+                Stress.StartStressTest();
+                float seconds = float.TryParse(Environment.GetEnvironmentVariable("STRESS_SECONDS"), out float s) ? s : 20f;
+                yield return new WaitForSeconds(seconds);
+                Debug.Log("[Host] stress test: " + seconds + " s are over");
+                Application.Quit();
+            }
+        }
+    }
+}

@@ -1,8 +1,8 @@
-// What the tool scenes (the entry scenes "Admin" and "StressTest") and the tutorial's shooting range would hold: the
-// scripts on their objects and the inspector values the code needs. The admin panel's IP and port fields come typed
-// with this machine's server; the bots' serialized server addresses name it. With the variables below the host also
-// does the user's part: ADMIN_LOGIN/ADMIN_PASSWORD press the admin login; STRESS_BOTS (default 2) bots are started and
-// STRESS_SECONDS (default 20) later the program quits. SFS_PORT names the server's port (default 9933).
+// What the tool scenes (the entry scenes "Admin" and "StressTest"), the tutorial's shooting range and the lobby's
+// tutorial buttons would hold: the scripts on their objects and the inspector values the code needs. The admin panel's
+// IP and port fields come typed with this machine's server; the bots' serialized server addresses name it. With the
+// variables below the host also does the user's part: ADMIN_LOGIN/ADMIN_PASSWORD press the admin login; STRESS_BOTS
+// bots are started and STRESS_SECONDS (default 20) later the program quits. SFS_PORT names the server's port (default 9933).
 using System;
 using System.Collections;
 using System.Linq;
@@ -25,6 +25,34 @@ public static class ToolScenesSetup
         EngineLoop.RegisterScene(AdminScene, BuildAdmin);
         EngineLoop.RegisterScene(StressTestScene, BuildStressTest);
         EngineLoop.RegisterScene(SceneSetup.TutorialScene, BuildTutorial);
+        EngineLoop.RegisterScene(SceneSetup.LobbyScene, BuildLobby);
+    }
+
+    /// <summary>"Lobby": SceneSetup's lobby, and the down panel's buttons as the lobby's tutorial steps use them (a
+    /// ButtonController each and the attention effect with its four arrows under it).</summary>
+    public static void BuildLobby()
+    {
+        SceneSetup.BuildLobby();
+        var panel = UnityEngine.Object.FindObjectOfType<DownPanelController>();
+        panel.MyProfileButton = PanelButton("MyProfileButton", panel.transform);
+        panel.WeaponButton = PanelButton("WeaponButton", panel.transform);
+        panel.InBattleButton = PanelButton("InBattleButton", panel.transform);
+        panel.EquipmentButton = PanelButton("EquipmentButton", panel.transform);
+        panel.SquadButton = PanelButton("SquadButton", panel.transform);
+    }
+
+    static Button PanelButton(string name, Transform parent)
+    {
+        var button = Add<Button>(name, parent);
+        button.gameObject.AddComponent<Image>();
+        button.gameObject.AddComponent<ButtonController>();
+        var effect = Add<UIAttentionEffectComponent>("AttentionEffect", button.transform);
+        effect.EffectButton = button;
+        effect.LeftArrow = Add<Image>("LeftArrow", effect.transform).rectTransform;
+        effect.TopArrow = Add<Image>("TopArrow", effect.transform).rectTransform;
+        effect.RightArrow = Add<Image>("RightArrow", effect.transform).rectTransform;
+        effect.BottomArrow = Add<Image>("BottomArrow", effect.transform).rectTransform;
+        return button;
     }
 
     /// <summary>"level_tutorial": SceneSetup's shooting range, and the texts under the reload indicator and the ammo panel
@@ -113,8 +141,9 @@ public static class ToolScenesSetup
     /// <summary>Does the user's part in a tool scene when the variables ask for it (see the file's head).</summary>
     public sealed class ToolSceneDriver : MonoBehaviour
     {
-        public ContextHolder Admin;
-        public StressTestManager Stress;
+        // Properties, not serialized fields: the engine leaves them as set (null in the other scene).
+        public ContextHolder Admin { get; set; }
+        public StressTestManager Stress { get; set; }
 
         IEnumerator Start()
         {

@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+using Game.Tests.Start;
+using Sfs2X.Entities.Data;
+using StandInServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests.Tutorial
+{
+    // Job 40: a new player (no weapons) goes from the start to the shooting range, back to the lobby with Button_Final,
+    // and the lobby's tutorial FSM saves its stage on the server (trackTutorial); the steps go as trackTutorialStep.
+    [Collection("Engine")]
+    public class TutorialTests
+    {
+        internal static T Record<T>(ClientRun run, Func<SFSObject, T> read)
+        {
+            lock (run.Server.Sync) return read(run.Server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data);
+        }
+
+        static string[] Steps(SFSObject data) =>
+            data.GetSFSArray("tutorialSteps")?.Cast<ISFSObject>().Select(o => o.GetUtfString("step")).ToArray() ?? new string[0];
+
+        [Fact]
+        public void ANewPlayerGoesThroughTheRangeToTheLobbyWhoseFirstStageIsSaved()
+        {
+            using (var run = new ClientRun(playerFile: Commands.NewPlayerFile))
+            {
+                TutorialSceneManager range = null;
+                Assert.True(run.RunUntil(() => SceneManager.GetActiveScene().name == SceneSetup.TutorialScene));
+                range = UnityEngine.Object.FindObjectOfType<TutorialSceneManager>();
+                Assert.True(run.RunUntil(() => Record(run, Steps).Length > 0), "no tutorial step reached the server");
+                EngineLoop.Step(10);
+                Assert.Equal(0, Record(run, d => d.GetInt("tutorialStep")));
+
+                range.Button_Final();
+                Assert.True(run.ToLobby(), "the lobby did not start after the range");
+
+                var tutorial = UnityEngine.Object.FindObjectOfType<TutorialLobbyManager>();
+                Assert.Equal(ETutorialStageType.TutorialShowWeaponOnly, tutorial.GetState());
+                Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("tutorialStep")) == 2, 300), "the stage was not saved");
+                Assert.True(run.RunUntil(() => GameEnvironment.Instance.Player.GetData().tutorialStep == 2, 300));
+            }
+        }
+
+        [Fact]
+        public void AReturningPlayerWithWeaponsGoesStraightToTheLobby()
+        {
+            using (var run = new ClientRun())
+            {
+                Assert.True(run.ToLobby());
+                Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialSceneManager>());
+                Assert.Empty(Record(run, Steps));
+            }
+        }
+    }
+}

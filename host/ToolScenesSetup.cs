@@ -2,7 +2,8 @@
 // tutorial buttons would hold: the scripts on their objects and the inspector values the code needs. The admin panel's
 // IP and port fields come typed with this machine's server; the bots' serialized server addresses name it. With the
 // variables below the host also does the user's part: ADMIN_LOGIN/ADMIN_PASSWORD press the admin login; STRESS_BOTS
-// bots are started and STRESS_SECONDS (default 20) later the program quits. SFS_PORT names the server's port (default 9933).
+// bots (StressTestManager) and STRESS_OLD_BOTS old bots (StressManager) are started and STRESS_SECONDS (default 20)
+// later the program quits. SFS_PORT names the server's port (default 9933).
 using System;
 using System.Collections;
 using System.Linq;
@@ -114,7 +115,9 @@ public static class ToolScenesSetup
         old.speedShot = Field("speedShot", canvas, "1000");
         old.minDelayStart = Field("minDelayStart", canvas, "1000");
         old.maxDelayStart = Field("maxDelayStart", canvas, "2000");
-        Add<ToolSceneDriver>("ToolSceneDriver").Stress = tests;
+        var driver = Add<ToolSceneDriver>("ToolSceneDriver");
+        driver.Stress = tests;
+        driver.OldStress = old;
     }
 
     static InputField Field(string name, Canvas canvas, string text)
@@ -144,6 +147,7 @@ public static class ToolScenesSetup
         // Properties, not serialized fields: the engine leaves them as set (null in the other scene).
         public ContextHolder Admin { get; set; }
         public StressTestManager Stress { get; set; }
+        public StressManager OldStress { get; set; }
 
         IEnumerator Start()
         {
@@ -159,10 +163,20 @@ public static class ToolScenesSetup
                 context.PasswordText = Environment.GetEnvironmentVariable("ADMIN_PASSWORD") ?? string.Empty;
                 Admin.GetComponent<AdminUIController>().ButtonLoggin();
             }
-            else if (Stress != null && Environment.GetEnvironmentVariable("STRESS_BOTS") is string bots)
+            else if (Stress != null)
             {
-                Stress.InputCountBots.text = bots;
-                Stress.StartStressTest();
+                string bots = Environment.GetEnvironmentVariable("STRESS_BOTS"), oldBots = Environment.GetEnvironmentVariable("STRESS_OLD_BOTS");
+                if (string.IsNullOrEmpty(bots) && string.IsNullOrEmpty(oldBots)) yield break;
+                if (!string.IsNullOrEmpty(bots))
+                {
+                    Stress.InputCountBots.text = bots;
+                    Stress.StartStressTest();
+                }
+                if (!string.IsNullOrEmpty(oldBots))
+                {
+                    OldStress.countBots.text = oldBots;
+                    OldStress.StartTest();
+                }
                 float seconds = float.TryParse(Environment.GetEnvironmentVariable("STRESS_SECONDS"), out float s) ? s : 20f;
                 yield return new WaitForSeconds(seconds);
                 Debug.Log("[Host] stress test: " + seconds + " s are over");

@@ -218,6 +218,68 @@ namespace Game.Tests.Tools
             }
         }
 
+        [Fact]
+        public void AWipedAccountStartsAgainAsANewPlayerAndAnUnknownSquadIsNotLoaded()
+        {
+            using (var admin = new AdminRun())
+            {
+                admin.Login("secret");
+                Assert.True(RunUntil(() => admin.Context.IsShowAccountPanel));
+                admin.Context.PlayerIDText = "player-one";
+                AdminSceneManager.Instance.AdminUIController.ButtonLoadPlayerID();
+                Assert.True(RunUntil(() => admin.Context.LoadedPlayerUIDText == "player-one"));
+                int outputs = admin.Context.ItemOutputMessage.Count;
+
+                AdminSceneManager.Instance.WipePlayer();
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
+                lock (admin.Server.Sync)
+                {
+                    Assert.Equal(0, admin.Player.Data.GetSFSArray("weapon").Size());
+                    Assert.Equal("player-one", admin.Player.Data.GetUtfString("id"));
+                }
+
+                admin.Context.IsIDSearchSquad = true;
+                admin.Context.SquadUUIDInput = "squad_404";
+                outputs = admin.Context.ItemOutputMessage.Count;
+                AdminSceneManager.Instance.GetSquad();
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
+                Assert.False(AdminSceneManager.Instance.PanelSquad.interactable);
+            }
+        }
+
+        [Fact]
+        public void TheOldStressClientsLogInAndJoinTheBattleRoomTheyAskFor()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "stress-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string oldDir = Directory.GetCurrentDirectory();
+            var server = GameServer.Start(0, 0);
+            try
+            {
+                Directory.SetCurrentDirectory(dir);
+                EngineLoop.Reset();
+                ToolScenesSetup.ServerPort = server.SfsPort;
+                SceneSetup.RegisterAll();
+                SceneManager.LoadScene(ToolScenesSetup.StressTestScene);
+                EngineLoop.Step(3);
+
+                var manager = UnityEngine.Object.FindObjectOfType<StressManager>();
+                manager.countBots.text = "2";
+                manager.minDelayStart.text = "100";
+                manager.maxDelayStart.text = "200";
+                manager.StartTest();
+                Assert.True(RunUntil(() => { lock (server.Sync) return server.FindRoom("level_2")?.Users.Count == 2; }, 1500));
+                lock (server.Sync) Assert.All(server.FindRoom("level_2").Users, u => Assert.StartsWith("User_", u.UserName));
+            }
+            finally
+            {
+                EngineLoop.Reset();
+                Directory.SetCurrentDirectory(oldDir);
+                server.Dispose();
+                Directory.Delete(dir, true);
+            }
+        }
+
         static InputField Field(string text)
         {
             var field = new GameObject("Input").AddComponent<InputField>();

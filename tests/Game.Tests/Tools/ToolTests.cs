@@ -133,9 +133,16 @@ namespace Game.Tests.Tools
                 AdminSceneManager.Instance.AdminUIController.ButtonLoadPlayerID();
                 Assert.True(RunUntil(() => admin.Context.LoadedPlayerUIDText == "player-one"));
 
-                int before = admin.Money;
+                int before = admin.Money, outputs = admin.Context.ItemOutputMessage.Count;
                 AdminSceneManager.Instance.CreditResource(ManagedCurrencyType.DOLLARS, 250);
-                Assert.True(RunUntil(() => admin.Money == before + 250));
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
+                Assert.Equal(before + 250, admin.Money);
+
+                // Currency analytics: the average money of the players registered in the period (here the one player).
+                outputs = admin.Context.ItemOutputMessage.Count;
+                AdminSceneManager.Instance.OnRequestAnalytics(AnalyticsCurrencyType.money, 0, long.MaxValue, 0);
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs + 1));
+                Assert.Contains("[" + (before + 250) + "]", admin.Context.ItemOutputMessage.Last().TextPlayerInfo);
             }
         }
 
@@ -263,6 +270,7 @@ namespace Game.Tests.Tools
                 SceneManager.LoadScene(ToolScenesSetup.StressTestScene);
                 EngineLoop.Step(3);
 
+                server.Zones.Add("BasicExamples"); // the zone these clients log in to (their connect zone)
                 var manager = UnityEngine.Object.FindObjectOfType<StressManager>();
                 manager.countBots.text = "2";
                 manager.minDelayStart.text = "100";

@@ -199,7 +199,7 @@ namespace StandInServer
         // A squad emblem is bought by a member and set by the commander; the squad's other members hear of it by push.
         private ISFSObject BuyEmblem(Session s, string id)
         {
-            SFSObject squad = SquadOf(s.Player);
+            SFSObject squad = SquadRecordOf(s.Player);
             if (squad == null) return Error(341);
             ISFSObject emblem = FindById(_server.StaticBalance.GetSFSArray("emblems"), "id", id);
             if (emblem == null) return Error(342);
@@ -220,7 +220,7 @@ namespace StandInServer
 
         private ISFSObject SetEmblem(Session s, string id)
         {
-            SFSObject squad = SquadOf(s.Player);
+            SFSObject squad = SquadRecordOf(s.Player);
             if (squad == null) return Error(347);
             if (squad.GetUtfString("commander") is string c && c.Length > 0 && c != s.Player.Data.GetUtfString("id")) return Error(348);
             if (FindById(_server.StaticBalance.GetSFSArray("emblems"), "id", id) == null) return Error(349);
@@ -260,7 +260,7 @@ namespace StandInServer
         /// The squad the player belongs to, as the squad jobs keep it (an object with "avatar", "avatars" [{id}] and the
         /// commander's id under "commander"); null when the player has none.
         /// </summary>
-        private SFSObject SquadOf(PlayerRecord player)
+        private SFSObject SquadRecordOf(PlayerRecord player)
         {
             string id = player.Data.GetUtfString("squad");
             if (string.IsNullOrEmpty(id)) return null;

@@ -26,6 +26,7 @@ namespace StandInServer
             public readonly HashSet<string> AdHashes = new HashSet<string>();
             public readonly List<SFSObject> PendingAwards = new List<SFSObject>();
             public long LastVisitDay = -1, LastVipIncomeDay = -1;
+            public bool CupAwardsGiven;
             public int VisitDayNumber;
         }
 
@@ -33,6 +34,9 @@ namespace StandInServer
 
         /// <summary>The record's service state (pending cup awards...).</summary>
         public static ServiceState StateOf(PlayerRecord p) => States.GetOrCreateValue(p);
+
+        /// <summary>Cup awards (name = awards row id, leagueId, values [{type, count}], unlocks) each player is given once.</summary>
+        public List<SFSObject> CupAwards { get; } = new List<SFSObject>();
 
         /// <summary>The news every player gets from getNews (id, version, text key, date in ms, parameters).</summary>
         public List<SFSObject> News { get; } = new List<SFSObject>();
@@ -220,8 +224,8 @@ namespace StandInServer
             var pack = Balance("inapps").FirstOrDefault(i => i.GetUtfString("id") == packId);
             var vip = Balance("vips").FirstOrDefault(v => v.GetUtfString("id") == packId);
             if (pack == null && vip == null) return Error(PaymentUnknownPack);
-            if (string.IsNullOrWhiteSpace(text)) return Error(PaymentValidationFailed);
-            string transaction = "tr-" + Guid.NewGuid().ToString("N");
+            string transaction = StoreTransaction(text);
+            if (transaction == null || !_paidTransactions.Add(transaction)) return Error(PaymentValidationFailed);
             if (pack != null)
             {
                 Add(player, "resource_money", pack.GetInt("money"));
@@ -241,6 +245,21 @@ namespace StandInServer
             r.PutUtfString("transactionID", transaction);
             r.PutUtfString("payload", text);
             return r;
+        }
+
+        private readonly HashSet<string> _paidTransactions = new HashSet<string>();
+
+        // The transaction of a receipt in the store's unified form {"Store": "StandInStore", "TransactionID": ...}; null for
+        // anything else ("receipt dummy", an empty receipt...). Each transaction is paid once.
+        private static string StoreTransaction(string receipt)
+        {
+            try
+            {
+                var json = Newtonsoft.Json.Linq.JObject.Parse(receipt);
+                string id = (string)json["TransactionID"];
+                return (string)json["Store"] == "StandInStore" && !string.IsNullOrEmpty(id) ? id : null;
+            }
+            catch (Exception) { return null; }
         }
 
         // ---- ads: the first request gets a one-time hash; sending it back after the ad grants the reward ----
@@ -356,6 +375,8 @@ namespace StandInServer
         private ISFSObject GetAwards(PlayerRecord player)
         {
             ServiceState st = StateOf(player);
+            if (!st.CupAwardsGiven) st.PendingAwards.AddRange(CupAwards);
+            st.CupAwardsGiven = true;
             var list = st.PendingAwards.ToList();
             st.PendingAwards.Clear();
             foreach (var a in list)

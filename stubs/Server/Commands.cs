@@ -43,7 +43,7 @@ namespace StandInServer
             Handlers["syncClient"] = (s, p) =>
             {
                 var r = Ok();
-                r.PutLong("time", GameServer.NowMs);
+                r.PutLong("time", GameServer.NowMs / 1000); // seconds, as ITickable.SetServerTime takes them
                 return r;
             };
             // Public chat is a room of its own; stopping goes back to the lobby.

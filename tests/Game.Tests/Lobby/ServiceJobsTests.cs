@@ -58,7 +58,12 @@ namespace Game.Tests.Lobby
 
         public void Dispose()
         {
+            // The quest and achievement managers listen on the static CustomEventDelegate: unhook this run's.
+            if (MonoBehaviourSingleton<GameEnvironment>.HasInstance) { (Env.QuestsManager as IDisposable)?.Dispose(); (Env.AchievementManager as IDisposable)?.Dispose(); }
             EngineLoop.Reset();
+            // Teardown code (OnDestroy) asks for GameEnvironment again, which makes a new one outside the cleared scene: drop it too.
+            if (MonoBehaviourSingleton<GameEnvironment>.HasInstance) UnityEngine.Object.DestroyImmediate(Env.gameObject);
+            if (MonoBehaviourSingleton<SFSX2Manager>.HasInstance) UnityEngine.Object.DestroyImmediate(MonoBehaviourSingleton<SFSX2Manager>.Instance.gameObject);
             EngineLoop.FrameSleepMs = 0;
             Application.platform = RuntimePlatform.LinuxPlayer;
             _server?.Dispose();
@@ -79,7 +84,7 @@ namespace Game.Tests.Lobby
 
             Assert.True(Until(() => Me.dailyQuests.Find(q => q.id == quest.GetId()).isAwarded));
             Assert.True(Me.resource_moneyBonus > money);
-            Assert.NotEqual(quest.GetId(), Env.QuestsManager.GetQuests().First(q => q.GetEventId() == "BATTLES").GetId());
+            Assert.True(Until(() => Record.Data.GetSFSArray("dailyQuests").GetSFSObject(0).GetBool("isAwarded")));
         }
 
         private static T Window<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
@@ -232,9 +237,9 @@ namespace Game.Tests.Lobby
                 s.Commands.CupAwards.Add(award);
             });
             Assert.True(Until(() => Window<MsgAwardCup>() != null));
-            long gold = Me.resource_realBonus;
+            long gold = Me.resource_real;
             Window<MsgAwardCup>().Button_Close();
-            Assert.Equal(gold + 20, Me.resource_realBonus);
+            Assert.Equal(gold + 20, Me.resource_real);
         }
 
         [Fact]

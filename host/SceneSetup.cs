@@ -102,10 +102,34 @@ public static class SceneSetup
 
         foreach (var type in new[] { typeof(LobbyAnimationsManager), typeof(AdvertisementManager), typeof(NotificationsManager) })
             Add(type, type.Name);
+        ItemPoses(false, GameEnvironment.Instance.StaticData.GetWeaponData().Select(w => w.id));
+        ItemPoses(true, GameEnvironment.Instance.StaticData.GetArmorData().Select(a => a.id));
 
         var tutorialCanvas = Add<Canvas>("CanvasTutorial");
         Holder(tutorialCanvas.gameObject, typeof(TutorialUIContext));
         Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
+    }
+
+    /// <summary>The lobby's 3D poses of each weapon or armour of the balance (shop, show, camouflage, statistic): SearchTransformsWeapon
+    /// over one TransformsWeaponData child per item, as the scene places them.</summary>
+    static void ItemPoses(bool isArmor, IEnumerable<string> ids)
+    {
+        var root = new GameObject(isArmor ? "ArmorPoses" : "WeaponPoses");
+        root.SetActive(false);
+        foreach (var id in ids)
+        {
+            var item = Add<TransformsWeaponData>(id, root.transform);
+            item.id = id;
+            item.Shop = new GameObject("Shop").transform;
+            item.Show = new GameObject("Show").transform;
+            item.Camuflage = new GameObject("Camuflage").transform;
+            item.Statistic = new GameObject("Statistic").transform;
+            foreach (var pose in new[] { item.Shop, item.Show, item.Camuflage, item.Statistic }) pose.SetParent(item.transform, false);
+        }
+        var search = root.AddComponent<SearchTransformsWeapon>();
+        search.isArmor = isArmor;
+        search.ParentTransforms = root.transform;
+        root.SetActive(true);
     }
 
     /// <summary>"level_tutorial": the shooting range with TutorialSceneManager.</summary>

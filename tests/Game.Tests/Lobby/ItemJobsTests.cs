@@ -72,25 +72,29 @@ namespace Game.Tests.Lobby
         {
             using var lobby = new LobbyStart();
             var upgrades = Weapons.WeaponUpgradesModel;
+            TypeStateUpgrades State(string next) => upgrades._upgradesList.Find(u => u.nextData?.id == next).state;
             upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2");
-            Assert.True(RunUntil(() => upgrades.UpgradeWeaponIsOn() && lobby.Record.GetUtfString("weaponUpgrade") == "weapon_m16_damage_2"));
+            Assert.True(RunUntil(() => State("weapon_m16_damage_2") == TypeStateUpgrades.Force));
+            Assert.Equal("weapon_m16_damage_2", lobby.Record.GetUtfString("weaponUpgrade"));
             Assert.Equal(4600, Me.resource_money);
 
             upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2"); // forced: 120 s left at 30 s a gold
-            Assert.True(RunUntil(() => Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16").Contains("weapon_m16_damage_2")));
+            Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Show));
+            Assert.Contains("weapon_m16_damage_2", Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16"));
+            Assert.Contains("weapon_m16_damage_2", Me.weapon.Find(w => w.weaponId == "weapon_m16").upgrades);
             Assert.Equal(116, Me.resource_real);
             Assert.Equal(116, lobby.Record.GetInt("resource_real"));
-            Assert.Contains("weapon_m16_damage_2", Me.weapon.Find(w => w.weaponId == "weapon_m16").upgrades);
 
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
-            Assert.True(RunUntil(() => lobby.Record.GetUtfString("weaponUpgrade") == "weapon_m16_recoil_1"));
-            // Its minute runs out on both sides.
+            Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Force));
+            // Its minute runs out (on both sides): the lobby's second tick shows it finished.
             lobby.Record.PutLong("weaponUpgradeTime", StandInServer.GameServer.NowMs / 1000 - 1);
             Me.SetWeaponUpgradeTime(Env.Timers.GetServerTimeSeconds() + 1);
-            Assert.True(RunUntil(() => upgrades.UpgradeWeaponIsFinish(), 300));
+            Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Finish, 300));
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
 
-            Assert.True(RunUntil(() => Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16").Contains("weapon_m16_recoil_1")));
+            Assert.True(RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "weapon_m16_recoil_1")));
+            Assert.Contains("weapon_m16_recoil_1", Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16"));
             Assert.Contains("weapon_m16_recoil_1", Me.weapon.Find(w => w.weaponId == "weapon_m16").upgrades);
             Assert.Equal(string.Empty, lobby.Record.GetUtfString("weaponUpgrade"));
         }
@@ -115,11 +119,13 @@ namespace Game.Tests.Lobby
             using var lobby = new LobbyStart();
             var upgrades = Armors.ArmorUpgradesModel;
             upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1");
-            Assert.True(RunUntil(() => lobby.Record.GetUtfString("armoryUpgrade") == "armory_military_tier1_health_1"));
+            Assert.True(RunUntil(() => upgrades._upgradesList.Find(u => u.nextData?.id == "armory_military_tier1_health_1").state == TypeStateUpgrades.Force));
+            Assert.Equal("armory_military_tier1_health_1", lobby.Record.GetUtfString("armoryUpgrade"));
             Assert.Equal(4850, Me.resource_money);
 
-            upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1");
-            Assert.True(RunUntil(() => Upgrades(lobby.Record, "armory", "armorId", "armory_military_tier1").Contains("armory_military_tier1_health_1")));
+            upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1"); // forced: 60 s left at 30 s a gold
+            Assert.True(RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "armory_military_tier1_health_1")));
+            Assert.Contains("armory_military_tier1_health_1", Upgrades(lobby.Record, "armory", "armorId", "armory_military_tier1"));
             Assert.Contains("armory_military_tier1_health_1", Me.armory.Find(a => a.armorId == "armory_military_tier1").upgrades);
             Assert.Equal(118, Me.resource_real);
         }
@@ -131,9 +137,9 @@ namespace Game.Tests.Lobby
             Scene.WeaponContextController.PressButtonBuyCam("weapon_cam_1");
             Scene.EquipmentContextController.PressButtonBuyCam("armor_cam_1");
 
-            Assert.True(RunUntil(() => lobby.Record.GetSFSArray("camouflagesUsed").Size() == 2));
-            Assert.Equal("weapon_cam_1", Me.weapon.Find(w => w.weaponId == "weapon_m16").paint);
-            Assert.Equal("armor_cam_1", Me.armory.Find(a => a.armorId == "armory_military_tier1").paint);
+            Assert.True(RunUntil(() => Me.weapon.Find(w => w.weaponId == "weapon_m16").paint == "weapon_cam_1"
+                                       && Me.armory.Find(a => a.armorId == "armory_military_tier1").paint == "armor_cam_1"));
+            Assert.Equal(2, lobby.Record.GetSFSArray("camouflagesUsed").Size());
             Assert.Equal(4400, Me.resource_money);
             Assert.Equal(4400, lobby.Record.GetInt("resource_money"));
         }

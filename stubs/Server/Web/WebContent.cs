@@ -71,7 +71,10 @@ public sealed class WebContent
         // LoaderGun: weapons/guns/<model3d> for the lobby and <model3d>_battle for battles; LoaderArmor: armor/<model3d>.
         foreach (string model in Models(balance, "weapon"))
         {
-            bundles["weapons/guns/" + model] = Bundle(GameObject(model, Component("PoolPoint"), Component("PrefabWeaponLogic")));
+            // InfoGunPrefab names the weapon the lobby shows (LobbySceneManager.EnableGun).
+            JObject info = Component("InfoGunPrefab");
+            info["weaponId"] = balance["weapon"].First(w => (string) w["model3d"] == model)["id"];
+            bundles["weapons/guns/" + model] = Bundle(GameObject(model, Component("PoolPoint"), Component("PrefabWeaponLogic"), info));
             bundles["weapons/guns/" + model + "_battle"] = Bundle(GameObject(model + "_battle", Component("PrefabWeaponLogic")));
         }
         foreach (string model in Models(balance, "armory"))

@@ -157,6 +157,25 @@ namespace Game.Tests.Lobby
         }
 
         [Fact]
+        public void ASquadEmblemIsBoughtThenSetByTheCommander()
+        {
+            using var lobby = new LobbyStart();
+            var squads = Env.LobbyModel.SquadLobbyModel;
+            squads.CreateSquad("Wolves");
+            Assert.True(RunUntil(() => squads.GetMySquadLobbyData()?.commanderUID == Me.id));
+            ShopEmblemItemData Emblem2() => Env.MainContext.ShopContextLobby.ItemsMoneyEmblems.First(e => e.ID == "emblem_2");
+
+            Emblem2().BuyEmblem();
+            Assert.True(RunUntil(() => squads.GetMySquadLobbyData().data.avatars.Exists(a => a.id == "emblem_2")));
+            Assert.Contains("emblem_2", Me.emblemsBought);
+            Assert.Equal(4500, Me.resource_money);
+
+            Emblem2().BuyEmblem(); // now the squad's own: the commander sets it
+            Assert.True(RunUntil(() => squads.GetMySquadLobbyData().data.avatar == "emblem_2"));
+            Assert.Equal(4500, lobby.Record.GetInt("resource_money"));
+        }
+
+        [Fact]
         public void TheNicknameChangesForGoldAndAnInvalidOneIsRefused()
         {
             using var lobby = new LobbyStart();

@@ -45,9 +45,13 @@ namespace Game.Tests.Lobby
         public void AWeaponThePlayerCannotPayForIsNotBought()
         {
             using var lobby = new LobbyStart(p => p.PutInt("resource_money", 100));
+            bool shortOfMoney = false; // the lobby offers the shop for it (OpenWindowNotEnoughResourceMoney)
+            Env.LobbyModel.PlayerLobbyModel.ActionNotHaveMoney += () => shortOfMoney = true;
             Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
             Scene.WeaponContextController.PressButtonBuy();
-            RunUntil(() => false, 60);
+            RunUntil(() => false, 30);
+
+            Assert.True(shortOfMoney);
 
             Assert.False(OwnsWeapon("weapon_ak"));
             Assert.Equal(100, Me.resource_money);

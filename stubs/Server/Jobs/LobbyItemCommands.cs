@@ -196,20 +196,23 @@ namespace StandInServer
             return Ok();
         }
 
-        // A squad emblem is bought by a member and set by the commander (the squad jobs' SquadState); the squad's members
-        // hear of it by push.
+        // A squad emblem is bought by a member and set by the commander; the squad's members hear of it by push.
         private ISFSObject BuyEmblem(Session s, string id)
         {
-            SquadState squad = SquadOf(s.Player);
+            SFSObject squad = SquadRecordOf(s.Player);
             if (squad == null) return Error(341);
             ISFSObject emblem = FindById(_server.StaticBalance.GetSFSArray("emblems"), "id", id);
             if (emblem == null) return Error(342);
-            if (EmblemsOf(squad).Contains(id)) return Error(343);
+            ISFSArray owned = squad.GetSFSArray("avatars");
+            if (owned == null) squad.PutSFSArray("avatars", owned = new SFSArray());
+            if (FindById(owned, "id", id) != null) return Error(343);
             int refused = Pay(s.Player.Data, emblem, 368, 415, 345, 346);
             if (refused != 0) return Error(refused);
-            EmblemsOf(squad).Add(id);
+            var entry = new SFSObject();
+            entry.PutUtfString("id", id);
+            ((SFSArray)owned).AddSFSObject(entry);
             AddString(s.Player.Data, "emblemsBought", id);
-            PushToSquad(squad, "squadEmblemBought", id, s.Player);
+            PushToSquad(s, "squadEmblemBought", id, false);
             var reply = Ok();
             reply.PutUtfString("eid", id);
             return reply;
@@ -217,31 +220,40 @@ namespace StandInServer
 
         private ISFSObject SetEmblem(Session s, string id)
         {
-            SquadState squad = SquadOf(s.Player);
+            SFSObject squad = SquadRecordOf(s.Player);
             if (squad == null) return Error(347);
-            if (squad.Commander != s.Player) return Error(348);
+            if (squad.GetUtfString("commander") != s.Player.Data.GetUtfString("id")) return Error(348);
             if (FindById(_server.StaticBalance.GetSFSArray("emblems"), "id", id) == null) return Error(349);
-            if (!EmblemsOf(squad).Contains(id)) return Error(350);
-            squad.Avatar = id;
-            PushToSquad(squad, "squadEmblemChanged", id, null);
+            if (FindById(squad.GetSFSArray("avatars"), "id", id) == null) return Error(350);
+            squad.PutUtfString("avatar", id);
+            PushToSquad(s, "squadEmblemChanged", id, true);
             return Ok();
         }
 
-        // The emblems a squad owns: the one it shows, and those its members bought.
-        private readonly Dictionary<SquadState, List<string>> _squadEmblems = new Dictionary<SquadState, List<string>>();
-
-        private List<string> EmblemsOf(SquadState squad)
+        /// <summary>
+        /// The squad the player belongs to, as the squad jobs keep it (an object with "avatar", "avatars" [{id}] and the
+        /// commander's id under "commander"); null when the player has none.
+        /// </summary>
+        private SFSObject SquadRecordOf(PlayerRecord player)
         {
-            if (!_squadEmblems.TryGetValue(squad, out var owned)) _squadEmblems[squad] = owned = new List<string>();
-            if (!string.IsNullOrEmpty(squad.Avatar) && !owned.Contains(squad.Avatar)) owned.Insert(0, squad.Avatar);
-            return owned;
+            string id = player.Data.GetUtfString("squad");
+            if (string.IsNullOrEmpty(id)) return null;
+            SFSObject squad = null;
+            FindSquad(id, ref squad);
+            return squad;
         }
 
-        private void PushToSquad(SquadState squad, string cmd, string emblemId, PlayerRecord except)
+        /// <summary>Looks a squad up by id in the squad jobs' store (stubs/Server/Jobs/SquadCommands.cs).</summary>
+        partial void FindSquad(string squadId, ref SFSObject squad);
+
+        // To the squad's members online (the sender too when asked).
+        private void PushToSquad(Session from, string cmd, string emblemId, bool includeSender)
         {
+            string squad = from.Player.Data.GetUtfString("squad");
             var push = new SFSObject();
             push.PutUtfString("eid", emblemId);
-            foreach (PlayerRecord member in squad.Members.Where(m => m != except)) Push(member, cmd, push);
+            foreach (Session u in _server.Sessions.ToList())
+                if (u.LoggedIn && (u != from || includeSender) && u.Player?.Data.GetUtfString("squad") == squad) u.Send(cmd, push);
         }
 
         private ISFSObject UpdateUsername(SFSObject player, string name)

@@ -497,12 +497,9 @@ namespace StandInServer
             o.PutInt("totalPoints", q.Members.Sum(m => m.Data.GetInt("resource_points")));
             o.PutInt("skillRating", q.Members.Count == 0 ? 0 : (int)q.Members.Average(m => m.Data.GetInt("skillRating")));
             var avatars = new SFSArray();
-            foreach (string emblem in EmblemsOf(q)) // the shown one and those bought (LobbyItemCommands)
-            {
-                var a = new SFSObject();
-                a.PutUtfString("id", emblem);
-                avatars.AddSFSObject(a);
-            }
+            var a = new SFSObject();
+            a.PutUtfString("id", q.Avatar);
+            avatars.AddSFSObject(a);
             o.PutSFSArray("avatars", avatars);
             o.PutBool("closedTypeBought", q.ClosedTypeBought);
             return o;

@@ -16,11 +16,26 @@ namespace StandInServer
 
         private sealed class SquadState
         {
-            public string Id, Name, Type = "open", Description = string.Empty, Avatar;
+            public string Id, Name, Type = "open", Description = string.Empty;
             public int Capacity;
             public long CreatedAt, TypeSetAt;
             public bool ClosedTypeBought;
-            public PlayerRecord Commander;
+            private PlayerRecord _commander;
+
+            /// <summary>What the emblem jobs read and change (LobbyItemCommands): "avatar", "avatars" [{id}], "commander".</summary>
+            public readonly SFSObject Emblems = new SFSObject();
+
+            public string Avatar => Emblems.GetUtfString("avatar") ?? string.Empty;
+
+            public PlayerRecord Commander
+            {
+                get => _commander;
+                set
+                {
+                    _commander = value;
+                    Emblems.PutUtfString("commander", IdOf(value));
+                }
+            }
             public readonly List<PlayerRecord> Members = new List<PlayerRecord>();
             public readonly List<PlayerRecord> Requests = new List<PlayerRecord>();
             public readonly List<SFSObject> Messages = new List<SFSObject>();
@@ -39,7 +54,7 @@ namespace StandInServer
             On("updateSquadInfo", (s, p) => UpdateInfo(s.Player, p.GetUtfString("sdesk")));
             On("increaseSquad", (s, p) => Increase(s.Player));
             On("updateSquadType", (s, p) => UpdateType(s.Player, p.GetUtfString("utype")));
-            On("findSquad", (s, p) => FindSquad(p.GetUtfString("name")));
+            On("findSquad", (s, p) => FindSquadByName(p.GetUtfString("name")));
             On("suggestSquads", (s, p) => SuggestSquads(s.Player));
             On("getSquad", (s, p) => GetSquad(p.GetUtfString("usid")));
             On("joinSquad", (s, p) => JoinSquad(s.Player, p.GetUtfString("usid")));
@@ -72,7 +87,7 @@ namespace StandInServer
             PlayerRecord me = s.Player;
             string name = p.GetUtfString("name");
             string id = "squad_" + (_nextSquadId + 1);
-            int code = SquadOf(me) != null ? 290
+            int code = SquadStateOf(me) != null ? 290
                 : !NameValid(name) ? 264
                 : NameTaken(name) ? 262
                 : !Debit(me, "resource_real", SquadSetting("createPrice")) ? 261 : 0;
@@ -84,8 +99,15 @@ namespace StandInServer
             var q = new SquadState
             {
                 Id = id, Name = name, Type = p.GetUtfString("type") == "closed" ? "closed" : "open", Commander = me,
-                Capacity = SquadSetting("maxSize") / 2, CreatedAt = GameServer.NowMs, Avatar = FirstEmblem(),
+                Capacity = SquadSetting("maxSize") / 2, CreatedAt = GameServer.NowMs,
             };
+            string emblem = FirstEmblem();
+            var owned = new SFSArray();
+            var first = new SFSObject();
+            first.PutUtfString("id", emblem);
+            owned.AddSFSObject(first);
+            q.Emblems.PutUtfString("avatar", emblem);
+            q.Emblems.PutSFSArray("avatars", owned);
             q.Members.Add(me);
             _squads[id] = q;
             WithdrawRequest(me);
@@ -95,7 +117,7 @@ namespace StandInServer
 
         private ISFSObject Rename(PlayerRecord me, string name)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(278);
             if (!NameValid(name)) return Error(276);
@@ -109,7 +131,7 @@ namespace StandInServer
 
         private ISFSObject UpdateInfo(PlayerRecord me, string text)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(293);
             if (text == null || text.Length < 3 || text.Length > 50) return Error(294);
@@ -120,7 +142,7 @@ namespace StandInServer
         // The client adds the capacity step when the squad's TK_SQUAD_INCREASED notice arrives.
         private ISFSObject Increase(PlayerRecord me)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(274);
             if (q.Capacity >= SquadSetting("maxSize")) return Error(273);
@@ -133,7 +155,7 @@ namespace StandInServer
         // "closed" is bought once (closedTypePrice); the type changes at most once per typeSetInterval seconds.
         private ISFSObject UpdateType(PlayerRecord me, string type)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(293);
             if (type != "open" && type != "closed") return Error(1);
@@ -149,7 +171,7 @@ namespace StandInServer
             return Ok();
         }
 
-        private ISFSObject FindSquad(string name)
+        private ISFSObject FindSquadByName(string name)
         {
             SquadState q = _squads.Values.FirstOrDefault(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
             if (q == null) return Error(SquadNotFound);
@@ -193,7 +215,7 @@ namespace StandInServer
         private ISFSObject JoinSquad(PlayerRecord me, string id)
         {
             if (id == null || !_squads.TryGetValue(id, out SquadState q)) return Error(SquadNotFound);
-            if (SquadOf(me) != null) return Error(290);
+            if (SquadStateOf(me) != null) return Error(290);
             if (q.Type != "open") return Error(393);
             if (q.Members.Count >= q.Capacity) return Error(291);
             AddMember(q, me);
@@ -203,7 +225,7 @@ namespace StandInServer
         // A commander who leaves hands the squad to the longest-standing member; the last one out closes it.
         private ISFSObject LeaveSquad(PlayerRecord me)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(292);
             RemoveMember(q, me);
             return Ok();
@@ -211,7 +233,7 @@ namespace StandInServer
 
         private ISFSObject KickSquad(PlayerRecord me, string targetId)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(310);
             if (targetId == IdOf(me)) return Error(312);
@@ -228,7 +250,7 @@ namespace StandInServer
         private ISFSObject ApplyToJoin(PlayerRecord me, string id)
         {
             if (id == null || !_squads.TryGetValue(id, out SquadState q)) return Error(SquadNotFound);
-            if (SquadOf(me) != null) return Error(290);
+            if (SquadStateOf(me) != null) return Error(290);
             if (q.Members.Count >= q.Capacity) return Error(291);
             if (_appliedAt.TryGetValue(me, out long at) && GameServer.NowMs < at + SquadSetting("joinRequestSetInterval") * 1000L)
                 return Error(395);
@@ -242,7 +264,7 @@ namespace StandInServer
 
         private ISFSObject JoinRequests(PlayerRecord me)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             var list = new SFSArray();
             int code = q == null ? PlayerNotInSquad : q.Commander != me ? 310 : 0;
             if (code == 0)
@@ -264,13 +286,13 @@ namespace StandInServer
         // The applicant keeps the request's id in its record until checkSquadJoinRequest reads the outcome.
         private ISFSObject Respond(PlayerRecord me, string accountId, bool accept)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(310);
             PlayerRecord applicant = q.Requests.FirstOrDefault(r => IdOf(r) == accountId);
             if (applicant == null) return Error(393);
             q.Requests.Remove(applicant);
-            if (accept && SquadOf(applicant) != null) return Error(290);
+            if (accept && SquadStateOf(applicant) != null) return Error(290);
             if (accept && q.Members.Count >= q.Capacity) return Error(291);
             if (accept) AddMember(q, applicant, false);
             var push = new SFSObject();
@@ -281,7 +303,7 @@ namespace StandInServer
 
         private ISFSObject DeclineAll(PlayerRecord me)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(310);
             foreach (PlayerRecord r in q.Requests.ToList()) Respond(me, IdOf(r), false);
@@ -305,7 +327,7 @@ namespace StandInServer
 
         private ISFSObject SendSquadMessage(PlayerRecord me, string text)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(259);
             if (string.IsNullOrEmpty(text) || text.Length > LobbySetting("chatMessageLength")) return Error(260);
             SquadBroadcast(q, Message(me, text));
@@ -314,7 +336,7 @@ namespace StandInServer
 
         private ISFSObject SquadMessages(PlayerRecord me)
         {
-            SquadState q = SquadOf(me);
+            SquadState q = SquadStateOf(me);
             if (q == null) return Error(258);
             var msgs = new SFSArray();
             foreach (SFSObject m in q.Messages) msgs.AddSFSObject(m);
@@ -369,9 +391,15 @@ namespace StandInServer
 
         // ---- helpers ----
 
+        // The squad store as the emblem jobs see it (LobbyItemCommands).
+        partial void FindSquad(string squadId, ref SFSObject squad)
+        {
+            if (squadId != null && _squads.TryGetValue(squadId, out SquadState q)) squad = q.Emblems;
+        }
+
         private static string IdOf(PlayerRecord r) => r.Data.GetUtfString("id");
 
-        private SquadState SquadOf(PlayerRecord r)
+        private SquadState SquadStateOf(PlayerRecord r)
         {
             string id = r.Data.GetUtfString("squad");
             return !string.IsNullOrEmpty(id) && _squads.TryGetValue(id, out SquadState q) && q.Members.Contains(r) ? q : null;
@@ -466,7 +494,7 @@ namespace StandInServer
         private SFSObject Message(PlayerRecord r, string text)
         {
             SFSObject d = r.Data;
-            SquadState q = SquadOf(r);
+            SquadState q = SquadStateOf(r);
             var msg = new SFSObject();
             msg.PutUtfString("uid", IdOf(r));
             msg.PutUtfString("version", d.GetUtfString("version") ?? string.Empty);
@@ -496,11 +524,7 @@ namespace StandInServer
             o.PutInt("weekPoints", 0);
             o.PutInt("totalPoints", q.Members.Sum(m => m.Data.GetInt("resource_points")));
             o.PutInt("skillRating", q.Members.Count == 0 ? 0 : (int)q.Members.Average(m => m.Data.GetInt("skillRating")));
-            var avatars = new SFSArray();
-            var a = new SFSObject();
-            a.PutUtfString("id", q.Avatar);
-            avatars.AddSFSObject(a);
-            o.PutSFSArray("avatars", avatars);
+            o.PutSFSArray("avatars", q.Emblems.GetSFSArray("avatars") ?? new SFSArray());
             o.PutBool("closedTypeBought", q.ClosedTypeBought);
             return o;
         }

@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Game.Tests.Start;
+using Newtonsoft.Json.Linq;
+using Sfs2X;
+using Sfs2X.Core;
+using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using Sfs2X.Util;
+using Xunit;
+
+namespace Game.Tests.Lobby
+{
+    /// <summary>
+    /// Squads and chat (program-flow rows 13-18), each from its lobby entry point through the server stand-in and back
+    /// into the client's models. Other squad members are plain SmartFox clients (<see cref="Peer"/>).
+    /// </summary>
+    [Collection("Engine")]
+    public class SquadChatJobsTests
+    {
+        private static GameEnvironment Env => GameEnvironment.Instance;
+        private static SquadLobbyModel Squads => Env.LobbyModel.SquadLobbyModel;
+        private static SquadContextController SquadWindow => LobbySceneManager.Instance.SquadContextController;
+        private static CustomPlayerDatas Me => Env.Player.GetData();
+        private static Squad Settings => Env.StaticData.GetSettings().squad;
+
+        [Fact]
+        public void CreateRenameSloganCapacityAndTypeFromTheSquadWindow()
+        {
+            using (var run = Start())
+            {
+                int real = Me.resource_real;
+                SquadWindow.InputNameCreateSquad.text = "Wolves";
+                SquadWindow.CreateSquad();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolves"));
+                Assert.True(Squads.IsCommanderSquad());
+
+                SquadWindow.InputSquadName.text = "Wolfpack";
+                SquadWindow.UpdateSquadName();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolfpack"));
+
+                SquadWindow.InputSquadSlogan.text = "Hunt together";
+                SquadWindow.UpdateSquadSlogan();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data.description == "Hunt together"));
+
+                int capacity = Squads.GetCapacity();
+                SquadWindow.IncreaseSquadCapacity();
+                Assert.True(run.RunUntil(() => Squads.GetCapacity() == capacity + Settings.increaseSizeAmount));
+
+                SquadWindow.BuyCloseSquadType();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data.type == "closed"));
+                Assert.Equal(real - Settings.createPrice - Settings.renamePrice - Settings.increaseSizePrice - Settings.closedTypePrice,
+                    Me.resource_real);
+            }
+        }
+
+        [Fact]
+        public void FindSuggestAndViewAnotherPlayersSquad()
+        {
+            Peer bob = null;
+            string bears = null;
+            using (var run = Start(beforeLobby: r =>
+                   {
+                       bob = new Peer(r, "Bob");
+                       bears = bob.Ask("createSquad", ("name", "Bears"), ("type", "open")).GetUtfString("usid");
+                   }))
+            using (bob)
+            {
+                // Suggested when the lobby starts (the player has no squad).
+                Assert.True(run.RunUntil(() => Squads.GetRecommendedSquads().Any(s => s.id == bears && s.members == 1)));
+
+                SquadData found = null;
+                Squads.ActionSuccseccFindSquad += s => found = s;
+                SquadWindow.InputFindSquad.text = "bears";
+                SquadWindow.FindSquad();
+                Assert.True(run.RunUntil(() => found != null));
+                Assert.Equal(("Bears", bears), (found.name, found.id));
+
+                LobbySceneManager.Instance.ViewFoundSquad(bears);
+                Assert.True(run.RunUntil(() => Env.MainContext.CurrentState.State == StateTypeLobby.ViewSquadContextLobby));
+                Assert.Equal(1, Squads.GetCountPlayers(isOnlyShow: true));
+                Assert.Equal(Settings.maxSize / 2, Squads.GetCapacity(isOnlyShow: true));
+
+                // A name nobody has: the "not found" answer.
+                bool notFound = false;
+                Squads.ActionSquadNotFound += () => notFound = true;
+                SquadWindow.InputFindSquad.text = "Nobody";
+                SquadWindow.FindSquad();
+                Assert.True(run.RunUntil(() => notFound));
+            }
+        }
+
+        [Fact]
+        public void JoinLeaveAndKickBothWays()
+        {
+            using (var run = Start())
+            using (var bob = new Peer(run, "Bob"))
+            {
+                string bears = bob.Ask("createSquad", ("name", "Bears"), ("type", "open")).GetUtfString("usid");
+
+                // Join from the squad's view, then leave from the squad window (confirmed in the question window).
+                JoinFromView(run, bears);
+                Assert.Equal(2, Squads.GetCountPlayers());
+                Assert.Equal("TK_SQUAD_PLAYER_JOINED", bob.Last("squadMessageBroadcast").GetUtfString("text"));
+                SquadWindow.LeaveClan();
+                Press<MsgInfo>(run);
+                Assert.True(run.RunUntil(() => !Squads.IsHaveSquad() && string.IsNullOrEmpty(Me.squad)));
+                Assert.Equal("TK_SQUAD_PLAYER_LEFT", bob.Last("squadMessageBroadcast").GetUtfString("text"));
+
+                // Bob, the commander, kicks the player: the push clears the player's squad and says so.
+                JoinFromView(run, bears);
+                Assert.Equal(0, bob.Ask("kickSquad", ("duuid", Me.id)).GetInt("result"));
+                Assert.True(run.RunUntil(() => !Squads.IsHaveSquad()));
+                Press<MsgYouKickedFromSquad>(run, "Button_Close");
+
+                // The player's own squad: Bob joins, the player excludes him from the member list.
+                Assert.Equal(0, bob.Ask("leaveSquad").GetInt("result"));
+                SquadWindow.InputNameCreateSquad.text = "Wolves";
+                SquadWindow.CreateSquad();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolves") && Squads.IsCommanderSquad());
+                Assert.Equal(0, bob.Ask("joinSquad", ("usid", Me.squad)).GetInt("result"));
+                Assert.True(run.RunUntil(() => Squads.GetCountPlayers() == 2));
+                OpenSquadWindow();
+                PanelSquadMemberInfoData row = null;
+                Assert.True(run.RunUntil(() => (row = Env.MainContext.SquardContextLobby.ItemMebers.FirstOrDefault(m => m.UID == bob.Id)) != null));
+                row.ExcludeSquadMember();
+                Press<MsgInfo>(run);
+                Assert.True(run.RunUntil(() => Squads.GetCountPlayers() == 1 && bob.Last("kickYouFromSquads") != null));
+            }
+        }
+
+        // ---- setup ----
+
+        /// <summary>The squad button: the squad state, and its window's object shown (as the scene's binding does).</summary>
+        private static void OpenSquadWindow()
+        {
+            Env.MainContext.OnSquardWindowClick();
+            SquadWindow.gameObject.SetActive(true);
+        }
+
+        private static void JoinFromView(ClientRun run, string squadId)
+        {
+            LobbySceneManager.Instance.ViewFoundSquad(squadId);
+            Assert.True(run.RunUntil(() => Env.MainContext.CurrentState.State == StateTypeLobby.ViewSquadContextLobby));
+            LobbySceneManager.Instance.ViewSquadContextController.JoinClan();
+            Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data?.id == squadId));
+        }
+
+        /// <summary>Waits for the modal window of that type and presses its button.</summary>
+        private static void Press<T>(ClientRun run, string button = "Button_Agree") where T : UnityEngine.Component
+        {
+            T window = null;
+            Assert.True(run.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<T>()) != null), typeof(T).Name + " did not open");
+            window.SendMessage(button);
+        }
+
+        /// <summary>The client in the lobby as a player of rank 4 (squads open at 3) with 1000 gold, the day's visit award
+        /// window closed; later logins get player.json.</summary>
+        private static ClientRun Start(Action<JObject> edit = null, Action<ClientRun> beforeLobby = null)
+        {
+            string dataDir = Path.Combine(AppContext.BaseDirectory, "data");
+            var player = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "player.json")));
+            player["level"] = 4;
+            player["resource_real"] = 1000;
+            edit?.Invoke(player);
+            string file = "player-squads-" + Guid.NewGuid().ToString("N") + ".json";
+            File.WriteAllText(Path.Combine(dataDir, file), player.ToString());
+            if (Environment.GetEnvironmentVariable("DBGLOG") is string f) Console.SetOut(new StreamWriter(f, true) { AutoFlush = true }); // DEBUG
+            var run = new ClientRun(playerFile: file);
+            try
+            {
+                beforeLobby?.Invoke(run);
+                Assert.True(run.ToLobby(), "the lobby did not start");
+                run.Server.PlayerFile = "player.json";
+                MsgDailyVisitAward award = null;
+                Assert.True(run.RunUntil(() => (award = UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()) != null));
+                award.Button_Close();
+            }
+            catch
+            {
+                run.Dispose();
+                throw;
+            }
+            finally
+            {
+                File.Delete(Path.Combine(dataDir, file));
+            }
+            return run;
+        }
+
+        /// <summary>Another player: a plain SmartFox client logged in to the same server, pumped on the test's thread.</summary>
+        private sealed class Peer : IDisposable
+        {
+            private readonly SmartFox _sfs = new SmartFox();
+            private bool _in;
+
+            public readonly List<(string cmd, ISFSObject data)> Got = new List<(string, ISFSObject)>();
+
+            public Peer(ClientRun run, string name)
+            {
+                Id = name;
+                _sfs.AddEventListener(SFSEvent.CONNECTION, e => _sfs.Send(new LoginRequest(name, string.Empty, "Staya", new SFSObject())));
+                _sfs.AddEventListener(SFSEvent.LOGIN, e => _in = true);
+                _sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => Got.Add(((string)e.Params["cmd"], (ISFSObject)e.Params["params"])));
+                _sfs.Connect(new ConfigData { Host = "127.0.0.1", Port = run.Server.SfsPort, Zone = "Staya" });
+                Wait(() => _in && Got.Any(g => g.cmd == "customPlayer"));
+            }
+
+            public string Id { get; }
+
+            /// <summary>The last push or reply of that command, or null.</summary>
+            public ISFSObject Last(string cmd)
+            {
+                _sfs.ProcessEvents();
+                return Got.LastOrDefault(g => g.cmd == cmd).data;
+            }
+
+            /// <summary>Sends a command and waits for its reply.</summary>
+            public ISFSObject Ask(string cmd, params (string key, string value)[] args)
+            {
+                var p = new SFSObject();
+                foreach (var (key, value) in args) p.PutUtfString(key, value);
+                int seen = Got.Count;
+                _sfs.Send(new ExtensionRequest(cmd, p));
+                Wait(() => Got.Skip(seen).Any(g => g.cmd == cmd));
+                return Got.Skip(seen).First(g => g.cmd == cmd).data;
+            }
+
+            private void Wait(Func<bool> condition)
+            {
+                for (int i = 0; i < 1000; i++)
+                {
+                    _sfs.ProcessEvents();
+                    if (condition()) return;
+                    Thread.Sleep(5);
+                }
+                throw new TimeoutException("peer " + Id);
+            }
+
+            public void Dispose() => _sfs.Disconnect();
+        }
+    }
+}

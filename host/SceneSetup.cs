@@ -97,6 +97,22 @@ public static class SceneSetup
                  })
             Add(type, type.Name, canvas.transform);
         foreach (var type in LobbyWindows) Add(type, type.Name, canvas.transform).gameObject.SetActive(false);
+        // The lower panel's buttons blink through their ButtonController and a child attention effect.
+        var downPanel = canvas.GetComponentInChildren<DownPanelController>();
+        foreach (var field in typeof(DownPanelController).GetFields().Where(f => f.FieldType == typeof(Button)))
+        {
+            var button = Add<Button>(field.Name, downPanel.transform);
+            button.gameObject.AddComponent<ButtonController>();
+            var effect = Add<UIAttentionEffectComponent>("AttentionEffect", button.transform);
+            effect.gameObject.SetActive(false);
+            effect.Particles = Add<ParticleSystem>("Particles", effect.transform);
+            effect.LeftArrow = Add<Image>("LeftArrow", effect.transform).rectTransform;
+            effect.RightArrow = Add<Image>("RightArrow", effect.transform).rectTransform;
+            effect.TopArrow = Add<Image>("TopArrow", effect.transform).rectTransform;
+            effect.BottomArrow = Add<Image>("BottomArrow", effect.transform).rectTransform;
+            effect.gameObject.SetActive(true);
+            field.SetValue(downPanel, button);
+        }
 
         var sprites = Add<SpritesLobbyContainer>("SpritesLobbyContainer");
         foreach (var field in typeof(SpritesLobbyContainer).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
@@ -104,10 +120,34 @@ public static class SceneSetup
 
         foreach (var type in new[] { typeof(LobbyAnimationsManager), typeof(AdvertisementManager), typeof(NotificationsManager) })
             Add(type, type.Name);
+        ItemPoses(false, GameEnvironment.Instance.StaticData.GetWeaponData().Select(w => w.id));
+        ItemPoses(true, GameEnvironment.Instance.StaticData.GetArmorData().Select(a => a.id));
 
         var tutorialCanvas = Add<Canvas>("CanvasTutorial");
         Holder(tutorialCanvas.gameObject, typeof(TutorialUIContext));
         Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
+    }
+
+    /// <summary>The lobby's 3D poses of each weapon or armour of the balance (shop, show, camouflage, statistic): SearchTransformsWeapon
+    /// over one TransformsWeaponData child per item, as the scene places them.</summary>
+    static void ItemPoses(bool isArmor, IEnumerable<string> ids)
+    {
+        var root = new GameObject(isArmor ? "ArmorPoses" : "WeaponPoses");
+        root.SetActive(false);
+        foreach (var id in ids)
+        {
+            var item = Add<TransformsWeaponData>(id, root.transform);
+            item.id = id;
+            item.Shop = new GameObject("Shop").transform;
+            item.Show = new GameObject("Show").transform;
+            item.Camuflage = new GameObject("Camuflage").transform;
+            item.Statistic = new GameObject("Statistic").transform;
+            foreach (var pose in new[] { item.Shop, item.Show, item.Camuflage, item.Statistic }) pose.SetParent(item.transform, false);
+        }
+        var search = root.AddComponent<SearchTransformsWeapon>();
+        search.isArmor = isArmor;
+        search.ParentTransforms = root.transform;
+        root.SetActive(true);
     }
 
     /// <summary>"level_tutorial": the shooting range with TutorialSceneManager (HeadshotHUDManager beside it), its canvas, the weapons (an automatic, then a rifle of the balance), the targets (each with its Light) and the player.</summary>

@@ -196,17 +196,17 @@ namespace StandInServer
             return Ok();
         }
 
-        // A squad emblem is bought by a member and set by the commander; the squad's other members hear of it by push.
+        // A squad emblem is bought by a member and set by the commander; the squad's members hear of it by push.
         private ISFSObject BuyEmblem(Session s, string id)
         {
-            SFSObject squad = SquadObjectOf(s.Player);
+            SFSObject squad = SquadRecordOf(s.Player);
             if (squad == null) return Error(341);
             ISFSObject emblem = FindById(_server.StaticBalance.GetSFSArray("emblems"), "id", id);
             if (emblem == null) return Error(342);
             ISFSArray owned = squad.GetSFSArray("avatars");
             if (owned == null) squad.PutSFSArray("avatars", owned = new SFSArray());
             if (FindById(owned, "id", id) != null) return Error(343);
-            int refused = Pay(s.Player.Data, emblem, 344, 344, 345, 346);
+            int refused = Pay(s.Player.Data, emblem, 368, 415, 345, 346);
             if (refused != 0) return Error(refused);
             var entry = new SFSObject();
             entry.PutUtfString("id", id);
@@ -220,14 +220,40 @@ namespace StandInServer
 
         private ISFSObject SetEmblem(Session s, string id)
         {
-            SFSObject squad = SquadObjectOf(s.Player);
+            SFSObject squad = SquadRecordOf(s.Player);
             if (squad == null) return Error(347);
-            if (squad.GetUtfString("commander") is string c && c.Length > 0 && c != s.Player.Data.GetUtfString("id")) return Error(348);
+            if (squad.GetUtfString("commander") != s.Player.Data.GetUtfString("id")) return Error(348);
             if (FindById(_server.StaticBalance.GetSFSArray("emblems"), "id", id) == null) return Error(349);
             if (FindById(squad.GetSFSArray("avatars"), "id", id) == null) return Error(350);
             squad.PutUtfString("avatar", id);
             PushToSquad(s, "squadEmblemChanged", id, true);
             return Ok();
+        }
+
+        /// <summary>
+        /// The squad the player belongs to, as the squad jobs keep it (an object with "avatar", "avatars" [{id}] and the
+        /// commander's id under "commander"); null when the player has none.
+        /// </summary>
+        private SFSObject SquadRecordOf(PlayerRecord player)
+        {
+            string id = player.Data.GetUtfString("squad");
+            if (string.IsNullOrEmpty(id)) return null;
+            SFSObject squad = null;
+            FindSquad(id, ref squad);
+            return squad;
+        }
+
+        /// <summary>Looks a squad up by id in the squad jobs' store (stubs/Server/Jobs/SquadCommands.cs).</summary>
+        partial void FindSquad(string squadId, ref SFSObject squad);
+
+        // To the squad's members online (the sender too when asked).
+        private void PushToSquad(Session from, string cmd, string emblemId, bool includeSender)
+        {
+            string squad = from.Player.Data.GetUtfString("squad");
+            var push = new SFSObject();
+            push.PutUtfString("eid", emblemId);
+            foreach (Session u in _server.Sessions.ToList())
+                if (u.LoggedIn && (u != from || includeSender) && u.Player?.Data.GetUtfString("squad") == squad) u.Send(cmd, push);
         }
 
         private ISFSObject UpdateUsername(SFSObject player, string name)
@@ -255,32 +281,6 @@ namespace StandInServer
         }
 
         // ---- the record ----
-
-        /// <summary>
-        /// The squad the player belongs to, as the squad jobs keep it (an object with "avatar", "avatars" [{id}] and the
-        /// commander's id under "commander"); null when the player has none.
-        /// </summary>
-        private SFSObject SquadObjectOf(PlayerRecord player)
-        {
-            string id = player.Data.GetUtfString("squad");
-            if (string.IsNullOrEmpty(id)) return null;
-            SFSObject squad = null;
-            FindSquad(id, ref squad);
-            return squad;
-        }
-
-        /// <summary>Looks a squad up by id in the squad jobs' store (stubs/Server/Jobs/SquadCommands.cs).</summary>
-        partial void FindSquad(string squadId, ref SFSObject squad);
-
-        private void PushToSquad(Session from, string cmd, string emblemId, bool includeSender)
-        {
-            string squad = from.Player.Data.GetUtfString("squad");
-            var push = new SFSObject();
-            push.PutUtfString("eid", emblemId);
-            foreach (ServerRoom room in new[] { from.Room, _server.FindRoom(GameServer.LobbyRoom) }.Distinct().Where(r => r != null))
-                foreach (Session u in room.Users.ToList())
-                    if ((u != from || includeSender) && u.Player?.Data.GetUtfString("squad") == squad) u.Send(cmd, push);
-        }
 
         private static long NowSeconds => GameServer.NowMs / 1000;
 

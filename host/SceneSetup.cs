@@ -106,6 +106,7 @@ public static class SceneSetup
         var tutorialCanvas = Add<Canvas>("CanvasTutorial");
         Holder(tutorialCanvas.gameObject, typeof(TutorialUIContext));
         Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
+        BattleSceneSetup.CompleteLobby();
     }
 
     /// <summary>"level_tutorial": the shooting range with TutorialSceneManager.</summary>
@@ -133,6 +134,7 @@ public static class SceneSetup
             Add(type, type.Name);
         new GameObject("SpawnPoints");
         new GameObject("HitBoxGameObject");
+        BattleSceneSetup.CompleteBattleMap(manager.GetComponent<MobsManager>());
     }
 
     // ---- Resources prefabs ----

@@ -72,7 +72,7 @@ public sealed class WebContent
         foreach (string model in Models(balance, "weapon"))
         {
             bundles["weapons/guns/" + model] = Bundle(GameObject(model, Component("PoolPoint"), Component("PrefabWeaponLogic")));
-            bundles["weapons/guns/" + model + "_battle"] = Bundle(GameObject(model + "_battle", Component("PrefabWeaponLogic")));
+            bundles["weapons/guns/" + model + "_battle"] = Bundle(GameObject(model + "_battle", Component("PrefabWeaponLogic"), Component("Animator")));
         }
         foreach (string model in Models(balance, "armory"))
         {

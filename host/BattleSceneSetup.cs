@@ -15,6 +15,10 @@ public static class BattleSceneSetup
         var prefab = player.AddComponent<PlayerPrefabController>();
         prefab.FPSPlayerController = player.AddComponent<FPSPlayerController>();
         prefab.PlayersDataBattle = player.AddComponent<PlayersDataBattle>();
+        var camera = new GameObject("FPSCamera");
+        camera.transform.SetParent(player.transform, false);
+        prefab.FPSCamera = camera.AddComponent<Camera>();
+        camera.AddComponent<Animator>();
         prefab.GunList = new List<Gun>();
         foreach (WeaponType type in Enum.GetValues(typeof(WeaponType)))
         {

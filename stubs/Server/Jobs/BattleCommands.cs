@@ -11,7 +11,7 @@ namespace StandInServer
     public sealed partial class Commands
     {
         /// <summary>Bots added to a battle room beside the first player (disableBots removes them).</summary>
-        public static int BattleBots = 3;
+        public static int BattleBots = 2;
 
         private readonly Dictionary<ServerRoom, BattleState> _battles = new Dictionary<ServerRoom, BattleState>();
         private readonly Dictionary<Session, ServerRoom> _pendingBattle = new Dictionary<Session, ServerRoom>();
@@ -205,6 +205,7 @@ namespace StandInServer
             _pendingBattle.Remove(s);
             s.Send("readyToJoin", Ok());
             _server.Join(s, room);
+            if (!b.Joined) b.EndsAt = GameServer.NowMs + Battle().GetInt("battleDuration") * 1000L;
             b.Joined = true;
             var data = s.Player.Data;
             b.Fighters.RemoveAll(f => f.Session == s);
@@ -315,29 +316,9 @@ namespace StandInServer
                 echoed.AddSFSObject(echo);
                 if (target == null) continue;
 
-                string body = BodyPart(shot.GetFloat("y"));
-                target.Hp = Math.Max(0, target.Hp - HitDamage(me.WeaponId, body));
-                me.Hits++;
-                int points = 1;
-                if (body == "head") me.HeadShots++;
-                if (target.Hp == 0)
-                {
-                    target.Dead = true;
-                    target.DiedAt = GameServer.NowMs;
-                    target.Deaths++;
-                    me.Kills++;
-                    me.Frags++;
-                    points += 10;
-                }
-                me.Points += points;
-                var hit = new SFSObject();
-                hit.PutInt("sid", me.Id);
-                hit.PutInt("tid", target.Id);
-                hit.PutInt("points", points);
-                hit.PutUtfString("pbody", body);
-                hit.PutInt("php", me.Hp);
-                hit.PutInt("hp", target.Hp);
-                hits.AddSFSObject(hit);
+                hits.AddSFSObject(Hit(me, target, BodyPart(shot.GetFloat("y"))));
+                // A bot hit and still standing fires back at the shooter once (a body shot).
+                if (target.Session == null && !target.Dead && !me.Dead) hits.AddSFSObject(Hit(target, me, "body_up"));
             }
             var r = new SFSObject();
             r.PutSFSArray("data", echoed);
@@ -349,6 +330,32 @@ namespace StandInServer
                 _server.Broadcast(b.Room, "hitEnemyBroadcastEvent", h);
             }
             if (me.Kills >= Battle().GetInt("maxFrags")) GameOver(b);
+        }
+
+        private SFSObject Hit(Fighter source, Fighter target, string body)
+        {
+            target.Hp = Math.Max(0, target.Hp - HitDamage(source.WeaponId, body));
+            source.Hits++;
+            int points = 1;
+            if (body == "head") source.HeadShots++;
+            if (target.Hp == 0)
+            {
+                target.Dead = true;
+                target.DiedAt = GameServer.NowMs;
+                target.Deaths++;
+                source.Kills++;
+                source.Frags++;
+                points += 10;
+            }
+            source.Points += points;
+            var hit = new SFSObject();
+            hit.PutInt("sid", source.Id);
+            hit.PutInt("tid", target.Id);
+            hit.PutInt("points", points);
+            hit.PutUtfString("pbody", body);
+            hit.PutInt("php", source.Hp);
+            hit.PutInt("hp", target.Hp);
+            return hit;
         }
 
         // ---- abilities and revive ----

@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sfs2X.Entities.Data;
 using StandInServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,11 +15,12 @@ namespace Game.Tests.Battle
     {
         private GameServer _server;
 
-        private void ToLobby()
+        private void ToLobby(Action<ISFSObject> battleBalance = null)
         {
             EngineLoop.Reset();
             if (Environment.GetEnvironmentVariable("BATTLE_LOG") is string log) Console.SetOut(new System.IO.StreamWriter(log) { AutoFlush = true });
             _server = GameServer.Start(0, 0);
+            battleBalance?.Invoke(BattleBalance);
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + _server.WebPort);
             SceneSetup.RegisterAll();
             EngineLoop.RegisterScene(SceneSetup.StartScene, () =>
@@ -67,13 +71,130 @@ namespace Game.Tests.Battle
             _server?.Dispose();
         }
 
-        [Fact]
-        public void StartDeathmatchFromTheLobbyJoinsTheBattleRoom()
+        private ISFSObject BattleBalance => _server.StaticBalance.GetSFSObject("settings").GetSFSObject("battle");
+        private SFSObject Record => _server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data;
+        private static IBattleModel Model => GameEnvironment.Instance.BattleModel;
+        private static PlayerBattleModel Me => (PlayerBattleModel)Model.PlayerModel;
+        private static List<IPrimitivePlayerModel> Bots => Model.GetPlayersModelsList().Where(p => p.GetId() < 0).ToList();
+
+        // A deathmatch started from the lobby: the map loaded, the room joined, the players' data in.
+        private void ToBattle(Action<ISFSObject> battleBalance = null)
         {
-            ToLobby();
+            ToLobby(battleBalance);
             ShowBattleWindow();
             PressStart();
-            Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready), "battle");
+            Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "battle");
+        }
+
+        // One shot at a player's spawn; aimY > 0 is a head shot on the server, 0 the body. Waits for the hit to come back.
+        private static void Shoot(IPrimitivePlayerModel target, float aimY = 0f)
+        {
+            int hp = target.GetHp();
+            GameEnvironment.Instance.NetProvider.ShotEvents(new List<ShootData> { new ShootData(target.GetSpawnId(), new Vector3(0, aimY, 1), 0) });
+            Assert.True(Run(() => target.GetHp() != hp), "hit");
+        }
+
+        [Fact]
+        public void StartDeathmatchFromTheLobbyJoinsTheRoomWithBotsAndSpendsTheMapsEnergy()
+        {
+            ToBattle();
+            Assert.Equal(BattleMode.DEATH_MATCH, Model.GetBattleMode());
+            Assert.Equal("level_3", GameEnvironment.Instance.Battle.GetStartedMapName());
+            Assert.Equal(1, Model.GetMapEnergyPrice());
+            Assert.Equal(9, Record.GetInt("resource_energy"));
+            Assert.NotEqual(0, Me.GetSpawnId());
+            Assert.Equal(3, Model.GetPlayersModelsList().Select(p => p.GetSpawnId()).Distinct().Count());
+        }
+
+        [Fact]
+        public void ShotsAtABotHitItByBodyPartUntilItDiesAndTheBotFiresBack()
+        {
+            ToBattle();
+            var bot = Bots[0];
+            GameEnvironment.Instance.NetProvider.RotateEvent(new Vector3(0, 10, 0));
+            GameEnvironment.Instance.NetProvider.RotateTargetingEvent(bot.GetSpawnId(), Vector3.zero);
+            Shoot(bot, 0.5f);                           // head: m16 25 x headDamageScale 2
+            Assert.Equal(50, bot.GetHp());
+            Assert.True(Run(() => Me.GetHp() == 70));   // the bot's ak, body: 30 x 1
+            Shoot(bot);                                 // body: 25
+            Assert.Equal(25, bot.GetHp());
+            Shoot(bot, -0.5f);                          // leg: 25 x 0.5
+            Assert.Equal(13, bot.GetHp());
+            Shoot(bot, 0.5f);
+            Assert.True(bot.IsDead());
+            Assert.Equal(1, Model.GetMyKills());
+        }
+
+        [Fact]
+        public void AbilitiesArePaidWithTicketsThenCoolDownForTheBalancesTime()
+        {
+            ToBattle(b =>
+            {
+                b.PutInt("grenadeUnlockLevel", 1);
+                b.PutInt("positionUnlockLevel", 1);
+                b.PutInt("nightVisionUnlockLevel", 1);
+            });
+            var cooldowns = new Dictionary<AbilityType, float>();
+            Me.ActionStartAbilityCooldown += (type, time) => cooldowns[type] = time;
+
+            int spawn = Me.GetSpawnId();
+            foreach (var ability in new[] { AbilityType.ThrowGrenade, AbilityType.ChangePosition, AbilityType.NightVision })
+            {
+                // One at a time: the model takes a new one once idle again and the last one is answered.
+                Assert.True(Run(() =>
+                {
+                    Me.SendUseAbility(ability);
+                    return cooldowns.ContainsKey(ability);
+                }), ability.ToString());
+            }
+            Assert.Equal(30f, cooldowns[AbilityType.ThrowGrenade]);
+            Assert.Equal(45f, cooldowns[AbilityType.ChangePosition]);
+            Assert.Equal(60f, cooldowns[AbilityType.NightVision]);
+            Assert.NotEqual(spawn, Me.GetSpawnId());
+            Assert.Equal(12 - 1 - 2 - 2, Record.GetInt("resource_tickets"));
+
+            // Within the cooldown the server refuses a second grenade: nothing is paid.
+            GameEnvironment.Instance.NetProvider.ThrowGrenade("tickets");
+            EngineLoop.Step(30);
+            Assert.Equal(7, Record.GetInt("resource_tickets"));
+        }
+
+        [Fact]
+        public void ReviveSpendsTheBalancesTicketsAndRespawnsThePlayer()
+        {
+            ToBattle(b => b.PutInt("reviveTime", 600));
+            while (!Me.IsDead()) Shoot(Bots.First(b => !b.IsDead()));  // each bot hit fires back
+            int tickets = GameEnvironment.Instance.Resources.GetTickets();
+
+            BattleSceneManager.Instance.playerController.ClickButtonRespawn();
+            Assert.True(Run(() => !Me.IsDead()), "revive");
+            Assert.Equal(tickets - 1, GameEnvironment.Instance.Resources.GetTickets());
+            Assert.Equal(12 - 1, Record.GetInt("resource_tickets"));
+            Assert.Equal(100, Me.GetHp());
+        }
+
+        [Fact]
+        public void RoundEndsOnTimeThenVoteAwardAndLeaveShowTheResultsInTheLobby()
+        {
+            ToBattle(b => b.PutInt("battleDuration", 3));
+            int votedId = 0;
+            bool over = false;
+            Model.ActionGameOver += t => over = true;
+            Model.ActionVote += votes => votedId = votes.Single().id;
+            Shoot(Bots[0], 0.5f);
+            Assert.True(Run(() => over && GameEnvironment.Instance.AwardBattle.HasAwards()), "game over");
+            var award = GameEnvironment.Instance.AwardBattle.GetAwardBattle();
+            Assert.Equal(1, GameEnvironment.Instance.AwardBattle.GetAwardsCount());
+            Assert.Equal(1, award.hits);
+            Assert.Equal(200, award.resource_money);                 // the map's awardMoney, doubled for the winner
+            Assert.Equal(5000 + 200, Record.GetInt("resource_money"));
+
+            GameEnvironment.Instance.NetProvider.WannaPlayEvent();     // the vote button's request
+            Assert.True(Run(() => votedId == Me.GetId()), "vote");
+
+            BattleSceneManager.Instance.playerController.ClickButtonContinue();
+            Assert.True(Run(() => SceneManager.GetActiveScene().name == SceneSetup.LobbyScene && LobbySceneManager.Instance != null
+                                  && LobbySceneManager.Instance.MainContext != null && LobbySceneManager.Instance.MainContext.IsShowBattleResult), "results");
         }
     }
 }

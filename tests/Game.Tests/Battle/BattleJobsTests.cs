@@ -193,8 +193,9 @@ namespace Game.Tests.Battle
             Assert.True(Run(() => votedId == Me.GetId()), "vote");
 
             BattleSceneManager.Instance.playerController.ClickButtonContinue();
-            Assert.True(Run(() => SceneManager.GetActiveScene().name == SceneSetup.LobbyScene && LobbySceneManager.Instance != null
-                                  && LobbySceneManager.Instance.MainContext != null && LobbySceneManager.Instance.MainContext.IsShowBattleResult), "results");
+            // Back in the lobby with the battle's award kept for the result window.
+            Assert.True(Run(() => SceneManager.GetActiveScene().name == SceneSetup.LobbyScene && LobbySceneManager.Instance != null), "lobby again");
+            Assert.True(GameEnvironment.Instance.AwardBattle.HasAwards());
         }
     }
 }

@@ -162,7 +162,7 @@ namespace StandInServer
             string newName = keepName ? name : fresh.GetUtfString("name");
             r.Data.PutUtfString("name", string.IsNullOrEmpty(newName) ? r.Login : newName);
             r.Data.PutLong("createdAt", GameServer.NowMs);
-            SquadState q = SquadOf(r);
+            SquadState q = SquadStateOf(r);
             if (q != null) RemoveMember(q, r);
             foreach (Session x in Online(r)) x.Close();
             return Ok();
@@ -252,7 +252,7 @@ namespace StandInServer
         private ISFSObject AdminKick(PlayerRecord r)
         {
             if (r == null) return Error(SquadPlayerNotFound);
-            SquadState q = SquadOf(r);
+            SquadState q = SquadStateOf(r);
             if (q == null) return Error(PlayerNotInSquad);
             RemoveMember(q, r);
             Push(r, "kickYouFromSquads", new SFSObject());
@@ -262,7 +262,7 @@ namespace StandInServer
         private ISFSObject AdminCommander(PlayerRecord r)
         {
             if (r == null) return Error(SquadPlayerNotFound);
-            SquadState q = SquadOf(r);
+            SquadState q = SquadStateOf(r);
             if (q == null) return Error(PlayerNotInSquad);
             q.Commander = r;
             return Ok();

@@ -56,8 +56,8 @@ public static class ToolScenesSetup
         return button;
     }
 
-    /// <summary>"level_tutorial": SceneSetup's shooting range, and the texts under the reload indicator and the ammo panel
-    /// that the shooting controller reads.</summary>
+    /// <summary>"level_tutorial": SceneSetup's shooting range, the texts under the reload indicator and the ammo panel
+    /// that the shooting controller reads, and the zoom controller's scope planes.</summary>
     public static void BuildTutorial()
     {
         SceneSetup.BuildTutorial();
@@ -66,6 +66,10 @@ public static class ToolScenesSetup
         Add<Text>("Text", manager.CooldownIndicator_Reload.transform);
         manager.PanelAmmoIndicator = Add<RectTransform>("PanelAmmoIndicator", manager.CanvasTitorial.transform).gameObject;
         Add<Text>("Text", manager.PanelAmmoIndicator.transform);
+        // The scope's planes: the zoom controller shows the scope image on one and the scope mesh on the other.
+        var zoom = UnityEngine.Object.FindObjectOfType<ZoomController>();
+        zoom.Plane3D = Add<MeshRenderer>("Plane3D", zoom.transform).gameObject;
+        zoom.ScopePlane3D = Add<MeshFilter>("ScopePlane3D", zoom.transform).gameObject;
     }
 
     /// <summary>"Admin": the network manager, the main canvas (AdminUIContext, AdminUIController with the platform list)

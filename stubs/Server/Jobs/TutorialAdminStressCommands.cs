@@ -1,6 +1,6 @@
 // Stand-in for the game server's tutorial, reporting, debug and admin commands: tutorial stages and steps, attribution
-// and download time kept in the player's record; debug commands (outside Prod) that set or add a record value, wipe
-// the player, or turn a battle room's bots off; and the admin panel's commands (room "Admin", logins from
+// and download time kept in the player's record; debug commands (outside Prod) that set or add a record value or wipe
+// the player (disableBots is the battle jobs'); and the admin panel's commands (room "Admin", logins from
 // data/admins.json) answered from the players' and squads' records.
 using System;
 using System.Collections.Generic;
@@ -68,11 +68,6 @@ namespace StandInServer
             Handlers["wipePlayer"] = (s, p) =>
             {
                 Restart(s.Player, NewPlayerFile, false);
-                return null;
-            };
-            Handlers["disableBots"] = (s, p) =>
-            {
-                if (s.Room != null && s.Room.IsGame) s.Room.Variables.PutBool("botsDisabled", true);
                 return null;
             };
 

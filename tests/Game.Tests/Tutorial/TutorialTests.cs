@@ -30,8 +30,12 @@ namespace Game.Tests.Tutorial
                 TutorialSceneManager range = null;
                 Assert.True(run.RunUntil(() => SceneManager.GetActiveScene().name == SceneSetup.TutorialScene));
                 range = UnityEngine.Object.FindObjectOfType<TutorialSceneManager>();
-                Assert.True(run.RunUntil(() => Record(run, Steps).Length > 0), "no tutorial step reached the server");
-                EngineLoop.Step(10);
+                // The gun loads, the range starts: the look-around dialog, and its step reaches the server.
+                Assert.True(run.RunUntil(() => range.Ready), "the range did not start");
+                var dialogs = (TutorialUIContext)range.CanvasTitorial.GetComponent<Slash.Unity.DataBind.Core.Presentation.ContextHolder>().Context;
+                Assert.True(dialogs.Dialog_MoveCam_Show);
+                Assert.True(run.RunUntil(() => Record(run, Steps).Any(x => x.Contains("02_0LocationLoaded"))), "the range's step did not reach the server");
+                Assert.Contains(Record(run, Steps), x => x.Contains("01_GameStart"));
                 Assert.Equal(0, Record(run, d => d.GetInt("tutorialStep")));
 
                 range.Button_Final();

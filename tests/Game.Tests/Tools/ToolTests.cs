@@ -76,6 +76,24 @@ namespace Game.Tests.Tools
             }
         }
 
+        [Fact]
+        public void WipingFromTheProfileStartsTheAccountAgainAsANewPlayer()
+        {
+            using (var run = new ClientRun())
+            {
+                Assert.True(run.ToLobby());
+                UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()?.Button_Close(); // the day's award window comes first
+                UnityEngine.Object.FindObjectOfType<StatisticPlayerContextController>().WipePlayer();
+                MsgWarning question = null;
+                Assert.True(run.RunUntil(() => (question = UnityEngine.Object.FindObjectOfType<MsgWarning>()) != null, 100));
+                question.Button_Agree();
+
+                Assert.True(run.RunUntil(() => Record(run, d => d.GetSFSArray("weapon").Size()) == 0, 300));
+                Assert.Equal(0, Record(run, d => d.GetInt("tutorialStep")));
+                Assert.Equal(SystemInfo.deviceUniqueIdentifier, Record(run, d => d.GetUtfString("id")));
+            }
+        }
+
         // The admin panel's entry scene against a server with one player and the admin login "root"/"secret".
         sealed class AdminRun : IDisposable
         {

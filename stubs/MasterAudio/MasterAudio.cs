@@ -49,9 +49,13 @@ namespace DarkTonic.MasterAudio
             foreach (var controller in PlaylistController.Instances) controller.isMuted = mute;
         }
 
+        /// <summary>The prefab's setting: the audio manager outlives scene loads.</summary>
+        public bool persistBetweenScenes = true;
+
         void Awake()
         {
             if (!instance) instance = this;
+            if (persistBetweenScenes) DontDestroyOnLoad(gameObject);
         }
 
         void OnDestroy()

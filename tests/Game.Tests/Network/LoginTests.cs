@@ -65,7 +65,7 @@ namespace Game.Tests.Network
                 BaseEvent loginError = null;
                 GameEnvironment env = StartClient(e => loginError = e);
                 if (refusal == "Wrong zone")
-                    env.NetProvider.SetZoneName("BasicExamples");
+                    env.NetProvider.SetZoneName("NoSuchZone");
                 else
                     server.BannedUsers.Add(SystemInfo.deviceUniqueIdentifier);
                 env.NetProvider.StartConnectToServer("127.0.0.1", server.SfsPort);

@@ -132,7 +132,164 @@ namespace Game.Tests.Lobby
             }
         }
 
+        [Fact]
+        public void ApplyToAClosedSquadAndGetAccepted()
+        {
+            using (var run = Start())
+            using (var bob = new Peer(run, "Bob"))
+            {
+                string bears = bob.Ask("createSquad", ("name", "Bears"), ("type", "closed")).GetUtfString("usid");
+
+                LobbySceneManager.Instance.ViewFoundSquad(bears);
+                Assert.True(run.RunUntil(() => Env.MainContext.CurrentState.State == StateTypeLobby.ViewSquadContextLobby));
+                LobbySceneManager.Instance.ViewSquadContextController.SendRequestJoinSquad();
+                Assert.True(run.RunUntil(() => Me.squadJoinRequest[0].id == bears && bob.Last("notifyJoinSquadRequest") != null));
+                // The check the client makes at login while a request is pending: still waiting.
+                SquadJoinRequestState? state = null;
+                Env.NetProvider.EventsAgregator.CheckSquadJoinRequestEvent.ResponseSuccess += st => state = st;
+                Env.NetProvider.CheckSquadJoinRequest();
+                Assert.True(run.RunUntil(() => state == SquadJoinRequestState.WAIT) && Me.squadJoinRequest[0].id == bears);
+
+                // Bob accepts: the push puts the player in Bears.
+                Assert.Equal(0, bob.Ask("acceptSquadJoin", ("accountId", Me.id)).GetInt("result"));
+                Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data?.id == bears && Squads.GetCountPlayers() == 2));
+                Assert.Equal(string.Empty, Me.squadJoinRequest[0].id);
+            }
+        }
+
+        [Fact]
+        public void JoinRequestsAsCommanderAcceptDeclineAndDeclineAll()
+        {
+            using (var run = Start())
+            using (Peer bob = new Peer(run, "Bob"), ann = new Peer(run, "Ann"), cid = new Peer(run, "Cid"))
+            {
+                SquadWindow.InputNameCreateSquad.text = "Wolves";
+                SquadWindow.CreateSquad();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolves"));
+                SquadWindow.BuyCloseSquadType();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data.type == "closed"));
+
+                int notices = 0;
+                Squads.ActionNotifyJoinSquadRequest += () => notices++;
+                foreach (var peer in new[] { bob, ann, cid })
+                    Assert.Equal(0, peer.Ask("applyToJoinSquad", ("squadId", Me.squad)).GetInt("result"));
+                Assert.True(run.RunUntil(() => notices == 3));
+
+                OpenSquadWindow();
+                SquadWindow.SelectTabSubMenu(RequestsTab, FingerGestures.SwipeDirection.None);
+                var rows = Env.MainContext.SquardContextLobby.JoinRequestItems;
+                Assert.True(run.RunUntil(() => rows.Count == 3));
+                rows.First(r => r.UID == bob.Id).AcceptRequest();
+                rows.First(r => r.UID == ann.Id).RejectRequest();
+                SquadWindow.RejectAllJoinRequests();
+
+                Assert.True(run.RunUntil(() => Squads.GetCountPlayers() == 2 && cid.Last("respondToSquadJoinRequest") != null));
+                Assert.True(bob.Last("respondToSquadJoinRequest").GetBool("status"));
+                Assert.False(ann.Last("respondToSquadJoinRequest").GetBool("status"));
+                Assert.False(cid.Last("respondToSquadJoinRequest").GetBool("status"));
+                Assert.Equal("SUCCESS", bob.Ask("checkSquadJoinRequest").GetUtfString("status"));
+                Assert.Equal("FAIL", ann.Ask("checkSquadJoinRequest").GetUtfString("status"));
+                Assert.Empty(rows);
+            }
+        }
+
+        [Fact]
+        public void SquadChatHistorySendAndReceive()
+        {
+            using (var run = Start())
+            using (var bob = new Peer(run, "Bob"))
+            {
+                SquadWindow.InputNameCreateSquad.text = "Wolves";
+                SquadWindow.CreateSquad();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolves"));
+                Assert.Equal(0, bob.Ask("joinSquad", ("usid", Me.squad)).GetInt("result"));
+                Assert.Equal(0, bob.Ask("sendSquadMessage", ("msg", "hello wolves")).GetInt("result"));
+
+                // The chat tab loads the history once.
+                OpenSquadWindow();
+                SquadWindow.SelectTabSubMenu(ChatTab, FingerGestures.SwipeDirection.None);
+                Assert.True(run.RunUntil(() => Env.Squad.GetSavedMessageHistory()?.Any(m => m.text == "hello wolves" && m.uid == bob.Id) == true));
+                Assert.Contains(Env.MainContext.SquardContextLobby.ItemChatMessage, m => m.Message == "hello wolves");
+
+                SquadWindow.InputMessageChat.text = "  hi bob ";
+                SquadWindow.SendChatMessage();
+                Assert.True(run.RunUntil(() => bob.Last("squadMessageBroadcast")?.GetUtfString("text") == "hi bob"));
+                Assert.Equal(Me.id, bob.Last("squadMessageBroadcast").GetUtfString("uid"));
+
+                msgs heard = null;
+                Env.Chat.ActionSquadMessageBroadcast += m => heard = m;
+                bob.Ask("sendSquadMessage", ("msg", "welcome"));
+                Assert.True(run.RunUntil(() => heard?.text == "welcome"));
+                Assert.Contains(Env.Squad.GetSavedMessageHistory(), m => m.text == "welcome");
+
+                // Blank and too long messages are not sent.
+                int sent = bob.Got.Count(g => g.cmd == "squadMessageBroadcast");
+                SquadWindow.InputMessageChat.text = "   ";
+                SquadWindow.SendChatMessage();
+                SquadWindow.InputMessageChat.text = new string('a', Env.StaticData.GetSettings().lobby.chatMessageLength + 1);
+                SquadWindow.SendChatMessage();
+                run.RunUntil(() => false, 30);
+                Assert.Equal(sent, bob.Got.Count(g => g.cmd == "squadMessageBroadcast"));
+            }
+        }
+
+        [Fact]
+        public void PublicChatFreeMessagesThenPaidOnes()
+        {
+            using (var run = Start(p => p["freeChatMessages"] = 1))
+            using (var bob = new Peer(run, "Bob"))
+            {
+                Assert.Equal(0, bob.Ask("startPublicMessaging").GetInt("result"));
+                bob.Ask("sendPublicMessage", ("msg", "hi all"));
+
+                // The profile window's chat tab opens the "Public Chat" room with its history.
+                var profile = LobbySceneManager.Instance.MyProfileContextController;
+                Env.MainContext.OnMyProfileWindowClick();
+                profile.gameObject.SetActive(true);
+                profile.SelectTabSubMenu(SubTabType.public_chat);
+                var view = Env.MainContext.MyProfileContextLobby;
+                Assert.True(run.RunUntil(() => Env.Chat.IsPublicChatActive() && view.ItemChatMessage.Any(m => m.Message == "hi all")));
+
+                // One free message left, then each costs chatMessagePrice money.
+                int money = Me.resource_money, price = Env.StaticData.GetSettings().lobby.chatMessagePrice;
+                Say(run, view, profile, bob, "free one");
+                Assert.True(run.RunUntil(() => Me.freeChatMessages == 0) && Me.resource_money == money);
+                Say(run, view, profile, bob, "paid one");
+                Assert.True(run.RunUntil(() => Me.resource_money == money - price));
+                Assert.Equal(money - price, run.Server.Players.Single(p => p.Data.GetUtfString("id") == Me.id).Data.GetInt("resource_money"));
+
+                msgs heard = null;
+                Env.Chat.ActionPublicMessageBroadcast += m => heard = m;
+                bob.Ask("sendPublicMessage", ("msg", "bye"));
+                Assert.True(run.RunUntil(() => heard?.text == "bye" && view.ItemChatMessage.Any(m => m.Message == "bye")));
+
+                // Blank and too long texts are not sent.
+                int count = bob.Got.Count;
+                foreach (var text in new[] { "  ", new string('a', Env.StaticData.GetSettings().lobby.chatMessageLength + 1) })
+                {
+                    view.ChatMessage = text;
+                    profile.SendPublicChatMessage();
+                }
+                run.RunUntil(() => false, 30);
+                Assert.Equal(count, bob.Got.Count);
+
+                // Leaving the tab stops the public chat: back in the lobby room.
+                profile.SelectTabSubMenu(SubTabType.my_profile);
+                Assert.True(run.RunUntil(() => !Env.Chat.IsPublicChatActive() && Env.NetProvider.IsLobbyRoomActive()));
+            }
+        }
+
         // ---- setup ----
+
+        private static void Say(ClientRun run, MyProfileContextLobby view, MyProfileContextController profile, Peer listener, string text)
+        {
+            view.ChatMessage = " " + text + " ";
+            profile.SendPublicChatMessage();
+            Assert.True(run.RunUntil(() => listener.Last("publicMessageBroadcast")?.GetUtfString("text") == text));
+        }
+
+        /// <summary>The squad window's tabs for a member: fighters 0, chat 1, settings 2, join requests 3.</summary>
+        private const int ChatTab = 1, RequestsTab = 3;
 
         /// <summary>The squad button: the squad state, and its window's object shown (as the scene's binding does).</summary>
         private static void OpenSquadWindow()

@@ -365,7 +365,7 @@ namespace StandInServer
         private ISFSObject StopPublicMessaging(Session s, ISFSObject p) =>
             s.Room?.Name != GameServer.PublicChatRoom ? Error(255) : ReplyThenJoin(s, "stopPublicMessaging", GameServer.LobbyRoom);
 
-        // A free message while any are left (a day's count comes back at the next server reset), else chatMessagePrice money.
+        // A free message while any are left (chatMessageFreeCount comes back at the refill time), else chatMessagePrice money.
         private ISFSObject SendPublicMessage(Session s, string text)
         {
             PlayerRecord me = s.Player;
@@ -380,8 +380,9 @@ namespace StandInServer
             }
             if (d.GetInt("freeChatMessages") > 0) d.PutInt("freeChatMessages", d.GetInt("freeChatMessages") - 1);
             else if (!Debit(me, "resource_money", LobbySetting("chatMessagePrice"))) return Error(257);
+            // The refill time as the client sets it (TickableEntity.GetNextServerResetTime): 20:00 UTC of the day.
             if (d.GetInt("freeChatMessages") == 0 && d.GetLong("nextFreeChatMessagesTime") == 0)
-                d.PutLong("nextFreeChatMessagesTime", new DateTimeOffset(DateTime.UtcNow.Date.AddDays(1)).ToUnixTimeMilliseconds());
+                d.PutLong("nextFreeChatMessagesTime", new DateTimeOffset(DateTime.UtcNow.Date.AddHours(20)).ToUnixTimeMilliseconds());
             SFSObject msg = Message(me, text);
             _publicMessages.Add(msg);
             if (_publicMessages.Count > PublicHistory) _publicMessages.RemoveAt(0);

@@ -236,7 +236,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void PublicChatFreeMessagesThenPaidOnes()
         {
-            using (var run = Start(p => p["freeChatMessages"] = 1))
+            using (var run = Start(p => { p["freeChatMessages"] = 1; p["nextFreeChatMessagesTime"] = Tomorrow; }))
             using (var bob = new Peer(run, "Bob"))
             {
                 Assert.Equal(0, bob.Ask("startPublicMessaging").GetInt("result"));
@@ -279,7 +279,86 @@ namespace Game.Tests.Lobby
             }
         }
 
+        [Fact]
+        public void SquadNameAndSloganRulesAndRefusedNames()
+        {
+            using (var run = Start())
+            using (var bob = new Peer(run, "Bob"))
+            {
+                int wrongNames = 0, wrongSlogans = 0, real = Me.resource_real;
+                Env.ActionWrongSquadName += () => wrongNames++;
+                Env.ActionWrongSquadSlogan += () => wrongSlogans++;
+
+                // Too short: refused before anything is paid or sent (the field itself holds no more than the maximum).
+                SquadWindow.InputNameCreateSquad.text = "ab";
+                SquadWindow.CreateSquad();
+                Assert.Equal(1, wrongNames);
+                Assert.Equal(real, Me.resource_real);
+                Press<MsgInfo>(run); // the window that says so
+
+                // A name another squad has: result 262, the "name exists" window, no squad.
+                bob.Ask("createSquad", ("name", "Bears"), ("type", "open"));
+                SquadWindow.InputNameCreateSquad.text = "Bears";
+                SquadWindow.CreateSquad();
+                Press<MsgInfoFrontLoadingScreen>(run);
+                Assert.False(Squads.IsHaveSquad());
+
+                // Renaming to that name: result 277, shown with its number; the name stays.
+                SquadWindow.InputNameCreateSquad.text = "Wolves";
+                SquadWindow.CreateSquad();
+                Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolves"));
+                SquadWindow.InputSquadName.text = "Bears";
+                SquadWindow.UpdateSquadName();
+                MsgError error = null;
+                Assert.True(run.RunUntil(() => (error = UnityEngine.Object.FindObjectOfType<MsgError>()) != null));
+                Assert.Contains("277", error.ErrorText.text);
+                Assert.Equal("Wolves", Squads.GetMySquadName());
+                error.Button_Close();
+
+                // The rename field takes one character over the maximum, which the rule refuses.
+                SquadWindow.InputSquadName.text = new string('w', Settings.maxSquadNameLength + 1);
+                SquadWindow.UpdateSquadName();
+                Assert.Equal(2, wrongNames);
+                Press<MsgInfo>(run);
+
+                SquadWindow.InputSquadSlogan.text = new string('s', 51);
+                SquadWindow.UpdateSquadSlogan();
+                Assert.Equal(1, wrongSlogans);
+                Assert.Equal(string.Empty, Squads.GetMySquadLobbyData().data.description);
+            }
+        }
+
+        [Fact]
+        public void PaidPublicMessageRefusedByTheServerThenForWantOfMoney()
+        {
+            using (var run = Start(p => { p["freeChatMessages"] = 0; p["nextFreeChatMessagesTime"] = Tomorrow; }))
+            {
+                var profile = LobbySceneManager.Instance.MyProfileContextController;
+                profile.gameObject.SetActive(true);
+                profile.SelectTabSubMenu(SubTabType.public_chat);
+                Assert.True(run.RunUntil(() => Env.Chat.IsPublicChatActive()));
+
+                // The server's record has no money left: result 257, shown with its number.
+                run.Server.Players.Single(p => p.Data.GetUtfString("id") == Me.id).Data.PutInt("resource_money", 0);
+                var view = Env.MainContext.MyProfileContextLobby;
+                view.ChatMessage = "hello";
+                profile.SendPublicChatMessage();
+                MsgError error = null;
+                Assert.True(run.RunUntil(() => (error = UnityEngine.Object.FindObjectOfType<MsgError>()) != null));
+                Assert.Contains("257", error.ErrorText.text);
+
+                // Once the player's money is spent: nothing is sent, the text stays for later.
+                Env.Resources.DebitMoney(Env.Resources.GetCurrencyMoney(), true);
+                view.ChatMessage = "hello again";
+                profile.SendPublicChatMessage();
+                Assert.Equal("hello again", view.ChatMessage);
+            }
+        }
+
         // ---- setup ----
+
+        /// <summary>A refill time of free chat messages a day ahead (ms), so that none come back during a test.</summary>
+        private static long Tomorrow => DateTimeOffset.UtcNow.AddDays(1).ToUnixTimeMilliseconds();
 
         private static void Say(ClientRun run, MyProfileContextLobby view, MyProfileContextController profile, Peer listener, string text)
         {
@@ -310,7 +389,8 @@ namespace Game.Tests.Lobby
         private static void Press<T>(ClientRun run, string button = "Button_Agree") where T : UnityEngine.Component
         {
             T window = null;
-            Assert.True(run.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<T>()) != null), typeof(T).Name + " did not open");
+            Assert.True(run.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<T>()) != null), typeof(T).Name + " did not open; open: "
+                + string.Join(",", UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>().Select(m => m.GetType().Name).Where(n => n.StartsWith("Msg"))));
             window.SendMessage(button);
         }
 
@@ -325,7 +405,6 @@ namespace Game.Tests.Lobby
             edit?.Invoke(player);
             string file = "player-squads-" + Guid.NewGuid().ToString("N") + ".json";
             File.WriteAllText(Path.Combine(dataDir, file), player.ToString());
-            if (Environment.GetEnvironmentVariable("DBGLOG") is string f) Console.SetOut(new StreamWriter(f, true) { AutoFlush = true }); // DEBUG
             var run = new ClientRun(playerFile: file);
             try
             {

@@ -1,7 +1,7 @@
 // Stand-in for the game server's tutorial, reporting, debug and admin commands: tutorial stages and steps, attribution
 // and download time kept in the player's record; debug commands (outside Prod) that set or add a record value or wipe
 // the player (disableBots is the battle jobs'); and the admin panel's commands (room "Admin", logins from
-// data/admins.json) answered from the players' and squads' records.
+// data/admins.json) answered from the players' and squads' records. The old stress client's zone is served too.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +30,7 @@ namespace StandInServer
 
         partial void RegisterTutorialAdminStress()
         {
+            _server.Zones.Add("BasicExamples"); // the old stress client (StressTestClient) logs in to its connect zone
             string admins = Path.Combine(_server.DataDir, "admins.json");
             if (File.Exists(admins))
                 foreach (var a in JObject.Parse(File.ReadAllText(admins))) _server.Admins[a.Key] = (string)a.Value;

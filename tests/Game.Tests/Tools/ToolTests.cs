@@ -288,7 +288,6 @@ namespace Game.Tests.Tools
                 SceneManager.LoadScene(ToolScenesSetup.StressTestScene);
                 EngineLoop.Step(3);
 
-                server.Zones.Add("BasicExamples"); // the zone these clients log in to (their connect zone)
                 var manager = UnityEngine.Object.FindObjectOfType<StressManager>();
                 manager.countBots.text = "2";
                 manager.minDelayStart.text = "100";

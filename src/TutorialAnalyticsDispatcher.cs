@@ -29,5 +29,6 @@ public class TutorialAnalyticsDispatcher : System.IDisposable
 
 	public void Dispose()
 	{
+		CustomEventDelegate.ActionCustomEvent -= CustomEvent;
 	}
 }

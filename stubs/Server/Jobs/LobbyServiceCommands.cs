@@ -193,7 +193,7 @@ namespace StandInServer
             }
             if (player.GetBool("vipSubscription"))
             {
-                long end = Num(player, "vipEndTime");
+                long end = Num(player, "vipEndTime") / 1000;
                 if (end <= NowSec)
                 {
                     player.PutBool("vipSubscription", false);
@@ -214,7 +214,8 @@ namespace StandInServer
             }
         }
 
-        private static bool VipActive(ISFSObject player) => player.GetBool("vipSubscription") || player.GetLong("vipEndTime") > NowSec;
+        // The record keeps vipStartTime/vipEndTime in ms, as customPlayer carries them (CustomPlayerDatas.SetTimersFromMillisToSeconds).
+        private static bool VipActive(ISFSObject player) => player.GetBool("vipSubscription") || player.GetLong("vipEndTime") > GameServer.NowMs;
 
         // ---- payments: only a store receipt (the stand-in store gives one only when a test makes it pay) ----
 
@@ -234,9 +235,9 @@ namespace StandInServer
             }
             else
             {
-                long from = Math.Max(NowSec, Num(player, "vipEndTime"));
-                player.PutLong("vipStartTime", NowSec);
-                player.PutLong("vipEndTime", from + vip.GetLong("durationDays") * DayMs / 1000);
+                long from = Math.Max(GameServer.NowMs, Num(player, "vipEndTime"));
+                player.PutLong("vipStartTime", GameServer.NowMs);
+                player.PutLong("vipEndTime", from + vip.GetLong("durationDays") * DayMs);
                 player.PutBool("vipSubscription", vip.GetBool("isSubscription"));
                 player.PutUtfString("lastVipBought", packId);
             }

@@ -1,11 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Sfs2X.Entities.Data;
+using Game.Tests.Start;
 using StandInServer;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests.Lobby
@@ -14,60 +13,40 @@ namespace Game.Tests.Lobby
     [Collection("Engine")]
     public class ServiceJobsTests : IDisposable
     {
-        private GameServer _server;
+        private ClientRun _run;
         private static GameEnvironment Env => MonoBehaviourSingleton<GameEnvironment>.Instance;
         private static CustomPlayerDatas Me => Env.Player.GetData();
 
-        // Starts the server on free ports (its player data edited if asked), runs the Start scene until the lobby has started.
+        // The client started (ClientRun) up to the started lobby; the day's visit award window closed unless the test is about it.
         private void ReachLobby(Action<JObject> editPlayer = null, Action<GameServer> setup = null, bool mobile = false, bool keepDailyVisit = false)
         {
-            EngineLoop.Reset();
-            Application.platform = mobile ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
-            string data = Path.Combine(AppContext.BaseDirectory, "data");
-            if (editPlayer != null)
-            {
-                string copy = Path.Combine(Path.GetTempPath(), "lobby10-data-" + Guid.NewGuid().ToString("N"));
-                foreach (var f in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
-                {
-                    string to = Path.Combine(copy, Path.GetRelativePath(data, f));
-                    Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(f, to);
-                }
-                var player = JObject.Parse(File.ReadAllText(Path.Combine(copy, "player.json")));
-                editPlayer(player);
-                File.WriteAllText(Path.Combine(copy, "player.json"), player.ToString());
-                data = copy;
-            }
-            _server = GameServer.Start(0, 0, data);
-            setup?.Invoke(_server);
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + _server.WebPort);
-            EngineLoop.PlayerPrefsPath = Path.Combine(Path.GetTempPath(), "lobby10-prefs-" + Guid.NewGuid().ToString("N") + ".json");
-            SceneSetup.RegisterAll();
-            EngineLoop.FrameSleepMs = 2;
-            SceneManager.LoadScene(SceneSetup.StartScene);
-            Assert.True(Until(() => _server.Players.Any() && LobbySceneManager.HasInstance && Env.LobbyModel?.VipModel != null && Env.MainContext != null), "lobby not reached");
-            EngineLoop.Step(30);
-            // The day's visit award window comes first; closed unless the test is about it.
-            if (!keepDailyVisit && Until(() => Window<MsgDailyVisitAward>() != null, 300)) Window<MsgDailyVisitAward>().Button_Close();
-            EngineLoop.Step(10);
+            _run = new ClientRun(editPlayer: editPlayer, platform: mobile ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer);
+            setup?.Invoke(_run.Server);
+            Assert.True(_run.ToLobby(), "lobby not reached");
+            if (!keepDailyVisit) Shown<MsgDailyVisitAward>().Button_Close();
         }
 
-        private static bool Until(Func<bool> condition, int frames = 4000) => EngineLoop.RunUntil(condition, frames);
+        private bool Until(Func<bool> condition, int frames = ClientRun.FrameLimit) => _run.RunUntil(condition, frames);
 
-        private PlayerRecord Record => _server.Players.Single();
+        private PlayerRecord Record => _run.Server.Players.Single();
 
-        public void Dispose()
+        public void Dispose() => _run?.Dispose();
+
+        private static T Window<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
+
+        // Runs frames until a window of type T shows, closing with its own button each modal window shown before it.
+        private T Shown<T>() where T : Component
         {
-            // The quest and achievement managers listen on the static CustomEventDelegate: unhook this run's.
-            if (MonoBehaviourSingleton<GameEnvironment>.HasInstance) { (Env.QuestsManager as IDisposable)?.Dispose(); (Env.AchievementManager as IDisposable)?.Dispose(); }
-            EngineLoop.Reset();
-            // Teardown code (OnDestroy) asks for GameEnvironment again, which makes a new one outside the cleared scene: drop it too.
-            if (MonoBehaviourSingleton<GameEnvironment>.HasInstance) UnityEngine.Object.DestroyImmediate(Env.gameObject);
-            if (MonoBehaviourSingleton<SFSX2Manager>.HasInstance) UnityEngine.Object.DestroyImmediate(MonoBehaviourSingleton<SFSX2Manager>.Instance.gameObject);
-            EngineLoop.FrameSleepMs = 0;
-            Application.platform = RuntimePlatform.LinuxPlayer;
-            _server?.Dispose();
-            Environment.SetEnvironmentVariable("http_proxy", null);
+            T shown = null;
+            GameObject closed = null;
+            Assert.True(Until(() =>
+            {
+                if ((shown = Window<T>()) != null) return true;
+                GameObject front = ModaleWindowsController.Instance.LastModaleWindow?.objectWindow;
+                if (front != null && front != closed && front.activeInHierarchy) (closed = front).SendMessage("Button_Close");
+                return false;
+            }), typeof(T).Name + " was not shown");
+            return shown;
         }
 
         [Fact]
@@ -86,8 +65,6 @@ namespace Game.Tests.Lobby
             Assert.True(Me.resource_moneyBonus > money);
             Assert.True(Until(() => Record.Data.GetSFSArray("dailyQuests").GetSFSObject(0).GetBool("isAwarded")));
         }
-
-        private static T Window<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
 
         [Fact]
         public void AchievementRewardTakenIsCreditedAndTheServerRaisesTheLevel()
@@ -140,7 +117,7 @@ namespace Game.Tests.Lobby
             UnityEngine.Purchasing.StandInStore.CompleteNextPurchaseForTest("{\"Store\":\"StandInStore\",\"TransactionID\":\"" + Guid.NewGuid() + "\"}");
             BuyFirstVip();
             Assert.True(Until(() => Env.LobbyModel.VipModel.GetVipState() == VipState.Time));
-            Assert.True(Record.Data.GetLong("vipEndTime") > DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            Assert.True(Record.Data.GetLong("vipEndTime") > DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
         }
 
         [Fact]
@@ -215,8 +192,8 @@ namespace Game.Tests.Lobby
                 news.PutUtfString("parameters", "");
                 s.Commands.News.Add(news);
             });
-            Assert.True(Until(() => Prefs.GetNewsArray().Contains("news_1")));
-            Assert.NotNull(Window<MsgNews>());
+            Assert.True(Until(() => Window<MsgNews>() != null));
+            Assert.Contains("news_1", Prefs.GetNewsArray());
         }
 
         [Fact]
@@ -255,7 +232,7 @@ namespace Game.Tests.Lobby
         public void AnotherPlayersProfileComesFromGetPlayer()
         {
             ReachLobby();
-            var other = _server.GetOrCreatePlayer("other");
+            var other = _run.Server.GetOrCreatePlayer("other");
             other.Data.PutUtfString("name", "Fox");
             LobbySceneManager.Instance.OpenStatitsticAnotherPlayer("other");
             Assert.True(Until(() => Env.MainContext.StatitsticAnotherPlayerContextLobby.NamePlayer == "Fox"));
@@ -285,5 +262,103 @@ namespace Game.Tests.Lobby
             Assert.Equal("ru", Prefs.GetCurrentLanguageCode());
             Assert.Equal("Android", Env.CurrentQuality);
         }
-    }
+    
+        // ---- the rules the jobs rest on ----
+
+        private static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+        // The server's clock reply (syncClient, as after a focus regained), which the client takes as server time.
+        private void ServerTimeIs(long seconds)
+        {
+            var sync = new SFSObject();
+            sync.PutLong("time", seconds);
+            lock (_run.Server.Sync) _run.Server.Sessions.Single(s => s.LoggedIn).Send("syncClient", sync);
+        }
+
+        private static void Quest(QuestEventType type, int count = 1) => CustomEventDelegate.OnEvent(new CEQuests { QuestEventType = type, Count = count });
+
+        [Fact]
+        public void QuestProgressCountsUpToTheRowThenTheNextLevelKeepsTheBestAndAFinishedChainCountsNoMore()
+        {
+            // BATTLES as a chain: level 1 counts events (3), level 2 keeps the best single count (5).
+            ReachLobby(setup: s =>
+            {
+                var level2 = s.StaticBalance.GetSFSArray("dailyQuests").GetSFSObject(1);
+                level2.PutUtfString("eventName", "BATTLES");
+                level2.PutInt("level", 2);
+                level2.PutInt("eventCount", 5);
+                level2.PutBool("isCounter", false);
+            });
+            Assert.True(Until(() => Env.QuestsManager.GetQuests().Count > 0));
+            var completed = new System.Collections.Generic.List<string>();
+            Env.QuestsManager.ActionCompleteQuest += q => completed.Add(q.GetId());
+            int Value(string id) => Me.dailyQuests.Find(q => q.id == id).value;
+
+            Quest(QuestEventType.BATTLES);
+            Quest(QuestEventType.BATTLES);
+            Assert.Equal(2, Value("quest_1"));
+            Assert.False(Env.QuestsManager.IsTakeReward("quest_1"));
+            Quest(QuestEventType.BATTLES);
+            Quest(QuestEventType.BATTLES);
+            Assert.True(Env.QuestsManager.IsTakeReward("quest_1"));
+            Assert.Equal(new[] { "quest_1" }, completed); // announced once, when it became claimable
+
+            new QuestItemContextData { QuestId = "quest_1", QuestEventId = "BATTLES" }.TakeReward();
+            Assert.True(Until(() => Me.dailyQuests.Find(q => q.id == "quest_2").isActive));
+            Assert.Equal(1, Value("quest_19")); // an awarded quest counts as one META event
+            Quest(QuestEventType.BATTLES, 4);
+            Quest(QuestEventType.BATTLES, 2);
+            Assert.Equal(4, Value("quest_2"));
+            Quest(QuestEventType.BATTLES, 5);
+            Assert.True(Env.QuestsManager.IsTakeReward("quest_2"));
+
+            new QuestItemContextData { QuestId = "quest_2", QuestEventId = "BATTLES" }.TakeReward();
+            Assert.True(Until(() => Env.QuestsManager.IsDone("BATTLES")));
+            Quest(QuestEventType.BATTLES, 9);
+            Assert.Equal(5, Value("quest_2"));
+            Assert.Equal(new[] { "quest_1", "quest_2" }, completed);
+        }
+
+        [Fact]
+        public void TimedVipWarnsInItsLastHoursAndEndsWithTheFinishedWindowOnceServerTimePassesIt()
+        {
+            long end = Now + 3600;
+            ReachLobby(p => p["vipEndTime"] = end * 1000, keepDailyVisit: true); // customPlayer times in ms
+            Assert.Equal(VipState.Time, Env.LobbyModel.VipModel.GetVipState());
+            Assert.True(Until(() => Env.MainContext.IsVip));
+            Shown<MsgVipEnds>().Button_Close(); // under settings.lobby.showVipWarningHours left
+
+            ServerTimeIs(end + 1);
+            Assert.True(Until(() => !Env.MainContext.IsVip));
+            Assert.Equal(VipState.None, Env.LobbyModel.VipModel.GetVipState());
+            Assert.Equal(0, Me.vipEndTime);
+            Shown<MsgVipFinished>();
+        }
+
+        [Fact]
+        public void VipWhoseEndTimeHasPassedIsNotActiveAtLogin()
+        {
+            ReachLobby(p => p["vipEndTime"] = (Now - 60) * 1000);
+            EngineLoop.Step(40);
+            Assert.Equal(VipState.None, Env.LobbyModel.VipModel.GetVipState());
+            Assert.False(Env.MainContext.IsVip);
+        }
+
+        [Fact]
+        public void EnergyComesBackOneUnitPerTimeoutUpToTheMaximum()
+        {
+            // Balance: energyMax 10, energyTimeout 600 s. 4 units, counted from 1300 s ago: 2 restored, 500 s to the next.
+            long since = Now - 1300;
+            ReachLobby(p => { p["resource_energy"] = 4; p["resource_energyTime"] = since; });
+            MainContextLobby lobby = Env.MainContext;
+            Assert.True(Until(() => lobby.MyEnergyCount == 6));
+            Assert.StartsWith("08:", lobby.MyEnergyTimer);
+
+            ServerTimeIs(since + 3 * 600 + 10);
+            Assert.True(Until(() => lobby.MyEnergyCount == 7));
+            ServerTimeIs(since + 60 * 600);
+            Assert.True(Until(() => lobby.MyEnergyCount == 10));
+            Assert.Equal(1f, lobby.MyEnergy);
+        }
+}
 }

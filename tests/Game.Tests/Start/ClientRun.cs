@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Newtonsoft.Json.Linq;
 using StandInServer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -17,6 +18,8 @@ namespace Game.Tests.Start
 
         private readonly string _oldProxy = Environment.GetEnvironmentVariable("http_proxy");
         private readonly string _prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
+        private readonly RuntimePlatform _oldPlatform = Application.platform;
+        private string _editedPlayerFile;
         private bool _lobbyStarted;
 
         public GameServer Server { get; }
@@ -24,14 +27,25 @@ namespace Game.Tests.Start
         /// <summary>True once LobbySceneManager.Start has announced the lobby (GameEnvironment.ActionStartLobby).</summary>
         public bool LobbyStarted => _lobbyStarted;
 
-        /// <summary>Starts the server stand-in (its data from <paramref name="dataDir"/>, default the build's data/) and loads "Start".</summary>
-        public ClientRun(string dataDir = null, string playerFile = null)
+        /// <summary>Starts the server stand-in (its data from <paramref name="dataDir"/>, default the build's data/) and loads "Start"
+        /// on <paramref name="platform"/>; <paramref name="editPlayer"/> changes the player file new records start from.</summary>
+        public ClientRun(string dataDir = null, string playerFile = null, Action<JObject> editPlayer = null,
+            RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
         {
             EngineLoop.Reset();
+            Application.platform = platform;
             EngineLoop.FrameSleepMs = 5;
             EngineLoop.PlayerPrefsPath = _prefsFile;
             Server = GameServer.Start(0, 0, dataDir);
             if (playerFile != null) Server.PlayerFile = playerFile;
+            if (editPlayer != null)
+            {
+                var player = JObject.Parse(File.ReadAllText(Path.Combine(Server.DataDir, Server.PlayerFile)));
+                editPlayer(player);
+                _editedPlayerFile = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N") + ".json");
+                File.WriteAllText(_editedPlayerFile, player.ToString());
+                Server.PlayerFile = _editedPlayerFile; // a full path: Path.Combine(DataDir, it) is the path itself
+            }
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.WebPort);
             SceneSetup.RegisterAll();
             SceneManager.LoadScene(SceneSetup.StartScene);
@@ -54,7 +68,9 @@ namespace Game.Tests.Start
             Server.Dispose();
             Environment.SetEnvironmentVariable("http_proxy", _oldProxy);
             EngineLoop.PlayerPrefsPath = null;
+            Application.platform = _oldPlatform;
             File.Delete(_prefsFile);
+            if (_editedPlayerFile != null) File.Delete(_editedPlayerFile);
         }
     }
 }

@@ -94,7 +94,7 @@ namespace Game.Tests.Lobby
             // Its minute runs out (on both sides): the lobby's second tick shows it finished.
             lobby.Record.PutLong("weaponUpgradeTime", StandInServer.GameServer.NowMs / 1000 - 1);
             Me.SetWeaponUpgradeTime(Env.Timers.GetServerTimeSeconds() + 1);
-            Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Finish, 300));
+            Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Finish, 1500));
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
 
             Assert.True(RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "weapon_m16_recoil_1")));

@@ -38,6 +38,7 @@ public static class SceneSetup
 
         EngineLoop.RegisterPrefab("CanvasModaleWindow", BuildCanvasModaleWindow);
         EngineLoop.RegisterPrefab("MasterAudio", BuildMasterAudio);
+        ToolScenesSetup.RegisterAll();
     }
 
     // ---- scenes ----
@@ -126,6 +127,7 @@ public static class SceneSetup
         var tutorialCanvas = Add<Canvas>("CanvasTutorial");
         Holder(tutorialCanvas.gameObject, typeof(TutorialUIContext));
         Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
+        BattleSceneSetup.CompleteLobby();
     }
 
     /// <summary>The lobby's 3D poses of each weapon or armour of the balance (shop, show, camouflage, statistic): SearchTransformsWeapon
@@ -190,6 +192,7 @@ public static class SceneSetup
         BuildPlayer();
         new GameObject("SpawnPoints");
         new GameObject("HitBoxGameObject");
+        BattleSceneSetup.CompleteBattleMap(manager.GetComponent<MobsManager>());
     }
 
     /// <summary>The player prefab as a scene holds it: PlayerPrefabController with its controllers, the FPS camera (with its animator)

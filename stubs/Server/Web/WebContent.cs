@@ -75,7 +75,7 @@ public sealed class WebContent
             JObject info = Component("InfoGunPrefab");
             info["weaponId"] = balance["weapon"].First(w => (string) w["model3d"] == model)["id"];
             bundles["weapons/guns/" + model] = Bundle(GameObject(model, Component("PoolPoint"), Component("PrefabWeaponLogic"), info));
-            bundles["weapons/guns/" + model + "_battle"] = Bundle(GameObject(model + "_battle", Component("PrefabWeaponLogic")));
+            bundles["weapons/guns/" + model + "_battle"] = Bundle(GameObject(model + "_battle", Component("PrefabWeaponLogic"), Component("Animator")));
         }
         foreach (string model in Models(balance, "armory"))
         {

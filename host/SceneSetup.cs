@@ -98,22 +98,6 @@ public static class SceneSetup
                  })
             Add(type, type.Name, canvas.transform);
         foreach (var type in LobbyWindows) Add(type, type.Name, canvas.transform).gameObject.SetActive(false);
-        // The lower panel's buttons blink through their ButtonController and a child attention effect.
-        var downPanel = canvas.GetComponentInChildren<DownPanelController>();
-        foreach (var field in typeof(DownPanelController).GetFields().Where(f => f.FieldType == typeof(Button)))
-        {
-            var button = Add<Button>(field.Name, downPanel.transform);
-            button.gameObject.AddComponent<ButtonController>();
-            var effect = Add<UIAttentionEffectComponent>("AttentionEffect", button.transform);
-            effect.gameObject.SetActive(false);
-            effect.Particles = Add<ParticleSystem>("Particles", effect.transform);
-            effect.LeftArrow = Add<Image>("LeftArrow", effect.transform).rectTransform;
-            effect.RightArrow = Add<Image>("RightArrow", effect.transform).rectTransform;
-            effect.TopArrow = Add<Image>("TopArrow", effect.transform).rectTransform;
-            effect.BottomArrow = Add<Image>("BottomArrow", effect.transform).rectTransform;
-            effect.gameObject.SetActive(true);
-            field.SetValue(downPanel, button);
-        }
 
         var sprites = Add<SpritesLobbyContainer>("SpritesLobbyContainer");
         foreach (var field in typeof(SpritesLobbyContainer).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))

@@ -79,7 +79,9 @@ public sealed class WebContent
         }
         foreach (string model in Models(balance, "armory"))
         {
-            bundles["armor/" + model] = Bundle(GameObject(model, Component("PoolPoint")));
+            JObject info = Component("InfoArmorPrefab"); // the armour the lobby shows (LobbySceneManager.EnableArmor)
+            info["armorId"] = balance["armory"].First(a => (string) a["model3d"] == model)["id"];
+            bundles["armor/" + model] = Bundle(GameObject(model, Component("PoolPoint"), info));
         }
 
         // LoaderScene: scenes/<name>; a scene bundle holds no assets, only the scene's name.

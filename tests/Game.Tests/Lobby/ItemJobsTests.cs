@@ -14,6 +14,23 @@ namespace Game.Tests.Lobby
         static WeaponLobbyModel Weapons => Env.LobbyModel.WeaponLobbyModel;
         static ArmorLobbyModel Armors => Env.LobbyModel.ArmorLobbyModel;
 
+        // The player opens the window first: the lower panel's button, then the window shows (the scene's binding of
+        // the context's IsShow activates the controller's object, which registers its events).
+        static T Open<T>(System.Action click, System.Func<bool> isShown, T window) where T : UnityEngine.MonoBehaviour
+        {
+            click();
+            Assert.True(isShown());
+            window.gameObject.SetActive(true);
+            RunUntil(() => false, 5);
+            return window;
+        }
+
+        static WeaponContextController OpenWeapons() =>
+            Open(Env.MainContext.OnWeaponWindowClick, () => Env.MainContext.WeaponContextLobby.IsShow, Scene.WeaponContextController);
+
+        static EquipmentContextController OpenEquipment() =>
+            Open(Env.MainContext.OnEquipmentWindowClick, () => Env.MainContext.EquipmentContextLobby.IsShow, Scene.EquipmentContextController);
+
         static bool OwnsWeapon(string id) => Me.weapon.Exists(w => w.weaponId == id);
         static string[] Upgrades(SFSObject record, string list, string key, string id) =>
             record.GetSFSArray(list).Cast<ISFSObject>().First(o => o.GetUtfString(key) == id).GetSFSArray("upgrades").Cast<object>().Select(o => (string)o).ToArray();
@@ -22,7 +39,7 @@ namespace Game.Tests.Lobby
         public void ChoosingAnOwnedWeaponEquipsIt()
         {
             using var lobby = new LobbyStart();
-            Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_svd"));
+            OpenWeapons().GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_svd"));
 
             Assert.True(RunUntil(() => lobby.Record.GetUtfString("weaponActive") == "weapon_svd"));
             Assert.Equal("weapon_svd", Me.weaponActive);
@@ -32,7 +49,7 @@ namespace Game.Tests.Lobby
         public void BuyingAWeaponAddsItAndTakesItsPrice()
         {
             using var lobby = new LobbyStart();
-            Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
+            OpenWeapons().GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
             Scene.WeaponContextController.PressButtonBuy();
 
             Assert.True(RunUntil(() => OwnsWeapon("weapon_ak") && lobby.Record.GetUtfString("weaponActive") == "weapon_ak"));
@@ -47,7 +64,7 @@ namespace Game.Tests.Lobby
             using var lobby = new LobbyStart(p => p.PutInt("resource_money", 100));
             bool shortOfMoney = false; // the lobby offers the shop for it (OpenWindowNotEnoughResourceMoney)
             Env.LobbyModel.PlayerLobbyModel.ActionNotHaveMoney += () => shortOfMoney = true;
-            Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
+            OpenWeapons().GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
             Scene.WeaponContextController.PressButtonBuy();
             RunUntil(() => false, 30);
 
@@ -63,7 +80,7 @@ namespace Game.Tests.Lobby
         {
             using var lobby = new LobbyStart();
             lobby.Record.PutInt("resource_money", 0); // spent elsewhere: the server answers BUY_WEAPON_NOT_ENOUGH_MONEY
-            Scene.WeaponContextController.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
+            OpenWeapons().GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
             Scene.WeaponContextController.PressButtonBuy();
 
             Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
@@ -75,6 +92,7 @@ namespace Game.Tests.Lobby
         public void AWeaponUpgradeStartsIsForcedForGoldAndFinishes()
         {
             using var lobby = new LobbyStart();
+            OpenWeapons();
             var upgrades = Weapons.WeaponUpgradesModel;
             TypeStateUpgrades State(string next) => upgrades._upgradesList.Find(u => u.nextData?.id == next).state;
             upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2");
@@ -107,7 +125,7 @@ namespace Game.Tests.Lobby
         public void BuyingArmourEquipsIt()
         {
             using var lobby = new LobbyStart();
-            Scene.EquipmentContextController.GoToChooseArmory(Env.StaticData.GetArmorDataFromID("armory_military_tier2"));
+            OpenEquipment().GoToChooseArmory(Env.StaticData.GetArmorDataFromID("armory_military_tier2"));
             Scene.EquipmentContextController.PressButtonBuy();
 
             Assert.True(RunUntil(() => lobby.Record.GetUtfString("armoryActive") == "armory_military_tier2"));
@@ -121,6 +139,7 @@ namespace Game.Tests.Lobby
         public void AnArmourUpgradeStartsAndIsForced()
         {
             using var lobby = new LobbyStart();
+            OpenEquipment();
             var upgrades = Armors.ArmorUpgradesModel;
             upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1");
             Assert.True(RunUntil(() => upgrades._upgradesList.Find(u => u.nextData?.id == "armory_military_tier1_health_1").state == TypeStateUpgrades.Force));
@@ -138,14 +157,24 @@ namespace Game.Tests.Lobby
         public void CamouflageIsBoughtForTheActiveWeaponAndArmour()
         {
             using var lobby = new LobbyStart();
-            Scene.WeaponContextController.PressButtonBuyCam("weapon_cam_1");
-            Scene.EquipmentContextController.PressButtonBuyCam("armor_cam_1");
+            UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()?.Button_Close(); // the day's award window comes first
+            var weapons = OpenWeapons();
+            weapons.PressButtonBuyCam("weapon_cam_1");
+            Assert.True(RunUntil(() => Me.weapon.Find(w => w.weaponId == "weapon_m16").paint == "weapon_cam_1"));
 
-            Assert.True(RunUntil(() => Me.weapon.Find(w => w.weaponId == "weapon_m16").paint == "weapon_cam_1"
-                                       && Me.armory.Find(a => a.armorId == "armory_military_tier1").paint == "armor_cam_1"));
-            Assert.Equal(2, lobby.Record.GetSFSArray("camouflagesUsed").Size());
+            // Another paint over it asks first (MsgInfo), then replaces it.
+            weapons.PressButtonBuyCam("weapon_cam_2");
+            MsgInfo ask = null;
+            Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectOfType<MsgInfo>()) != null));
+            ask.Button_Agree();
+            Assert.True(RunUntil(() => Me.weapon.Find(w => w.weaponId == "weapon_m16").paint == "weapon_cam_2"));
+
+            OpenEquipment().PressButtonBuyCam("armor_cam_1");
+            Assert.True(RunUntil(() => Me.armory.Find(a => a.armorId == "armory_military_tier1").paint == "armor_cam_1"));
+            Assert.Equal(3, lobby.Record.GetSFSArray("camouflagesUsed").Size());
             Assert.Equal(4400, Me.resource_money);
             Assert.Equal(4400, lobby.Record.GetInt("resource_money"));
+            Assert.Equal(110, lobby.Record.GetInt("resource_real"));
         }
 
         [Fact]

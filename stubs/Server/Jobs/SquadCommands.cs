@@ -158,11 +158,12 @@ namespace StandInServer
             SquadState q = SquadStateOf(me);
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(293);
-            if (type != "open" && type != "closed") return Error(1);
+            if (type != "open" && type != "closed") return Error(10010);
             if (q.TypeSetAt > 0 && GameServer.NowMs < q.TypeSetAt + SquadSetting("typeSetInterval") * 1000L) return Error(429);
             if (type == "closed" && !q.ClosedTypeBought)
             {
-                if (!Debit(me, "resource_real", SquadSetting("closedTypePrice"))) return Error(1);
+                // The client has no code of its own for this; the squad's other not-enough-gold one.
+                if (!Debit(me, "resource_real", SquadSetting("closedTypePrice"))) return Error(275);
                 q.ClosedTypeBought = true;
             }
             q.Type = type;
@@ -262,11 +263,12 @@ namespace StandInServer
             return Ok();
         }
 
+        // Every member sees the requests (the client shows the accept/decline buttons to the commander only).
         private ISFSObject JoinRequests(PlayerRecord me)
         {
             SquadState q = SquadStateOf(me);
             var list = new SFSArray();
-            int code = q == null ? PlayerNotInSquad : q.Commander != me ? 310 : 0;
+            int code = q == null ? PlayerNotInSquad : 0;
             if (code == 0)
                 foreach (PlayerRecord r in q.Requests)
                 {

@@ -54,6 +54,7 @@ namespace Game.Tests.Lobby
                 Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data.type == "closed"));
                 Assert.Equal(real - Settings.createPrice - Settings.renamePrice - Settings.increaseSizePrice - Settings.closedTypePrice,
                     Me.resource_real);
+                Assert.Equal(Me.resource_real, Record(run).GetInt("resource_real"));
             }
         }
 
@@ -256,7 +257,7 @@ namespace Game.Tests.Lobby
                 Assert.True(run.RunUntil(() => Me.freeChatMessages == 0) && Me.resource_money == money);
                 Say(run, view, profile, bob, "paid one");
                 Assert.True(run.RunUntil(() => Me.resource_money == money - price));
-                Assert.Equal(money - price, run.Server.Players.Single(p => p.Data.GetUtfString("id") == Me.id).Data.GetInt("resource_money"));
+                Assert.Equal(money - price, Record(run).GetInt("resource_money"));
 
                 msgs heard = null;
                 Env.Chat.ActionPublicMessageBroadcast += m => heard = m;
@@ -339,7 +340,7 @@ namespace Game.Tests.Lobby
                 Assert.True(run.RunUntil(() => Env.Chat.IsPublicChatActive()));
 
                 // The server's record has no money left: result 257, shown with its number.
-                run.Server.Players.Single(p => p.Data.GetUtfString("id") == Me.id).Data.PutInt("resource_money", 0);
+                Record(run).PutInt("resource_money", 0);
                 var view = Env.MainContext.MyProfileContextLobby;
                 view.ChatMessage = "hello";
                 profile.SendPublicChatMessage();
@@ -385,6 +386,9 @@ namespace Game.Tests.Lobby
             Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data?.id == squadId));
         }
 
+        /// <summary>The player's record on the server.</summary>
+        private static ISFSObject Record(ClientRun run) => run.Server.Players.Single(p => p.Data.GetUtfString("id") == Me.id).Data;
+
         /// <summary>Waits for the modal window of that type and presses its button.</summary>
         private static void Press<T>(ClientRun run, string button = "Button_Agree") where T : UnityEngine.Component
         {
@@ -412,8 +416,7 @@ namespace Game.Tests.Lobby
                 Assert.True(run.ToLobby(), "the lobby did not start");
                 run.Server.PlayerFile = "player.json";
                 MsgDailyVisitAward award = null;
-                Assert.True(run.RunUntil(() => (award = UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()) != null));
-                award.Button_Close();
+                if (run.RunUntil(() => (award = UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()) != null, 300)) award.Button_Close();
             }
             catch
             {

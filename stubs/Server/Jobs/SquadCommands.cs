@@ -36,13 +36,13 @@ namespace StandInServer
                     Emblems.PutUtfString("commander", IdOf(value));
                 }
             }
+
             public readonly List<PlayerRecord> Members = new List<PlayerRecord>();
             public readonly List<PlayerRecord> Requests = new List<PlayerRecord>();
             public readonly List<SFSObject> Messages = new List<SFSObject>();
         }
 
         private readonly Dictionary<string, SquadState> _squads = new Dictionary<string, SquadState>();
-        private readonly Dictionary<string, PlayerRecord> _accounts = new Dictionary<string, PlayerRecord>();
         private readonly Dictionary<PlayerRecord, long> _appliedAt = new Dictionary<PlayerRecord, long>();
         private readonly List<SFSObject> _publicMessages = new List<SFSObject>();
         private int _nextSquadId;
@@ -73,12 +73,7 @@ namespace StandInServer
             On("stopPublicMessaging", StopPublicMessaging);
         }
 
-        // Every squad command makes its player known by id (members, requests and kicks name players by id).
-        private void On(string cmd, Func<Session, ISFSObject, ISFSObject> handler) => Handlers[cmd] = (s, p) =>
-        {
-            _accounts[IdOf(s.Player)] = s.Player;
-            return handler(s, p);
-        };
+        private void On(string cmd, Func<Session, ISFSObject, ISFSObject> handler) => Handlers[cmd] = handler;
 
         // ---- squads ----
 

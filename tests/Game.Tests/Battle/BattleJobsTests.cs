@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sfs2X.Entities.Data;
-using StandInServer;
+using Game.Tests.Start;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,23 +13,16 @@ namespace Game.Tests.Battle
     [Collection("Engine")]
     public class BattleJobsTests : IDisposable
     {
-        private GameServer _server;
+        private ClientRun _run;
 
-        private void ToLobby(Action<ISFSObject> battleBalance = null)
+        private void ToLobby(Action<ISFSObject> battleBalance = null, Action<SFSObject> player = null)
         {
-            EngineLoop.Reset();
             if (Environment.GetEnvironmentVariable("BATTLE_LOG") is string log) Console.SetOut(new System.IO.StreamWriter(log) { AutoFlush = true });
-            _server = GameServer.Start(0, 0);
+            _run = new ClientRun();
             battleBalance?.Invoke(BattleBalance);
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + _server.WebPort);
-            SceneSetup.RegisterAll();
-            EngineLoop.RegisterScene(SceneSetup.StartScene, () =>
-            {
-                SceneSetup.BuildStart();
-                new GameObject("NetController").AddComponent<NetController>();
-            });
-            SceneManager.LoadScene(SceneSetup.StartScene);
-            Assert.True(Run(() => SceneManager.GetActiveScene().name == SceneSetup.LobbyScene && LobbySceneManager.Instance != null), "lobby");
+            player?.Invoke(Record);
+            Assert.True(_run.ToLobby(), "lobby");
+            EngineLoop.FrameSleepMs = 0;   // Run below waits by the clock
             EngineLoop.Step(30);
         }
 
@@ -65,14 +58,10 @@ namespace Game.Tests.Battle
             if (main.InBattleContextLobby.CurrentInBattleTab == InBattleTabState.PreStart) main.OnInBattleWindowClick();
         }
 
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-            _server?.Dispose();
-        }
+        public void Dispose() => _run?.Dispose();
 
-        private ISFSObject BattleBalance => _server.StaticBalance.GetSFSObject("settings").GetSFSObject("battle");
-        private SFSObject Record => _server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data;
+        private ISFSObject BattleBalance => _run.Server.StaticBalance.GetSFSObject("settings").GetSFSObject("battle");
+        private SFSObject Record => _run.Server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data;
         private static IBattleModel Model => GameEnvironment.Instance.BattleModel;
         private static PlayerBattleModel Me => (PlayerBattleModel)Model.PlayerModel;
         private static List<IPrimitivePlayerModel> Bots => Model.GetPlayersModelsList().Where(p => p.GetId() < 0).ToList();
@@ -189,13 +178,17 @@ namespace Game.Tests.Battle
             Assert.Equal(200, award.resource_money);                 // the map's awardMoney, doubled for the winner
             Assert.Equal(5000 + 200, Record.GetInt("resource_money"));
 
-            GameEnvironment.Instance.NetProvider.WannaPlayEvent();     // the vote button's request
+            BattleSceneManager.Instance.MainPlayerContext.Button_TimerRepeat();   // the vote button
             Assert.True(Run(() => votedId == Me.GetId()), "vote");
 
+            bool lobby = false;
+            GameEnvironment.Instance.ActionStartLobby += () => lobby = true;
             BattleSceneManager.Instance.playerController.ClickButtonContinue();
-            // Back in the lobby with the battle's award kept for the result window.
-            Assert.True(Run(() => SceneManager.GetActiveScene().name == SceneSetup.LobbyScene && LobbySceneManager.Instance != null), "lobby again");
-            Assert.True(GameEnvironment.Instance.AwardBattle.HasAwards());
+            // Back in the lobby, the result window shows the battle's award.
+            Assert.True(Run(() => lobby), "lobby again");
+            var main = LobbySceneManager.Instance.MainContext;
+            Assert.True(main.IsShowBattleResult);
+            Assert.True(main.BattleResultContext.IsWin);
         }
     }
 }

@@ -192,6 +192,8 @@ namespace StandInServer
                 if (_battleTimer == null) _battleTimer = new Timer(_ => { lock (_server.Sync) Tick(); }, null, 100, 100);
                 for (int i = 1; i <= BattleBots; i++)
                     battle.Fighters.Add(NewFighter(battle, -i, "TK_BOT_" + i, null, "weapon_ak"));
+                // The squad hears of its battle (a service notice), so that its members can join it.
+                if (mode == "SQUAD_MATCH" && SquadStateOf(s.Player) is SquadState squad) Notice(squad, "TK_SQUAD_BATTLE_START", s.Player);
             }
             _pendingBattle[s] = battle.Room;
             var reply = Ok();

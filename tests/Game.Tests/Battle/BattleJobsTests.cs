@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Sfs2X;
+using Sfs2X.Core;
 using Sfs2X.Entities.Data;
+using Sfs2X.Requests;
+using Sfs2X.Util;
 using Game.Tests.Start;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -93,6 +97,41 @@ namespace Game.Tests.Battle
             Assert.Equal(9, Record.GetInt("resource_energy"));
             Assert.NotEqual(0, Me.GetSpawnId());
             Assert.Equal(3, Model.GetPlayersModelsList().Select(p => p.GetSpawnId()).Distinct().Count());
+        }
+
+        [Fact]
+        public void ASquadBattleStartedByASquadMateIsJoinedFromTheJoinTab()
+        {
+            ToLobby(player: p => { p.PutInt("level", 4); p.PutInt("resource_real", 1000); });
+            LobbySceneManager.Instance.SquadContextController.InputNameCreateSquad.text = "Wolves";
+            LobbySceneManager.Instance.SquadContextController.CreateSquad();
+            Assert.True(Run(() => !string.IsNullOrEmpty(GameEnvironment.Instance.Player.GetData().squad)), "squad");
+
+            // The squad mate, a plain SmartFox client, joins the squad and starts a squad battle on level_3.
+            var mate = new SmartFox();
+            var replies = new List<string>();
+            void Ask(string cmd, params (string key, string value)[] args)
+            {
+                var p = new SFSObject();
+                foreach (var (key, value) in args) p.PutUtfString(key, value);
+                mate.Send(new ExtensionRequest(cmd, p));
+                Assert.True(Run(() => { mate.ProcessEvents(); return replies.Remove(cmd); }), cmd);
+            }
+            mate.AddEventListener(SFSEvent.CONNECTION, e => mate.Send(new LoginRequest("Bob", string.Empty, "Staya", new SFSObject())));
+            mate.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => replies.Add((string)e.Params["cmd"]));
+            mate.Connect(new ConfigData { Host = "127.0.0.1", Port = _run.Server.SfsPort, Zone = "Staya" });
+            Assert.True(Run(() => { mate.ProcessEvents(); return replies.Contains("customPlayer"); }), "mate");
+            Ask("joinSquad", ("usid", GameEnvironment.Instance.Player.GetData().squad));
+            Ask("startBattle", ("level", "level_3"), ("mode", "squadmatch"));
+            // The squad's notice of the battle brings it into the client's list of battles to join.
+            Assert.True(Run(() => GameEnvironment.Instance.Squad.GetLiveSquadBattlesList().Count == 1), "squad battles");
+
+            ShowBattleWindow().SelectTabSubMenu(InBattleTabState.Join, FingerGestures.SwipeDirection.None);
+            PressStart();
+            Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "joined");
+            Assert.Equal(BattleMode.SQUAD_MATCH, Model.GetBattleMode());
+            Assert.Equal("level_3", GameEnvironment.Instance.Battle.GetStartedMapName());
+            mate.Disconnect();
         }
 
         [Fact]

@@ -39,10 +39,11 @@ public static class BattleSceneSetup
     static void CompleteMobs(MobsManager mobs)
     {
         var hitBox = GameObject.Find("HitBoxGameObject");
+        hitBox.layer = LayerMask.NameToLayer("HitBox");   // the layer the shots' ray is cast on
         hitBox.AddComponent<MeshRenderer>();
         hitBox.AddComponent<CapsuleCollider>();
         hitBox.AddComponent<HitBoxData>();
-        new GameObject("Bonus").transform.SetParent(hitBox.transform, false);
+        new GameObject("Bonus") { layer = LayerMask.NameToLayer("Bonus") }.transform.SetParent(hitBox.transform, false);
 
         // The prefab is kept under an inactive holder, so that only its copies run.
         var prefabs = new GameObject("Prefabs");

@@ -79,11 +79,18 @@ namespace Game.Tests.Battle
             Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "battle");
         }
 
-        // One shot at a player's spawn; aimY > 0 is a head shot on the server, 0 the body. Waits for the hit to come back.
+        // One shot through the fire button at a player's hit box, aimed up (the head on the server), level (the body) or
+        // down (the legs) by aimY. Waits for the hit to come back.
         private static void Shoot(IPrimitivePlayerModel target, float aimY = 0f)
         {
+            var scene = BattleSceneManager.Instance;
+            var box = scene.GetHitBox(target.GetSpawnId()).transform.position;
+            scene.PlayerPrefabController.FPSCamera.transform.LookAt(box + new Vector3(0, aimY * 1.8f, 0));
             int hp = target.GetHp();
-            GameEnvironment.Instance.NetProvider.ShotEvents(new List<ShootData> { new ShootData(target.GetSpawnId(), new Vector3(0, aimY, 1), 0) });
+            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");   // the weapon's shot time or reload
+            scene.ShotBegin();
+            EngineLoop.Step();
+            scene.ShotEnd();
             Assert.True(Run(() => target.GetHp() != hp), "hit");
         }
 

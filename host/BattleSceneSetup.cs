@@ -1,38 +1,20 @@
-// What a battle map's scene file would hold beyond SceneSetup.BuildBattleMap: the player prefab (PlayerPrefabController
-// with its controllers and a gun slot per weapon type), and on the lobby's down panel the battle button's blink parts.
-using System;
-using System.Collections.Generic;
+// What a battle map's scene file would hold beyond SceneSetup.BuildBattleMap (the mobs' hit box template and prefab, the HUD's
+// score number).
 using UnityEngine;
-using UnityEngine.UI;
 
 public static class BattleSceneSetup
 {
-    /// <summary>The player prefab of a battle map: PlayerPrefabController, its controllers (placeholders) and the guns.</summary>
+    /// <summary>A battle map's parts beyond SceneSetup.BuildBattleMap: the mobs and the player's HUD controller.</summary>
     public static void CompleteBattleMap(MobsManager mobs)
     {
         CompleteMobs(mobs);
-        var player = new GameObject("Player");
-        var prefab = player.AddComponent<PlayerPrefabController>();
-        prefab.FPSPlayerController = player.AddComponent<FPSPlayerController>();
-        prefab.PlayersDataBattle = player.AddComponent<PlayersDataBattle>();
-        var camera = new GameObject("FPSCamera");
-        camera.transform.SetParent(player.transform, false);
-        prefab.FPSCamera = camera.AddComponent<Camera>();
-        camera.AddComponent<Animator>();
-        prefab.GunList = new List<Gun>();
-        foreach (WeaponType type in Enum.GetValues(typeof(WeaponType)))
-        {
-            if (type == WeaponType.None) continue;
-            var gun = new GameObject(type.ToString()).AddComponent<Gun>();
-            gun.transform.SetParent(player.transform, false);
-            gun.TypeWeapon = type;
-            var root = new GameObject("RootWeaponPoint");
-            root.transform.SetParent(gun.transform, false);
-            gun.WeaponData = gun.gameObject.AddComponent<WeaponData>();
-            gun.WeaponData.WeaponType = type;
-            gun.WeaponData.WeaponPointRoot = root.transform;
-            prefab.GunList.Add(gun);
-        }
+        // The player's HUD: the hit score number (a Text with its head shot mark) it copies for each hit.
+        var hud = new GameObject("PlayerContextController").AddComponent<PlayerContextController>();
+        mobs.GetComponent<BattleSceneManager>().playerController = hud;
+        hud.ScoreText = new GameObject("ScoreText", typeof(UnityEngine.UI.Text));
+        new GameObject("HeadShot").transform.SetParent(hud.ScoreText.transform, false);
+        hud.ScoreText.transform.SetParent(hud.transform, false);
+        hud.ScoreText.SetActive(false);
     }
 
     /// <summary>MobsManager's parts: the hit box template ("HitBoxGameObject" with its collider, renderer and bonus) and the mob prefab.</summary>
@@ -52,32 +34,15 @@ public static class BattleSceneSetup
         mob.transform.SetParent(prefabs.transform, false);
         mob.AddComponent<Animator>();
         mob.AddComponent<PlayersDataBattle>();
-        mob.AddComponent<RagDollTools>();
+        mob.AddComponent<MLSpace.RagdollManagerHum>();
+        var ragdoll = mob.AddComponent<RagDollTools>();
+        // The ragdoll's parts: the body mesh, and the weapon (a physical body, kinematic while alive) in the hands.
+        ragdoll.BodyMain = new GameObject("BodyMain", typeof(MeshRenderer)).transform;
+        ragdoll.WeaponRoot = new GameObject("WeaponRoot", typeof(Rigidbody), typeof(BoxCollider)).transform;
+        ragdoll.HeadFatalityTarget = new GameObject("HeadFatalityTarget").transform;
+        ragdoll.HeadFatalityTarget.SetParent(mob.transform, false);
+        ragdoll.BodyMain.SetParent(mob.transform, false);
+        ragdoll.WeaponRoot.SetParent(mob.transform, false);
         mobs.PlayerMobPrefab = mob;
-    }
-
-    /// <summary>The lobby's "in battle" button with the blink controller and the attention effect the panel drives.</summary>
-    public static void CompleteLobby()
-    {
-        var panel = UnityEngine.Object.FindObjectOfType<DownPanelController>();
-        if (panel == null) return;
-        var button = new GameObject("InBattleButton");
-        button.transform.SetParent(panel.transform, false);
-        panel.InBattleButton = button.AddComponent<Button>();
-        button.AddComponent<ButtonController>();
-        var effect = new GameObject("AttentionEffect");
-        effect.transform.SetParent(button.transform, false);
-        var attention = effect.AddComponent<UIAttentionEffectComponent>();
-        attention.LeftArrow = Arrow("LeftArrow", effect.transform);
-        attention.TopArrow = Arrow("TopArrow", effect.transform);
-        attention.RightArrow = Arrow("RightArrow", effect.transform);
-        attention.BottomArrow = Arrow("BottomArrow", effect.transform);
-    }
-
-    static RectTransform Arrow(string name, Transform parent)
-    {
-        var arrow = (RectTransform)new GameObject(name, typeof(Image)).transform;
-        arrow.SetParent(parent, false);
-        return arrow;
     }
 }

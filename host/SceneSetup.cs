@@ -127,7 +127,6 @@ public static class SceneSetup
         var tutorialCanvas = Add<Canvas>("CanvasTutorial");
         Holder(tutorialCanvas.gameObject, typeof(TutorialUIContext));
         Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
-        BattleSceneSetup.CompleteLobby();
     }
 
     /// <summary>The lobby's 3D poses of each weapon or armour of the balance (shop, show, camouflage, statistic): SearchTransformsWeapon
@@ -208,6 +207,7 @@ public static class SceneSetup
         controller.PlayersDataBattle = player.AddComponent<PlayersDataBattle>();
         controller.GunSound = player.AddComponent<GunSound>();
         controller.FPSCamera = Add<Camera>("FPSCamera", player.transform);
+        controller.FPSCamera.tag = "MainCamera";
         controller.FPSCamera.gameObject.AddComponent<Animator>();
         controller.GunList = new List<Gun>();
         foreach (WeaponType type in Enum.GetValues(typeof(WeaponType)))

@@ -76,6 +76,24 @@ namespace Game.Tests.Tools
             }
         }
 
+        [Fact]
+        public void WipingFromTheProfileStartsTheAccountAgainAsANewPlayer()
+        {
+            using (var run = new ClientRun())
+            {
+                Assert.True(run.ToLobby());
+                UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()?.Button_Close(); // the day's award window comes first
+                UnityEngine.Object.FindObjectOfType<StatisticPlayerContextController>().WipePlayer();
+                MsgWarning question = null;
+                Assert.True(run.RunUntil(() => (question = UnityEngine.Object.FindObjectOfType<MsgWarning>()) != null, 100));
+                question.Button_Agree();
+
+                Assert.True(run.RunUntil(() => Record(run, d => d.GetSFSArray("weapon").Size()) == 0, 300));
+                Assert.Equal(0, Record(run, d => d.GetInt("tutorialStep")));
+                Assert.Equal(SystemInfo.deviceUniqueIdentifier, Record(run, d => d.GetUtfString("id")));
+            }
+        }
+
         // The admin panel's entry scene against a server with one player and the admin login "root"/"secret".
         sealed class AdminRun : IDisposable
         {
@@ -133,9 +151,16 @@ namespace Game.Tests.Tools
                 AdminSceneManager.Instance.AdminUIController.ButtonLoadPlayerID();
                 Assert.True(RunUntil(() => admin.Context.LoadedPlayerUIDText == "player-one"));
 
-                int before = admin.Money;
+                int before = admin.Money, outputs = admin.Context.ItemOutputMessage.Count;
                 AdminSceneManager.Instance.CreditResource(ManagedCurrencyType.DOLLARS, 250);
-                Assert.True(RunUntil(() => admin.Money == before + 250));
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
+                Assert.Equal(before + 250, admin.Money);
+
+                // Currency analytics: the average money of the players registered in the period (here the one player).
+                outputs = admin.Context.ItemOutputMessage.Count;
+                AdminSceneManager.Instance.OnRequestAnalytics(AnalyticsCurrencyType.money, 0, long.MaxValue, 0);
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs + 1));
+                Assert.Contains("[" + (before + 250) + "]", admin.Context.ItemOutputMessage.Last().TextPlayerInfo);
             }
         }
 
@@ -208,6 +233,68 @@ namespace Game.Tests.Tools
                 EngineLoop.Reset();
                 string log = Directory.GetFiles(dir).Single(f => Path.GetFileName(f).StartsWith("..\\Logs Stress-Client\\Logs "));
                 Assert.Contains("ALL BOTS ADDED", File.ReadAllText(log));
+            }
+            finally
+            {
+                EngineLoop.Reset();
+                Directory.SetCurrentDirectory(oldDir);
+                server.Dispose();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void AWipedAccountStartsAgainAsANewPlayerAndAnUnknownSquadIsNotLoaded()
+        {
+            using (var admin = new AdminRun())
+            {
+                admin.Login("secret");
+                Assert.True(RunUntil(() => admin.Context.IsShowAccountPanel));
+                admin.Context.PlayerIDText = "player-one";
+                AdminSceneManager.Instance.AdminUIController.ButtonLoadPlayerID();
+                Assert.True(RunUntil(() => admin.Context.LoadedPlayerUIDText == "player-one"));
+                int outputs = admin.Context.ItemOutputMessage.Count;
+
+                AdminSceneManager.Instance.WipePlayer();
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
+                lock (admin.Server.Sync)
+                {
+                    Assert.Equal(0, admin.Player.Data.GetSFSArray("weapon").Size());
+                    Assert.Equal("player-one", admin.Player.Data.GetUtfString("id"));
+                }
+
+                admin.Context.IsIDSearchSquad = true;
+                admin.Context.SquadUUIDInput = "squad_404";
+                outputs = admin.Context.ItemOutputMessage.Count;
+                AdminSceneManager.Instance.GetSquad();
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
+                Assert.False(AdminSceneManager.Instance.PanelSquad.interactable);
+            }
+        }
+
+        [Fact]
+        public void TheOldStressClientsLogInAndJoinTheBattleRoomTheyAskFor()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "stress-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string oldDir = Directory.GetCurrentDirectory();
+            var server = GameServer.Start(0, 0);
+            try
+            {
+                Directory.SetCurrentDirectory(dir);
+                EngineLoop.Reset();
+                ToolScenesSetup.ServerPort = server.SfsPort;
+                SceneSetup.RegisterAll();
+                SceneManager.LoadScene(ToolScenesSetup.StressTestScene);
+                EngineLoop.Step(3);
+
+                var manager = UnityEngine.Object.FindObjectOfType<StressManager>();
+                manager.countBots.text = "2";
+                manager.minDelayStart.text = "100";
+                manager.maxDelayStart.text = "200";
+                manager.StartTest();
+                Assert.True(RunUntil(() => { lock (server.Sync) return server.FindRoom("level_2")?.Users.Count == 2; }, 1500));
+                lock (server.Sync) Assert.All(server.FindRoom("level_2").Users, u => Assert.StartsWith("User_", u.UserName));
             }
             finally
             {

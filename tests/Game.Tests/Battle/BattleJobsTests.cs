@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Sfs2X;
+using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using StandInServer;
+using Sfs2X.Requests;
+using Sfs2X.Util;
+using Game.Tests.Start;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -13,23 +17,16 @@ namespace Game.Tests.Battle
     [Collection("Engine")]
     public class BattleJobsTests : IDisposable
     {
-        private GameServer _server;
+        private ClientRun _run;
 
-        private void ToLobby(Action<ISFSObject> battleBalance = null)
+        private void ToLobby(Action<ISFSObject> battleBalance = null, Action<SFSObject> player = null)
         {
-            EngineLoop.Reset();
             if (Environment.GetEnvironmentVariable("BATTLE_LOG") is string log) Console.SetOut(new System.IO.StreamWriter(log) { AutoFlush = true });
-            _server = GameServer.Start(0, 0);
+            _run = new ClientRun();
             battleBalance?.Invoke(BattleBalance);
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + _server.WebPort);
-            SceneSetup.RegisterAll();
-            EngineLoop.RegisterScene(SceneSetup.StartScene, () =>
-            {
-                SceneSetup.BuildStart();
-                new GameObject("NetController").AddComponent<NetController>();
-            });
-            SceneManager.LoadScene(SceneSetup.StartScene);
-            Assert.True(Run(() => SceneManager.GetActiveScene().name == SceneSetup.LobbyScene && LobbySceneManager.Instance != null), "lobby");
+            player?.Invoke(Record);
+            Assert.True(_run.ToLobby(), "lobby");
+            EngineLoop.FrameSleepMs = 0;   // Run below waits by the clock
             EngineLoop.Step(30);
         }
 
@@ -65,14 +62,10 @@ namespace Game.Tests.Battle
             if (main.InBattleContextLobby.CurrentInBattleTab == InBattleTabState.PreStart) main.OnInBattleWindowClick();
         }
 
-        public void Dispose()
-        {
-            EngineLoop.Reset();
-            _server?.Dispose();
-        }
+        public void Dispose() => _run?.Dispose();
 
-        private ISFSObject BattleBalance => _server.StaticBalance.GetSFSObject("settings").GetSFSObject("battle");
-        private SFSObject Record => _server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data;
+        private ISFSObject BattleBalance => _run.Server.StaticBalance.GetSFSObject("settings").GetSFSObject("battle");
+        private SFSObject Record => _run.Server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data;
         private static IBattleModel Model => GameEnvironment.Instance.BattleModel;
         private static PlayerBattleModel Me => (PlayerBattleModel)Model.PlayerModel;
         private static List<IPrimitivePlayerModel> Bots => Model.GetPlayersModelsList().Where(p => p.GetId() < 0).ToList();
@@ -86,11 +79,18 @@ namespace Game.Tests.Battle
             Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "battle");
         }
 
-        // One shot at a player's spawn; aimY > 0 is a head shot on the server, 0 the body. Waits for the hit to come back.
+        // One shot through the fire button at a player's hit box, aimed up (the head on the server), level (the body) or
+        // down (the legs) by aimY. Waits for the hit to come back.
         private static void Shoot(IPrimitivePlayerModel target, float aimY = 0f)
         {
+            var scene = BattleSceneManager.Instance;
+            var box = scene.GetHitBox(target.GetSpawnId()).transform.position;
+            scene.PlayerPrefabController.FPSCamera.transform.LookAt(box + new Vector3(0, aimY * 1.8f, 0));
             int hp = target.GetHp();
-            GameEnvironment.Instance.NetProvider.ShotEvents(new List<ShootData> { new ShootData(target.GetSpawnId(), new Vector3(0, aimY, 1), 0) });
+            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");   // the weapon's shot time or reload
+            scene.ShotBegin();
+            EngineLoop.Step();
+            scene.ShotEnd();
             Assert.True(Run(() => target.GetHp() != hp), "hit");
         }
 
@@ -104,6 +104,41 @@ namespace Game.Tests.Battle
             Assert.Equal(9, Record.GetInt("resource_energy"));
             Assert.NotEqual(0, Me.GetSpawnId());
             Assert.Equal(3, Model.GetPlayersModelsList().Select(p => p.GetSpawnId()).Distinct().Count());
+        }
+
+        [Fact]
+        public void ASquadBattleStartedByASquadMateIsJoinedFromTheJoinTab()
+        {
+            ToLobby(player: p => { p.PutInt("level", 4); p.PutInt("resource_real", 1000); });
+            LobbySceneManager.Instance.SquadContextController.InputNameCreateSquad.text = "Wolves";
+            LobbySceneManager.Instance.SquadContextController.CreateSquad();
+            Assert.True(Run(() => !string.IsNullOrEmpty(GameEnvironment.Instance.Player.GetData().squad)), "squad");
+
+            // The squad mate, a plain SmartFox client, joins the squad and starts a squad battle on level_3.
+            var mate = new SmartFox();
+            var replies = new List<string>();
+            void Ask(string cmd, params (string key, string value)[] args)
+            {
+                var p = new SFSObject();
+                foreach (var (key, value) in args) p.PutUtfString(key, value);
+                mate.Send(new ExtensionRequest(cmd, p));
+                Assert.True(Run(() => { mate.ProcessEvents(); return replies.Remove(cmd); }), cmd);
+            }
+            mate.AddEventListener(SFSEvent.CONNECTION, e => mate.Send(new LoginRequest("Bob", string.Empty, "Staya", new SFSObject())));
+            mate.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => replies.Add((string)e.Params["cmd"]));
+            mate.Connect(new ConfigData { Host = "127.0.0.1", Port = _run.Server.SfsPort, Zone = "Staya" });
+            Assert.True(Run(() => { mate.ProcessEvents(); return replies.Contains("customPlayer"); }), "mate");
+            Ask("joinSquad", ("usid", GameEnvironment.Instance.Player.GetData().squad));
+            Ask("startBattle", ("level", "level_3"), ("mode", "squadmatch"));
+            // The squad's notice of the battle brings it into the client's list of battles to join.
+            Assert.True(Run(() => GameEnvironment.Instance.Squad.GetLiveSquadBattlesList().Count == 1), "squad battles");
+
+            ShowBattleWindow().SelectTabSubMenu(InBattleTabState.Join, FingerGestures.SwipeDirection.None);
+            PressStart();
+            Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "joined");
+            Assert.Equal(BattleMode.SQUAD_MATCH, Model.GetBattleMode());
+            Assert.Equal("level_3", GameEnvironment.Instance.Battle.GetStartedMapName());
+            mate.Disconnect();
         }
 
         [Fact]
@@ -189,13 +224,17 @@ namespace Game.Tests.Battle
             Assert.Equal(200, award.resource_money);                 // the map's awardMoney, doubled for the winner
             Assert.Equal(5000 + 200, Record.GetInt("resource_money"));
 
-            GameEnvironment.Instance.NetProvider.WannaPlayEvent();     // the vote button's request
+            BattleSceneManager.Instance.MainPlayerContext.Button_TimerRepeat();   // the vote button
             Assert.True(Run(() => votedId == Me.GetId()), "vote");
 
+            bool lobby = false;
+            GameEnvironment.Instance.ActionStartLobby += () => lobby = true;
             BattleSceneManager.Instance.playerController.ClickButtonContinue();
-            // Back in the lobby with the battle's award kept for the result window.
-            Assert.True(Run(() => SceneManager.GetActiveScene().name == SceneSetup.LobbyScene && LobbySceneManager.Instance != null), "lobby again");
-            Assert.True(GameEnvironment.Instance.AwardBattle.HasAwards());
+            // Back in the lobby, the result window shows the battle's award.
+            Assert.True(Run(() => lobby), "lobby again");
+            var main = LobbySceneManager.Instance.MainContext;
+            Assert.True(main.IsShowBattleResult);
+            Assert.True(main.BattleResultContext.IsWin);
         }
     }
 }

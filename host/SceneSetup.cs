@@ -258,7 +258,7 @@ public static class SceneSetup
 
     // ---- helpers ----
 
-    static T Add<T>(string name, Transform parent = null) where T : Component => (T)Add(typeof(T), name, parent);
+    internal static T Add<T>(string name, Transform parent = null) where T : Component => (T)Add(typeof(T), name, parent);
 
     static Component Add(Type type, string name, Transform parent = null)
     {
@@ -267,7 +267,7 @@ public static class SceneSetup
         return type == typeof(RectTransform) ? go.transform : go.AddComponent(type);
     }
 
-    static ContextHolder Holder(GameObject go, Type contextType)
+    internal static ContextHolder Holder(GameObject go, Type contextType)
     {
         var holder = go.AddComponent<ContextHolder>();
         holder.ContextType = contextType;

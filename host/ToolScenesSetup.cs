@@ -17,7 +17,7 @@ public static class ToolScenesSetup
     public const string StressTestScene = "StressTest";
 
     /// <summary>The server the admin panel's fields and the bots' settings name.</summary>
-    public const string ServerIp = "127.0.0.1";
+    public const string ServerIp = SceneSetup.ServerIpTest;
 
     public static int ServerPort = int.TryParse(Environment.GetEnvironmentVariable("SFS_PORT"), out int p) ? p : 9933;
 
@@ -131,19 +131,9 @@ public static class ToolScenesSetup
         return field;
     }
 
-    static T Add<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        return typeof(T) == typeof(RectTransform) ? (T)(Component)go.transform : go.AddComponent<T>();
-    }
+    static T Add<T>(string name, Transform parent = null) where T : Component => SceneSetup.Add<T>(name, parent);
 
-    static ContextHolder Holder(GameObject go, Type contextType)
-    {
-        var holder = go.AddComponent<ContextHolder>();
-        holder.ContextType = contextType;
-        return holder;
-    }
+    static ContextHolder Holder(GameObject go, Type contextType) => SceneSetup.Holder(go, contextType);
 
     /// <summary>Does the user's part in a tool scene when the variables ask for it (see the file's head).</summary>
     public sealed class ToolSceneDriver : MonoBehaviour

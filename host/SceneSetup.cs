@@ -79,7 +79,7 @@ public static class SceneSetup
     };
 
     /// <summary>"Lobby": LobbySceneManager (first, so that it starts before the scripts that read its context), the window canvas
-    /// with the main context, the context controllers (windows inactive), the tutorial and the lobby managers.</summary>
+    /// with the main context, the context controllers (windows inactive), the tutorial and the lobby managers, the down panel's buttons.</summary>
     public static void BuildLobby()
     {
         var manager = Add<LobbySceneManager>("LobbySceneManager");
@@ -111,6 +111,29 @@ public static class SceneSetup
         var tutorialCanvas = Add<Canvas>("CanvasTutorial");
         Holder(tutorialCanvas.gameObject, typeof(TutorialUIContext));
         Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
+
+        // The down panel's buttons as the lobby's tutorial steps use them.
+        var panel = UnityEngine.Object.FindObjectOfType<DownPanelController>();
+        panel.MyProfileButton = PanelButton("MyProfileButton", panel.transform);
+        panel.WeaponButton = PanelButton("WeaponButton", panel.transform);
+        panel.InBattleButton = PanelButton("InBattleButton", panel.transform);
+        panel.EquipmentButton = PanelButton("EquipmentButton", panel.transform);
+        panel.SquadButton = PanelButton("SquadButton", panel.transform);
+    }
+
+    /// <summary>A down panel button: a ButtonController and the attention effect with its four arrows under it.</summary>
+    static Button PanelButton(string name, Transform parent)
+    {
+        var button = Add<Button>(name, parent);
+        button.gameObject.AddComponent<Image>();
+        button.gameObject.AddComponent<ButtonController>();
+        var effect = Add<UIAttentionEffectComponent>("AttentionEffect", button.transform);
+        effect.EffectButton = button;
+        effect.LeftArrow = Add<Image>("LeftArrow", effect.transform).rectTransform;
+        effect.TopArrow = Add<Image>("TopArrow", effect.transform).rectTransform;
+        effect.RightArrow = Add<Image>("RightArrow", effect.transform).rectTransform;
+        effect.BottomArrow = Add<Image>("BottomArrow", effect.transform).rectTransform;
+        return button;
     }
 
     /// <summary>The lobby's 3D poses of each weapon or armour of the balance (shop, show, camouflage, statistic): SearchTransformsWeapon
@@ -154,6 +177,15 @@ public static class SceneSetup
         }
         Add<SceneSettings>("SceneSettings");
         manager.PlayerPrefabController = BuildPlayer();
+        // The texts under the reload indicator and the ammo panel that the shooting controller reads, and the zoom controller's scope planes.
+        manager.CooldownIndicator_Reload = Add<Image>("CooldownIndicator_Reload", canvas.transform);
+        Add<Text>("Text", manager.CooldownIndicator_Reload.transform);
+        manager.PanelAmmoIndicator = Add<RectTransform>("PanelAmmoIndicator", canvas.transform).gameObject;
+        Add<Text>("Text", manager.PanelAmmoIndicator.transform);
+        // The scope's planes: the zoom controller shows the scope image on one and the scope mesh on the other.
+        var zoom = manager.PlayerPrefabController.ZoomController;
+        zoom.Plane3D = Add<MeshRenderer>("Plane3D", zoom.transform).gameObject;
+        zoom.ScopePlane3D = Add<MeshFilter>("ScopePlane3D", zoom.transform).gameObject;
     }
 
     /// <summary>The shooting range's targets (the tutorial shows the first, then two at once, then the fourth).</summary>

@@ -1,9 +1,9 @@
-// What the tool scenes (the entry scenes "Admin" and "StressTest"), the tutorial's shooting range and the lobby's
-// tutorial buttons would hold: the scripts on their objects and the inspector values the code needs. The admin panel's
-// IP and port fields come typed with this machine's server; the bots' serialized server addresses name it. With the
-// variables below the host also does the user's part: ADMIN_LOGIN/ADMIN_PASSWORD press the admin login; STRESS_BOTS
-// bots (StressTestManager) and STRESS_OLD_BOTS old bots (StressManager) are started and STRESS_SECONDS (default 20)
-// later the program quits. SFS_PORT names the server's port (default 9933).
+// What the tool scenes (the entry scenes "Admin" and "StressTest") would hold: the scripts on their objects and the
+// inspector values the code needs. The admin panel's IP and port fields come typed with this machine's server; the
+// bots' serialized server addresses name it. With the variables below the host also does the user's part:
+// ADMIN_LOGIN/ADMIN_PASSWORD press the admin login; STRESS_BOTS bots (StressTestManager) and STRESS_OLD_BOTS old bots
+// (StressManager) are started and STRESS_SECONDS (default 20) later the program quits. SFS_PORT names the server's
+// port (default 9933).
 using System;
 using System.Collections;
 using System.Linq;
@@ -25,51 +25,6 @@ public static class ToolScenesSetup
     {
         EngineLoop.RegisterScene(AdminScene, BuildAdmin);
         EngineLoop.RegisterScene(StressTestScene, BuildStressTest);
-        EngineLoop.RegisterScene(SceneSetup.TutorialScene, BuildTutorial);
-        EngineLoop.RegisterScene(SceneSetup.LobbyScene, BuildLobby);
-    }
-
-    /// <summary>"Lobby": SceneSetup's lobby, and the down panel's buttons as the lobby's tutorial steps use them (a
-    /// ButtonController each and the attention effect with its four arrows under it).</summary>
-    public static void BuildLobby()
-    {
-        SceneSetup.BuildLobby();
-        var panel = UnityEngine.Object.FindObjectOfType<DownPanelController>();
-        panel.MyProfileButton = PanelButton("MyProfileButton", panel.transform);
-        panel.WeaponButton = PanelButton("WeaponButton", panel.transform);
-        panel.InBattleButton = PanelButton("InBattleButton", panel.transform);
-        panel.EquipmentButton = PanelButton("EquipmentButton", panel.transform);
-        panel.SquadButton = PanelButton("SquadButton", panel.transform);
-    }
-
-    static Button PanelButton(string name, Transform parent)
-    {
-        var button = Add<Button>(name, parent);
-        button.gameObject.AddComponent<Image>();
-        button.gameObject.AddComponent<ButtonController>();
-        var effect = Add<UIAttentionEffectComponent>("AttentionEffect", button.transform);
-        effect.EffectButton = button;
-        effect.LeftArrow = Add<Image>("LeftArrow", effect.transform).rectTransform;
-        effect.TopArrow = Add<Image>("TopArrow", effect.transform).rectTransform;
-        effect.RightArrow = Add<Image>("RightArrow", effect.transform).rectTransform;
-        effect.BottomArrow = Add<Image>("BottomArrow", effect.transform).rectTransform;
-        return button;
-    }
-
-    /// <summary>"level_tutorial": SceneSetup's shooting range, the texts under the reload indicator and the ammo panel
-    /// that the shooting controller reads, and the zoom controller's scope planes.</summary>
-    public static void BuildTutorial()
-    {
-        SceneSetup.BuildTutorial();
-        var manager = UnityEngine.Object.FindObjectOfType<TutorialSceneManager>();
-        manager.CooldownIndicator_Reload = Add<Image>("CooldownIndicator_Reload", manager.CanvasTitorial.transform);
-        Add<Text>("Text", manager.CooldownIndicator_Reload.transform);
-        manager.PanelAmmoIndicator = Add<RectTransform>("PanelAmmoIndicator", manager.CanvasTitorial.transform).gameObject;
-        Add<Text>("Text", manager.PanelAmmoIndicator.transform);
-        // The scope's planes: the zoom controller shows the scope image on one and the scope mesh on the other.
-        var zoom = UnityEngine.Object.FindObjectOfType<ZoomController>();
-        zoom.Plane3D = Add<MeshRenderer>("Plane3D", zoom.transform).gameObject;
-        zoom.ScopePlane3D = Add<MeshFilter>("ScopePlane3D", zoom.transform).gameObject;
     }
 
     /// <summary>"Admin": the network manager, the main canvas (AdminUIContext, AdminUIController with the platform list)

@@ -341,12 +341,8 @@ public class ModaleWindowsController : MonoBehaviour
     /// <param name="type">Тип отображаемого окна</param>
     /// /// <param name="isHighPriority">Принудительная высокий приоритет для окна(debug, актуально когда поверх открыто BattleResult)</param>
     /// /// <param name="isShowForwardBattleResult">Отображать окно выше BattleResult, по умолчанию false</param>
-    /// /// <param name="closeOtherWindows">Закрыть все окна (и очередь) перед выводом этого</param>
-    /// /// <param name="needCacheOff">Не ставить окно в очередь: если уже выводится другое окно, это окно не выводится</param>
     public void AddWindow(object msg, TypeModaleWindow type, bool isHighPriority = false, bool isShowForwardBattleResult = false, bool closeOtherWindows = false, bool needCacheOff = false)
     {
-        if (closeOtherWindows) CloseAll();
-        if (needCacheOff && _isActiveModaleWindow && !isHighPriority) return;
 
         var windowInfo = new ModaleWindowData
         {

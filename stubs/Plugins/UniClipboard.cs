@@ -4,6 +4,4 @@ public static class UniClipboard
     private static string _text = "";
 
     public static void SetText(string str) { _text = str ?? ""; }
-
-    public static string GetText() => _text;
 }

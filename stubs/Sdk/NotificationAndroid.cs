@@ -17,8 +17,6 @@ namespace DRARITEC.NotificationAndroid
         private static readonly List<Notification> Scheduled = new List<Notification>();
         private static bool _initialized;
 
-        public static IReadOnlyList<Notification> ScheduledNotifications => Scheduled;
-
         public static void Init() { _initialized = true; }
 
         public static void Create(Notification notification)

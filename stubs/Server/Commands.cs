@@ -8,23 +8,6 @@ namespace StandInServer
 {
     public sealed partial class Commands
     {
-        // Requests whose reply the client handles (EventsAgregatorNetwork.eventsResponse): each answers result 0
-        // until a handler of its own replaces the entry.
-        private static readonly string[] Replied =
-        {
-            "updateUsername", "startNightVision", "reviveEvent", "sendPublicMessage", "getSquadMessages", "sendSquadMessage",
-            "finishUpgradeWeapon", "forceUpgradeWeapon", "startUpgradeWeapon", "setAvatar", "updateBanner", "restoreEnergy",
-            "getPlayer", "getAwards", "buyWeapon", "setWeapon", "buyArmory", "startUpgradeArmory", "forceUpgradeArmory",
-            "finishUpgradeArmory", "setArmory", "buyAvatar", "buyEmblem", "buyWeaponPaint", "buyArmoryPaint", "createSquad",
-            "findSquad", "suggestSquads", "getSquad", "increaseSquad", "updateSquadName", "joinSquad", "leaveSquad", "kickSquad",
-            "updateSquadInfo", "getSquadBattles", "joinSquadBattle", "setEmblem", "acceptSquadJoin", "applyToJoinSquad",
-            "checkSquadJoinRequest", "declineAllSquadJoin", "declineSquadJoin", "getSquadJoinRequests", "updateSquadType",
-            "getPlayerGroup", "getSquadGroup", "buyTicketsPackLobby", "buyTicketsPackBattle", "awardAchievement",
-            "awardDailyQuest", "startBattle", "readyToJoin", "trackTutorial", "trackTutorialStep", "trackAttribution", "adv",
-            "advEnergy", "getNews", "executePayment", "debugCommand", "debugCommand2", "subscriptionValidate",
-            "enableDailyVisitAwards", "getDailyQuests",
-        };
-
         // Requests the client sends without expecting a reply.
         private static readonly string[] Unanswered =
         {
@@ -37,7 +20,6 @@ namespace StandInServer
         public Commands(GameServer server)
         {
             _server = server;
-            foreach (var cmd in Replied) Handlers[cmd] = (s, p) => Ok();
             foreach (var cmd in Unanswered) Handlers[cmd] = (s, p) => null;
 
             Handlers["syncClient"] = (s, p) =>

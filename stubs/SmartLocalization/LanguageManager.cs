@@ -56,8 +56,6 @@ namespace SmartLocalization
             else if (CurrentlyLoadedCulture.languageCode == culture.languageCode) SetCurrent(culture, true);
         }
 
-        public bool IsLanguageSupported(string languageCode) => languages.Exists(l => l.languageCode == languageCode);
-
         /// <summary>Loads a supported language and raises OnChangeLanguage; an unsupported code is logged and ignored.</summary>
         public void ChangeLanguage(string languageCode)
         {

@@ -71,8 +71,6 @@ namespace UnityEngine
             if (!QuitRequested) return;
             foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
         }
-        /// <summary>Sends OnApplicationFocus(focus) to every active behaviour (a host may call this).</summary>
-        public static void SendApplicationFocus(bool focus) { foreach (var b in Behaviours()) if (b.enableCalled) Send(b, "OnApplicationFocus", focus); }
 
         static void Frame()
         {

@@ -29,9 +29,6 @@ public static class bl_IndicatorUtils
 {
     private static readonly Dictionary<int, GameObject> Indicators = new Dictionary<int, GameObject>();
 
-    /// <summary>The senders currently marked, by id (one marker an id; -1 is an anonymous sender).</summary>
-    public static IReadOnlyDictionary<int, GameObject> ActiveIndicators => Indicators;
-
     public static void SetIndicator(GameObject sender, int id)
     {
         if (!sender) return;

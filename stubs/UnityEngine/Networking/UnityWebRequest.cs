@@ -111,7 +111,6 @@ namespace UnityEngine.Networking
     {
         AssetBundle bundle;
         public DownloadHandlerAssetBundle(string url, uint crc) { }
-        public AssetBundle assetBundle => bundle;
         public static AssetBundle GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerAssetBundle)?.bundle;
 
         internal override void Receive(byte[] body, UnityWebRequest request)

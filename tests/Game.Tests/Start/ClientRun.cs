@@ -16,7 +16,8 @@ namespace Game.Tests.Start
     {
         public const int FrameLimit = 3000;
 
-        private readonly string _oldProxy = Environment.GetEnvironmentVariable("http_proxy");
+        private static readonly string[] ProxyVars = { "http_proxy", "no_proxy", "NO_PROXY" };
+        private readonly string[] _oldProxy = Array.ConvertAll(ProxyVars, Environment.GetEnvironmentVariable);
         private readonly string _prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".json");
         private readonly RuntimePlatform _oldPlatform = Application.platform;
         private string _editedPlayerFile;
@@ -47,6 +48,8 @@ namespace Game.Tests.Start
                 Server.PlayerFile = _editedPlayerFile; // a full path: Path.Combine(DataDir, it) is the path itself
             }
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Server.WebPort);
+            Environment.SetEnvironmentVariable("no_proxy", null); // as start.sh: every request goes through the web stand-in
+            Environment.SetEnvironmentVariable("NO_PROXY", null);
             SceneSetup.RegisterAll();
             SceneManager.LoadScene(SceneSetup.StartScene);
         }
@@ -66,7 +69,7 @@ namespace Game.Tests.Start
         {
             EngineLoop.Reset();
             Server.Dispose();
-            Environment.SetEnvironmentVariable("http_proxy", _oldProxy);
+            for (int i = 0; i < ProxyVars.Length; i++) Environment.SetEnvironmentVariable(ProxyVars[i], _oldProxy[i]);
             EngineLoop.PlayerPrefsPath = null;
             Application.platform = _oldPlatform;
             File.Delete(_prefsFile);

@@ -20,12 +20,10 @@ namespace Sfs2X.Entities.Data
         internal void Add(SFSDataWrapper value) => _data.Add(value ?? new SFSDataWrapper(SFSDataType.NULL, null));
 
         public void AddSFSObject(ISFSObject val) => Add(SFSObject.Wrap(SFSDataType.SFS_OBJECT, val));
-        public void AddSFSArray(ISFSArray val) => Add(SFSObject.Wrap(SFSDataType.SFS_ARRAY, val));
         public void AddUtfString(string val) => Add(SFSObject.Wrap(SFSDataType.UTF_STRING, val));
         public void AddInt(int val) => Add(new SFSDataWrapper(SFSDataType.INT, val));
         public void AddLong(long val) => Add(new SFSDataWrapper(SFSDataType.LONG, val));
         public void AddDouble(double val) => Add(new SFSDataWrapper(SFSDataType.DOUBLE, val));
-        public void AddBool(bool val) => Add(new SFSDataWrapper(SFSDataType.BOOL, val));
 
         internal IReadOnlyList<SFSDataWrapper> Items => _data;
 

@@ -37,9 +37,6 @@ namespace StandInServer
         /// <summary>Zones a login is accepted to.</summary>
         public ISet<string> Zones { get; } = new HashSet<string> { "Staya" };
 
-        /// <summary>Logins the server refuses (a banned user).</summary>
-        public ISet<string> BannedUsers { get; } = new HashSet<string>();
-
         /// <summary>Admin logins and their passwords: such a login must give its password and is joined to room "Admin".</summary>
         public IDictionary<string, string> Admins { get; } = new Dictionary<string, string>();
 
@@ -164,11 +161,6 @@ namespace StandInServer
                 return;
             }
             if (string.IsNullOrEmpty(user)) user = "Guest#" + s.Id;
-            if (BannedUsers.Contains(user))
-            {
-                LoginError(s, 4, "User is banned: " + user);
-                return;
-            }
             bool admin = Admins.TryGetValue(user, out string adminPass);
             if (admin && adminPass != pass)
             {

@@ -1,7 +1,8 @@
 using System.Linq;
 using Sfs2X.Entities.Data;
 using Xunit;
-using static Game.Tests.Lobby.LobbyStart;
+using Game.Tests.Start;
+using static Game.Tests.Start.ClientRun;
 
 namespace Game.Tests.Lobby
 {
@@ -21,7 +22,7 @@ namespace Game.Tests.Lobby
             click();
             Assert.True(isShown());
             window.gameObject.SetActive(true);
-            RunUntil(() => false, 5);
+            UnityEngine.EngineLoop.Step(5);
             return window;
         }
 
@@ -38,21 +39,21 @@ namespace Game.Tests.Lobby
         [Fact]
         public void ChoosingAnOwnedWeaponEquipsIt()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             OpenWeapons().GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_svd"));
 
-            Assert.True(RunUntil(() => lobby.Record.GetUtfString("weaponActive") == "weapon_svd"));
+            Assert.True(lobby.RunUntil(() => lobby.Record.GetUtfString("weaponActive") == "weapon_svd"));
             Assert.Equal("weapon_svd", Me.weaponActive);
         }
 
         [Fact]
         public void BuyingAWeaponAddsItAndTakesItsPrice()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             OpenWeapons().GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
             Scene.WeaponContextController.PressButtonBuy();
 
-            Assert.True(RunUntil(() => OwnsWeapon("weapon_ak") && lobby.Record.GetUtfString("weaponActive") == "weapon_ak"));
+            Assert.True(lobby.RunUntil(() => OwnsWeapon("weapon_ak") && lobby.Record.GetUtfString("weaponActive") == "weapon_ak"));
             Assert.Equal(3500, Me.resource_money);
             Assert.Equal(3500, lobby.Record.GetInt("resource_money"));
             Assert.Equal(3, lobby.Record.GetSFSArray("weapon").Size());
@@ -61,12 +62,12 @@ namespace Game.Tests.Lobby
         [Fact]
         public void AWeaponThePlayerCannotPayForIsNotBought()
         {
-            using var lobby = new LobbyStart(p => p.PutInt("resource_money", 100));
+            using var lobby = new ClientRun(setup: r => r.Record.PutInt("resource_money", 100)).InLobby();
             bool shortOfMoney = false; // the lobby offers the shop for it (OpenWindowNotEnoughResourceMoney)
             Env.LobbyModel.PlayerLobbyModel.ActionNotHaveMoney += () => shortOfMoney = true;
             OpenWeapons().GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
             Scene.WeaponContextController.PressButtonBuy();
-            RunUntil(() => false, 30);
+            lobby.RunUntil(() => false, 30);
 
             Assert.True(shortOfMoney);
 
@@ -78,12 +79,12 @@ namespace Game.Tests.Lobby
         [Fact]
         public void AWeaponTheServerRefusesStaysUnowned()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             lobby.Record.PutInt("resource_money", 0); // spent elsewhere: the server answers BUY_WEAPON_NOT_ENOUGH_MONEY
             OpenWeapons().GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_ak"));
             Scene.WeaponContextController.PressButtonBuy();
 
-            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
+            Assert.True(lobby.RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
             Assert.False(OwnsWeapon("weapon_ak"));
             Assert.Equal(2, lobby.Record.GetSFSArray("weapon").Size());
         }
@@ -91,31 +92,31 @@ namespace Game.Tests.Lobby
         [Fact]
         public void AWeaponUpgradeStartsIsForcedForGoldAndFinishes()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             OpenWeapons();
             var upgrades = Weapons.WeaponUpgradesModel;
             TypeStateUpgrades State(string next) => upgrades._upgradesList.Find(u => u.nextData?.id == next).state;
             upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2");
-            Assert.True(RunUntil(() => State("weapon_m16_damage_2") == TypeStateUpgrades.Force));
+            Assert.True(lobby.RunUntil(() => State("weapon_m16_damage_2") == TypeStateUpgrades.Force));
             Assert.Equal("weapon_m16_damage_2", lobby.Record.GetUtfString("weaponUpgrade"));
             Assert.Equal(4600, Me.resource_money);
 
             upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2"); // forced: 120 s left at 30 s a gold
-            Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Show));
+            Assert.True(lobby.RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Show));
             Assert.Contains("weapon_m16_damage_2", Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16"));
             Assert.Contains("weapon_m16_damage_2", Me.weapon.Find(w => w.weaponId == "weapon_m16").upgrades);
             Assert.Equal(116, Me.resource_real);
             Assert.Equal(116, lobby.Record.GetInt("resource_real"));
 
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
-            Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Force));
+            Assert.True(lobby.RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Force));
             // Its minute runs out (on both sides): the lobby's second tick shows it finished.
             lobby.Record.PutLong("weaponUpgradeTime", StandInServer.GameServer.NowMs / 1000 - 1);
             Me.SetWeaponUpgradeTime(Env.Timers.GetServerTimeSeconds() + 1);
-            Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Finish, 1500));
+            Assert.True(lobby.RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Finish, 1500));
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
 
-            Assert.True(RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "weapon_m16_recoil_1")));
+            Assert.True(lobby.RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "weapon_m16_recoil_1")));
             Assert.Contains("weapon_m16_recoil_1", Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16"));
             Assert.Contains("weapon_m16_recoil_1", Me.weapon.Find(w => w.weaponId == "weapon_m16").upgrades);
             Assert.Equal(string.Empty, lobby.Record.GetUtfString("weaponUpgrade"));
@@ -124,11 +125,11 @@ namespace Game.Tests.Lobby
         [Fact]
         public void BuyingArmourEquipsIt()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             OpenEquipment().GoToChooseArmory(Env.StaticData.GetArmorDataFromID("armory_military_tier2"));
             Scene.EquipmentContextController.PressButtonBuy();
 
-            Assert.True(RunUntil(() => lobby.Record.GetUtfString("armoryActive") == "armory_military_tier2"));
+            Assert.True(lobby.RunUntil(() => lobby.Record.GetUtfString("armoryActive") == "armory_military_tier2"));
             Assert.Equal("armory_military_tier2", Me.armoryActive);
             Assert.Equal("armory_military_tier2", Armors.GetActiveArmor().idArmor);
             Assert.Equal(3000, Me.resource_money);
@@ -138,16 +139,16 @@ namespace Game.Tests.Lobby
         [Fact]
         public void AnArmourUpgradeStartsAndIsForced()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             OpenEquipment();
             var upgrades = Armors.ArmorUpgradesModel;
             upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1");
-            Assert.True(RunUntil(() => upgrades._upgradesList.Find(u => u.nextData?.id == "armory_military_tier1_health_1").state == TypeStateUpgrades.Force));
+            Assert.True(lobby.RunUntil(() => upgrades._upgradesList.Find(u => u.nextData?.id == "armory_military_tier1_health_1").state == TypeStateUpgrades.Force));
             Assert.Equal("armory_military_tier1_health_1", lobby.Record.GetUtfString("armoryUpgrade"));
             Assert.Equal(4850, Me.resource_money);
 
             upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1"); // forced: 60 s left at 30 s a gold
-            Assert.True(RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "armory_military_tier1_health_1")));
+            Assert.True(lobby.RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "armory_military_tier1_health_1")));
             Assert.Contains("armory_military_tier1_health_1", Upgrades(lobby.Record, "armory", "armorId", "armory_military_tier1"));
             Assert.Contains("armory_military_tier1_health_1", Me.armory.Find(a => a.armorId == "armory_military_tier1").upgrades);
             Assert.Equal(118, Me.resource_real);
@@ -156,21 +157,21 @@ namespace Game.Tests.Lobby
         [Fact]
         public void CamouflageIsBoughtForTheActiveWeaponAndArmour()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()?.Button_Close(); // the day's award window comes first
             var weapons = OpenWeapons();
             weapons.PressButtonBuyCam("weapon_cam_1");
-            Assert.True(RunUntil(() => Me.weapon.Find(w => w.weaponId == "weapon_m16").paint == "weapon_cam_1"));
+            Assert.True(lobby.RunUntil(() => Me.weapon.Find(w => w.weaponId == "weapon_m16").paint == "weapon_cam_1"));
 
             // Another paint over it asks first (MsgInfo), then replaces it.
             weapons.PressButtonBuyCam("weapon_cam_2");
             MsgInfo ask = null;
-            Assert.True(RunUntil(() => (ask = UnityEngine.Object.FindObjectOfType<MsgInfo>()) != null));
+            Assert.True(lobby.RunUntil(() => (ask = UnityEngine.Object.FindObjectOfType<MsgInfo>()) != null));
             ask.Button_Agree();
-            Assert.True(RunUntil(() => Me.weapon.Find(w => w.weaponId == "weapon_m16").paint == "weapon_cam_2"));
+            Assert.True(lobby.RunUntil(() => Me.weapon.Find(w => w.weaponId == "weapon_m16").paint == "weapon_cam_2"));
 
             OpenEquipment().PressButtonBuyCam("armor_cam_1");
-            Assert.True(RunUntil(() => Me.armory.Find(a => a.armorId == "armory_military_tier1").paint == "armor_cam_1"));
+            Assert.True(lobby.RunUntil(() => Me.armory.Find(a => a.armorId == "armory_military_tier1").paint == "armor_cam_1"));
             Assert.Equal(3, lobby.Record.GetSFSArray("camouflagesUsed").Size());
             Assert.Equal(4400, Me.resource_money);
             Assert.Equal(4400, lobby.Record.GetInt("resource_money"));
@@ -180,10 +181,10 @@ namespace Game.Tests.Lobby
         [Fact]
         public void AnAvatarIsBoughtThenSet()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             Env.MainContext.ShopContextLobby.ItemsMoneyAvatars.First(a => a.ID == "avatar_2").BuyAvatar();
 
-            Assert.True(RunUntil(() => lobby.Record.GetUtfString("avatar") == "avatar_2"));
+            Assert.True(lobby.RunUntil(() => lobby.Record.GetUtfString("avatar") == "avatar_2"));
             Assert.Equal("avatar_2", Me.avatar);
             Assert.True(Me.IsAvailableAvatar("avatar_2"));
             Assert.Equal(4500, Me.resource_money);
@@ -192,33 +193,33 @@ namespace Game.Tests.Lobby
         [Fact]
         public void ASquadEmblemIsBoughtThenSetByTheCommander()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             var squads = Env.LobbyModel.SquadLobbyModel;
             squads.CreateSquad("Wolves");
-            Assert.True(RunUntil(() => squads.GetMySquadLobbyData()?.commanderUID == Me.id));
+            Assert.True(lobby.RunUntil(() => squads.GetMySquadLobbyData()?.commanderUID == Me.id));
             ShopEmblemItemData Emblem2() => Env.MainContext.ShopContextLobby.ItemsMoneyEmblems.First(e => e.ID == "emblem_2");
 
             Emblem2().BuyEmblem();
-            Assert.True(RunUntil(() => squads.GetMySquadLobbyData().data.avatars.Exists(a => a.id == "emblem_2")));
+            Assert.True(lobby.RunUntil(() => squads.GetMySquadLobbyData().data.avatars.Exists(a => a.id == "emblem_2")));
             Assert.Contains("emblem_2", Me.emblemsBought);
             Assert.Equal(4500, Me.resource_money);
 
             Emblem2().BuyEmblem(); // now the squad's own: the commander sets it
-            Assert.True(RunUntil(() => squads.GetMySquadLobbyData().data.avatar == "emblem_2"));
+            Assert.True(lobby.RunUntil(() => squads.GetMySquadLobbyData().data.avatar == "emblem_2"));
             Assert.Equal(4500, lobby.Record.GetInt("resource_money"));
         }
 
         [Fact]
         public void TheNicknameChangesForGoldAndAnInvalidOneIsRefused()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             var statistic = Scene.StatisticPlayerContextController;
             statistic.InputFieldName.text = "a<b";
             statistic.ButtonChangeName();
             statistic.InputFieldName.text = "Hunter";
             statistic.ButtonChangeName();
 
-            Assert.True(RunUntil(() => Me.name == "Hunter"));
+            Assert.True(lobby.RunUntil(() => Me.name == "Hunter"));
             Assert.Equal("Hunter", lobby.Record.GetUtfString("name"));
             Assert.Equal(70, Me.resource_real);
             Assert.Equal(70, lobby.Record.GetInt("resource_real"));
@@ -227,12 +228,12 @@ namespace Game.Tests.Lobby
         [Fact]
         public void TheBannerIsKeptAndAnUnknownOneRefused()
         {
-            using var lobby = new LobbyStart();
+            using var lobby = new ClientRun().InLobby();
             Env.Player.UpdateBanner("emblem_2");
-            Assert.True(RunUntil(() => lobby.Record.GetUtfString("banner") == "emblem_2"));
+            Assert.True(lobby.RunUntil(() => lobby.Record.GetUtfString("banner") == "emblem_2"));
 
             Env.Player.UpdateBanner("no_such_emblem");
-            Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
+            Assert.True(lobby.RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
             Assert.Equal("emblem_2", lobby.Record.GetUtfString("banner"));
         }
     }

@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Sfs2X.Entities.Data;
 using Game.Tests.Start;
+using static Game.Tests.Start.ClientRun;
 using StandInServer;
 using UnityEngine;
 using Xunit;
@@ -14,21 +14,6 @@ namespace Game.Tests.Lobby
     public class ServiceJobsTests : IDisposable
     {
         private ClientRun _run;
-        private static GameEnvironment Env => MonoBehaviourSingleton<GameEnvironment>.Instance;
-        private static CustomPlayerDatas Me => Env.Player.GetData();
-
-        // The client started (ClientRun) up to the started lobby; the day's visit award window closed unless the test is about it.
-        private void ReachLobby(Action<JObject> editPlayer = null, Action<GameServer> setup = null, bool mobile = false, bool keepDailyVisit = false)
-        {
-            _run = new ClientRun(editPlayer: editPlayer, platform: mobile ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer);
-            setup?.Invoke(_run.Server);
-            Assert.True(_run.ToLobby(), "lobby not reached");
-            if (!keepDailyVisit) Shown<MsgDailyVisitAward>().Button_Close();
-        }
-
-        private bool Until(Func<bool> condition, int frames = ClientRun.FrameLimit) => _run.RunUntil(condition, frames);
-
-        private PlayerRecord Record => _run.Server.Players.Single();
 
         public void Dispose() => _run?.Dispose();
 
@@ -39,7 +24,7 @@ namespace Game.Tests.Lobby
         {
             T shown = null;
             GameObject closed = null;
-            Assert.True(Until(() =>
+            Assert.True(_run.RunUntil(() =>
             {
                 if ((shown = Window<T>()) != null) return true;
                 GameObject front = ModaleWindowsController.Instance.LastModaleWindow?.objectWindow;
@@ -52,8 +37,8 @@ namespace Game.Tests.Lobby
         [Fact]
         public void DailyQuestRewardTakenFromTheQuestListIsAwardedAndTheNextLevelActivated()
         {
-            ReachLobby();
-            Assert.True(Until(() => Env.QuestsManager.GetQuests().Count > 0));
+            _run = new ClientRun().InLobby(true);
+            Assert.True(_run.RunUntil(() => Env.QuestsManager.GetQuests().Count > 0));
             IQuest quest = Env.QuestsManager.GetQuests().First(q => q.GetEventId() == "BATTLES");
             for (int i = 0; i < 3; i++) CustomEventDelegate.OnEvent(new CEQuests { QuestEventType = QuestEventType.BATTLES });
             Assert.True(Env.QuestsManager.IsTakeReward(quest.GetId()));
@@ -61,21 +46,21 @@ namespace Game.Tests.Lobby
 
             new QuestItemContextData { QuestId = quest.GetId(), QuestEventId = "BATTLES" }.TakeReward();
 
-            Assert.True(Until(() => Me.dailyQuests.Find(q => q.id == quest.GetId()).isAwarded));
+            Assert.True(_run.RunUntil(() => Me.dailyQuests.Find(q => q.id == quest.GetId()).isAwarded));
             Assert.True(Me.resource_moneyBonus > money);
-            Assert.True(Until(() => Record.Data.GetSFSArray("dailyQuests").GetSFSObject(0).GetBool("isAwarded")));
+            Assert.True(_run.RunUntil(() => _run.Record.GetSFSArray("dailyQuests").GetSFSObject(0).GetBool("isAwarded")));
         }
 
         [Fact]
         public void AchievementRewardTakenIsCreditedAndTheServerRaisesTheLevel()
         {
-            ReachLobby(p => p["achievements"][0]["level"] = 0);
+            _run = new ClientRun(editPlayer: p => p["achievements"][0]["level"] = 0).InLobby(true);
             Assert.True(Env.AchievementManager.GetAchievement("BATTLES").IsTakeReward());
             long money = Me.resource_moneyBonus;
 
             new AchievementItemContextData { AchievementEventId = "BATTLES" }.TakeReward();
 
-            Assert.True(Until(() => Record.Data.GetSFSArray("achievements").GetSFSObject(0).GetInt("level") == 1));
+            Assert.True(_run.RunUntil(() => _run.Record.GetSFSArray("achievements").GetSFSObject(0).GetInt("level") == 1));
             Assert.Equal(money + 200, Me.resource_moneyBonus);
             Assert.False(Env.AchievementManager.GetAchievement("BATTLES").IsTakeReward());
         }
@@ -83,8 +68,8 @@ namespace Game.Tests.Lobby
         [Fact]
         public void DailyVisitAwardPushOpensTheWindowAndClosingItCreditsDayOne()
         {
-            ReachLobby(keepDailyVisit: true);
-            Assert.True(Until(() => Window<MsgDailyVisitAward>() != null));
+            _run = new ClientRun().InLobby();
+            Assert.True(_run.RunUntil(() => Window<MsgDailyVisitAward>() != null));
             long money = Me.resource_moneyBonus;
             Window<MsgDailyVisitAward>().Button_Close();
             Assert.Equal(money + 100, Me.resource_moneyBonus);
@@ -100,58 +85,58 @@ namespace Game.Tests.Lobby
         [Fact]
         public void UnpaidVipPurchaseEndsInThePurchaseFailedWindowWithoutVip()
         {
-            ReachLobby(mobile: true);
-            Assert.True(Until(() => Env.StoreController != null));
+            _run = new ClientRun(platform: RuntimePlatform.Android).InLobby(true);
+            Assert.True(_run.RunUntil(() => Env.StoreController != null));
             BuyFirstVip();
-            Assert.True(Until(() => Window<MsgInfo>() != null));
+            Assert.True(_run.RunUntil(() => Window<MsgInfo>() != null));
             EngineLoop.Step(30);
             Assert.Equal(VipState.None, Env.LobbyModel.VipModel.GetVipState());
-            Assert.Equal(0, Record.Data.GetLong("vipEndTime"));
+            Assert.Equal(0, _run.Record.GetLong("vipEndTime"));
         }
 
         [Fact]
         public void PaidVipPurchaseIsValidatedByExecutePaymentAndStartsTheVipTime()
         {
-            ReachLobby(mobile: true);
-            Assert.True(Until(() => Env.StoreController != null));
+            _run = new ClientRun(platform: RuntimePlatform.Android).InLobby(true);
+            Assert.True(_run.RunUntil(() => Env.StoreController != null));
             UnityEngine.Purchasing.StandInStore.CompleteNextPurchaseForTest("{\"Store\":\"StandInStore\",\"TransactionID\":\"" + Guid.NewGuid() + "\"}");
             BuyFirstVip();
-            Assert.True(Until(() => Env.LobbyModel.VipModel.GetVipState() == VipState.Time));
-            Assert.True(Record.Data.GetLong("vipEndTime") > DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            Assert.True(_run.RunUntil(() => Env.LobbyModel.VipModel.GetVipState() == VipState.Time));
+            Assert.True(_run.Record.GetLong("vipEndTime") > DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
         }
 
         [Fact]
         public void PaidGoldPackFromTheShopIsCreditedAfterExecutePayment()
         {
-            ReachLobby(mobile: true);
-            Assert.True(Until(() => Env.StoreController != null));
+            _run = new ClientRun(platform: RuntimePlatform.Android).InLobby(true);
+            Assert.True(_run.RunUntil(() => Env.StoreController != null));
             long real = Me.resource_real;
             UnityEngine.Purchasing.StandInStore.CompleteNextPurchaseForTest("{\"Store\":\"StandInStore\",\"TransactionID\":\"" + Guid.NewGuid() + "\"}");
             new ShopItemData { ID = "android_pack_1" }.BuyValute();
-            Assert.True(Until(() => Me.resource_real == real + 50));
-            Assert.Equal(real + 50, Record.Data.GetLong("resource_real"));
+            Assert.True(_run.RunUntil(() => Me.resource_real == real + 50));
+            Assert.Equal(real + 50, _run.Record.GetLong("resource_real"));
         }
 
         [Fact]
         public void RewardedVideoWithNoAdAsksTheServerForNothing()
         {
-            ReachLobby();
+            _run = new ClientRun().InLobby(true);
             long gold = Me.resource_realBonus;
             LobbySceneManager.Instance.AdvertisementManager.StartShowRewardVideo();
             EngineLoop.Step(30);
-            Assert.Empty(Commands.StateOf(Record).AdHashes);
+            Assert.Empty(Commands.StateOf(_run.Server.Players.Single()).AdHashes);
             Assert.Equal(gold, Me.resource_realBonus);
         }
 
         [Fact]
         public void EnergyRefillFromTheEnergyButtonFillsEnergyForGold()
         {
-            ReachLobby(p => { p["resource_energy"] = 4; p["resource_energyTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); });
+            _run = new ClientRun(editPlayer: p => { p["resource_energy"] = 4; p["resource_energyTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }).InLobby(true);
             long gold = Me.resource_real + Me.resource_realBonus;
             LobbySceneManager.Instance.MainContextController.OnEnergyClick();
-            Assert.True(Until(() => Window<MsgEnergyResp>() != null));
+            Assert.True(_run.RunUntil(() => Window<MsgEnergyResp>() != null));
             Window<MsgEnergyResp>().Button_Agree();
-            Assert.True(Until(() => Record.Data.GetLong("resource_energy") == 10));
+            Assert.True(_run.RunUntil(() => _run.Record.GetLong("resource_energy") == 10));
             long time = 0;
             Assert.Equal(10, Env.Resources.GetCulculateEnergy(ref time));
             Assert.Equal(gold - 30, Me.resource_real + Me.resource_realBonus);
@@ -160,10 +145,10 @@ namespace Game.Tests.Lobby
         [Fact]
         public void QuickTicketPackBoughtInTheLobbyAddsTicketsForGold()
         {
-            ReachLobby();
+            _run = new ClientRun().InLobby(true);
             long tickets = Me.resource_tickets, gold = Me.resource_real + Me.resource_realBonus;
             UnityEngine.Object.FindObjectOfType<InBattleContextController>().ButtonBuyTicketPackQuick();
-            Assert.True(Until(() => Record.Data.GetLong("resource_tickets") == tickets + 5));
+            Assert.True(_run.RunUntil(() => _run.Record.GetLong("resource_tickets") == tickets + 5));
             Assert.Equal(tickets + 5, Me.resource_tickets);
             Assert.Equal(gold - 10, Me.resource_real + Me.resource_realBonus);
         }
@@ -171,10 +156,10 @@ namespace Game.Tests.Lobby
         [Fact]
         public void TopPlayersListComesFromThePlayerGroup()
         {
-            ReachLobby();
+            _run = new ClientRun().InLobby(true);
             TournamentData got = null;
             Env.TournamentsModel.ReceiveTournamentData(TournamentId.PLAYER_WEEK_TOURNAMENT, true, d => got = d);
-            Assert.True(Until(() => got != null));
+            Assert.True(_run.RunUntil(() => got != null));
             Assert.Equal(Me.id, got.topPlayersList.Single().accountId);
             Assert.Equal("league_bronze_player", got.groupData.leagueId);
         }
@@ -182,7 +167,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void NewsShownOnceAndItsIdKeptInPrefs()
         {
-            ReachLobby(p => { p["level"] = 3; p["createdAt"] = 1; }, s =>
+            _run = new ClientRun(editPlayer: p => { p["level"] = 3; p["createdAt"] = 1; }, setup: r =>
             {
                 var news = new SFSObject();
                 news.PutUtfString("id", "news_1");
@@ -190,16 +175,16 @@ namespace Game.Tests.Lobby
                 news.PutUtfString("text", "TK_NEWS_1");
                 news.PutLong("date", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
                 news.PutUtfString("parameters", "");
-                s.Commands.News.Add(news);
-            });
-            Assert.True(Until(() => Window<MsgNews>() != null));
+                r.Server.Commands.News.Add(news);
+            }).InLobby(true);
+            Assert.True(_run.RunUntil(() => Window<MsgNews>() != null));
             Assert.Contains("news_1", Prefs.GetNewsArray());
         }
 
         [Fact]
         public void CupAwardFromTheServerOpensTheCupWindowAndCreditsIt()
         {
-            ReachLobby(null, s =>
+            _run = new ClientRun(setup: r =>
             {
                 var award = new SFSObject();
                 award.PutUtfString("name", "award_cup_1");
@@ -211,9 +196,9 @@ namespace Game.Tests.Lobby
                 values.AddSFSObject(gold);
                 award.PutSFSArray("values", values);
                 award.PutSFSArray("unlocks", SFSArray.NewInstance());
-                s.Commands.CupAwards.Add(award);
-            });
-            Assert.True(Until(() => Window<MsgAwardCup>() != null));
+                r.Server.Commands.CupAwards.Add(award);
+            }).InLobby(true);
+            Assert.True(_run.RunUntil(() => Window<MsgAwardCup>() != null));
             long gold = Me.resource_real;
             Window<MsgAwardCup>().Button_Close();
             Assert.Equal(gold + 20, Me.resource_real);
@@ -222,7 +207,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void OwnStatisticsShowTheLocalPlayer()
         {
-            ReachLobby();
+            _run = new ClientRun().InLobby(true);
             LobbySceneManager.Instance.MainContextController.OnStatisticPlayerClick();
             EngineLoop.Step(5);
             Assert.Equal(Me.name, Env.MainContext.StatisticPlayerContextLobby.NamePlayer);
@@ -231,20 +216,20 @@ namespace Game.Tests.Lobby
         [Fact]
         public void AnotherPlayersProfileComesFromGetPlayer()
         {
-            ReachLobby();
+            _run = new ClientRun().InLobby(true);
             var other = _run.Server.GetOrCreatePlayer("other");
             other.Data.PutUtfString("name", "Fox");
             LobbySceneManager.Instance.OpenStatitsticAnotherPlayer("other");
-            Assert.True(Until(() => Env.MainContext.StatitsticAnotherPlayerContextLobby.NamePlayer == "Fox"));
+            Assert.True(_run.RunUntil(() => Env.MainContext.StatitsticAnotherPlayerContextLobby.NamePlayer == "Fox"));
         }
 
         [Fact]
         public void SettingsAreKeptInPlayerPrefsAndReadBack()
         {
-            ReachLobby();
+            _run = new ClientRun().InLobby(true);
             var language = new SettingsLanguageItemData { LanguageCode = "ru" };
             language.ClickLanguage();
-            Assert.True(Until(() => Prefs.GetCurrentLanguageCode() == "ru"));
+            Assert.True(_run.RunUntil(() => Prefs.GetCurrentLanguageCode() == "ru"));
             Env.MainContext.SettingsContextLobby.IsSFX = false;
             var settings = UnityEngine.Object.FindObjectOfType<SettingsContextController>();
             float sense = Prefs.GetSenseValue();
@@ -281,15 +266,15 @@ namespace Game.Tests.Lobby
         public void QuestProgressCountsUpToTheRowThenTheNextLevelKeepsTheBestAndAFinishedChainCountsNoMore()
         {
             // BATTLES as a chain: level 1 counts events (3), level 2 keeps the best single count (5).
-            ReachLobby(setup: s =>
+            _run = new ClientRun(setup: r =>
             {
-                var level2 = s.StaticBalance.GetSFSArray("dailyQuests").GetSFSObject(1);
+                var level2 = r.Server.StaticBalance.GetSFSArray("dailyQuests").GetSFSObject(1);
                 level2.PutUtfString("eventName", "BATTLES");
                 level2.PutInt("level", 2);
                 level2.PutInt("eventCount", 5);
                 level2.PutBool("isCounter", false);
-            });
-            Assert.True(Until(() => Env.QuestsManager.GetQuests().Count > 0));
+            }).InLobby(true);
+            Assert.True(_run.RunUntil(() => Env.QuestsManager.GetQuests().Count > 0));
             var completed = new System.Collections.Generic.List<string>();
             Env.QuestsManager.ActionCompleteQuest += q => completed.Add(q.GetId());
             int Value(string id) => Me.dailyQuests.Find(q => q.id == id).value;
@@ -304,7 +289,7 @@ namespace Game.Tests.Lobby
             Assert.Equal(new[] { "quest_1" }, completed); // announced once, when it became claimable
 
             new QuestItemContextData { QuestId = "quest_1", QuestEventId = "BATTLES" }.TakeReward();
-            Assert.True(Until(() => Me.dailyQuests.Find(q => q.id == "quest_2").isActive));
+            Assert.True(_run.RunUntil(() => Me.dailyQuests.Find(q => q.id == "quest_2").isActive));
             Assert.Equal(1, Value("quest_19")); // an awarded quest counts as one META event
             Quest(QuestEventType.BATTLES, 4);
             Quest(QuestEventType.BATTLES, 2);
@@ -313,7 +298,7 @@ namespace Game.Tests.Lobby
             Assert.True(Env.QuestsManager.IsTakeReward("quest_2"));
 
             new QuestItemContextData { QuestId = "quest_2", QuestEventId = "BATTLES" }.TakeReward();
-            Assert.True(Until(() => Env.QuestsManager.IsDone("BATTLES")));
+            Assert.True(_run.RunUntil(() => Env.QuestsManager.IsDone("BATTLES")));
             Quest(QuestEventType.BATTLES, 9);
             Assert.Equal(5, Value("quest_2"));
             Assert.Equal(new[] { "quest_1", "quest_2" }, completed);
@@ -323,13 +308,13 @@ namespace Game.Tests.Lobby
         public void TimedVipWarnsInItsLastHoursAndEndsWithTheFinishedWindowOnceServerTimePassesIt()
         {
             long end = Now + 3600;
-            ReachLobby(p => p["vipEndTime"] = end * 1000, keepDailyVisit: true); // customPlayer times in ms
+            _run = new ClientRun(editPlayer: p => p["vipEndTime"] = end * 1000).InLobby(); // customPlayer times in ms
             Assert.Equal(VipState.Time, Env.LobbyModel.VipModel.GetVipState());
-            Assert.True(Until(() => Env.MainContext.IsVip));
+            Assert.True(_run.RunUntil(() => Env.MainContext.IsVip));
             Shown<MsgVipEnds>().Button_Close(); // under settings.lobby.showVipWarningHours left
 
             ServerTimeIs(end + 1);
-            Assert.True(Until(() => !Env.MainContext.IsVip));
+            Assert.True(_run.RunUntil(() => !Env.MainContext.IsVip));
             Assert.Equal(VipState.None, Env.LobbyModel.VipModel.GetVipState());
             Assert.Equal(0, Me.vipEndTime);
             Shown<MsgVipFinished>();
@@ -338,7 +323,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void VipWhoseEndTimeHasPassedIsNotActiveAtLogin()
         {
-            ReachLobby(p => p["vipEndTime"] = (Now - 60) * 1000);
+            _run = new ClientRun(editPlayer: p => p["vipEndTime"] = (Now - 60) * 1000).InLobby(true);
             EngineLoop.Step(40);
             Assert.Equal(VipState.None, Env.LobbyModel.VipModel.GetVipState());
             Assert.False(Env.MainContext.IsVip);
@@ -349,15 +334,15 @@ namespace Game.Tests.Lobby
         {
             // Balance: energyMax 10, energyTimeout 600 s. 4 units, counted from 1300 s ago: 2 restored, 500 s to the next.
             long since = Now - 1300;
-            ReachLobby(p => { p["resource_energy"] = 4; p["resource_energyTime"] = since; });
+            _run = new ClientRun(editPlayer: p => { p["resource_energy"] = 4; p["resource_energyTime"] = since; }).InLobby(true);
             MainContextLobby lobby = Env.MainContext;
-            Assert.True(Until(() => lobby.MyEnergyCount == 6));
+            Assert.True(_run.RunUntil(() => lobby.MyEnergyCount == 6));
             Assert.StartsWith("08:", lobby.MyEnergyTimer);
 
             ServerTimeIs(since + 3 * 600 + 10);
-            Assert.True(Until(() => lobby.MyEnergyCount == 7));
+            Assert.True(_run.RunUntil(() => lobby.MyEnergyCount == 7));
             ServerTimeIs(since + 60 * 600);
-            Assert.True(Until(() => lobby.MyEnergyCount == 10));
+            Assert.True(_run.RunUntil(() => lobby.MyEnergyCount == 10));
             Assert.Equal(1f, lobby.MyEnergy);
         }
 }

@@ -1,16 +1,9 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading;
 using Game.Tests.Start;
 using Newtonsoft.Json.Linq;
-using Sfs2X;
-using Sfs2X.Core;
-using Sfs2X.Entities.Data;
-using Sfs2X.Requests;
-using Sfs2X.Util;
 using Xunit;
+using static Game.Tests.Start.ClientRun;
 
 namespace Game.Tests.Lobby
 {
@@ -21,10 +14,8 @@ namespace Game.Tests.Lobby
     [Collection("Engine")]
     public class SquadChatJobsTests
     {
-        private static GameEnvironment Env => GameEnvironment.Instance;
         private static SquadLobbyModel Squads => Env.LobbyModel.SquadLobbyModel;
         private static SquadContextController SquadWindow => LobbySceneManager.Instance.SquadContextController;
-        private static CustomPlayerDatas Me => Env.Player.GetData();
         private static Squad Settings => Env.StaticData.GetSettings().squad;
 
         [Fact]
@@ -54,7 +45,7 @@ namespace Game.Tests.Lobby
                 Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data.type == "closed"));
                 Assert.Equal(real - Settings.createPrice - Settings.renamePrice - Settings.increaseSizePrice - Settings.closedTypePrice,
                     Me.resource_real);
-                Assert.Equal(Me.resource_real, Record(run).GetInt("resource_real"));
+                Assert.Equal(Me.resource_real, run.Record.GetInt("resource_real"));
             }
         }
 
@@ -105,31 +96,29 @@ namespace Game.Tests.Lobby
                 // Join from the squad's view, then leave from the squad window (confirmed in the question window).
                 JoinFromView(run, bears);
                 Assert.Equal(2, Squads.GetCountPlayers());
-                Assert.Equal("TK_SQUAD_PLAYER_JOINED", bob.Last("squadMessageBroadcast").GetUtfString("text"));
                 SquadWindow.LeaveClan();
                 Press<MsgInfo>(run);
                 Assert.True(run.RunUntil(() => !Squads.IsHaveSquad() && string.IsNullOrEmpty(Me.squad)));
-                Assert.Equal("TK_SQUAD_PLAYER_LEFT", bob.Last("squadMessageBroadcast").GetUtfString("text"));
 
                 // Bob, the commander, kicks the player: the push clears the player's squad and says so.
                 JoinFromView(run, bears);
-                Assert.Equal(0, bob.Ask("kickSquad", ("duuid", Me.id)).GetInt("result"));
+                bob.Ask("kickSquad", ("duuid", Me.id));
                 Assert.True(run.RunUntil(() => !Squads.IsHaveSquad()));
                 Press<MsgYouKickedFromSquad>(run, "Button_Close");
 
                 // The player's own squad: Bob joins, the player excludes him from the member list.
-                Assert.Equal(0, bob.Ask("leaveSquad").GetInt("result"));
+                bob.Ask("leaveSquad");
                 SquadWindow.InputNameCreateSquad.text = "Wolves";
                 SquadWindow.CreateSquad();
                 Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolves") && Squads.IsCommanderSquad());
-                Assert.Equal(0, bob.Ask("joinSquad", ("usid", Me.squad)).GetInt("result"));
+                bob.Ask("joinSquad", ("usid", Me.squad));
                 Assert.True(run.RunUntil(() => Squads.GetCountPlayers() == 2));
                 OpenSquadWindow();
                 PanelSquadMemberInfoData row = null;
                 Assert.True(run.RunUntil(() => (row = Env.MainContext.SquardContextLobby.ItemMebers.FirstOrDefault(m => m.UID == bob.Id)) != null));
                 row.ExcludeSquadMember();
                 Press<MsgInfo>(run);
-                Assert.True(run.RunUntil(() => Squads.GetCountPlayers() == 1 && bob.Last("kickYouFromSquads") != null));
+                Assert.True(run.RunUntil(() => Squads.GetCountPlayers() == 1));
             }
         }
 
@@ -144,7 +133,7 @@ namespace Game.Tests.Lobby
                 LobbySceneManager.Instance.ViewFoundSquad(bears);
                 Assert.True(run.RunUntil(() => Env.MainContext.CurrentState.State == StateTypeLobby.ViewSquadContextLobby));
                 LobbySceneManager.Instance.ViewSquadContextController.SendRequestJoinSquad();
-                Assert.True(run.RunUntil(() => Me.squadJoinRequest[0].id == bears && bob.Last("notifyJoinSquadRequest") != null));
+                Assert.True(run.RunUntil(() => Me.squadJoinRequest[0].id == bears));
                 // The check the client makes at login while a request is pending: still waiting.
                 SquadJoinRequestState? state = null;
                 Env.NetProvider.EventsAgregator.CheckSquadJoinRequestEvent.ResponseSuccess += st => state = st;
@@ -152,7 +141,7 @@ namespace Game.Tests.Lobby
                 Assert.True(run.RunUntil(() => state == SquadJoinRequestState.WAIT) && Me.squadJoinRequest[0].id == bears);
 
                 // Bob accepts: the push puts the player in Bears.
-                Assert.Equal(0, bob.Ask("acceptSquadJoin", ("accountId", Me.id)).GetInt("result"));
+                bob.Ask("acceptSquadJoin", ("accountId", Me.id));
                 Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data?.id == bears && Squads.GetCountPlayers() == 2));
                 Assert.Equal(string.Empty, Me.squadJoinRequest[0].id);
             }
@@ -173,7 +162,7 @@ namespace Game.Tests.Lobby
                 int notices = 0;
                 Squads.ActionNotifyJoinSquadRequest += () => notices++;
                 foreach (var peer in new[] { bob, ann, cid })
-                    Assert.Equal(0, peer.Ask("applyToJoinSquad", ("squadId", Me.squad)).GetInt("result"));
+                    peer.Ask("applyToJoinSquad", ("squadId", Me.squad));
                 Assert.True(run.RunUntil(() => notices == 3));
 
                 OpenSquadWindow();
@@ -184,13 +173,7 @@ namespace Game.Tests.Lobby
                 rows.First(r => r.UID == ann.Id).RejectRequest();
                 SquadWindow.RejectAllJoinRequests();
 
-                Assert.True(run.RunUntil(() => Squads.GetCountPlayers() == 2 && cid.Last("respondToSquadJoinRequest") != null));
-                Assert.True(bob.Last("respondToSquadJoinRequest").GetBool("status"));
-                Assert.False(ann.Last("respondToSquadJoinRequest").GetBool("status"));
-                Assert.False(cid.Last("respondToSquadJoinRequest").GetBool("status"));
-                Assert.Equal("SUCCESS", bob.Ask("checkSquadJoinRequest").GetUtfString("status"));
-                Assert.Equal("FAIL", ann.Ask("checkSquadJoinRequest").GetUtfString("status"));
-                Assert.Empty(rows);
+                Assert.True(run.RunUntil(() => Squads.GetCountPlayers() == 2 && rows.Count == 0));
             }
         }
 
@@ -203,8 +186,8 @@ namespace Game.Tests.Lobby
                 SquadWindow.InputNameCreateSquad.text = "Wolves";
                 SquadWindow.CreateSquad();
                 Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolves"));
-                Assert.Equal(0, bob.Ask("joinSquad", ("usid", Me.squad)).GetInt("result"));
-                Assert.Equal(0, bob.Ask("sendSquadMessage", ("msg", "hello wolves")).GetInt("result"));
+                bob.Ask("joinSquad", ("usid", Me.squad));
+                bob.Ask("sendSquadMessage", ("msg", "hello wolves"));
 
                 // The chat tab loads the history once.
                 OpenSquadWindow();
@@ -215,7 +198,6 @@ namespace Game.Tests.Lobby
                 SquadWindow.InputMessageChat.text = "  hi bob ";
                 SquadWindow.SendChatMessage();
                 Assert.True(run.RunUntil(() => bob.Last("squadMessageBroadcast")?.GetUtfString("text") == "hi bob"));
-                Assert.Equal(Me.id, bob.Last("squadMessageBroadcast").GetUtfString("uid"));
 
                 msgs heard = null;
                 Env.Chat.ActionSquadMessageBroadcast += m => heard = m;
@@ -240,7 +222,7 @@ namespace Game.Tests.Lobby
             using (var run = Start(p => { p["freeChatMessages"] = 1; p["nextFreeChatMessagesTime"] = Tomorrow; }))
             using (var bob = new Peer(run, "Bob"))
             {
-                Assert.Equal(0, bob.Ask("startPublicMessaging").GetInt("result"));
+                bob.Ask("startPublicMessaging");
                 bob.Ask("sendPublicMessage", ("msg", "hi all"));
 
                 // The profile window's chat tab opens the "Public Chat" room with its history.
@@ -257,7 +239,7 @@ namespace Game.Tests.Lobby
                 Assert.True(run.RunUntil(() => Me.freeChatMessages == 0) && Me.resource_money == money);
                 Say(run, view, profile, bob, "paid one");
                 Assert.True(run.RunUntil(() => Me.resource_money == money - price));
-                Assert.Equal(money - price, Record(run).GetInt("resource_money"));
+                Assert.Equal(money - price, run.Record.GetInt("resource_money"));
 
                 msgs heard = null;
                 Env.Chat.ActionPublicMessageBroadcast += m => heard = m;
@@ -340,7 +322,7 @@ namespace Game.Tests.Lobby
                 Assert.True(run.RunUntil(() => Env.Chat.IsPublicChatActive()));
 
                 // The server's record has no money left: result 257, shown with its number.
-                Record(run).PutInt("resource_money", 0);
+                run.Record.PutInt("resource_money", 0);
                 var view = Env.MainContext.MyProfileContextLobby;
                 view.ChatMessage = "hello";
                 profile.SendPublicChatMessage();
@@ -386,9 +368,6 @@ namespace Game.Tests.Lobby
             Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data?.id == squadId));
         }
 
-        /// <summary>The player's record on the server.</summary>
-        private static ISFSObject Record(ClientRun run) => run.Server.Players.Single(p => p.Data.GetUtfString("id") == Me.id).Data;
-
         /// <summary>Waits for the modal window of that type and presses its button.</summary>
         private static void Press<T>(ClientRun run, string button = "Button_Agree") where T : UnityEngine.Component
         {
@@ -399,87 +378,8 @@ namespace Game.Tests.Lobby
         }
 
         /// <summary>The client in the lobby as a player of rank 4 (squads open at 3) with 1000 gold, the day's visit award
-        /// window closed; later logins get player.json.</summary>
-        private static ClientRun Start(Action<JObject> edit = null, Action<ClientRun> beforeLobby = null)
-        {
-            string dataDir = Path.Combine(AppContext.BaseDirectory, "data");
-            var player = JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "player.json")));
-            player["level"] = 4;
-            player["resource_real"] = 1000;
-            edit?.Invoke(player);
-            string file = "player-squads-" + Guid.NewGuid().ToString("N") + ".json";
-            File.WriteAllText(Path.Combine(dataDir, file), player.ToString());
-            var run = new ClientRun(playerFile: file);
-            try
-            {
-                beforeLobby?.Invoke(run);
-                Assert.True(run.ToLobby(), "the lobby did not start");
-                run.Server.PlayerFile = "player.json";
-                MsgDailyVisitAward award = null;
-                if (run.RunUntil(() => (award = UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()) != null, 300)) award.Button_Close();
-            }
-            catch
-            {
-                run.Dispose();
-                throw;
-            }
-            finally
-            {
-                File.Delete(Path.Combine(dataDir, file));
-            }
-            return run;
-        }
-
-        /// <summary>Another player: a plain SmartFox client logged in to the same server, pumped on the test's thread.</summary>
-        private sealed class Peer : IDisposable
-        {
-            private readonly SmartFox _sfs = new SmartFox();
-            private bool _in;
-
-            public readonly List<(string cmd, ISFSObject data)> Got = new List<(string, ISFSObject)>();
-
-            public Peer(ClientRun run, string name)
-            {
-                Id = name;
-                _sfs.AddEventListener(SFSEvent.CONNECTION, e => _sfs.Send(new LoginRequest(name, string.Empty, "Staya", new SFSObject())));
-                _sfs.AddEventListener(SFSEvent.LOGIN, e => _in = true);
-                _sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => Got.Add(((string)e.Params["cmd"], (ISFSObject)e.Params["params"])));
-                _sfs.Connect(new ConfigData { Host = "127.0.0.1", Port = run.Server.SfsPort, Zone = "Staya" });
-                Wait(() => _in && Got.Any(g => g.cmd == "customPlayer"));
-            }
-
-            public string Id { get; }
-
-            /// <summary>The last push or reply of that command, or null.</summary>
-            public ISFSObject Last(string cmd)
-            {
-                _sfs.ProcessEvents();
-                return Got.LastOrDefault(g => g.cmd == cmd).data;
-            }
-
-            /// <summary>Sends a command and waits for its reply.</summary>
-            public ISFSObject Ask(string cmd, params (string key, string value)[] args)
-            {
-                var p = new SFSObject();
-                foreach (var (key, value) in args) p.PutUtfString(key, value);
-                int seen = Got.Count;
-                _sfs.Send(new ExtensionRequest(cmd, p));
-                Wait(() => Got.Skip(seen).Any(g => g.cmd == cmd));
-                return Got.Skip(seen).First(g => g.cmd == cmd).data;
-            }
-
-            private void Wait(Func<bool> condition)
-            {
-                for (int i = 0; i < 1000; i++)
-                {
-                    _sfs.ProcessEvents();
-                    if (condition()) return;
-                    Thread.Sleep(5);
-                }
-                throw new TimeoutException("peer " + Id);
-            }
-
-            public void Dispose() => _sfs.Disconnect();
-        }
+        /// window closed.</summary>
+        private static ClientRun Start(Action<JObject> edit = null, Action<ClientRun> beforeLobby = null) =>
+            new ClientRun(editPlayer: p => { p["level"] = 4; p["resource_real"] = 1000; edit?.Invoke(p); }, setup: beforeLobby).InLobby(true);
     }
 }

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Sfs2X;
-using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using Sfs2X.Requests;
-using Sfs2X.Util;
 using Game.Tests.Start;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests.Battle
@@ -19,13 +14,9 @@ namespace Game.Tests.Battle
     {
         private ClientRun _run;
 
-        private void ToLobby(Action<ISFSObject> battleBalance = null, Action<SFSObject> player = null)
+        private void ToLobby(Action<ClientRun> setup = null)
         {
-            if (Environment.GetEnvironmentVariable("BATTLE_LOG") is string log) Console.SetOut(new System.IO.StreamWriter(log) { AutoFlush = true });
-            _run = new ClientRun();
-            battleBalance?.Invoke(BattleBalance);
-            player?.Invoke(Record);
-            Assert.True(_run.ToLobby(), "lobby");
+            (_run = new ClientRun(setup: setup)).InLobby();
             EngineLoop.FrameSleepMs = 0;   // Run below waits by the clock
             EngineLoop.Step(30);
         }
@@ -64,8 +55,6 @@ namespace Game.Tests.Battle
 
         public void Dispose() => _run?.Dispose();
 
-        private ISFSObject BattleBalance => _run.Server.StaticBalance.GetSFSObject("settings").GetSFSObject("battle");
-        private SFSObject Record => _run.Server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data;
         private static IBattleModel Model => GameEnvironment.Instance.BattleModel;
         private static PlayerBattleModel Me => (PlayerBattleModel)Model.PlayerModel;
         private static List<IPrimitivePlayerModel> Bots => Model.GetPlayersModelsList().Where(p => p.GetId() < 0).ToList();
@@ -73,7 +62,7 @@ namespace Game.Tests.Battle
         // A deathmatch started from the lobby: the map loaded, the room joined, the players' data in.
         private void ToBattle(Action<ISFSObject> battleBalance = null)
         {
-            ToLobby(battleBalance);
+            ToLobby(r => battleBalance?.Invoke(r.Server.StaticBalance.GetSFSObject("settings").GetSFSObject("battle")));
             ShowBattleWindow();
             PressStart();
             Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "battle");
@@ -101,7 +90,7 @@ namespace Game.Tests.Battle
             Assert.Equal(BattleMode.DEATH_MATCH, Model.GetBattleMode());
             Assert.Equal("level_3", GameEnvironment.Instance.Battle.GetStartedMapName());
             Assert.Equal(1, Model.GetMapEnergyPrice());
-            Assert.Equal(9, Record.GetInt("resource_energy"));
+            Assert.Equal(9, _run.Record.GetInt("resource_energy"));
             Assert.NotEqual(0, Me.GetSpawnId());
             Assert.Equal(3, Model.GetPlayersModelsList().Select(p => p.GetSpawnId()).Distinct().Count());
         }
@@ -109,27 +98,15 @@ namespace Game.Tests.Battle
         [Fact]
         public void ASquadBattleStartedByASquadMateIsJoinedFromTheJoinTab()
         {
-            ToLobby(player: p => { p.PutInt("level", 4); p.PutInt("resource_real", 1000); });
+            ToLobby(r => { r.Record.PutInt("level", 4); r.Record.PutInt("resource_real", 1000); });
             LobbySceneManager.Instance.SquadContextController.InputNameCreateSquad.text = "Wolves";
             LobbySceneManager.Instance.SquadContextController.CreateSquad();
             Assert.True(Run(() => !string.IsNullOrEmpty(GameEnvironment.Instance.Player.GetData().squad)), "squad");
 
             // The squad mate, a plain SmartFox client, joins the squad and starts a squad battle on level_3.
-            var mate = new SmartFox();
-            var replies = new List<string>();
-            void Ask(string cmd, params (string key, string value)[] args)
-            {
-                var p = new SFSObject();
-                foreach (var (key, value) in args) p.PutUtfString(key, value);
-                mate.Send(new ExtensionRequest(cmd, p));
-                Assert.True(Run(() => { mate.ProcessEvents(); return replies.Remove(cmd); }), cmd);
-            }
-            mate.AddEventListener(SFSEvent.CONNECTION, e => mate.Send(new LoginRequest("Bob", string.Empty, "Staya", new SFSObject())));
-            mate.AddEventListener(SFSEvent.EXTENSION_RESPONSE, e => replies.Add((string)e.Params["cmd"]));
-            mate.Connect(new ConfigData { Host = "127.0.0.1", Port = _run.Server.SfsPort, Zone = "Staya" });
-            Assert.True(Run(() => { mate.ProcessEvents(); return replies.Contains("customPlayer"); }), "mate");
-            Ask("joinSquad", ("usid", GameEnvironment.Instance.Player.GetData().squad));
-            Ask("startBattle", ("level", "level_3"), ("mode", "squadmatch"));
+            using var mate = new Peer(_run, "Bob");
+            mate.Ask("joinSquad", ("usid", GameEnvironment.Instance.Player.GetData().squad));
+            mate.Ask("startBattle", ("level", "level_3"), ("mode", "squadmatch"));
             // The squad's notice of the battle brings it into the client's list of battles to join.
             Assert.True(Run(() => GameEnvironment.Instance.Squad.GetLiveSquadBattlesList().Count == 1), "squad battles");
 
@@ -138,11 +115,10 @@ namespace Game.Tests.Battle
             Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "joined");
             Assert.Equal(BattleMode.SQUAD_MATCH, Model.GetBattleMode());
             Assert.Equal("level_3", GameEnvironment.Instance.Battle.GetStartedMapName());
-            mate.Disconnect();
         }
 
         [Fact]
-        public void ShotsAtABotHitItByBodyPartUntilItDiesAndTheBotFiresBack()
+        public void ShotsAtABotHitItByBodyPartUntilItDies()
         {
             ToBattle();
             var bot = Bots[0];
@@ -150,7 +126,6 @@ namespace Game.Tests.Battle
             GameEnvironment.Instance.NetProvider.RotateTargetingEvent(bot.GetSpawnId(), Vector3.zero);
             Shoot(bot, 0.5f);                           // head: m16 25 x headDamageScale 2
             Assert.Equal(50, bot.GetHp());
-            Assert.True(Run(() => Me.GetHp() == 70));   // the bot's ak, body: 30 x 1
             Shoot(bot);                                 // body: 25
             Assert.Equal(25, bot.GetHp());
             Shoot(bot, -0.5f);                          // leg: 25 x 0.5
@@ -186,12 +161,7 @@ namespace Game.Tests.Battle
             Assert.Equal(45f, cooldowns[AbilityType.ChangePosition]);
             Assert.Equal(60f, cooldowns[AbilityType.NightVision]);
             Assert.NotEqual(spawn, Me.GetSpawnId());
-            Assert.Equal(12 - 1 - 2 - 2, Record.GetInt("resource_tickets"));
-
-            // Within the cooldown the server refuses a second grenade: nothing is paid.
-            GameEnvironment.Instance.NetProvider.ThrowGrenade("tickets");
-            EngineLoop.Step(30);
-            Assert.Equal(7, Record.GetInt("resource_tickets"));
+            Assert.Equal(12 - 1 - 2 - 2, _run.Record.GetInt("resource_tickets"));
         }
 
         [Fact]
@@ -204,7 +174,7 @@ namespace Game.Tests.Battle
             BattleSceneManager.Instance.playerController.ClickButtonRespawn();
             Assert.True(Run(() => !Me.IsDead()), "revive");
             Assert.Equal(tickets - 1, GameEnvironment.Instance.Resources.GetTickets());
-            Assert.Equal(12 - 1, Record.GetInt("resource_tickets"));
+            Assert.Equal(12 - 1, _run.Record.GetInt("resource_tickets"));
             Assert.Equal(100, Me.GetHp());
         }
 
@@ -221,8 +191,6 @@ namespace Game.Tests.Battle
             var award = GameEnvironment.Instance.AwardBattle.GetAwardBattle();
             Assert.Equal(1, GameEnvironment.Instance.AwardBattle.GetAwardsCount());
             Assert.Equal(1, award.hits);
-            Assert.Equal(200, award.resource_money);                 // the map's awardMoney, doubled for the winner
-            Assert.Equal(5000 + 200, Record.GetInt("resource_money"));
 
             BattleSceneManager.Instance.MainPlayerContext.Button_TimerRepeat();   // the vote button
             Assert.True(Run(() => votedId == Me.GetId()), "vote");

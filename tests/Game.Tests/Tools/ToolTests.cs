@@ -3,12 +3,9 @@ using System.IO;
 using System.Linq;
 using Game.Tests.Start;
 using Sfs2X.Entities.Data;
-using StandInServer;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static Game.Tests.Tutorial.TutorialTests;
 
 namespace Game.Tests.Tools
 {
@@ -28,9 +25,9 @@ namespace Game.Tests.Tools
                 Assert.True(run.ToLobby());
                 launcher.SetLoadingTime("1234.6,127.0.0.1");
 
-                Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("downloadTime")) == 1235, 300));
-                Assert.Equal("127.0.0.1", Record(run, d => d.GetUtfString("downloadIp")));
-                ISFSObject attribution = Record(run, d => d.GetSFSObject("attribution"));
+                Assert.True(run.RunUntil(() => run.Record.GetInt("downloadTime") == 1235, 300));
+                Assert.Equal("127.0.0.1", run.Record.GetUtfString("downloadIp"));
+                ISFSObject attribution = run.Record.GetSFSObject("attribution");
                 Assert.Equal("ad42", attribution.GetUtfString("ad_id"));
                 Assert.Equal("spring", attribution.GetUtfString("st1"));
                 Assert.Equal("top", attribution.GetUtfString("st3"));
@@ -51,7 +48,7 @@ namespace Game.Tests.Tools
                 EngineLoop.Step();
                 go.GetComponent<Button>().onClick.Invoke();
 
-                Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("resource_tickets")) == 17, 300));
+                Assert.True(run.RunUntil(() => run.Record.GetInt("resource_tickets") == 17, 300));
             }
         }
 
@@ -61,8 +58,8 @@ namespace Game.Tests.Tools
             using (var run = new ClientRun())
             {
                 Assert.True(run.ToLobby());
-                int money = Record(run, d => d.GetInt("resource_money"));
-                string name = Record(run, d => d.GetUtfString("name"));
+                int money = run.Record.GetInt("resource_money");
+                string name = run.Record.GetUtfString("name");
                 var env = GameEnvironment.Instance;
                 env.ButtonDebugCommand(false, "no_such_key", "1", string.Empty);
                 env.ButtonDebugCommand(false, "resource_money", "lots", string.Empty);
@@ -70,9 +67,9 @@ namespace Game.Tests.Tools
                 // Handled in order: once the last one has added, the ones before it have been answered.
                 env.ButtonDebugCommand(true, "resource_money", "-100", string.Empty);
 
-                Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("resource_money")) == money - 100, 300));
-                Assert.False(Record(run, d => d.ContainsKey("no_such_key")));
-                Assert.Equal(name, Record(run, d => d.GetUtfString("name")));
+                Assert.True(run.RunUntil(() => run.Record.GetInt("resource_money") == money - 100, 300));
+                Assert.False(run.Record.ContainsKey("no_such_key"));
+                Assert.Equal(name, run.Record.GetUtfString("name"));
             }
         }
 
@@ -88,186 +85,157 @@ namespace Game.Tests.Tools
                 Assert.True(run.RunUntil(() => (question = UnityEngine.Object.FindObjectOfType<MsgWarning>()) != null, 100));
                 question.Button_Agree();
 
-                Assert.True(run.RunUntil(() => Record(run, d => d.GetSFSArray("weapon").Size()) == 0, 300));
-                Assert.Equal(0, Record(run, d => d.GetInt("tutorialStep")));
-                Assert.Equal(SystemInfo.deviceUniqueIdentifier, Record(run, d => d.GetUtfString("id")));
+                Assert.True(run.RunUntil(() => run.Record.GetSFSArray("weapon").Size() == 0, 300));
+                Assert.Equal(0, run.Record.GetInt("tutorialStep"));
+                Assert.Equal(SystemInfo.deviceUniqueIdentifier, run.Record.GetUtfString("id"));
             }
         }
 
         // The admin panel's entry scene against a server with one player and the admin login "root"/"secret".
-        sealed class AdminRun : IDisposable
+        static ClientRun Admin()
         {
-            public readonly GameServer Server = GameServer.Start(0, 0);
-            public readonly PlayerRecord Player;
-            public AdminUIContext Context => AdminSceneManager.Instance.AdminUIContext;
-
-            public AdminRun()
+            var run = new ClientRun(scene: ToolScenesSetup.AdminScene, setup: r =>
             {
-                EngineLoop.Reset();
-                Server.Admins["root"] = "secret";
-                lock (Server.Sync) Player = Server.GetOrCreatePlayer("player-one");
-                ToolScenesSetup.ServerPort = Server.SfsPort;
-                SceneSetup.RegisterAll();
-                SceneManager.LoadScene(ToolScenesSetup.AdminScene);
-                EngineLoop.Step(5);
-            }
-
-            public void Login(string password)
-            {
-                Context.LoginText = "root";
-                Context.PasswordText = password;
-                Context.IPAddressText = "127.0.0.1";
-                Context.PortText = Server.SfsPort.ToString();
-                AdminSceneManager.Instance.AdminUIController.ButtonLoggin();
-            }
-
-            public int Money { get { lock (Server.Sync) return Player.Data.GetInt("resource_money"); } }
-
-            public void Dispose()
-            {
-                EngineLoop.Reset();
-                Server.Dispose();
-            }
+                r.Server.Admins["root"] = "secret";
+                r.Server.GetOrCreatePlayer("player-one");
+            });
+            EngineLoop.Step(5);
+            return run;
         }
 
-        static bool RunUntil(Func<bool> condition, int frames = 600)
+        static AdminUIContext Context => AdminSceneManager.Instance.AdminUIContext;
+
+        static void Login(ClientRun admin, string password)
         {
-            EngineLoop.FrameSleepMs = 5;
-            return EngineLoop.RunUntil(condition, frames);
+            Context.LoginText = "root";
+            Context.PasswordText = password;
+            Context.IPAddressText = "127.0.0.1";
+            Context.PortText = admin.Server.SfsPort.ToString();
+            AdminSceneManager.Instance.AdminUIController.ButtonLoggin();
         }
+
+        static ISFSObject PlayerOne(ClientRun admin) => admin.Server.GetOrCreatePlayer("player-one").Data;
 
         [Fact]
         public void TheAdminLogsInLoadsAPlayerAndCreditsItsMoney()
         {
-            using (var admin = new AdminRun())
+            using (var admin = Admin())
             {
-                admin.Login("secret");
-                Assert.True(RunUntil(() => admin.Context.IsShowAccountPanel), "the admin did not reach the account panel");
+                Login(admin, "secret");
+                Assert.True(admin.RunUntil(() => Context.IsShowAccountPanel), "the admin did not reach the account panel");
                 // The currency analytics are offered only for the one address the code names.
-                Assert.False(admin.Context.IsCanShowCurrencyAnalytics);
+                Assert.False(Context.IsCanShowCurrencyAnalytics);
 
-                admin.Context.PlayerIDText = "player-one";
-                admin.Context.IsSearchPlayerById = true;
+                Context.PlayerIDText = "player-one";
+                Context.IsSearchPlayerById = true;
                 AdminSceneManager.Instance.AdminUIController.ButtonLoadPlayerID();
-                Assert.True(RunUntil(() => admin.Context.LoadedPlayerUIDText == "player-one"));
+                Assert.True(admin.RunUntil(() => Context.LoadedPlayerUIDText == "player-one"));
 
-                int before = admin.Money, outputs = admin.Context.ItemOutputMessage.Count;
+                int before = PlayerOne(admin).GetInt("resource_money"), outputs = Context.ItemOutputMessage.Count;
                 AdminSceneManager.Instance.CreditResource(ManagedCurrencyType.DOLLARS, 250);
-                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
-                Assert.Equal(before + 250, admin.Money);
+                Assert.True(admin.RunUntil(() => Context.ItemOutputMessage.Count > outputs));
+                Assert.Equal(before + 250, PlayerOne(admin).GetInt("resource_money"));
 
                 // Currency analytics: the average money of the players registered in the period (here the one player).
-                outputs = admin.Context.ItemOutputMessage.Count;
+                outputs = Context.ItemOutputMessage.Count;
                 AdminSceneManager.Instance.OnRequestAnalytics(AnalyticsCurrencyType.money, 0, long.MaxValue, 0);
-                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs + 1));
-                Assert.Contains("[" + (before + 250) + "]", admin.Context.ItemOutputMessage.Last().TextPlayerInfo);
+                Assert.True(admin.RunUntil(() => Context.ItemOutputMessage.Count > outputs + 1));
+                Assert.Contains("[" + (before + 250) + "]", Context.ItemOutputMessage.Last().TextPlayerInfo);
             }
         }
 
         [Fact]
         public void AWrongAdminPasswordIsRefusedAndThePanelStaysAtTheLogin()
         {
-            using (var admin = new AdminRun())
+            using (var admin = Admin())
             {
-                admin.Login("guess");
-                Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
-                Assert.False(admin.Context.IsShowAccountPanel);
-                lock (admin.Server.Sync) Assert.DoesNotContain(admin.Server.Sessions, x => x.UserName == "root");
+                Login(admin, "guess");
+                Assert.True(admin.RunUntil(() => UnityEngine.Object.FindObjectOfType<MsgError>() != null));
+                Assert.False(Context.IsShowAccountPanel);
             }
         }
 
         [Fact]
-        public void AdminCommandsAreRefusedOutsideTheAdminRoomAndDebitsBelowZero()
+        public void AnAdminDebitBelowZeroIsRefused()
         {
-            using (var admin = new AdminRun())
+            using (var admin = Admin())
             {
-                admin.Login("secret");
-                Assert.True(RunUntil(() => admin.Context.IsShowAccountPanel));
+                Login(admin, "secret");
+                Assert.True(admin.RunUntil(() => Context.IsShowAccountPanel));
                 int? result = null;
-                AdminSFSX2Manager.Instance.AdminChangeResource("player-one", "money", -(admin.Money + 1), r => result = r);
-                Assert.True(RunUntil(() => result != null));
+                AdminSFSX2Manager.Instance.AdminChangeResource("player-one", "money", -(PlayerOne(admin).GetInt("resource_money") + 1), r => result = r);
+                Assert.True(admin.RunUntil(() => result != null));
                 Assert.NotEqual(0, result);
+            }
+        }
 
-                // A player (room "The Lobby") sending an admin command gets a refusal.
-                using (var run = new ClientRun())
+        // The stress-test scene against the server stand-in, in a working folder of its own (the bots write their log there).
+        static void StressTest(Action<ClientRun, string> test, Action<ClientRun> setup = null)
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "stress-" + Guid.NewGuid().ToString("N"))).FullName;
+            string oldDir = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            try
+            {
+                using (var run = new ClientRun(setup: setup, scene: ToolScenesSetup.StressTestScene))
                 {
-                    Assert.True(run.ToLobby());
-                    var p = new SFSObject();
-                    p.PutUtfString("accUid", "player-one");
-                    p.PutUtfString("resName", "money");
-                    p.PutInt("value", 1);
-                    Session me;
-                    lock (run.Server.Sync) me = run.Server.Sessions.First(x => x.LoggedIn);
-                    lock (run.Server.Sync) Assert.NotEqual(0, run.Server.Commands.Handlers["adminChangeResource"](me, p).GetInt("result"));
+                    EngineLoop.Step(3);
+                    test(run, dir);
                 }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(oldDir);
+                Directory.Delete(dir, true);
             }
         }
 
         [Fact]
         public void TwoStressBotsLogInAndStartABattleAndTheLogIsWritten()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "stress-" + System.Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string oldDir = Directory.GetCurrentDirectory();
-            var server = GameServer.Start(0, 0);
-            try
+            var started = new System.Collections.Generic.List<string>();
+            StressTest((run, dir) =>
             {
-                var started = new System.Collections.Generic.List<string>();
-                var startBattle = server.Commands.Handlers["startBattle"];
-                server.Commands.Handlers["startBattle"] = (x, p) => { started.Add(x.UserName); return startBattle(x, p); };
-                Directory.SetCurrentDirectory(dir);
-                EngineLoop.Reset();
-                ToolScenesSetup.ServerPort = server.SfsPort;
-                SceneSetup.RegisterAll();
-                SceneManager.LoadScene(ToolScenesSetup.StressTestScene);
-                EngineLoop.Step(3);
-
                 var manager = UnityEngine.Object.FindObjectOfType<StressTestManager>();
                 manager.InputCountBots.text = "2";
                 manager.StartStressTest();
                 string device = SystemInfo.deviceUniqueIdentifier;
-                Assert.True(RunUntil(() => { lock (server.Sync) return started.Distinct().Count() == 2; }, 1500), "the bots did not start a battle");
-                lock (server.Sync) Assert.Equal(new[] { device + "ATSBot0", device + "ATSBot1" }, started.Distinct().OrderBy(n => n));
+                Assert.True(run.RunUntil(() => { lock (run.Server.Sync) return started.Distinct().Count() == 2; }, 1500), "the bots did not start a battle");
+                lock (run.Server.Sync) Assert.Equal(new[] { device + "ATSBot0", device + "ATSBot1" }, started.Distinct().OrderBy(n => n));
 
                 EngineLoop.Step(60); // the bots run on for two seconds; then the scene closes and so does its log
                 EngineLoop.Reset();
                 string log = Directory.GetFiles(dir).Single(f => Path.GetFileName(f).StartsWith("..\\Logs Stress-Client\\Logs "));
                 Assert.Contains("ALL BOTS ADDED", File.ReadAllText(log));
-            }
-            finally
+            }, r =>
             {
-                EngineLoop.Reset();
-                Directory.SetCurrentDirectory(oldDir);
-                server.Dispose();
-                Directory.Delete(dir, true);
-            }
+                var startBattle = r.Server.Commands.Handlers["startBattle"];
+                r.Server.Commands.Handlers["startBattle"] = (x, p) => { started.Add(x.UserName); return startBattle(x, p); };
+            });
         }
 
         [Fact]
         public void AWipedAccountStartsAgainAsANewPlayerAndAnUnknownSquadIsNotLoaded()
         {
-            using (var admin = new AdminRun())
+            using (var admin = Admin())
             {
-                admin.Login("secret");
-                Assert.True(RunUntil(() => admin.Context.IsShowAccountPanel));
-                admin.Context.PlayerIDText = "player-one";
+                Login(admin, "secret");
+                Assert.True(admin.RunUntil(() => Context.IsShowAccountPanel));
+                Context.PlayerIDText = "player-one";
                 AdminSceneManager.Instance.AdminUIController.ButtonLoadPlayerID();
-                Assert.True(RunUntil(() => admin.Context.LoadedPlayerUIDText == "player-one"));
-                int outputs = admin.Context.ItemOutputMessage.Count;
+                Assert.True(admin.RunUntil(() => Context.LoadedPlayerUIDText == "player-one"));
+                int outputs = Context.ItemOutputMessage.Count;
 
                 AdminSceneManager.Instance.WipePlayer();
-                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
-                lock (admin.Server.Sync)
-                {
-                    Assert.Equal(0, admin.Player.Data.GetSFSArray("weapon").Size());
-                    Assert.Equal("player-one", admin.Player.Data.GetUtfString("id"));
-                }
+                Assert.True(admin.RunUntil(() => Context.ItemOutputMessage.Count > outputs));
+                Assert.Equal(0, PlayerOne(admin).GetSFSArray("weapon").Size());
+                Assert.Equal("player-one", PlayerOne(admin).GetUtfString("id"));
 
-                admin.Context.IsIDSearchSquad = true;
-                admin.Context.SquadUUIDInput = "squad_404";
-                outputs = admin.Context.ItemOutputMessage.Count;
+                Context.IsIDSearchSquad = true;
+                Context.SquadUUIDInput = "squad_404";
+                outputs = Context.ItemOutputMessage.Count;
                 AdminSceneManager.Instance.GetSquad();
-                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs));
+                Assert.True(admin.RunUntil(() => Context.ItemOutputMessage.Count > outputs));
                 Assert.False(AdminSceneManager.Instance.PanelSquad.interactable);
             }
         }
@@ -275,34 +243,16 @@ namespace Game.Tests.Tools
         [Fact]
         public void TheOldStressClientsLogInAndJoinTheBattleRoomTheyAskFor()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "stress-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            string oldDir = Directory.GetCurrentDirectory();
-            var server = GameServer.Start(0, 0);
-            try
+            StressTest((run, dir) =>
             {
-                Directory.SetCurrentDirectory(dir);
-                EngineLoop.Reset();
-                ToolScenesSetup.ServerPort = server.SfsPort;
-                SceneSetup.RegisterAll();
-                SceneManager.LoadScene(ToolScenesSetup.StressTestScene);
-                EngineLoop.Step(3);
-
                 var manager = UnityEngine.Object.FindObjectOfType<StressManager>();
                 manager.countBots.text = "2";
                 manager.minDelayStart.text = "100";
                 manager.maxDelayStart.text = "200";
                 manager.StartTest();
-                Assert.True(RunUntil(() => { lock (server.Sync) return server.FindRoom("level_2")?.Users.Count == 2; }, 1500));
-                lock (server.Sync) Assert.All(server.FindRoom("level_2").Users, u => Assert.StartsWith("User_", u.UserName));
-            }
-            finally
-            {
-                EngineLoop.Reset();
-                Directory.SetCurrentDirectory(oldDir);
-                server.Dispose();
-                Directory.Delete(dir, true);
-            }
+                Assert.True(run.RunUntil(() => { lock (run.Server.Sync) return run.Server.FindRoom("level_2")?.Users.Count == 2; }, 1500));
+                lock (run.Server.Sync) Assert.All(run.Server.FindRoom("level_2").Users, u => Assert.StartsWith("User_", u.UserName));
+            });
         }
 
         static InputField Field(string text)

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Game.Tests.Start;
 using Sfs2X.Entities.Data;
@@ -14,11 +13,6 @@ namespace Game.Tests.Tutorial
     [Collection("Engine")]
     public class TutorialTests
     {
-        internal static T Record<T>(ClientRun run, Func<SFSObject, T> read)
-        {
-            lock (run.Server.Sync) return read(run.Server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data);
-        }
-
         static string[] Steps(SFSObject data) =>
             data.GetSFSArray("tutorialSteps")?.Cast<ISFSObject>().Select(o => o.GetUtfString("step")).ToArray() ?? new string[0];
 
@@ -34,16 +28,16 @@ namespace Game.Tests.Tutorial
                 Assert.True(run.RunUntil(() => range.Ready), "the range did not start");
                 var dialogs = (TutorialUIContext)range.CanvasTitorial.GetComponent<Slash.Unity.DataBind.Core.Presentation.ContextHolder>().Context;
                 Assert.True(dialogs.Dialog_MoveCam_Show);
-                Assert.True(run.RunUntil(() => Record(run, Steps).Any(x => x.Contains("02_0LocationLoaded"))), "the range's step did not reach the server");
-                Assert.Contains(Record(run, Steps), x => x.Contains("01_GameStart"));
-                Assert.Equal(0, Record(run, d => d.GetInt("tutorialStep")));
+                Assert.True(run.RunUntil(() => Steps(run.Record).Any(x => x.Contains("02_0LocationLoaded"))), "the range's step did not reach the server");
+                Assert.Contains(Steps(run.Record), x => x.Contains("01_GameStart"));
+                Assert.Equal(0, run.Record.GetInt("tutorialStep"));
 
                 range.Button_Final();
                 Assert.True(run.ToLobby(), "the lobby did not start after the range");
 
                 var tutorial = UnityEngine.Object.FindObjectOfType<TutorialLobbyManager>();
                 Assert.Equal(ETutorialStageType.TutorialShowWeaponOnly, tutorial.GetState());
-                Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("tutorialStep")) == 2, 300), "the stage was not saved");
+                Assert.True(run.RunUntil(() => run.Record.GetInt("tutorialStep") == 2, 300), "the stage was not saved");
                 Assert.True(run.RunUntil(() => GameEnvironment.Instance.Player.GetData().tutorialStep == 2, 300));
             }
         }
@@ -55,7 +49,7 @@ namespace Game.Tests.Tutorial
             {
                 Assert.True(run.ToLobby());
                 Assert.Null(UnityEngine.Object.FindObjectOfType<TutorialSceneManager>());
-                Assert.Empty(Record(run, Steps));
+                Assert.Empty(Steps(run.Record));
             }
         }
     }

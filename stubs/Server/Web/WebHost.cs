@@ -37,12 +37,6 @@ public sealed class WebHost : IDisposable
         Port = ((IPEndPoint) listener.LocalEndpoint).Port;
     }
 
-    /// <summary>Starts listening on 127.0.0.1:port (0 picks a free port); the router names SmartFox port 9933.</summary>
-    public static WebHost Start(int port, string dataDir)
-    {
-        return Start(port, dataDir, 9933);
-    }
-
     /// <summary>Starts listening on 127.0.0.1:port (0 picks a free port); the router names sfsPort.</summary>
     public static WebHost Start(int port, string dataDir, int sfsPort)
     {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Sfs2X.Core;
-using Sfs2X.Entities.Data;
+using Sfs2X.Protocol;
 using Xunit;
 
 namespace Game.Tests.Balance
@@ -12,48 +12,15 @@ namespace Game.Tests.Balance
     // The staticBalance push, as the server stand-in sends it from its data file, through the client's handler.
     public class StaticBalanceTests
     {
-        private static JObject ServerData()
-        {
-            var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "Game.sln"))) dir = dir.Parent;
-            return JObject.Parse(File.ReadAllText(Path.Combine(dir.FullName, "stubs/Server/data/staticBalance.json")));
-        }
-
-        // Plain JSON to SFS values the way the server stand-in reads its data: integers INT, other numbers DOUBLE.
-        private static SFSObject Obj(JObject json)
-        {
-            var o = SFSObject.NewInstance();
-            foreach (var p in json)
-            {
-                JToken v = p.Value;
-                if (v is JObject jo) o.PutSFSObject(p.Key, Obj(jo));
-                else if (v is JArray ja) o.PutSFSArray(p.Key, Arr(ja));
-                else if (v.Type == JTokenType.Integer) o.PutInt(p.Key, v.Value<int>());
-                else if (v.Type == JTokenType.Float) o.PutDouble(p.Key, v.Value<double>());
-                else if (v.Type == JTokenType.Boolean) o.PutBool(p.Key, v.Value<bool>());
-                else o.PutUtfString(p.Key, v.ToString());
-            }
-            return o;
-        }
-
-        private static SFSArray Arr(JArray json)
-        {
-            var a = SFSArray.NewInstance();
-            foreach (JToken v in json)
-            {
-                if (v is JObject jo) a.AddSFSObject(Obj(jo));
-                else if (v.Type == JTokenType.Integer) a.AddInt(v.Value<int>());
-                else a.AddUtfString(v.ToString());
-            }
-            return a;
-        }
+        private static JObject ServerData() =>
+            JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "staticBalance.json")));
 
         private static RoomLobbyBalanceData Receive(JObject data)
         {
             RoomLobbyBalanceData received = null;
             var handler = new StaticBalanceEvent();
             handler.ResponseSuccess += d => received = d;
-            handler.HandleResponse(new BaseEvent("extensionResponse", new Hashtable { { "cmd", handler.Name }, { "params", Obj(data) } }));
+            handler.HandleResponse(new BaseEvent("extensionResponse", new Hashtable { { "cmd", handler.Name }, { "params", SFSCodec.ObjectFromPlainJson(data.ToString()) } }));
             return received;
         }
 

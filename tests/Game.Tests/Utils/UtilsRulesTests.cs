@@ -1,9 +1,5 @@
-using System;
-using System.IO;
-using System.Net;
-using System.Text;
-using System.Threading.Tasks;
 using SmartLocalization;
+using StandInServer;
 using UnityEngine;
 using Xunit;
 
@@ -39,45 +35,24 @@ namespace Game.Tests.Utils
         public void LocalizationReadsDownloadedTextsAndUnknownKeysAsThemselves()
         {
             EngineLoop.Reset();
-            using var listener = new HttpListener();
-            int port = FreePort();
-            listener.Prefixes.Add($"http://127.0.0.1:{port}/");
-            listener.Start();
-            string requested = null;
-            _ = Task.Run(() =>
-            {
-                var ctx = listener.GetContext();
-                requested = ctx.Request.Url.AbsolutePath;
-                byte[] body = Encoding.UTF8.GetBytes("{\"TK_QUIT_TITLE\": \"Leave the game\"}");
-                ctx.Response.OutputStream.Write(body, 0, body.Length);
-                ctx.Response.Close();
-            });
-
+            using var server = GameServer.Start(0, 0);
+            string url = $"http://127.0.0.1:{server.WebPort}/localization/";
             var environment = new GameObject("GameEnvironment").AddComponent<GameEnvironment>();
-            environment.SetUrls("unused", $"http://127.0.0.1:{port}/localization/4.2/");
+            environment.SetUrls("unused", url);
             bool done = false;
             Localization.InitLanguage("en", true, () => done = true);
 
             EngineLoop.FrameSleepMs = 5;
             Assert.True(EngineLoop.RunUntil(() => done, 2000));
-            Assert.Equal("/localization/4.2/en.json", requested);
-            Assert.Equal("Leave the game", Localization.CheckKey("TK_QUIT_TITLE"));
-            Assert.Equal("Leave the game", "TK_QUIT_TITLE".Localize());
+            // A text the web stand-in's file holds and the built-in fallback does not.
+            Assert.Equal("M16", Localization.CheckKey("TK_WEAPON_M16_NAME"));
+            Assert.Equal("M16", "TK_WEAPON_M16_NAME".Localize());
             Assert.Equal("TK_NO_SUCH_KEY", Localization.CheckKey("TK_NO_SUCH_KEY"));
             Assert.False(Localization.IsKeyExist("TK_NO_SUCH_KEY"));
             Assert.Equal("en", Localization.GetCurrentLangCode());
-            Assert.Equal($"http://127.0.0.1:{port}/localization/4.2/", Prefs.GetLocalizationVersion("en"));
+            Assert.Equal(url, Prefs.GetLocalizationVersion("en"));
             EngineLoop.FrameSleepMs = 0;
             EngineLoop.Reset();
-        }
-
-        static int FreePort()
-        {
-            var l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint) l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
         }
     }
 }

@@ -22,8 +22,6 @@ namespace Sfs2X.Entities.Data
         public void AddSFSObject(ISFSObject val) => Add(SFSObject.Wrap(SFSDataType.SFS_OBJECT, val));
         public void AddUtfString(string val) => Add(SFSObject.Wrap(SFSDataType.UTF_STRING, val));
         public void AddInt(int val) => Add(new SFSDataWrapper(SFSDataType.INT, val));
-        public void AddLong(long val) => Add(new SFSDataWrapper(SFSDataType.LONG, val));
-        public void AddDouble(double val) => Add(new SFSDataWrapper(SFSDataType.DOUBLE, val));
 
         internal IReadOnlyList<SFSDataWrapper> Items => _data;
 

@@ -565,53 +565,39 @@ public static class Utils
         }
     }
 
+    /// <summary>The bonuses a camouflage can give, in the order the cards show them.</summary>
+    private static readonly TypeValuesCamouflage[] CamouflageBonusOrder = { TypeValuesCamouflage.Points, TypeValuesCamouflage.Money, TypeValuesCamouflage.Damage, TypeValuesCamouflage.Health, TypeValuesCamouflage.Locator, TypeValuesCamouflage.Inviz };
+
     /// <summary>One line per bonus a camouflage gives, in the form the cards use ("+10% POINTS"); absent ones empty.</summary>
     public static string[] GetCamouflageBonusesText(CamouflageViewData camouflage)
     {
         var values = camouflage != null && camouflage.values != null ? camouflage.values : new List<ValuesCamouflageViewData>();
-        var order = new[] { TypeValuesCamouflage.Points, TypeValuesCamouflage.Money, TypeValuesCamouflage.Damage, TypeValuesCamouflage.Health, TypeValuesCamouflage.Locator, TypeValuesCamouflage.Inviz };
-        var texts = new string[order.Length];
-        for (int i = 0; i < order.Length; i++)
-        {
-            var value = values.Find(v => v.type == order[i]);
-            texts[i] = value != null && value.value > 0 ? BonusText(order[i], value.value) : string.Empty;
-        }
-        return texts;
+        return BonusLines(CamouflageBonusOrder.Select(type => values.Find(v => v.type == type)?.value ?? 0).ToArray());
     }
 
     /// <summary>A weapon camouflage's bonuses on one line, or one per line.</summary>
     public static string GetWeaponCamouflageBonusesText(WeaponCamouflagesBalanceData camouflage, bool isMultiline)
     {
         if (camouflage == null) return string.Empty;
-        return JoinBonuses(isMultiline,
-            Bonus(TypeValuesCamouflage.Points, camouflage.pointsFactorAdd),
-            Bonus(TypeValuesCamouflage.Money, camouflage.moneyFactorAdd),
-            Bonus(TypeValuesCamouflage.Damage, camouflage.damageFactorAdd),
-            Bonus(TypeValuesCamouflage.Health, camouflage.healthFactorAdd),
-            Bonus(TypeValuesCamouflage.Locator, camouflage.threatLocatorTime));
+        return JoinBonuses(isMultiline, camouflage.pointsFactorAdd, camouflage.moneyFactorAdd, camouflage.damageFactorAdd, camouflage.healthFactorAdd, camouflage.threatLocatorTime);
     }
 
     /// <summary>An armour camouflage's bonuses on one line, or one per line.</summary>
     public static string GetArmoryCamouflageBonusesText(ArmoryCamouflagesBalanceData camouflage, bool isMultiline)
     {
         if (camouflage == null) return string.Empty;
-        return JoinBonuses(isMultiline,
-            Bonus(TypeValuesCamouflage.Points, camouflage.pointsFactorAdd),
-            Bonus(TypeValuesCamouflage.Money, camouflage.moneyFactorAdd),
-            Bonus(TypeValuesCamouflage.Damage, camouflage.damageFactorAdd),
-            Bonus(TypeValuesCamouflage.Health, camouflage.healthFactorAdd),
-            Bonus(TypeValuesCamouflage.Locator, camouflage.threatLocatorTime),
-            Bonus(TypeValuesCamouflage.Inviz, camouflage.invisible));
+        return JoinBonuses(isMultiline, camouflage.pointsFactorAdd, camouflage.moneyFactorAdd, camouflage.damageFactorAdd, camouflage.healthFactorAdd, camouflage.threatLocatorTime, camouflage.invisible);
     }
 
-    private static string Bonus(TypeValuesCamouflage type, float value)
+    /// <summary>The text of each bonus value given in <see cref="CamouflageBonusOrder"/>; a value not above 0 gives an empty line.</summary>
+    private static string[] BonusLines(float[] values)
     {
-        return value > 0 ? BonusText(type, value) : string.Empty;
+        return values.Select((value, i) => value > 0 ? BonusText(CamouflageBonusOrder[i], value) : string.Empty).ToArray();
     }
 
-    private static string JoinBonuses(bool isMultiline, params string[] lines)
+    private static string JoinBonuses(bool isMultiline, params float[] values)
     {
-        return string.Join(isMultiline ? "\n" : ", ", lines.Where(l => !string.IsNullOrEmpty(l)));
+        return string.Join(isMultiline ? "\n" : ", ", BonusLines(values).Where(l => !string.IsNullOrEmpty(l)));
     }
 
     /// <summary>Factors are fractions (0.1 is +10%); locator time is in milliseconds, invisibility in seconds.</summary>

@@ -183,13 +183,8 @@ namespace StandInServer
             foreach (SquadState q in _squads.Values.Where(x => x.Members.Count < x.Capacity && !x.Members.Contains(me))
                          .OrderBy(x => x.Type == "open" ? 0 : 1).ThenByDescending(x => x.Members.Count).Take(10))
             {
-                var o = new SFSObject();
-                o.PutUtfString("id", q.Id);
-                o.PutUtfString("name", q.Name);
-                o.PutUtfString("avatar", q.Avatar);
+                SFSObject o = SquadObject(q);
                 o.PutLong("createdAt", q.CreatedAt);
-                o.PutInt("members", q.Members.Count);
-                o.PutInt("capacity", q.Capacity);
                 list.AddSFSObject(o);
             }
             SFSObject reply = Ok();

@@ -33,9 +33,6 @@ namespace Game.Tests.Start
         /// <summary>The player's record on the server (the client logs in under the device id: no social profile).</summary>
         public SFSObject Record => Server.GetOrCreatePlayer(SystemInfo.deviceUniqueIdentifier).Data;
 
-        /// <summary>True once LobbySceneManager.Start has announced the lobby (GameEnvironment.ActionStartLobby).</summary>
-        public bool LobbyStarted => _lobbyStarted;
-
         /// <summary>Starts the server stand-in (its data from <paramref name="dataDir"/>, default the build's data/) and loads "Start"
         /// on <paramref name="platform"/>; <paramref name="editPlayer"/> changes the player file new records start from,
         /// <paramref name="setup"/> the server (or the player's <see cref="Record"/>) before <paramref name="scene"/> loads.</summary>
@@ -79,8 +76,8 @@ namespace Game.Tests.Start
         public ClientRun InLobby(bool closeDailyVisit = false)
         {
             Assert.True(ToLobby(), "the lobby did not start");
-            MsgDailyVisitAward award = null;
             if (!closeDailyVisit) return this;
+            MsgDailyVisitAward award = null;
             Assert.True(RunUntil(() => (award = UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()) != null), "no daily visit award");
             award.Button_Close();
             return this;

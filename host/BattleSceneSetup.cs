@@ -17,7 +17,7 @@ public static class BattleSceneSetup
         hud.ScoreText.SetActive(false);
     }
 
-    /// <summary>MobsManager's parts: the hit box template ("HitBoxGameObject" with its collider, renderer and bonus) and the mob prefab.</summary>
+    /// <summary>MobsManager's parts: the hit box template ("HitBoxGameObject" with its collider, renderer and bonus with its collider) and the mob prefab.</summary>
     static void CompleteMobs(MobsManager mobs)
     {
         var hitBox = GameObject.Find("HitBoxGameObject");
@@ -25,7 +25,7 @@ public static class BattleSceneSetup
         hitBox.AddComponent<MeshRenderer>();
         hitBox.AddComponent<CapsuleCollider>();
         hitBox.AddComponent<HitBoxData>();
-        new GameObject("Bonus") { layer = LayerMask.NameToLayer("Bonus") }.transform.SetParent(hitBox.transform, false);
+        new GameObject("Bonus", typeof(BoxCollider)) { layer = LayerMask.NameToLayer("Bonus") }.transform.SetParent(hitBox.transform, false);
 
         // The prefab is kept under an inactive holder, so that only its copies run.
         var prefabs = new GameObject("Prefabs");

@@ -109,7 +109,7 @@ namespace UnityEngine
                 if (tMin > tMax) return false;
             }
             distance = tMin;
-            return true;
+            return tMin > 0f;   // as Unity: a collider the ray starts in is not hit
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the game server's battle rooms: start/join/ready, the room's players (the client and bots), shots,
-// damage from the balance, abilities, revive, round end by time or frags, the new-round vote, leave and the award.
+// damage from the balance, the bonuses, abilities, revive, round end by time or frags, the new-round vote, leave and the award.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,7 @@ namespace StandInServer
 
         private sealed class Fighter
         {
-            public int Id, Spawn, Hp, MaxHp, Kills, Deaths, Points, Frags, Shots, Hits, HeadShots;
+            public int Id, Spawn, Hp, MaxHp, Kills, Deaths, Points, Frags, Shots, Hits, HeadShots, KillsHead;
             public string Name, WeaponId;
             public Session Session;
             public bool Dead, Voted;
@@ -31,9 +31,10 @@ namespace StandInServer
         private sealed class BattleState
         {
             public ServerRoom Room;
-            public string Level, Mode;
+            public string Level, Mode, Squad;
             public ISFSObject RoomData;
             public readonly List<Fighter> Fighters = new List<Fighter>();
+            public List<ISFSObject> Bonuses = new List<ISFSObject>();   // the bonus points whose bonus is up
             public long EndsAt, VoteEndsAt;
             public bool Over, Joined;
         }
@@ -45,13 +46,14 @@ namespace StandInServer
             Handlers["getSquadBattles"] = (s, p) =>
             {
                 var rooms = new SFSArray();
-                foreach (var b in _battles.Values.Where(b => b.Mode == "SQUAD_MATCH" && !b.Over))
+                string squad = SquadStateOf(s.Player)?.Id;
+                foreach (var b in _battles.Values.Where(b => b.Mode == "SQUAD_MATCH" && !b.Over && squad != null && b.Squad == squad))
                 {
                     var r = new SFSObject();
                     r.PutUtfString("name", b.Room.Name);
                     r.PutUtfString("level", b.Level);
                     r.PutInt("places", b.Fighters.Count(f => f.Session != null));
-                    r.PutLong("battleTime", Battle().GetInt("battleDuration"));
+                    r.PutLong("battleTime", Math.Max(0, (b.EndsAt - GameServer.NowMs) / 1000));
                     r.PutLong("battleEndTimestamp", b.EndsAt / 1000);
                     r.PutLong("liveEndTime", b.EndsAt / 1000);
                     rooms.AddSFSObject(r);
@@ -64,6 +66,7 @@ namespace StandInServer
             {
                 var room = _server.FindRoom(p.GetUtfString("rname") ?? string.Empty);
                 if (room == null || !_battles.TryGetValue(room, out var b) || b.Over) return Error(1);
+                if (!Debit(s.Player, "resource_energy", EnergyPrice(b.Mode, b.RoomData))) return Error(316);
                 _pendingBattle[s] = room;
                 return Ok();
             };
@@ -150,11 +153,13 @@ namespace StandInServer
             return null;
         }
 
-        /// <summary>The damage of one hit: the weapon's balance damage times the balance's scale for the body part hit.</summary>
-        public int HitDamage(string weaponId, string bodyPart)
+        /// <summary>The damage of one hit: the weapon's balance damage with its upgrades' times the balance's scale for the body part hit.</summary>
+        private int HitDamage(Fighter source, string bodyPart)
         {
-            var weapon = BalanceRow("weapon", "id", weaponId);
+            var weapon = BalanceRow("weapon", "id", source.WeaponId);
             float damage = weapon != null ? weapon.GetFloat("damage") : 0f;
+            foreach (string id in Strings(Upgrades(source, WeaponKind, source.WeaponId)))
+                damage += BalanceRow("weaponUpgrades", "id", id)?.GetFloat("damage") ?? 0f;
             var battle = Battle();
             float scale = bodyPart == "head" ? battle.GetFloat("headDamageScale")
                 : bodyPart.StartsWith("body") ? battle.GetFloat("bodyDamageScale")
@@ -174,26 +179,23 @@ namespace StandInServer
             if (roomData == null) return Error(1);
             string mode = p.GetUtfString("mode") == "squadmatch" ? "SQUAD_MATCH"
                 : p.GetUtfString("mode") == "ratingmatch" ? "RATING_DEATH_MATCH" : "DEATH_MATCH";
-            int price = mode == "RATING_DEATH_MATCH"
-                ? _server.StaticBalance.GetSFSObject("settings").GetSFSObject("rankedMatch").GetInt("energyPrice")
-                : roomData.GetInt("energyPrice");
-            var player = s.Player.Data;
-            if (player.GetInt("resource_energy") < price) return Error(2);
-            player.PutInt("resource_energy", player.GetInt("resource_energy") - price);
+            if (!Debit(s.Player, "resource_energy", EnergyPrice(mode, roomData))) return Error(2);
 
-            var battle = _battles.Values.FirstOrDefault(b => b.Level == level && b.Mode == mode && !b.Over
+            // A squad's start goes to its own squad's room of the map, the other modes to any open room of it.
+            string squad = mode == "SQUAD_MATCH" ? SquadStateOf(s.Player)?.Id : null;
+            var battle = _battles.Values.FirstOrDefault(b => b.Level == level && b.Mode == mode && !b.Over && b.Squad == squad
                 && b.Fighters.Count(f => f.Session != null) < roomData.GetInt("maxPlayers"));
             if (battle == null)
             {
                 var room = _server.GetOrCreateRoom(level + "_" + (++_nextBattleRoom), mode, true);
-                battle = new BattleState { Room = room, Level = level, Mode = mode, RoomData = roomData };
+                battle = new BattleState { Room = room, Level = level, Mode = mode, RoomData = roomData, Squad = squad };
                 battle.EndsAt = GameServer.NowMs + Battle().GetInt("battleDuration") * 1000L;
                 _battles[room] = battle;
                 if (_battleTimer == null) _battleTimer = new Timer(_ => { lock (_server.Sync) Tick(); }, null, 100, 100);
                 for (int i = 1; i <= BattleBots; i++)
                     battle.Fighters.Add(NewFighter(battle, -i, "TK_BOT_" + i, null, "weapon_ak"));
                 // The squad hears of its battle (a service notice), so that its members can join it.
-                if (mode == "SQUAD_MATCH" && SquadStateOf(s.Player) is SquadState squad) Notice(squad, "TK_SQUAD_BATTLE_START", s.Player);
+                if (squad != null) Notice(SquadStateOf(s.Player), "TK_SQUAD_BATTLE_START", s.Player);
             }
             _pendingBattle[s] = battle.Room;
             var reply = Ok();
@@ -201,18 +203,27 @@ namespace StandInServer
             return reply;
         }
 
+        private int EnergyPrice(string mode, ISFSObject roomData) => mode == "RATING_DEATH_MATCH"
+            ? _server.StaticBalance.GetSFSObject("settings").GetSFSObject("rankedMatch").GetInt("energyPrice")
+            : roomData.GetInt("energyPrice");
+
         private ISFSObject ReadyToJoin(Session s, ISFSObject p)
         {
             if (!_pendingBattle.TryGetValue(s, out var room) || !_battles.TryGetValue(room, out var b)) return Error(1);
             _pendingBattle.Remove(s);
             s.Send("readyToJoin", Ok());
             _server.Join(s, room);
-            if (!b.Joined) b.EndsAt = GameServer.NowMs + Battle().GetInt("battleDuration") * 1000L;
+            if (!b.Joined)
+            {
+                b.EndsAt = GameServer.NowMs + Battle().GetInt("battleDuration") * 1000L;
+                b.Bonuses = Points(b, "bonus").ToList();
+            }
             b.Joined = true;
             var data = s.Player.Data;
             b.Fighters.RemoveAll(f => f.Session == s);
             b.Fighters.Add(NewFighter(b, s.Id, data.GetUtfString("name"), s, data.GetUtfString("weaponActive")));
             SendPlayersData(b);
+            SpawnBonuses(b, s);
             return null;
         }
 
@@ -222,17 +233,17 @@ namespace StandInServer
             return new Fighter { Id = id, Name = name, Session = s, WeaponId = weapon, MaxHp = maxHp, Hp = maxHp, Spawn = FreeSpawn(b, 0) };
         }
 
-        private IEnumerable<int> PlayerSpawns(BattleState b)
+        private IEnumerable<ISFSObject> Points(BattleState b, string type)
         {
             var points = b.RoomData.GetSFSArray("spawnPoints");
             for (int i = 0; i < points.Size(); i++)
-                if (points.GetSFSObject(i).GetUtfString("type") == "player") yield return points.GetSFSObject(i).GetInt("id");
+                if (points.GetSFSObject(i).GetUtfString("type") == type) yield return points.GetSFSObject(i);
         }
 
         private int FreeSpawn(BattleState b, int except)
         {
             var used = b.Fighters.Where(f => !f.Dead).Select(f => f.Spawn).ToList();
-            var free = PlayerSpawns(b).Where(id => id != except && !used.Contains(id)).ToList();
+            var free = Points(b, "player").Select(p => p.GetInt("id")).Where(id => id != except && !used.Contains(id)).ToList();
             return free.Count > 0 ? free[0] : except;
         }
 
@@ -258,9 +269,9 @@ namespace StandInServer
                 o.PutInt("maxHp", f.MaxHp);
                 o.PutInt("spawn", f.Spawn);
                 o.PutUtfString("weaponId", f.WeaponId);
-                o.PutSFSArray("weaponUpgrades", new SFSArray());
-                o.PutSFSArray("armoryUpgrades", new SFSArray());
                 var player = f.Session?.Player.Data;
+                o.PutSFSArray("weaponUpgrades", Upgrades(f, WeaponKind, f.WeaponId));
+                o.PutSFSArray("armoryUpgrades", Upgrades(f, ArmorKind, player?.GetUtfString("armoryActive")));
                 o.PutUtfString("armoryId", player?.GetUtfString("armoryActive") ?? string.Empty);
                 o.PutUtfString("avatar", player?.GetUtfString("avatar") ?? string.Empty);
                 o.PutUtfString("squad", player?.GetUtfString("squad") ?? string.Empty);
@@ -277,6 +288,10 @@ namespace StandInServer
             }
             _server.Broadcast(b.Room, "playersData", r, except);
         }
+
+        // The upgrades the player's record holds on its item of that kind (none for a bot).
+        private static ISFSArray Upgrades(Fighter f, Kind kind, string id) =>
+            (f.Session == null ? null : Owned(f.Session.Player.Data, kind, id))?.GetSFSArray("upgrades") ?? new SFSArray();
 
         private static SFSObject Team(string id, IEnumerable<Fighter> members)
         {
@@ -311,6 +326,7 @@ namespace StandInServer
             {
                 var shot = shots.GetSFSObject(i);
                 me.Shots++;
+                if (shot.GetInt("b") == 1) TakeBonus(b, me, shot.GetInt("spawn"));
                 var target = b.Fighters.FirstOrDefault(f => !f.Dead && f != me && f.Spawn == shot.GetInt("spawn"));
                 var echo = new SFSObject();
                 echo.PutInt("pid", me.Spawn);
@@ -334,9 +350,36 @@ namespace StandInServer
             if (me.Kills >= Battle().GetInt("maxFrags")) GameOver(b);
         }
 
+        // The room's bonuses that are up, to the joining player or (at a round's start) to the room.
+        private void SpawnBonuses(BattleState b, Session joined = null)
+        {
+            foreach (var point in b.Bonuses)
+            {
+                var r = new SFSObject();
+                r.PutInt("pid", point.GetInt("id"));
+                r.PutInt("bid", point.GetInt("id"));
+                if (joined != null) joined.Send("spawnBonusBroadcastEvent", r, b.Room);
+                else _server.Broadcast(b.Room, "spawnBonusBroadcastEvent", r);
+            }
+        }
+
+        // A bonus shot at a bonus that is up takes it: the shooter gets the point's value in points, the room hears who.
+        private void TakeBonus(BattleState b, Fighter me, int point)
+        {
+            var bonus = b.Bonuses.FirstOrDefault(p => p.GetInt("id") == point);
+            if (bonus == null) return;
+            b.Bonuses.Remove(bonus);
+            me.Points += bonus.GetInt("value");
+            var r = new SFSObject();
+            r.PutInt("uid", me.Id);
+            r.PutInt("bid", point);
+            _server.Broadcast(b.Room, "hitBonusBroadcastEvent", r);
+        }
+
         private SFSObject Hit(Fighter source, Fighter target, string body)
         {
-            target.Hp = Math.Max(0, target.Hp - HitDamage(source.WeaponId, body));
+            int damage = HitDamage(source, body);
+            target.Hp = Math.Max(0, target.Hp - damage);
             source.Hits++;
             int points = 1;
             if (body == "head") source.HeadShots++;
@@ -347,6 +390,7 @@ namespace StandInServer
                 target.Deaths++;
                 source.Kills++;
                 source.Frags++;
+                if (body == "head") source.KillsHead++;
                 points += 10;
             }
             source.Points += points;
@@ -355,7 +399,7 @@ namespace StandInServer
             hit.PutInt("tid", target.Id);
             hit.PutInt("points", points);
             hit.PutUtfString("pbody", body);
-            hit.PutInt("php", source.Hp);
+            hit.PutInt("php", damage);
             hit.PutInt("hp", target.Hp);
             return hit;
         }
@@ -485,6 +529,7 @@ namespace StandInServer
             a.PutInt("hits", f.Hits);
             a.PutInt("shotsGoal", f.Hits);
             a.PutInt("headShots", f.HeadShots);
+            a.PutInt("killsHead", f.KillsHead);
             a.PutInt("misses", f.Shots - f.Hits);
             a.PutInt("ticketsUsed", (int)f.UsedTickets);
             a.PutInt("resource_money", money);
@@ -501,14 +546,18 @@ namespace StandInServer
         {
             b.Over = false;
             b.EndsAt = GameServer.NowMs + Battle().GetInt("battleDuration") * 1000L;
+            // The new round costs the map's energy again: a player who cannot pay sits it out.
+            b.Fighters.RemoveAll(f => f.Session != null && !Debit(f.Session.Player, "resource_energy", EnergyPrice(b.Mode, b.RoomData)));
             foreach (var f in b.Fighters)
             {
-                f.Kills = f.Deaths = f.Points = f.Frags = f.Shots = f.Hits = f.HeadShots = 0;
+                f.Kills = f.Deaths = f.Points = f.Frags = f.Shots = f.Hits = f.HeadShots = f.KillsHead = 0;
                 f.UsedTickets = 0;
                 f.Voted = f.Dead = false;
                 f.Hp = f.MaxHp;
             }
+            b.Bonuses = Points(b, "bonus").ToList();
             SendPlayersData(b);
+            SpawnBonuses(b);
         }
     }
 }

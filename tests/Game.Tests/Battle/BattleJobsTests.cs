@@ -138,26 +138,44 @@ namespace Game.Tests.Battle
             Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "joined");
             Assert.Equal(BattleMode.SQUAD_MATCH, Model.GetBattleMode());
             Assert.Equal("level_3", GameEnvironment.Instance.Battle.GetStartedMapName());
+            Assert.Equal(9, Record.GetInt("resource_energy"));   // the map's energy, paid on joining too
             mate.Disconnect();
         }
 
         [Fact]
         public void ShotsAtABotHitItByBodyPartUntilItDiesAndTheBotFiresBack()
         {
-            ToBattle();
+            // The map's bonus point moved off the camera's place (the player's origin), where no shot could reach it.
+            ToBattle(_ => _run.Server.StaticBalance.GetSFSArray("rooms").Cast<ISFSObject>().Single(r => r.GetUtfString("roomId") == "level_3")
+                .GetSFSArray("spawnPoints").Cast<ISFSObject>().Single(p => p.GetUtfString("type") == "bonus").PutFloat("z", -6f));
             var bot = Bots[0];
+            var damages = new List<int>();
+            Model.ActionHitEnemyBroadcast += hits => damages.AddRange(hits.Where(h => h.targetModel == bot).Select(h => h.damage));
             GameEnvironment.Instance.NetProvider.RotateEvent(new Vector3(0, 10, 0));
             GameEnvironment.Instance.NetProvider.RotateTargetingEvent(bot.GetSpawnId(), Vector3.zero);
-            Shoot(bot, 0.5f);                           // head: m16 25 x headDamageScale 2
-            Assert.Equal(50, bot.GetHp());
+            Shoot(bot, 0.5f);                           // head: m16 25 + the record's damage upgrade 5, x headDamageScale 2
+            Assert.Equal(40, bot.GetHp());
             Assert.True(Run(() => Me.GetHp() == 70));   // the bot's ak, body: 30 x 1
-            Shoot(bot);                                 // body: 25
-            Assert.Equal(25, bot.GetHp());
-            Shoot(bot, -0.5f);                          // leg: 25 x 0.5
-            Assert.Equal(13, bot.GetHp());
-            Shoot(bot, 0.5f);
+            Shoot(bot);                                 // body: 30
+            Assert.Equal(10, bot.GetHp());
+            Shoot(bot, -0.5f);                          // leg: 30 x 0.5
             Assert.True(bot.IsDead());
             Assert.Equal(1, Model.GetMyKills());
+            Assert.Equal(new[] { 60, 30, 15 }, damages);   // the numbers the HUD shows
+
+            // The map's bonus, up since the start, is taken by a shot at it.
+            var bonus = BattleSceneManager.Instance.GetHitBoxDataList().Single(h => h.Type == SpawnPointType.bonus);
+            var shown = bonus.transform.Find("Bonus").gameObject;
+            Assert.True(shown.activeSelf);
+            int taker = 0;
+            Model.ActionHitBonusBroadcast += h => taker = h.uid;
+            BattleSceneManager.Instance.PlayerPrefabController.FPSCamera.transform.LookAt(shown.transform.position);
+            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");
+            BattleSceneManager.Instance.ShotBegin();
+            EngineLoop.Step();
+            BattleSceneManager.Instance.ShotEnd();
+            Assert.True(Run(() => taker == Me.GetId()), "bonus");
+            Assert.False(shown.activeSelf);
         }
 
         [Fact]
@@ -217,15 +235,18 @@ namespace Game.Tests.Battle
             Model.ActionGameOver += t => over = true;
             Model.ActionVote += votes => votedId = votes.Single().id;
             Shoot(Bots[0], 0.5f);
+            Shoot(Bots[0], 0.5f);                                    // a head shot kill
             Assert.True(Run(() => over && GameEnvironment.Instance.AwardBattle.HasAwards()), "game over");
             var award = GameEnvironment.Instance.AwardBattle.GetAwardBattle();
             Assert.Equal(1, GameEnvironment.Instance.AwardBattle.GetAwardsCount());
-            Assert.Equal(1, award.hits);
+            Assert.Equal(2, award.hits);
+            Assert.Equal(1, award.killsHead);
             Assert.Equal(200, award.resource_money);                 // the map's awardMoney, doubled for the winner
             Assert.Equal(5000 + 200, Record.GetInt("resource_money"));
 
             BattleSceneManager.Instance.MainPlayerContext.Button_TimerRepeat();   // the vote button
             Assert.True(Run(() => votedId == Me.GetId()), "vote");
+            Assert.Equal(8, Record.GetInt("resource_energy"));        // the new round's energy
 
             bool lobby = false;
             GameEnvironment.Instance.ActionStartLobby += () => lobby = true;

@@ -259,8 +259,12 @@ public static class SceneSetup
             if (script == null) continue;
             var window = new GameObject(field.Name);
             window.transform.SetParent(windows);
-            window.AddComponent(script);
+            var msg = window.AddComponent(script);
             field.SetValue(controller, window);
+            // The VIP windows' item slots, three a list, as their prefabs hold them.
+            if (field.Name.Contains("Vip"))
+                foreach (var slots in script.GetFields().Where(f => f.FieldType == typeof(List<ContextHolder>)))
+                    for (int i = 0; i < 3; i++) ((List<ContextHolder>)slots.GetValue(msg)).Add(Add<ContextHolder>("Slot" + i, window.transform));
         }
         return root;
     }

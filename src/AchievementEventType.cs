@@ -90,6 +90,5 @@ public enum AchievementEventType
     HK416KILL,
     AKALPHAKILL,
     DXL3KILL,
-    SR25KILL,
-    PERFECTRIFLE = PERFECTRIFFLE
+    SR25KILL
 }

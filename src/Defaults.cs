@@ -726,9 +726,7 @@ public enum QuestEventType
     BATTLE_ENERGY_SPEND_DAY,
     SQUAD_BATTLE_ENERGY_SPEND_DAY,
     BATTLES_WIN_UNLIM,
-    SQUAD_BATTLES_WIN_UNLIM,
-    death_match = BATTLE_ENERGY_SPEND_DAY,
-    squad_match = SQUAD_BATTLE_ENERGY_SPEND_DAY
+    SQUAD_BATTLES_WIN_UNLIM
 }
 
 // Режим луча зумирования во FPS

@@ -1014,8 +1014,8 @@ using UnityEngine.UI;
                     new CEQuests()
                     {
                         QuestEventType = battleType == BattleType.squadmatch
-                            ? QuestEventType.squad_match
-                            : QuestEventType.death_match,
+                            ? QuestEventType.SQUAD_BATTLE_ENERGY_SPEND_DAY
+                            : QuestEventType.BATTLE_ENERGY_SPEND_DAY,
                         Count = minus
                     });
             }

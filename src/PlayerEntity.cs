@@ -835,7 +835,7 @@ public class PlayerEntity : IPlayerEntity, IDisposable
             {
                 AchievementEventType = waeponData.type == "sniper"
                 ? AchievementEventType.PERFECTSNIPER
-                : AchievementEventType.PERFECTRIFLE
+                : AchievementEventType.PERFECTRIFFLE
             });
             CheckUpgradesMaxAchievements();
         }
@@ -1525,7 +1525,7 @@ public class PlayerEntity : IPlayerEntity, IDisposable
 
             if (IsWeaponUpgradesMax(weapon.id))
             {
-                CustomEventDelegate.OnEvent(new CEAchievements() { AchievementEventType = weapon.type.Equals("sniper") ? AchievementEventType.PERFECTSNIPER : AchievementEventType.PERFECTRIFLE });
+                CustomEventDelegate.OnEvent(new CEAchievements() { AchievementEventType = weapon.type.Equals("sniper") ? AchievementEventType.PERFECTSNIPER : AchievementEventType.PERFECTRIFFLE });
                 break;
             }
         }

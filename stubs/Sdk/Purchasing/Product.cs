@@ -18,14 +18,15 @@ namespace UnityEngine.Purchasing
         }
     }
 
-    /// <summary>What the store says about a product. The stand-in store knows no prices or texts, so these stay empty.</summary>
+    /// <summary>What the store says about a product: its price and currency from the stand-in store's catalogue
+    /// (products.json beside it); no texts. A product the catalogue lacks has none.</summary>
     public class ProductMetadata
     {
-        public string localizedPriceString { get; } = "";
+        public string localizedPriceString => localizedPrice.ToString(System.Globalization.CultureInfo.InvariantCulture) + " " + isoCurrencyCode;
         public string localizedTitle { get; } = "";
         public string localizedDescription { get; } = "";
-        public string isoCurrencyCode { get; } = "";
-        public decimal localizedPrice { get; }
+        public string isoCurrencyCode { get; internal set; } = "";
+        public decimal localizedPrice { get; internal set; }
     }
 
     public class Product

@@ -4,9 +4,11 @@
 //     StandInStore.CompleteNextPurchaseForTest(string receipt)
 // after which the NEXT InitiatePurchase calls listener.ProcessPurchase with that receipt (and a new transaction id)
 // instead of failing; the one after that fails again. A purchase left Pending stays open until
-// ConfirmPendingPurchase(product). Products carry no price or texts (there is no store to give them).
+// ConfirmPendingPurchase(product). Products carry the price and currency of the store's catalogue (products.json), no texts.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Stubs.Sdk;
 
 namespace UnityEngine.Purchasing
@@ -27,6 +29,14 @@ namespace UnityEngine.Purchasing
         {
             _listener = listener;
             products = new ProductCollection(definitions.Select(d => new Product(d)));
+            string catalogue = Path.Combine(System.AppContext.BaseDirectory, "Sdk", "Purchasing", "products.json");
+            foreach (JObject row in JArray.Parse(File.ReadAllText(catalogue)))
+            {
+                Product product = products.WithID((string)row["id"]);
+                if (product == null) continue;
+                product.metadata.localizedPrice = (decimal)row["price"];
+                product.metadata.isoCurrencyCode = (string)row["currency"];
+            }
         }
 
         /// <summary>TEST ONLY: the next InitiatePurchase (and only that one) completes with this receipt.</summary>

@@ -339,9 +339,12 @@ namespace StandInServer
             target.Hp = Math.Max(0, target.Hp - HitDamage(source.WeaponId, body));
             source.Hits++;
             int points = 1;
+            SFSObject shooter = source.Session?.Player.Data;
             if (body == "head") source.HeadShots++;
+            if (body == "head") CountAchievement(shooter, 1, "SHARPSHOOTER", "HEADSHOT", target.Hp == 0 ? "HEADKILL" : null);
             if (target.Hp == 0)
             {
+                CountAchievement(shooter, 1, "KILLER");
                 target.Dead = true;
                 target.DiedAt = GameServer.NowMs;
                 target.Deaths++;
@@ -478,6 +481,8 @@ namespace StandInServer
             int points = f.Points * (win ? 2 : 1);
             player.PutInt("resource_money", player.GetInt("resource_money") + money);
             player.PutInt("resource_points", player.GetInt("resource_points") + points);
+            CountAchievement(player, 1, "BATTLES", win ? "WINS" : null);
+            CountAchievement(player, money, "WEALTHY");
             var a = Ok();
             a.PutBool("win", win);
             a.PutInt("kills", f.Kills);

@@ -193,6 +193,7 @@ namespace StandInServer
             if (FindById(_server.StaticBalance.GetSFSArray("avatars"), "id", id) == null) return Error(333);
             if (FindById(player.GetSFSArray("avatars"), "id", id) == null) return Error(334);
             player.PutUtfString("avatar", id);
+            CountAchievement(player, 1, "NEWFACE");
             return Ok();
         }
 
@@ -212,6 +213,7 @@ namespace StandInServer
             entry.PutUtfString("id", id);
             ((SFSArray)owned).AddSFSObject(entry);
             AddString(s.Player.Data, "emblemsBought", id);
+            CountAchievement(s.Player.Data, 1, "ENSIGN");
             PushToSquad(s, "squadEmblemBought", id, false);
             var reply = Ok();
             reply.PutUtfString("eid", id);
@@ -270,6 +272,7 @@ namespace StandInServer
             if (!Spend(player, "resource_real", "resource_realBonus", price)) return Error(204);
             player.PutUtfString("name", name);
             player.PutBool("freeNameChangeAllowed", false);
+            CountAchievement(player, 1, "NEWNAME");
             return Ok();
         }
 

@@ -61,11 +61,11 @@ namespace StandInServer
                 PushDailies(s);
                 return null;
             };
-            Handlers["executePayment"] = (s, p) => ExecutePayment(s.Player.Data, p.GetUtfString("packId"), p.GetByteArray("receipt"));
+            Handlers["executePayment"] = (s, p) => ExecutePayment(s.Player, p.GetUtfString("packId"), p.GetByteArray("receipt"));
             Handlers["subscriptionValidate"] = (s, p) =>
             {
                 var r = Ok();
-                r.PutBool("vip", VipActive(s.Player.Data));
+                r.PutBool("vip", s.Player.Data.GetBool("vipSubscription"));
                 return r;
             };
             Handlers["adv"] = (s, p) => Adv(s, p.GetUtfString("done"), false);
@@ -146,8 +146,19 @@ namespace StandInServer
             var next = Balance("dailyQuests").FirstOrDefault(q => q.GetUtfString("eventName") == row.GetUtfString("eventName") && q.GetInt("level") == row.GetInt("level") + 1);
             var nextMine = next == null ? null : Items(player.GetSFSArray("dailyQuests")).FirstOrDefault(q => q.GetUtfString("id") == next.GetUtfString("id"));
             nextMine?.PutBool("isActive", true);
-            Credit(player, row.GetInt("moneyReward"), row.GetInt("realReward"), row.GetInt("ticketsReward"), row.GetInt("expReward"));
+            float scale = Balance("ranks").First(r => r.GetInt("lvl") == RankLevel(player)).GetFloat("battleMoneyMultiplier");
+            Credit(player, QuestReward(row.GetInt("moneyReward"), scale), QuestReward(row.GetInt("realReward"), scale, true),
+                QuestReward(row.GetInt("ticketsReward"), scale), QuestReward(row.GetInt("expReward"), scale));
             return WithId("qid", qid, Ok());
+        }
+
+        // The client's quest reward (QuestManager.GetRewardCount): scaled by the rank's battleMoneyMultiplier, then rounded to a
+        // step of 10 or more (gold to the unit).
+        private static int QuestReward(int value, float scale, bool gold = false)
+        {
+            float scaled = (float)Math.Round(value * scale, 2, MidpointRounding.AwayFromZero);
+            int step = gold ? 1 : Math.Max((int)Math.Pow(10, scaled.ToString().Length - 4), 10);
+            return (int)(Math.Round(scaled / step) * step);
         }
 
         // The achievement row must be the next level of its event and the record's count must reach the row's eventCount.
@@ -163,6 +174,28 @@ namespace StandInServer
             mine.PutInt("level", level + 1);
             Credit(player, row.GetInt("moneyReward"), row.GetInt("realReward"), row.GetInt("ticketsReward"), row.GetInt("expReward"));
             return WithId("aid", aid, Ok());
+        }
+
+        // The record's progress of an achievement's event where the server handles the action, as the client counts it
+        // (AchievementManager.CustomEvent): a counter row adds the count, another keeps the best count.
+        private void CountAchievement(SFSObject player, long count, params string[] eventIds)
+        {
+            if (player == null || count <= 0) return;
+            foreach (string eventId in eventIds)
+            {
+                var row = Balance("achievements").FirstOrDefault(a => a.GetUtfString("eventId") == eventId);
+                if (row == null) continue;
+                var mine = Items(player.GetSFSArray("achievements")).FirstOrDefault(a => a.GetUtfString("eventId") == eventId);
+                if (mine == null)
+                {
+                    mine = new SFSObject();
+                    mine.PutUtfString("eventId", eventId);
+                    mine.PutInt("level", 0);
+                    player.GetSFSArray("achievements").AddSFSObject(mine);
+                }
+                long value = mine.GetLong("value");
+                mine.PutLong("value", row.GetBool("isCounter") ? value + count : Math.Max(value, count));
+            }
         }
 
         private static void Credit(SFSObject player, long money, long real, long tickets, long exp)
@@ -209,7 +242,7 @@ namespace StandInServer
                 push.PutInt("money", vip.GetInt("moneyDaily"));
                 push.PutInt("real", vip.GetInt("realDaily"));
                 push.PutInt("tickets", vip.GetInt("ticketsDaily"));
-                Credit(player, push.GetInt("money"), push.GetInt("real"), push.GetInt("tickets"), 0);
+                CreditBought(player, push.GetInt("money"), push.GetInt("real"), push.GetInt("tickets"));
                 s.Send("vipDailyIncome", push);
             }
         }
@@ -219,8 +252,9 @@ namespace StandInServer
 
         // ---- payments: only a store receipt (the stand-in store gives one only when a test makes it pay) ----
 
-        private ISFSObject ExecutePayment(SFSObject player, string packId, ByteArray receipt)
+        private ISFSObject ExecutePayment(PlayerRecord record, string packId, ByteArray receipt)
         {
+            SFSObject player = record.Data;
             string text = receipt == null ? string.Empty : Encoding.UTF8.GetString(receipt.Bytes);
             var pack = Balance("inapps").FirstOrDefault(i => i.GetUtfString("id") == packId);
             var vip = Balance("vips").FirstOrDefault(v => v.GetUtfString("id") == packId);
@@ -229,9 +263,10 @@ namespace StandInServer
             if (transaction == null || !_paidTransactions.Add(transaction)) return Error(PaymentValidationFailed);
             if (pack != null)
             {
-                Add(player, "resource_money", pack.GetInt("money"));
-                Add(player, "resource_real", pack.GetInt("real"));
-                Add(player, "resource_tickets", pack.GetInt("ticket"));
+                CreditBought(player, pack.GetInt("money"), pack.GetInt("real"), pack.GetInt("ticket"));
+                CountAchievement(player, pack.GetInt("money"), "MONEYBUYER");
+                CountAchievement(player, pack.GetInt("real"), "GOLDBUYER");
+                CountAchievement(player, pack.GetInt("ticket"), "TICKETBUYER");
             }
             else
             {
@@ -240,12 +275,26 @@ namespace StandInServer
                 player.PutLong("vipEndTime", from + vip.GetLong("durationDays") * DayMs);
                 player.PutBool("vipSubscription", vip.GetBool("isSubscription"));
                 player.PutUtfString("lastVipBought", packId);
+                // The first day's income and the unlocks, as the client gives them at purchase (PlayerEntity.ApplyDailyVipAward).
+                ISFSObject daily = Setting("vip");
+                Credit(player, daily.GetInt("moneyDaily"), daily.GetInt("realDaily"), daily.GetInt("ticketsDaily"), 0);
+                StateOf(record).LastVipIncomeDay = GameServer.NowMs / DayMs;
+                foreach (string unlock in Strings(vip.GetSFSArray("unlocks"))) AddString(player, "unlocks", unlock);
+                CountAchievement(player, 1, vip.GetInt("durationDays") == 30 ? "VIP30" : "VIP7");
             }
             var r = Ok();
             r.PutUtfString("packId", packId);
             r.PutUtfString("transactionID", transaction);
             r.PutUtfString("payload", text);
             return r;
+        }
+
+        // Money, gold and tickets the player bought (or the VIP's daily income): the main fields, as the client credits them.
+        private static void CreditBought(SFSObject player, long money, long real, long tickets)
+        {
+            Add(player, "resource_money", money);
+            Add(player, "resource_real", real);
+            Add(player, "resource_tickets", tickets);
         }
 
         private readonly HashSet<string> _paidTransactions = new HashSet<string>();
@@ -278,6 +327,7 @@ namespace StandInServer
             }
             if (!st.AdHashes.Remove(done)) return Error(201);
             ISFSObject ads = Setting("advertisement");
+            CountAchievement(s.Player.Data, 1, "CINEMADDICT");
             if (energy) Add(s.Player.Data, "resource_energy", ads.GetInt(VipActive(s.Player.Data) ? "energyRewardPremium" : "energyReward"));
             else Add(s.Player.Data, "resource_realBonus", ads.GetInt("goldCountRewardVideoAndroid"));
             r.PutUtfString("go", string.Empty);
@@ -304,6 +354,7 @@ namespace StandInServer
             if (!Debit(player, price)) return Error(RestoreEnergyNotEnoughReal);
             player.PutLong("resource_energy", lobby.GetLong("energyMax"));
             player.PutLong("resource_energyTime", NowSec);
+            CountAchievement(player, missing, "ENERGYBUYER");
             return Ok();
         }
 
@@ -313,6 +364,7 @@ namespace StandInServer
             if (pack == null) return Error(201);
             if (!Debit(player, pack.GetLong("realPrice"))) return Error(TicketsNotEnoughReal);
             Add(player, "resource_tickets", amount);
+            CountAchievement(player, amount, "TICKETBUYER");
             return Ok();
         }
 

@@ -107,6 +107,7 @@ namespace StandInServer
             _squads[id] = q;
             WithdrawRequest(me);
             me.Data.PutUtfString("squad", id);
+            CountAchievement(me.Data, 1, "CREATESQUAD", "JOINSQUAD");
             return reply;
         }
 
@@ -144,6 +145,7 @@ namespace StandInServer
             if (!Debit(me, "resource_real", SquadSetting("increaseSizePrice"))) return Error(275);
             q.Capacity = Math.Min(q.Capacity + SquadSetting("increaseSizeAmount"), SquadSetting("maxSize"));
             Notice(q, "TK_SQUAD_INCREASED");
+            CountAchievement(me.Data, 1, "EXTENDSQUAD");
             return Ok();
         }
 
@@ -432,6 +434,7 @@ namespace StandInServer
             if (clearRequest) SetRequest(r, string.Empty, string.Empty);
             q.Members.Add(r);
             r.Data.PutUtfString("squad", q.Id);
+            CountAchievement(r.Data, 1, "JOINSQUAD");
             Notice(q, "TK_SQUAD_PLAYER_JOINED", r);
         }
 

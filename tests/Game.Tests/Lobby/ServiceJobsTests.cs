@@ -30,6 +30,18 @@ namespace Game.Tests.Lobby
 
         private PlayerRecord Record => _run.Server.Players.Single();
 
+        // The record's count of an achievement's event beside the client's own.
+        private void SameAchievementCount(string eventId) => Assert.Equal(Env.AchievementManager.GetAchievement(eventId).GetCurrentProgress(),
+            Record.Data.GetSFSArray("achievements").Cast<ISFSObject>().Single(a => a.GetUtfString("eventId") == eventId).GetLong("value"));
+
+        // The client's resources and the record's agree.
+        private void SameResources()
+        {
+            foreach (var (key, value) in new[] { ("resource_money", Me.resource_money), ("resource_moneyBonus", Me.resource_moneyBonus),
+                ("resource_real", Me.resource_real), ("resource_realBonus", Me.resource_realBonus), ("resource_tickets", Me.resource_tickets) })
+                Assert.Equal(value, Record.Data.GetLong(key));
+        }
+
         public void Dispose() => _run?.Dispose();
 
         private static T Window<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
@@ -64,6 +76,7 @@ namespace Game.Tests.Lobby
             Assert.True(Until(() => Me.dailyQuests.Find(q => q.id == quest.GetId()).isAwarded));
             Assert.True(Me.resource_moneyBonus > money);
             Assert.True(Until(() => Record.Data.GetSFSArray("dailyQuests").GetSFSObject(0).GetBool("isAwarded")));
+            SameResources(); // the reward scaled and rounded by the rank on both sides
         }
 
         [Fact]
@@ -118,6 +131,10 @@ namespace Game.Tests.Lobby
             BuyFirstVip();
             Assert.True(Until(() => Env.LobbyModel.VipModel.GetVipState() == VipState.Time));
             Assert.True(Record.Data.GetLong("vipEndTime") > DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            Assert.True(Shown<MsgPurchaseVipDailyIncome>().UnlockSlotsList[0].gameObject.activeSelf);
+            Env.gameObject.SendMessage("OnApplicationFocus", true); // the next sync: today's income was given with the purchase
+            EngineLoop.Step(30);
+            SameResources();
         }
 
         [Fact]
@@ -126,10 +143,13 @@ namespace Game.Tests.Lobby
             ReachLobby(mobile: true);
             Assert.True(Until(() => Env.StoreController != null));
             long real = Me.resource_real;
+            InappsBalanceData pack = Env.StaticData.GetInappsData().Single(i => i.id == "android_pack_1");
+            Assert.Equal((0.99f, "USD"), (pack.mobileStorePrice, pack.mobileStoreCurrency)); // from the store's catalogue
             UnityEngine.Purchasing.StandInStore.CompleteNextPurchaseForTest("{\"Store\":\"StandInStore\",\"TransactionID\":\"" + Guid.NewGuid() + "\"}");
             new ShopItemData { ID = "android_pack_1" }.BuyValute();
             Assert.True(Until(() => Me.resource_real == real + 50));
             Assert.Equal(real + 50, Record.Data.GetLong("resource_real"));
+            SameAchievementCount("GOLDBUYER");
         }
 
         [Fact]
@@ -155,6 +175,7 @@ namespace Game.Tests.Lobby
             long time = 0;
             Assert.Equal(10, Env.Resources.GetCulculateEnergy(ref time));
             Assert.Equal(gold - 30, Me.resource_real + Me.resource_realBonus);
+            SameAchievementCount("ENERGYBUYER");
         }
 
         [Fact]
@@ -297,6 +318,8 @@ namespace Game.Tests.Lobby
             Quest(QuestEventType.BATTLES);
             Quest(QuestEventType.BATTLES);
             Assert.Equal(2, Value("quest_1"));
+            Quest(QuestEventType.SQUAD_BATTLE_ENERGY_SPEND_DAY);
+            Assert.Equal(1, Value("quest_40"));
             Assert.False(Env.QuestsManager.IsTakeReward("quest_1"));
             Quest(QuestEventType.BATTLES);
             Quest(QuestEventType.BATTLES);
@@ -323,10 +346,12 @@ namespace Game.Tests.Lobby
         public void TimedVipWarnsInItsLastHoursAndEndsWithTheFinishedWindowOnceServerTimePassesIt()
         {
             long end = Now + 3600;
-            ReachLobby(p => p["vipEndTime"] = end * 1000, keepDailyVisit: true); // customPlayer times in ms
+            ReachLobby(p => p["vipEndTime"] = end * 1000, mobile: true, keepDailyVisit: true); // customPlayer times in ms
             Assert.Equal(VipState.Time, Env.LobbyModel.VipModel.GetVipState());
             Assert.True(Until(() => Env.MainContext.IsVip));
-            Shown<MsgVipEnds>().Button_Close(); // under settings.lobby.showVipWarningHours left
+            MsgVipEnds ends = Shown<MsgVipEnds>(); // under settings.lobby.showVipWarningHours left
+            Assert.Equal(2, ends.VipsItemsList.Count(slot => slot.Context is VipItemContextData)); // a slot for each VIP of the store
+            ends.Button_Close();
 
             ServerTimeIs(end + 1);
             Assert.True(Until(() => !Env.MainContext.IsVip));

@@ -76,6 +76,7 @@ public static class SceneSetup
     {
         typeof(ShopWindowController), typeof(WeaponContextController), typeof(EquipmentContextController),
         typeof(MyProfileContextController), typeof(SquadContextController), typeof(BattleResultContextController),
+        typeof(StatisticPlayerContextController), typeof(StatitsticAnotherPlayerContextController),
     };
 
     /// <summary>"Lobby": LobbySceneManager (first, so that it starts before the scripts that read its context), the window canvas
@@ -92,12 +93,15 @@ public static class SceneSetup
 
         foreach (var type in new[]
                  {
-                     typeof(MainContextController), typeof(SettingsContextController), typeof(StatisticPlayerContextController),
-                     typeof(InBattleContextController), typeof(StatitsticAnotherPlayerContextController), typeof(ViewSquadContextController),
+                     typeof(MainContextController), typeof(SettingsContextController),
+                     typeof(InBattleContextController), typeof(ViewSquadContextController),
                      typeof(VipContextController), typeof(DownPanelController), typeof(StoryController), typeof(ProgressIndicator),
                  })
             Add(type, type.Name, canvas.transform);
         foreach (var type in LobbyWindows) Add(type, type.Name, canvas.transform).gameObject.SetActive(false);
+        // The squad window's message field is the one the lobby empties after a send.
+        var squad = canvas.GetComponentInChildren<SquadContextController>(true);
+        squad.InputMessageChat = manager.SquadChatInputField = Add<InputField>("InputMessageChat", squad.transform);
 
         var sprites = Add<SpritesLobbyContainer>("SpritesLobbyContainer");
         foreach (var field in typeof(SpritesLobbyContainer).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))

@@ -66,12 +66,13 @@ public class TickableEntity : ITickable, IDisposable
     {
         DateTime tempTime = GetServerDateTime();
         DateTime nextResetTime = GetServerDateTime();
-        // Aims for 20:00:00 server UTC. Example: at 18:30:15 the step adds 1h 29m 45s. After 20:00
-        // the hour difference is negative, so the result lies earlier on the same day.
+        // Aims for the next 20:00:00 server UTC. Example: at 18:30:15 the step adds 1h 29m 45s. After
+        // 20:00 the hour difference is negative, so a day is added: 20:00 of the next day.
         int hours = 19 - tempTime.Hour;
         int minutes = 59 - tempTime.Minute;
         int seconds = 60 - tempTime.Second;
         nextResetTime = nextResetTime.AddHours(hours).AddMinutes(minutes).AddSeconds(seconds);
+        if (hours < 0) nextResetTime = nextResetTime.AddDays(1);
         long result = (nextResetTime.Ticks - GetBeginTicks()) / SECOND_TO_TICKS_MULTIPLIER;
 
         return result;

@@ -116,7 +116,7 @@ namespace StandInServer
             if (lvl > 1 && !have.Any(u => FindById(upgrades, "id", u) is ISFSObject o && o.GetUtfString("type") == type && o.GetInt("lvl") == lvl - 1))
                 return WithTime(Error(codes[3]));
             if (!Spend(player, "resource_money", "resource_moneyBonus", upgrade.GetInt("moneyPrice"))) return WithTime(Error(codes[4]));
-            long end = NowSeconds + upgrade.GetInt("timeout");
+            long end = GameServer.NowMs + upgrade.GetInt("timeout") * 1000L; // milliseconds, as customPlayer carries it
             player.PutUtfString(kind.Upgrade, id);
             player.PutUtfString(kind.UpgradeTarget, target);
             player.PutLong(kind.UpgradeTime, end);
@@ -130,9 +130,9 @@ namespace StandInServer
             ISFSObject upgrade = FindById(upgrades, "id", player.GetUtfString(kind.Upgrade));
             ISFSObject owned = Owned(player, kind, player.GetUtfString(kind.UpgradeTarget));
             if (upgrade == null || owned == null) return Error(notFound);
-            long left = player.GetLong(kind.UpgradeTime) - NowSeconds;
+            long left = player.GetLong(kind.UpgradeTime) - GameServer.NowMs;
             if (force ? left <= 0 : left > 0) return Error(wrongTime);
-            if (force && !Spend(player, "resource_real", "resource_realBonus", ForceCost(left))) return Error(noReal);
+            if (force && !Spend(player, "resource_real", "resource_realBonus", ForceCost((left + 999) / 1000))) return Error(noReal);
             // One level per type: the new one replaces the one of its type.
             var kept = new SFSArray();
             foreach (string u in Strings(owned.GetSFSArray("upgrades")))
@@ -282,8 +282,6 @@ namespace StandInServer
 
         // ---- the record ----
 
-        private static long NowSeconds => GameServer.NowMs / 1000;
-
         private static ISFSObject Owned(SFSObject player, Kind kind, string id) =>
             string.IsNullOrEmpty(id) ? null : FindById(player.GetSFSArray(kind.List), kind.IdKey, id);
 
@@ -321,14 +319,16 @@ namespace StandInServer
             return 0;
         }
 
-        private static bool Spend(SFSObject player, string main, string bonus, int value)
+        // Every debit of the stand-in (items, squads, chat, energy, tickets): the main field, then the bonus, as the client's
+        // ResourcesEntity.DebitMoney/DebitReal spend; false, with nothing taken, when both together fall short.
+        private static bool Spend(SFSObject player, string main, string bonus, long value)
         {
-            int have = player.GetInt(main), extra = player.GetInt(bonus);
+            long have = player.GetLong(main), extra = player.GetLong(bonus);
             if (value <= 0) return true;
             if (have + extra < value) return false;
-            int fromMain = Math.Min(have, value);
-            player.PutInt(main, have - fromMain);
-            player.PutInt(bonus, extra - (value - fromMain));
+            long fromMain = Math.Min(have, value);
+            player.PutInt(main, (int)(have - fromMain));
+            player.PutInt(bonus, (int)(extra - (value - fromMain)));
             return true;
         }
 

@@ -301,7 +301,7 @@ namespace StandInServer
             long missing = lobby.GetLong("energyMax") - EnergyNow(player);
             if (missing <= 0) return Error(RestoreEnergyFull);
             long price = missing * lobby.GetLong("energyRestoreRealPrice");
-            if (!Debit(player, price)) return Error(RestoreEnergyNotEnoughReal);
+            if (!Spend(player, "resource_real", "resource_realBonus", price)) return Error(RestoreEnergyNotEnoughReal);
             player.PutLong("resource_energy", lobby.GetLong("energyMax"));
             player.PutLong("resource_energyTime", NowSec);
             return Ok();
@@ -311,20 +311,9 @@ namespace StandInServer
         {
             var pack = Items(Setting("tickets").GetSFSArray("items")).FirstOrDefault(i => i.GetInt("packAmount") == amount);
             if (pack == null) return Error(201);
-            if (!Debit(player, pack.GetLong("realPrice"))) return Error(TicketsNotEnoughReal);
+            if (!Spend(player, "resource_real", "resource_realBonus", pack.GetLong("realPrice"))) return Error(TicketsNotEnoughReal);
             Add(player, "resource_tickets", amount);
             return Ok();
-        }
-
-        // Gold is spent bonus first, then bought gold.
-        private static bool Debit(SFSObject player, long price)
-        {
-            long bonus = Num(player, "resource_realBonus"), real = Num(player, "resource_real");
-            if (bonus + real < price) return false;
-            long fromBonus = Math.Min(bonus, price);
-            player.PutLong("resource_realBonus", bonus - fromBonus);
-            player.PutLong("resource_real", real - (price - fromBonus));
-            return true;
         }
 
         // ---- tournaments, cup awards, other players ----

@@ -85,7 +85,7 @@ namespace StandInServer
             int code = SquadStateOf(me) != null ? 290
                 : !NameValid(name) ? 264
                 : NameTaken(name) ? 262
-                : !Debit(me, "resource_real", SquadSetting("createPrice")) ? 261 : 0;
+                : !Spend(me.Data, "resource_real", "resource_realBonus", SquadSetting("createPrice")) ? 261 : 0;
             SFSObject reply = Error(code);
             reply.PutUtfString("usid", code == 0 ? id : string.Empty);
             if (code != 0) return reply;
@@ -118,7 +118,7 @@ namespace StandInServer
             if (!NameValid(name)) return Error(276);
             if (name == q.Name) return Error(328);
             if (NameTaken(name)) return Error(277);
-            if (!Debit(me, "resource_real", SquadSetting("renamePrice"))) return Error(279);
+            if (!Spend(me.Data, "resource_real", "resource_realBonus", SquadSetting("renamePrice"))) return Error(279);
             q.Name = name;
             Notice(q, "TK_SQUAD_RENAMED", me);
             return Ok();
@@ -141,7 +141,7 @@ namespace StandInServer
             if (q == null) return Error(PlayerNotInSquad);
             if (q.Commander != me) return Error(274);
             if (q.Capacity >= SquadSetting("maxSize")) return Error(273);
-            if (!Debit(me, "resource_real", SquadSetting("increaseSizePrice"))) return Error(275);
+            if (!Spend(me.Data, "resource_real", "resource_realBonus", SquadSetting("increaseSizePrice"))) return Error(275);
             q.Capacity = Math.Min(q.Capacity + SquadSetting("increaseSizeAmount"), SquadSetting("maxSize"));
             Notice(q, "TK_SQUAD_INCREASED");
             return Ok();
@@ -158,7 +158,7 @@ namespace StandInServer
             if (type == "closed" && !q.ClosedTypeBought)
             {
                 // The client has no code of its own for this; the squad's other not-enough-gold one.
-                if (!Debit(me, "resource_real", SquadSetting("closedTypePrice"))) return Error(275);
+                if (!Spend(me.Data, "resource_real", "resource_realBonus", SquadSetting("closedTypePrice"))) return Error(275);
                 q.ClosedTypeBought = true;
             }
             q.Type = type;
@@ -376,10 +376,11 @@ namespace StandInServer
                 d.PutLong("nextFreeChatMessagesTime", 0L);
             }
             if (d.GetInt("freeChatMessages") > 0) d.PutInt("freeChatMessages", d.GetInt("freeChatMessages") - 1);
-            else if (!Debit(me, "resource_money", LobbySetting("chatMessagePrice"))) return Error(257);
-            // The refill time as the client sets it (TickableEntity.GetNextServerResetTime): 20:00 UTC of the day.
+            else if (!Spend(me.Data, "resource_money", "resource_moneyBonus", LobbySetting("chatMessagePrice"))) return Error(257);
+            // The refill time as the client sets it (TickableEntity.GetNextServerResetTime): the next 20:00 UTC.
+            DateTime reset = DateTime.UtcNow.Date.AddHours(20);
             if (d.GetInt("freeChatMessages") == 0 && d.GetLong("nextFreeChatMessagesTime") == 0)
-                d.PutLong("nextFreeChatMessagesTime", new DateTimeOffset(DateTime.UtcNow.Date.AddHours(20)).ToUnixTimeMilliseconds());
+                d.PutLong("nextFreeChatMessagesTime", new DateTimeOffset(reset <= DateTime.UtcNow ? reset.AddDays(1) : reset).ToUnixTimeMilliseconds());
             SFSObject msg = Message(me, text);
             _publicMessages.Add(msg);
             if (_publicMessages.Count > PublicHistory) _publicMessages.RemoveAt(0);
@@ -417,14 +418,6 @@ namespace StandInServer
             name != null && name.Trim().Length >= 3 && name.Length <= SquadSetting("maxSquadNameLength") && !name.StartsWith(" ");
 
         private bool NameTaken(string name) => _squads.Values.Any(x => string.Equals(x.Name, name, StringComparison.OrdinalIgnoreCase));
-
-        private static bool Debit(PlayerRecord r, string key, int price)
-        {
-            int have = r.Data.GetInt(key);
-            if (have < price) return false;
-            r.Data.PutInt(key, have - price);
-            return true;
-        }
 
         private void AddMember(SquadState q, PlayerRecord r, bool clearRequest = true)
         {

@@ -110,7 +110,7 @@ namespace Game.Tests.Lobby
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
             Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Force));
             // Its minute runs out (on both sides): the lobby's second tick shows it finished.
-            lobby.Record.PutLong("weaponUpgradeTime", StandInServer.GameServer.NowMs / 1000 - 1);
+            lobby.Record.PutLong("weaponUpgradeTime", StandInServer.GameServer.NowMs - 1000);
             Me.SetWeaponUpgradeTime(Env.Timers.GetServerTimeSeconds() + 1);
             Assert.True(RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Finish, 1500));
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
@@ -124,8 +124,12 @@ namespace Game.Tests.Lobby
         [Fact]
         public void BuyingArmourEquipsIt()
         {
-            using var lobby = new LobbyStart();
-            OpenEquipment().GoToChooseArmory(Env.StaticData.GetArmorDataFromID("armory_military_tier2"));
+            using var lobby = new LobbyStart(p => p.PutInt("level", 3));
+            // Armour sold for gold only offers its gold price.
+            OpenEquipment().GoToChooseArmory(Env.StaticData.GetArmorDataFromID("armory_military_tier3"));
+            var button = (ButtonBuyDataLobby)Scene.EquipmentContextController.ContextButtonBuy.Context;
+            Assert.Equal((TypeStateButtonBuy.BuyDonate, "80"), (button.StateButtonBuy, button.ConditionButtonBuy));
+            Scene.EquipmentContextController.GoToChooseArmory(Env.StaticData.GetArmorDataFromID("armory_military_tier2"));
             Scene.EquipmentContextController.PressButtonBuy();
 
             Assert.True(RunUntil(() => lobby.Record.GetUtfString("armoryActive") == "armory_military_tier2"));
@@ -145,6 +149,12 @@ namespace Game.Tests.Lobby
             Assert.True(RunUntil(() => upgrades._upgradesList.Find(u => u.nextData?.id == "armory_military_tier1_health_1").state == TypeStateUpgrades.Force));
             Assert.Equal("armory_military_tier1_health_1", lobby.Record.GetUtfString("armoryUpgrade"));
             Assert.Equal(4850, Me.resource_money);
+            // A new login while it runs: the player data it brings still has it running.
+            bool relogged = false;
+            Env.ActionStartLobby += () => relogged = true;
+            Env.NetProvider.Reconnect();
+            Assert.True(RunUntil(() => relogged, 3000));
+            Assert.InRange(Me.armoryUpgradeTime - Env.Timers.GetServerTimeSeconds(), 1, 60);
 
             upgrades.ClickUpgrade(string.Empty, "armory_military_tier1_health_1"); // forced: 60 s left at 30 s a gold
             Assert.True(RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "armory_military_tier1_health_1")));
@@ -211,13 +221,18 @@ namespace Game.Tests.Lobby
         [Fact]
         public void TheNicknameChangesForGoldAndAnInvalidOneIsRefused()
         {
-            using var lobby = new LobbyStart();
-            var statistic = Scene.StatisticPlayerContextController;
+            using var lobby = new LobbyStart(p => p.PutBool("freeNameChangeAllowed", true)); // a new player's first change is free
+            var statistic = Open(Scene.MainContextController.OnStatisticPlayerClick, () => Env.MainContext.StatisticPlayerContextLobby.IsShow,
+                Scene.StatisticPlayerContextController);
             statistic.InputFieldName.text = "a<b";
             statistic.ButtonChangeName();
+            statistic.InputFieldName.text = "Fox";
+            statistic.ButtonChangeName();
+            Assert.True(RunUntil(() => Me.name == "Fox"));
+            Assert.Equal(50, Env.MainContext.StatisticPlayerContextLobby.CostChangeName);
+
             statistic.InputFieldName.text = "Hunter";
             statistic.ButtonChangeName();
-
             Assert.True(RunUntil(() => Me.name == "Hunter"));
             Assert.Equal("Hunter", lobby.Record.GetUtfString("name"));
             Assert.Equal(70, Me.resource_real);

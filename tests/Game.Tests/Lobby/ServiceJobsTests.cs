@@ -160,12 +160,13 @@ namespace Game.Tests.Lobby
         [Fact]
         public void QuickTicketPackBoughtInTheLobbyAddsTicketsForGold()
         {
-            ReachLobby();
+            ReachLobby(p => p["resource_realBonus"] = 5);
             long tickets = Me.resource_tickets, gold = Me.resource_real + Me.resource_realBonus;
             UnityEngine.Object.FindObjectOfType<InBattleContextController>().ButtonBuyTicketPackQuick();
             Assert.True(Until(() => Record.Data.GetLong("resource_tickets") == tickets + 5));
             Assert.Equal(tickets + 5, Me.resource_tickets);
             Assert.Equal(gold - 10, Me.resource_real + Me.resource_realBonus);
+            Assert.Equal(Me.resource_realBonus, Record.Data.GetInt("resource_realBonus")); // bought gold first
         }
 
         [Fact]

@@ -30,9 +30,9 @@ namespace Game.Tests.Lobby
         [Fact]
         public void CreateRenameSloganCapacityAndTypeFromTheSquadWindow()
         {
-            using (var run = Start())
+            using (var run = Start(p => { p["resource_real"] = 60; p["resource_realBonus"] = 200; })) // bought gold first, then bonus
             {
-                int real = Me.resource_real;
+                int real = Me.resource_real + Me.resource_realBonus;
                 SquadWindow.InputNameCreateSquad.text = "Wolves";
                 SquadWindow.CreateSquad();
                 Assert.True(run.RunUntil(() => Squads.GetMySquadName() == "Wolves"));
@@ -53,8 +53,8 @@ namespace Game.Tests.Lobby
                 SquadWindow.BuyCloseSquadType();
                 Assert.True(run.RunUntil(() => Squads.GetMySquadLobbyData().data.type == "closed"));
                 Assert.Equal(real - Settings.createPrice - Settings.renamePrice - Settings.increaseSizePrice - Settings.closedTypePrice,
-                    Me.resource_real);
-                Assert.Equal(Me.resource_real, Record(run).GetInt("resource_real"));
+                    Me.resource_real + Me.resource_realBonus);
+                Assert.Equal((Me.resource_real, Me.resource_realBonus), (Record(run).GetInt("resource_real"), Record(run).GetInt("resource_realBonus")));
             }
         }
 
@@ -216,6 +216,7 @@ namespace Game.Tests.Lobby
                 SquadWindow.SendChatMessage();
                 Assert.True(run.RunUntil(() => bob.Last("squadMessageBroadcast")?.GetUtfString("text") == "hi bob"));
                 Assert.Equal(Me.id, bob.Last("squadMessageBroadcast").GetUtfString("uid"));
+                Assert.Equal(string.Empty, SquadWindow.InputMessageChat.text);
 
                 msgs heard = null;
                 Env.Chat.ActionSquadMessageBroadcast += m => heard = m;
@@ -237,7 +238,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void PublicChatFreeMessagesThenPaidOnes()
         {
-            using (var run = Start(p => { p["freeChatMessages"] = 1; p["nextFreeChatMessagesTime"] = Tomorrow; }))
+            using (var run = Start(p => { p["freeChatMessages"] = 1; p["nextFreeChatMessagesTime"] = 0; p["resource_money"] = 0; p["resource_moneyBonus"] = 100; }))
             using (var bob = new Peer(run, "Bob"))
             {
                 Assert.Equal(0, bob.Ask("startPublicMessaging").GetInt("result"));
@@ -251,13 +252,16 @@ namespace Game.Tests.Lobby
                 var view = Env.MainContext.MyProfileContextLobby;
                 Assert.True(run.RunUntil(() => Env.Chat.IsPublicChatActive() && view.ItemChatMessage.Any(m => m.Message == "hi all")));
 
-                // One free message left, then each costs chatMessagePrice money.
-                int money = Me.resource_money, price = Env.StaticData.GetSettings().lobby.chatMessagePrice;
+                // One free message left, then each costs chatMessagePrice money (here the day's bonus money) until the refill
+                // time the last free one sets: with the client's clock after 20:00 UTC, the next day's 20:00.
+                Env.Timers.SetServerTime(new DateTimeOffset(DateTime.UtcNow.Date.AddHours(21)).ToUnixTimeSeconds());
+                int money = Me.resource_moneyBonus, price = Env.StaticData.GetSettings().lobby.chatMessagePrice;
                 Say(run, view, profile, bob, "free one");
-                Assert.True(run.RunUntil(() => Me.freeChatMessages == 0) && Me.resource_money == money);
+                Assert.True(run.RunUntil(() => Me.freeChatMessages == 0) && Me.resource_moneyBonus == money);
+                Assert.False(run.RunUntil(() => Me.freeChatMessages > 0, 90)); // no refill on the lobby's next ticks
                 Say(run, view, profile, bob, "paid one");
-                Assert.True(run.RunUntil(() => Me.resource_money == money - price));
-                Assert.Equal(money - price, Record(run).GetInt("resource_money"));
+                Assert.True(run.RunUntil(() => Me.resource_moneyBonus == money - price));
+                Assert.Equal(money - price, Record(run).GetInt("resource_moneyBonus"));
 
                 msgs heard = null;
                 Env.Chat.ActionPublicMessageBroadcast += m => heard = m;
@@ -341,6 +345,7 @@ namespace Game.Tests.Lobby
 
                 // The server's record has no money left: result 257, shown with its number.
                 Record(run).PutInt("resource_money", 0);
+                Record(run).PutInt("resource_moneyBonus", 0);
                 var view = Env.MainContext.MyProfileContextLobby;
                 view.ChatMessage = "hello";
                 profile.SendPublicChatMessage();

@@ -319,18 +319,20 @@ namespace StandInServer
             return 0;
         }
 
-        // Every debit of the stand-in (items, squads, chat, energy, tickets): the main field, then the bonus, as the client's
-        // ResourcesEntity.DebitMoney/DebitReal spend; false, with nothing taken, when both together fall short.
+        // Every debit of the stand-in (items, squads, chat, energy, tickets): the main field, then the bonus (none for energy), as
+        // the client's ResourcesEntity.DebitMoney/DebitReal spend; false, with nothing taken, when both together fall short.
         private static bool Spend(SFSObject player, string main, string bonus, long value)
         {
-            long have = player.GetLong(main), extra = player.GetLong(bonus);
+            long have = player.GetLong(main), extra = bonus == null ? 0 : player.GetLong(bonus);
             if (value <= 0) return true;
             if (have + extra < value) return false;
             long fromMain = Math.Min(have, value);
             player.PutInt(main, (int)(have - fromMain));
-            player.PutInt(bonus, (int)(extra - (value - fromMain)));
+            if (bonus != null) player.PutInt(bonus, (int)(extra - (value - fromMain)));
             return true;
         }
+
+        private static bool Debit(PlayerRecord r, string key, int price) => Spend(r.Data, key, null, price);
 
         // The rank the client shows (PlayerEntity.GetCurrentRankLevel): the highest rank whose exp the level's base exp
         // plus the points on the level reach.

@@ -83,7 +83,9 @@ namespace Game.Tests.Tools
             {
                 Assert.True(run.ToLobby());
                 UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()?.Button_Close(); // the day's award window comes first
-                UnityEngine.Object.FindObjectOfType<StatisticPlayerContextController>().WipePlayer();
+                var profile = LobbySceneManager.Instance.StatisticPlayerContextController; // the profile window, shown
+                profile.gameObject.SetActive(true);
+                profile.WipePlayer();
                 MsgWarning question = null;
                 Assert.True(run.RunUntil(() => (question = UnityEngine.Object.FindObjectOfType<MsgWarning>()) != null, 100));
                 question.Button_Agree();

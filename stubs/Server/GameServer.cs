@@ -196,6 +196,7 @@ namespace StandInServer
             s.Send("staticBalance", StaticBalance);
             SFSObject player = s.Player.Data;
             player.PutLong("server_time", NowMs);
+            player.PutLong("login_last", NowMs);
             player.PutUtfString("login_platform", prms.GetUtfString("platform") ?? string.Empty);
             player.PutUtfString("login_client", prms.GetUtfString("version") ?? string.Empty);
             s.Send("customPlayer", player);
@@ -213,6 +214,7 @@ namespace StandInServer
             SFSObject data = LoadObject(PlayerFile);
             if (string.IsNullOrEmpty(data.GetUtfString("id"))) data.PutUtfString("id", login);
             if (string.IsNullOrEmpty(data.GetUtfString("name"))) data.PutUtfString("name", login);
+            if (string.IsNullOrEmpty(data.GetUtfString("sid"))) data.PutUtfString("sid", (_players.Count + 1).ToString());
             if (data.GetLong("createdAt") == 0) data.PutLong("createdAt", NowMs);
             return _players[login] = new PlayerRecord(login, data);
         }

@@ -73,8 +73,8 @@ namespace StandInServer
             Handlers["restoreEnergy"] = (s, p) => RestoreEnergy(s.Player.Data);
             Handlers["buyTicketsPackLobby"] = (s, p) => BuyTickets(s.Player.Data, p.GetInt("amount"));
             Handlers["buyTicketsPackBattle"] = (s, p) => BuyTickets(s.Player.Data, p.GetInt("amount"));
-            Handlers["getPlayerGroup"] = (s, p) => Group(s, p.GetUtfString("tournamentId"), false);
-            Handlers["getSquadGroup"] = (s, p) => Group(s, p.GetUtfString("tournamentId"), true);
+            Handlers["getPlayerGroup"] = (s, p) => Group(s, p.GetUtfString("tournamentId"), p.GetBool("actual"), false);
+            Handlers["getSquadGroup"] = (s, p) => Group(s, p.GetUtfString("tournamentId"), p.GetBool("actual"), true);
             Handlers["getNews"] = (s, p) =>
             {
                 var r = Ok();
@@ -329,27 +329,34 @@ namespace StandInServer
 
         // ---- tournaments, cup awards, other players ----
 
-        // The group of the tournament: the player's league and the players (or squads) of this server ranked by skill rating.
-        private ISFSObject Group(Session s, string tournamentId, bool squads)
+        // The group of the tournament: the player's (or squad's) league and the players (or squads) of this server ranked by
+        // skill rating. The running period (day, week from Monday, month; UTC) ends at endTime; the finished one (actual
+        // false) holds the records made before the running one began, and has no group for a player made since.
+        private ISFSObject Group(Session s, string tournamentId, bool actual, bool squads)
         {
             var balance = Balance("tournaments").FirstOrDefault(t => t.GetUtfString("id") == tournamentId);
             var r = Ok();
             if (balance == null || s.Player.Data.GetInt("level") < balance.GetInt("unlockLevel")) return r;
+            DateTime start = DateTime.UtcNow.Date, end = start.AddDays(1);
+            if (tournamentId.Contains("WEEK")) end = (start = start.AddDays(-(((int)start.DayOfWeek + 6) % 7))).AddDays(7);
+            if (tournamentId.Contains("MONTH")) end = (start = start.AddDays(1 - start.Day)).AddMonths(1);
+            long startSec = new DateTimeOffset(start).ToUnixTimeSeconds();
+            List<PlayerRecord> players = _server.Players.Where(p => actual || p.Data.GetLong("createdAt") < startSec * 1000).ToList();
+            if (!players.Contains(s.Player)) return r;
+            SquadState mine = SquadStateOf(s.Player);
+            long rating = !squads ? s.Player.Data.GetLong("skillRating") : mine == null ? 0 : SquadObject(mine).GetInt("skillRating");
             var league = Balance("leagues").Where(l => l.GetUtfString("scoring") == (squads ? "squad" : "player"))
-                .OrderBy(l => l.GetLong("minRating")).LastOrDefault(l => l.GetLong("minRating") <= s.Player.Data.GetLong("skillRating"));
+                .OrderBy(l => l.GetLong("minRating")).LastOrDefault(l => l.GetLong("minRating") <= rating);
             var group = new SFSObject();
             group.PutUtfString("tournamentId", tournamentId);
             group.PutUtfString("leagueId", league?.GetUtfString("id") ?? string.Empty);
-            group.PutInt("endTime", (int)((GameServer.NowMs / DayMs + 1) * DayMs / 1000));
-            group.PutUtfString("state", "active");
+            group.PutInt("endTime", (int)(actual ? new DateTimeOffset(end).ToUnixTimeSeconds() : startSec));
+            group.PutUtfString("state", actual ? "active" : "finished");
             r.PutSFSObject("group", group);
-            List<PlayerRecord> players;
-            players = _server.Players.ToList();
             if (squads)
             {
-                var rows = players.Where(p => !string.IsNullOrEmpty(p.Data.GetUtfString("squad")))
-                    .GroupBy(p => p.Data.GetUtfString("squad"))
-                    .Select(g => { var o = new SFSObject(); o.PutUtfString("squadId", g.Key); o.PutUtfString("squadName", g.Key); o.PutInt("score", g.Sum(p => p.Data.GetInt("skillRating"))); return (ISFSObject)o; });
+                var rows = players.Where(p => SquadStateOf(p) != null).GroupBy(SquadStateOf)
+                    .Select(g => { var o = new SFSObject(); o.PutUtfString("squadId", g.Key.Id); o.PutUtfString("squadName", g.Key.Name); o.PutUtfString("squadAvatar", g.Key.Avatar); o.PutInt("score", g.Sum(p => p.Data.GetInt("skillRating"))); return (ISFSObject)o; });
                 r.PutSFSArray("squads", ArrayOf(rows.OrderByDescending(o => o.GetInt("score"))));
             }
             else
@@ -361,6 +368,8 @@ namespace StandInServer
                     o.PutUtfString("accountId", p.Data.GetUtfString("id"));
                     o.PutUtfString("name", p.Data.GetUtfString("name"));
                     o.PutUtfString("avatar", p.Data.GetUtfString("avatar"));
+                    o.PutUtfString("squadName", SquadStateOf(p)?.Name ?? string.Empty);
+                    o.PutUtfString("squadAvatar", SquadStateOf(p)?.Avatar ?? string.Empty);
                     o.PutInt("level", p.Data.GetInt("level"));
                     o.PutInt("skillRating", p.Data.GetInt("skillRating"));
                     o.PutInt("score", p.Data.GetInt("skillRating"));
@@ -383,6 +392,8 @@ namespace StandInServer
             foreach (var a in list)
                 foreach (var v in Items(a.GetSFSArray("values")))
                     Add(player.Data, v.GetUtfString("type") == "gold" ? "resource_realBonus" : v.GetUtfString("type") == "tickets" ? "resource_tickets" : "resource_moneyBonus", v.GetInt("count"));
+            foreach (var a in list)
+                foreach (string u in Strings(a.GetSFSArray("unlocks"))) AddString(player.Data, "unlocks", u);
             var r = Ok();
             r.PutSFSArray("awards", ArrayOf(list));
             return r;

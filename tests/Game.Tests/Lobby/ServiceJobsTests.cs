@@ -177,6 +177,11 @@ namespace Game.Tests.Lobby
             Assert.True(Until(() => got != null));
             Assert.Equal(Me.id, got.topPlayersList.Single().accountId);
             Assert.Equal("league_bronze_player", got.groupData.leagueId);
+            DateTime today = DateTime.UtcNow.Date; // the week ends at Monday 00:00 UTC
+            Assert.Equal(new DateTimeOffset(today.AddDays(7 - ((int)today.DayOfWeek + 6) % 7)).ToUnixTimeSeconds(), got.groupData.endTime);
+            bool answered = false; // the finished week: none for a player made since
+            Env.TournamentsModel.ReceiveTournamentData(TournamentId.PLAYER_WEEK_TOURNAMENT, false, d => answered = d == null);
+            Assert.True(Until(() => answered));
         }
 
         [Fact]
@@ -202,7 +207,7 @@ namespace Game.Tests.Lobby
             ReachLobby(null, s =>
             {
                 var award = new SFSObject();
-                award.PutUtfString("name", "award_cup_1");
+                award.PutUtfString("name", "award_week_players_top2");
                 award.PutUtfString("leagueId", "league_wood_player");
                 var gold = new SFSObject();
                 gold.PutUtfString("type", "gold");
@@ -210,13 +215,16 @@ namespace Game.Tests.Lobby
                 var values = SFSArray.NewInstance();
                 values.AddSFSObject(gold);
                 award.PutSFSArray("values", values);
-                award.PutSFSArray("unlocks", SFSArray.NewInstance());
+                var unlocks = SFSArray.NewInstance();
+                unlocks.AddUtfString("weapon_L115");
+                award.PutSFSArray("unlocks", unlocks);
                 s.Commands.CupAwards.Add(award);
             });
             Assert.True(Until(() => Window<MsgAwardCup>() != null));
             long gold = Me.resource_real;
             Window<MsgAwardCup>().Button_Close();
             Assert.Equal(gold + 20, Me.resource_real);
+            Assert.Contains("weapon_L115", Record.Data.GetSFSArray("unlocks").Cast<object>());
         }
 
         [Fact]
@@ -226,6 +234,8 @@ namespace Game.Tests.Lobby
             LobbySceneManager.Instance.MainContextController.OnStatisticPlayerClick();
             EngineLoop.Step(5);
             Assert.Equal(Me.name, Env.MainContext.StatisticPlayerContextLobby.NamePlayer);
+            Assert.NotEmpty(Me.sid);
+            Assert.EndsWith(": " + Me.sid, Env.MainContext.StatisticPlayerContextLobby.ShotIdPlayer);
         }
 
         [Fact]

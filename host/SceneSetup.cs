@@ -98,6 +98,7 @@ public static class SceneSetup
                  })
             Add(type, type.Name, canvas.transform);
         foreach (var type in LobbyWindows) Add(type, type.Name, canvas.transform).gameObject.SetActive(false);
+        ResultCounters(canvas.GetComponentInChildren<BattleResultContextController>(true));
 
         var sprites = Add<SpritesLobbyContainer>("SpritesLobbyContainer");
         foreach (var field in typeof(SpritesLobbyContainer).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
@@ -119,6 +120,17 @@ public static class SceneSetup
         panel.InBattleButton = PanelButton("InBattleButton", panel.transform);
         panel.EquipmentButton = PanelButton("EquipmentButton", panel.transform);
         panel.SquadButton = PanelButton("SquadButton", panel.transform);
+    }
+
+    /// <summary>The battle result window's counters: each number a CounterSwitch on its Text, each bar a SliderCounterSwitch on its Slider.</summary>
+    static void ResultCounters(BattleResultContextController result)
+    {
+        foreach (var field in typeof(BattleResultContextController).GetFields().Where(f => f.FieldType == typeof(CounterSwitch) || f.FieldType == typeof(SliderCounterSwitch)))
+        {
+            var counter = new GameObject(field.Name, field.FieldType == typeof(CounterSwitch) ? typeof(Text) : typeof(Slider));
+            counter.transform.SetParent(result.transform, false);
+            field.SetValue(result, counter.AddComponent(field.FieldType));
+        }
     }
 
     /// <summary>A down panel button: a ButtonController and the attention effect with its four arrows under it.</summary>
@@ -177,15 +189,17 @@ public static class SceneSetup
         }
         Add<SceneSettings>("SceneSettings");
         manager.PlayerPrefabController = BuildPlayer();
-        // The texts under the reload indicator and the ammo panel that the shooting controller reads, and the zoom controller's scope planes.
-        manager.CooldownIndicator_Reload = Add<Image>("CooldownIndicator_Reload", canvas.transform);
-        Add<Text>("Text", manager.CooldownIndicator_Reload.transform);
-        manager.PanelAmmoIndicator = Add<RectTransform>("PanelAmmoIndicator", canvas.transform).gameObject;
-        Add<Text>("Text", manager.PanelAmmoIndicator.transform);
-        // The scope's planes: the zoom controller shows the scope image on one and the scope mesh on the other.
-        var zoom = manager.PlayerPrefabController.ZoomController;
-        zoom.Plane3D = Add<MeshRenderer>("Plane3D", zoom.transform).gameObject;
-        zoom.ScopePlane3D = Add<MeshFilter>("ScopePlane3D", zoom.transform).gameObject;
+        (manager.CooldownIndicator_Reload, manager.PanelAmmoIndicator) = AmmoIndicators(canvas.transform);
+    }
+
+    /// <summary>The reload indicator and the ammo panel, each with the Text under it that the shooting controller reads.</summary>
+    static (Image reload, GameObject ammo) AmmoIndicators(Transform canvas)
+    {
+        var reload = Add<Image>("CooldownIndicator_Reload", canvas);
+        Add<Text>("Text", reload.transform);
+        var ammo = Add<RectTransform>("PanelAmmoIndicator", canvas).gameObject;
+        Add<Text>("Text", ammo.transform);
+        return (reload, ammo);
     }
 
     /// <summary>The shooting range's targets (the tutorial shows the first, then two at once, then the fourth).</summary>
@@ -202,16 +216,20 @@ public static class SceneSetup
         var canvas = Add<Canvas>("CanvasGUI");
         Holder(canvas.gameObject, typeof(BattleSceneMainContext));
         manager.CanvasGUI = canvas.gameObject;
-        foreach (var type in new[] { typeof(SceneSettings), typeof(SpawnPointsManager), typeof(NightVisionManager), typeof(ChangePositionManager), typeof(BattleSoundManager) })
+        (manager.CooldownIndicator_Reload, manager.PanelAmmoIndicator) = AmmoIndicators(canvas.transform);
+        foreach (var type in new[] { typeof(SceneSettings), typeof(SpawnPointsManager), typeof(NightVisionManager), typeof(ChangePositionManager), typeof(BattleSoundManager),
+                     typeof(StatisticHistoryManager) })
             Add(type, type.Name);
-        BuildPlayer();
+        // The battle's player sends its turns and aim (rotateEvent, targetingEvent) from the FPS camera it watches.
+        var camera = BuildPlayer().FPSCamera;
+        camera.gameObject.AddComponent<TranformNetworkRotate>().TransformObserve = camera.transform;
         new GameObject("SpawnPoints");
         new GameObject("HitBoxGameObject");
         BattleSceneSetup.CompleteBattleMap(manager.GetComponent<MobsManager>());
     }
 
     /// <summary>The player prefab as a scene holds it: PlayerPrefabController with its controllers, the FPS camera (with its animator)
-    /// and a gun for each weapon type, each with its WeaponData and the point the loaded model hangs on.</summary>
+    /// and a gun for each weapon type, each with its WeaponData and the point the loaded model hangs on, and the zoom's scope planes.</summary>
     public static PlayerPrefabController BuildPlayer()
     {
         var player = new GameObject("Player");
@@ -237,6 +255,9 @@ public static class SceneSetup
             gun.WeaponData.WeaponPointRoot.SetParent(gun.transform, false);
             controller.GunList.Add(gun);
         }
+        // The scope's planes: the zoom controller shows the scope image on one and the scope mesh on the other.
+        controller.ZoomController.Plane3D = Add<MeshRenderer>("Plane3D", player.transform).gameObject;
+        controller.ZoomController.ScopePlane3D = Add<MeshFilter>("ScopePlane3D", player.transform).gameObject;
         return controller;
     }
 

@@ -68,7 +68,6 @@ namespace UnityEngine
                 }
                 var go = Child(fieldName, owner);
                 newComponent = go.AddComponent(type);
-                domain.Add(go);
                 return newComponent;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(type))

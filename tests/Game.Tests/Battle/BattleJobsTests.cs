@@ -134,6 +134,8 @@ namespace Game.Tests.Battle
             Assert.True(Run(() => GameEnvironment.Instance.Squad.GetLiveSquadBattlesList().Count == 1), "squad battles");
 
             ShowBattleWindow().SelectTabSubMenu(InBattleTabState.Join, FingerGestures.SwipeDirection.None);
+            // The join button shows once getSquadBattles' reply lists the battle.
+            Assert.True(Run(() => LobbySceneManager.Instance.MainContext.InBattleContextLobby.IsShowBattonBattle), "join button");
             PressStart();
             Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "joined");
             Assert.Equal(BattleMode.SQUAD_MATCH, Model.GetBattleMode());

@@ -76,6 +76,7 @@ public static class SceneSetup
     {
         typeof(ShopWindowController), typeof(WeaponContextController), typeof(EquipmentContextController),
         typeof(MyProfileContextController), typeof(SquadContextController), typeof(BattleResultContextController),
+        typeof(StatisticPlayerContextController), typeof(StatitsticAnotherPlayerContextController),
     };
 
     /// <summary>"Lobby": LobbySceneManager (first, so that it starts before the scripts that read its context), the window canvas
@@ -92,13 +93,16 @@ public static class SceneSetup
 
         foreach (var type in new[]
                  {
-                     typeof(MainContextController), typeof(SettingsContextController), typeof(StatisticPlayerContextController),
-                     typeof(InBattleContextController), typeof(StatitsticAnotherPlayerContextController), typeof(ViewSquadContextController),
+                     typeof(MainContextController), typeof(SettingsContextController),
+                     typeof(InBattleContextController), typeof(ViewSquadContextController),
                      typeof(VipContextController), typeof(DownPanelController), typeof(StoryController), typeof(ProgressIndicator),
                  })
             Add(type, type.Name, canvas.transform);
         foreach (var type in LobbyWindows) Add(type, type.Name, canvas.transform).gameObject.SetActive(false);
         ResultCounters(canvas.GetComponentInChildren<BattleResultContextController>(true));
+        // The squad window's message field is the one the lobby empties after a send.
+        var squad = canvas.GetComponentInChildren<SquadContextController>(true);
+        squad.InputMessageChat = manager.SquadChatInputField = Add<InputField>("InputMessageChat", squad.transform);
 
         var sprites = Add<SpritesLobbyContainer>("SpritesLobbyContainer");
         foreach (var field in typeof(SpritesLobbyContainer).GetFields().Where(f => f.FieldType == typeof(List<Sprite>)))
@@ -280,8 +284,12 @@ public static class SceneSetup
             if (script == null) continue;
             var window = new GameObject(field.Name);
             window.transform.SetParent(windows);
-            window.AddComponent(script);
+            var msg = window.AddComponent(script);
             field.SetValue(controller, window);
+            // The VIP windows' item slots, three a list, as their prefabs hold them.
+            if (field.Name.Contains("Vip"))
+                foreach (var slots in script.GetFields().Where(f => f.FieldType == typeof(List<ContextHolder>)))
+                    for (int i = 0; i < 3; i++) ((List<ContextHolder>)slots.GetValue(msg)).Add(Add<ContextHolder>("Slot" + i, window.transform));
         }
         return root;
     }

@@ -61,11 +61,11 @@ namespace StandInServer
                 PushDailies(s);
                 return null;
             };
-            Handlers["executePayment"] = (s, p) => ExecutePayment(s.Player.Data, p.GetUtfString("packId"), p.GetByteArray("receipt"));
+            Handlers["executePayment"] = (s, p) => ExecutePayment(s.Player, p.GetUtfString("packId"), p.GetByteArray("receipt"));
             Handlers["subscriptionValidate"] = (s, p) =>
             {
                 var r = Ok();
-                r.PutBool("vip", VipActive(s.Player.Data));
+                r.PutBool("vip", s.Player.Data.GetBool("vipSubscription"));
                 return r;
             };
             Handlers["adv"] = (s, p) => Adv(s, p.GetUtfString("done"), false);
@@ -73,8 +73,8 @@ namespace StandInServer
             Handlers["restoreEnergy"] = (s, p) => RestoreEnergy(s.Player.Data);
             Handlers["buyTicketsPackLobby"] = (s, p) => BuyTickets(s.Player.Data, p.GetInt("amount"));
             Handlers["buyTicketsPackBattle"] = (s, p) => BuyTickets(s.Player.Data, p.GetInt("amount"));
-            Handlers["getPlayerGroup"] = (s, p) => Group(s, p.GetUtfString("tournamentId"), false);
-            Handlers["getSquadGroup"] = (s, p) => Group(s, p.GetUtfString("tournamentId"), true);
+            Handlers["getPlayerGroup"] = (s, p) => Group(s, p.GetUtfString("tournamentId"), p.GetBool("actual"), false);
+            Handlers["getSquadGroup"] = (s, p) => Group(s, p.GetUtfString("tournamentId"), p.GetBool("actual"), true);
             Handlers["getNews"] = (s, p) =>
             {
                 var r = Ok();
@@ -146,8 +146,19 @@ namespace StandInServer
             var next = Balance("dailyQuests").FirstOrDefault(q => q.GetUtfString("eventName") == row.GetUtfString("eventName") && q.GetInt("level") == row.GetInt("level") + 1);
             var nextMine = next == null ? null : Items(player.GetSFSArray("dailyQuests")).FirstOrDefault(q => q.GetUtfString("id") == next.GetUtfString("id"));
             nextMine?.PutBool("isActive", true);
-            Credit(player, row.GetInt("moneyReward"), row.GetInt("realReward"), row.GetInt("ticketsReward"), row.GetInt("expReward"));
+            float scale = Balance("ranks").First(r => r.GetInt("lvl") == RankLevel(player)).GetFloat("battleMoneyMultiplier");
+            Credit(player, QuestReward(row.GetInt("moneyReward"), scale), QuestReward(row.GetInt("realReward"), scale, true),
+                QuestReward(row.GetInt("ticketsReward"), scale), QuestReward(row.GetInt("expReward"), scale));
             return WithId("qid", qid, Ok());
+        }
+
+        // The client's quest reward (QuestManager.GetRewardCount): scaled by the rank's battleMoneyMultiplier, then rounded to a
+        // step of 10 or more (gold to the unit).
+        private static int QuestReward(int value, float scale, bool gold = false)
+        {
+            float scaled = (float)Math.Round(value * scale, 2, MidpointRounding.AwayFromZero);
+            int step = gold ? 1 : Math.Max((int)Math.Pow(10, scaled.ToString().Length - 4), 10);
+            return (int)(Math.Round(scaled / step) * step);
         }
 
         // The achievement row must be the next level of its event and the record's count must reach the row's eventCount.
@@ -163,6 +174,28 @@ namespace StandInServer
             mine.PutInt("level", level + 1);
             Credit(player, row.GetInt("moneyReward"), row.GetInt("realReward"), row.GetInt("ticketsReward"), row.GetInt("expReward"));
             return WithId("aid", aid, Ok());
+        }
+
+        // The record's progress of an achievement's event where the server handles the action, as the client counts it
+        // (AchievementManager.CustomEvent): a counter row adds the count, another keeps the best count.
+        private void CountAchievement(SFSObject player, long count, params string[] eventIds)
+        {
+            if (player == null || count <= 0) return;
+            foreach (string eventId in eventIds)
+            {
+                var row = Balance("achievements").FirstOrDefault(a => a.GetUtfString("eventId") == eventId);
+                if (row == null) continue;
+                var mine = Items(player.GetSFSArray("achievements")).FirstOrDefault(a => a.GetUtfString("eventId") == eventId);
+                if (mine == null)
+                {
+                    mine = new SFSObject();
+                    mine.PutUtfString("eventId", eventId);
+                    mine.PutInt("level", 0);
+                    player.GetSFSArray("achievements").AddSFSObject(mine);
+                }
+                long value = mine.GetLong("value");
+                mine.PutLong("value", row.GetBool("isCounter") ? value + count : Math.Max(value, count));
+            }
         }
 
         private static void Credit(SFSObject player, long money, long real, long tickets, long exp)
@@ -209,7 +242,7 @@ namespace StandInServer
                 push.PutInt("money", vip.GetInt("moneyDaily"));
                 push.PutInt("real", vip.GetInt("realDaily"));
                 push.PutInt("tickets", vip.GetInt("ticketsDaily"));
-                Credit(player, push.GetInt("money"), push.GetInt("real"), push.GetInt("tickets"), 0);
+                CreditBought(player, push.GetInt("money"), push.GetInt("real"), push.GetInt("tickets"));
                 s.Send("vipDailyIncome", push);
             }
         }
@@ -219,8 +252,9 @@ namespace StandInServer
 
         // ---- payments: only a store receipt (the stand-in store gives one only when a test makes it pay) ----
 
-        private ISFSObject ExecutePayment(SFSObject player, string packId, ByteArray receipt)
+        private ISFSObject ExecutePayment(PlayerRecord record, string packId, ByteArray receipt)
         {
+            SFSObject player = record.Data;
             string text = receipt == null ? string.Empty : Encoding.UTF8.GetString(receipt.Bytes);
             var pack = Balance("inapps").FirstOrDefault(i => i.GetUtfString("id") == packId);
             var vip = Balance("vips").FirstOrDefault(v => v.GetUtfString("id") == packId);
@@ -229,9 +263,10 @@ namespace StandInServer
             if (transaction == null || !_paidTransactions.Add(transaction)) return Error(PaymentValidationFailed);
             if (pack != null)
             {
-                Add(player, "resource_money", pack.GetInt("money"));
-                Add(player, "resource_real", pack.GetInt("real"));
-                Add(player, "resource_tickets", pack.GetInt("ticket"));
+                CreditBought(player, pack.GetInt("money"), pack.GetInt("real"), pack.GetInt("ticket"));
+                CountAchievement(player, pack.GetInt("money"), "MONEYBUYER");
+                CountAchievement(player, pack.GetInt("real"), "GOLDBUYER");
+                CountAchievement(player, pack.GetInt("ticket"), "TICKETBUYER");
             }
             else
             {
@@ -240,12 +275,26 @@ namespace StandInServer
                 player.PutLong("vipEndTime", from + vip.GetLong("durationDays") * DayMs);
                 player.PutBool("vipSubscription", vip.GetBool("isSubscription"));
                 player.PutUtfString("lastVipBought", packId);
+                // The first day's income and the unlocks, as the client gives them at purchase (PlayerEntity.ApplyDailyVipAward).
+                ISFSObject daily = Setting("vip");
+                Credit(player, daily.GetInt("moneyDaily"), daily.GetInt("realDaily"), daily.GetInt("ticketsDaily"), 0);
+                StateOf(record).LastVipIncomeDay = GameServer.NowMs / DayMs;
+                foreach (string unlock in Strings(vip.GetSFSArray("unlocks"))) AddString(player, "unlocks", unlock);
+                CountAchievement(player, 1, vip.GetInt("durationDays") == 30 ? "VIP30" : "VIP7");
             }
             var r = Ok();
             r.PutUtfString("packId", packId);
             r.PutUtfString("transactionID", transaction);
             r.PutUtfString("payload", text);
             return r;
+        }
+
+        // Money, gold and tickets the player bought (or the VIP's daily income): the main fields, as the client credits them.
+        private static void CreditBought(SFSObject player, long money, long real, long tickets)
+        {
+            Add(player, "resource_money", money);
+            Add(player, "resource_real", real);
+            Add(player, "resource_tickets", tickets);
         }
 
         private readonly HashSet<string> _paidTransactions = new HashSet<string>();
@@ -278,6 +327,7 @@ namespace StandInServer
             }
             if (!st.AdHashes.Remove(done)) return Error(201);
             ISFSObject ads = Setting("advertisement");
+            CountAchievement(s.Player.Data, 1, "CINEMADDICT");
             if (energy) Add(s.Player.Data, "resource_energy", ads.GetInt(VipActive(s.Player.Data) ? "energyRewardPremium" : "energyReward"));
             else Add(s.Player.Data, "resource_realBonus", ads.GetInt("goldCountRewardVideoAndroid"));
             r.PutUtfString("go", string.Empty);
@@ -301,9 +351,10 @@ namespace StandInServer
             long missing = lobby.GetLong("energyMax") - EnergyNow(player);
             if (missing <= 0) return Error(RestoreEnergyFull);
             long price = missing * lobby.GetLong("energyRestoreRealPrice");
-            if (!Debit(player, price)) return Error(RestoreEnergyNotEnoughReal);
+            if (!Spend(player, "resource_real", "resource_realBonus", price)) return Error(RestoreEnergyNotEnoughReal);
             player.PutLong("resource_energy", lobby.GetLong("energyMax"));
             player.PutLong("resource_energyTime", NowSec);
+            CountAchievement(player, missing, "ENERGYBUYER");
             return Ok();
         }
 
@@ -311,45 +362,42 @@ namespace StandInServer
         {
             var pack = Items(Setting("tickets").GetSFSArray("items")).FirstOrDefault(i => i.GetInt("packAmount") == amount);
             if (pack == null) return Error(201);
-            if (!Debit(player, pack.GetLong("realPrice"))) return Error(TicketsNotEnoughReal);
+            if (!Spend(player, "resource_real", "resource_realBonus", pack.GetLong("realPrice"))) return Error(TicketsNotEnoughReal);
             Add(player, "resource_tickets", amount);
+            CountAchievement(player, amount, "TICKETBUYER");
             return Ok();
-        }
-
-        // Gold is spent bonus first, then bought gold.
-        private static bool Debit(SFSObject player, long price)
-        {
-            long bonus = Num(player, "resource_realBonus"), real = Num(player, "resource_real");
-            if (bonus + real < price) return false;
-            long fromBonus = Math.Min(bonus, price);
-            player.PutLong("resource_realBonus", bonus - fromBonus);
-            player.PutLong("resource_real", real - (price - fromBonus));
-            return true;
         }
 
         // ---- tournaments, cup awards, other players ----
 
-        // The group of the tournament: the player's league and the players (or squads) of this server ranked by skill rating.
-        private ISFSObject Group(Session s, string tournamentId, bool squads)
+        // The group of the tournament: the player's (or squad's) league and the players (or squads) of this server ranked by
+        // skill rating. The running period (day, week from Monday, month; UTC) ends at endTime; the finished one (actual
+        // false) holds the records made before the running one began, and has no group for a player made since.
+        private ISFSObject Group(Session s, string tournamentId, bool actual, bool squads)
         {
             var balance = Balance("tournaments").FirstOrDefault(t => t.GetUtfString("id") == tournamentId);
             var r = Ok();
             if (balance == null || s.Player.Data.GetInt("level") < balance.GetInt("unlockLevel")) return r;
+            DateTime start = DateTime.UtcNow.Date, end = start.AddDays(1);
+            if (tournamentId.Contains("WEEK")) end = (start = start.AddDays(-(((int)start.DayOfWeek + 6) % 7))).AddDays(7);
+            if (tournamentId.Contains("MONTH")) end = (start = start.AddDays(1 - start.Day)).AddMonths(1);
+            long startSec = new DateTimeOffset(start).ToUnixTimeSeconds();
+            List<PlayerRecord> players = _server.Players.Where(p => actual || p.Data.GetLong("createdAt") < startSec * 1000).ToList();
+            if (!players.Contains(s.Player)) return r;
+            SquadState mine = SquadStateOf(s.Player);
+            long rating = !squads ? s.Player.Data.GetLong("skillRating") : mine == null ? 0 : SquadObject(mine).GetInt("skillRating");
             var league = Balance("leagues").Where(l => l.GetUtfString("scoring") == (squads ? "squad" : "player"))
-                .OrderBy(l => l.GetLong("minRating")).LastOrDefault(l => l.GetLong("minRating") <= s.Player.Data.GetLong("skillRating"));
+                .OrderBy(l => l.GetLong("minRating")).LastOrDefault(l => l.GetLong("minRating") <= rating);
             var group = new SFSObject();
             group.PutUtfString("tournamentId", tournamentId);
             group.PutUtfString("leagueId", league?.GetUtfString("id") ?? string.Empty);
-            group.PutInt("endTime", (int)((GameServer.NowMs / DayMs + 1) * DayMs / 1000));
-            group.PutUtfString("state", "active");
+            group.PutInt("endTime", (int)(actual ? new DateTimeOffset(end).ToUnixTimeSeconds() : startSec));
+            group.PutUtfString("state", actual ? "active" : "finished");
             r.PutSFSObject("group", group);
-            List<PlayerRecord> players;
-            players = _server.Players.ToList();
             if (squads)
             {
-                var rows = players.Where(p => !string.IsNullOrEmpty(p.Data.GetUtfString("squad")))
-                    .GroupBy(p => p.Data.GetUtfString("squad"))
-                    .Select(g => { var o = new SFSObject(); o.PutUtfString("squadId", g.Key); o.PutUtfString("squadName", g.Key); o.PutInt("score", g.Sum(p => p.Data.GetInt("skillRating"))); return (ISFSObject)o; });
+                var rows = players.Where(p => SquadStateOf(p) != null).GroupBy(SquadStateOf)
+                    .Select(g => { var o = new SFSObject(); o.PutUtfString("squadId", g.Key.Id); o.PutUtfString("squadName", g.Key.Name); o.PutUtfString("squadAvatar", g.Key.Avatar); o.PutInt("score", g.Sum(p => p.Data.GetInt("skillRating"))); return (ISFSObject)o; });
                 r.PutSFSArray("squads", ArrayOf(rows.OrderByDescending(o => o.GetInt("score"))));
             }
             else
@@ -361,6 +409,8 @@ namespace StandInServer
                     o.PutUtfString("accountId", p.Data.GetUtfString("id"));
                     o.PutUtfString("name", p.Data.GetUtfString("name"));
                     o.PutUtfString("avatar", p.Data.GetUtfString("avatar"));
+                    o.PutUtfString("squadName", SquadStateOf(p)?.Name ?? string.Empty);
+                    o.PutUtfString("squadAvatar", SquadStateOf(p)?.Avatar ?? string.Empty);
                     o.PutInt("level", p.Data.GetInt("level"));
                     o.PutInt("skillRating", p.Data.GetInt("skillRating"));
                     o.PutInt("score", p.Data.GetInt("skillRating"));
@@ -383,6 +433,8 @@ namespace StandInServer
             foreach (var a in list)
                 foreach (var v in Items(a.GetSFSArray("values")))
                     Add(player.Data, v.GetUtfString("type") == "gold" ? "resource_realBonus" : v.GetUtfString("type") == "tickets" ? "resource_tickets" : "resource_moneyBonus", v.GetInt("count"));
+            foreach (var a in list)
+                foreach (string u in Strings(a.GetSFSArray("unlocks"))) AddString(player.Data, "unlocks", u);
             var r = Ok();
             r.PutSFSArray("awards", ArrayOf(list));
             return r;

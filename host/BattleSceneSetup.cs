@@ -30,8 +30,14 @@ public static class BattleSceneSetup
         // The prefab is kept under an inactive holder, so that only its copies run.
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
-        var mob = new GameObject("PlayerMob");
-        mob.transform.SetParent(prefabs.transform, false);
+        mobs.PlayerMobPrefab = Mob("PlayerMob", prefabs.transform);
+    }
+
+    /// <summary>A mob as the prefab (and the tutorial's targets) hold it: its animator, battle data and ragdoll.</summary>
+    public static GameObject Mob(string name, Transform parent)
+    {
+        var mob = new GameObject(name);
+        mob.transform.SetParent(parent, false);
         mob.AddComponent<Animator>();
         mob.AddComponent<PlayersDataBattle>();
         mob.AddComponent<MLSpace.RagdollManagerHum>();
@@ -43,6 +49,6 @@ public static class BattleSceneSetup
         ragdoll.HeadFatalityTarget.SetParent(mob.transform, false);
         ragdoll.BodyMain.SetParent(mob.transform, false);
         ragdoll.WeaponRoot.SetParent(mob.transform, false);
-        mobs.PlayerMobPrefab = mob;
+        return mob;
     }
 }

@@ -79,7 +79,8 @@ public static class SceneSetup
     };
 
     /// <summary>"Lobby": LobbySceneManager (first, so that it starts before the scripts that read its context), the window canvas
-    /// with the main context, the context controllers (windows inactive), the tutorial and the lobby managers, the down panel's buttons.</summary>
+    /// with the main context, the context controllers (windows inactive), the tutorial and the lobby managers, the down panel's buttons,
+    /// the tutorial's buy buttons and the settings' debug panel.</summary>
     public static void BuildLobby()
     {
         var manager = Add<LobbySceneManager>("LobbySceneManager");
@@ -110,7 +111,8 @@ public static class SceneSetup
 
         var tutorialCanvas = Add<Canvas>("CanvasTutorial");
         Holder(tutorialCanvas.gameObject, typeof(TutorialUIContext));
-        Add<TutorialLobbyManager>("TutorialLobbyManager").CanvasTitorial = tutorialCanvas.gameObject;
+        var tutorial = Add<TutorialLobbyManager>("TutorialLobbyManager");
+        tutorial.CanvasTitorial = tutorialCanvas.gameObject;
 
         // The down panel's buttons as the lobby's tutorial steps use them.
         var panel = UnityEngine.Object.FindObjectOfType<DownPanelController>();
@@ -119,6 +121,22 @@ public static class SceneSetup
         panel.InBattleButton = PanelButton("InBattleButton", panel.transform);
         panel.EquipmentButton = PanelButton("EquipmentButton", panel.transform);
         panel.SquadButton = PanelButton("SquadButton", panel.transform);
+        // The weapon and equipment windows' buy buttons and camouflage panel, whose attention effect the tutorial's stages blink.
+        Transform weapons = canvas.transform.Find(nameof(WeaponContextController)), equipment = canvas.transform.Find(nameof(EquipmentContextController));
+        tutorial.PanelButtonBuy = PanelButton("PanelButtonBuy", weapons).gameObject;
+        tutorial.PanelCamouflage = PanelButton("PanelCamouflage", weapons).gameObject;
+        tutorial.PanelButtonBuyCam = PanelButton("PanelButtonBuyCam", weapons).gameObject;
+        tutorial.PanelButtonEquipmentBuy = PanelButton("PanelButtonEquipmentBuy", equipment).gameObject;
+
+        // The settings' debug panel: the views of debugCommand and debugCommand2, a button and three fields each.
+        foreach (bool second in new[] { false, true })
+        {
+            var view = Add<DebugCommandView>(second ? "DebugCommand2" : "DebugCommand", canvas.transform.Find(nameof(SettingsContextController)));
+            view.IsDebugCommand2 = second;
+            view.InputField1 = Add<InputField>("InputField1", view.transform);
+            view.InputField2 = Add<InputField>("InputField2", view.transform);
+            view.InputField3 = Add<InputField>("InputField3", view.transform);
+        }
     }
 
     /// <summary>A down panel button: a ButtonController and the attention effect with its four arrows under it.</summary>
@@ -171,12 +189,28 @@ public static class SceneSetup
         manager.TargetsList = new List<GameObject>();
         for (int i = 1; i <= TutorialTargets; i++)
         {
-            var target = Add<PlayersDataBattle>("Target_" + i).gameObject;
+            var target = new GameObject("Target_" + i);
+            target.transform.position = TargetPositions[i - 1];
             Add<Light>("Light", target.transform);
+            // A mob as the battle map's, with the body and head colliders on the layer the bullets cast at.
+            var mob = BattleSceneSetup.Mob("Mob", target.transform).GetComponent<RagDollTools>();
+            BodyCollider("Base HumanSpine", mob.transform, MLSpace.BodyParts.Spine, 0, new Vector3(0.6f, 1.8f, 0.4f));
+            mob.HeadBodyColliderScript = BodyCollider("Base HumanHead", mob.transform, MLSpace.BodyParts.Head, 1, new Vector3(0.3f, 0.3f, 0.3f));
+            mob.HeadBodyColliderScript.transform.localPosition = new Vector3(0f, 1.2f, 0f);
             manager.TargetsList.Add(target);
         }
+        // The shots' bullets: the pool of Bullet copies (its prefab under an inactive holder, so that only the copies run).
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        Add<PoolManager>("PoolManager").PollObjectList = new List<PollObject>
+        {
+            new PollObject { PollObjectType = PoolObjectType.Bullet, PollGameObject = Add<Bullet>("Bullet", prefabs.transform).gameObject, InitCount = 10 },
+        };
         Add<SceneSettings>("SceneSettings");
         manager.PlayerPrefabController = BuildPlayer();
+        // The drag's turning speed (degrees a centimetre), as the mouse's.
+        manager.PlayerPrefabController.FPSPlayerController.SensitivityX = 5f;
+        manager.PlayerPrefabController.FPSPlayerController.SensitivityY = 2f;
         // The texts under the reload indicator and the ammo panel that the shooting controller reads, and the zoom controller's scope planes.
         manager.CooldownIndicator_Reload = Add<Image>("CooldownIndicator_Reload", canvas.transform);
         Add<Text>("Text", manager.CooldownIndicator_Reload.transform);
@@ -190,6 +224,20 @@ public static class SceneSetup
 
     /// <summary>The shooting range's targets (the tutorial shows the first, then two at once, then the fourth).</summary>
     public const int TutorialTargets = 4;
+
+    /// <summary>Where the targets stand, in front of the player (at the origin, looking along z).</summary>
+    public static readonly Vector3[] TargetPositions = { new Vector3(0f, 0f, 10f), new Vector3(-3f, 0f, 12f), new Vector3(3f, 0f, 12f), new Vector3(0f, 0f, 20f) };
+
+    /// <summary>A ragdoll's body part the shots hit: a box collider of the size on "ColliderLayer" with its BodyColliderScript.</summary>
+    static MLSpace.BodyColliderScript BodyCollider(string name, Transform parent, MLSpace.BodyParts part, int index, Vector3 size)
+    {
+        var body = Add<MLSpace.BodyColliderScript>(name, parent);
+        body.bodyPart = part;
+        body.index = index;
+        body.gameObject.layer = LayerMask.NameToLayer("ColliderLayer");
+        body.gameObject.AddComponent<BoxCollider>().size = size;
+        return body;
+    }
 
     /// <summary>A battle map: BattleSceneManager (MobsManager, GrenadeManager and BattleSceneUtils beside it), the GUI canvas with the
     /// battle context, the map's managers and settings, the player, the "SpawnPoints" and "HitBoxGameObject" roots MobsManager finds.</summary>

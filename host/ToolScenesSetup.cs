@@ -67,10 +67,13 @@ public static class ToolScenesSetup
         tests.InputCountShootsBots = Field("InputCountShootsBots", canvas, "3");
         tests.InputGroupBots = Field("InputGroupBots", canvas, "A");
 
+        // The old bots set the server time on GameEnvironment's timers and clear its battle award: the environment as the
+        // start scene's launcher initialises it.
+        Add<GameEnvironment>("GameEnvironment").Init(new System.Collections.Generic.List<LanguageFlagTemplate>());
         var old = Add<StressManager>("StressManager");
         old.CanvasGUI = canvas;
         old.countBots = Field("countBots", canvas, "0");
-        old.numberChooseLevel = Field("numberChooseLevel", canvas, "2");
+        old.numberChooseLevel = Field("numberChooseLevel", canvas, "1"); // a map of their own: the new bots' player plays level_2
         old.speedShot = Field("speedShot", canvas, "1000");
         old.minDelayStart = Field("minDelayStart", canvas, "1000");
         old.maxDelayStart = Field("maxDelayStart", canvas, "2000");

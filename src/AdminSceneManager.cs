@@ -533,7 +533,17 @@ public class AdminSceneManager : MonoBehaviour
 
     public void ResetPlayer()
     {
-
+        _netProvider.AdminResetAccount(_loadedPlayerUID, (int result) =>
+        {
+            if (result == 0)
+            {
+                AddMessageOutput(string.Format("Аккаунт с ID: [{0}] сброшен!", AdminUIContext.LoadedPlayerUIDText));
+            }
+            else
+            {
+                AddMessageOutput(string.Format("Не удалось сбросить аккаунт [{0}]. Код ошибки: {1}", AdminUIContext.LoadedPlayerUIDText, result));
+            }
+        });
     }
 
     public void WipePlayer()

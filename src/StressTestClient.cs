@@ -264,7 +264,7 @@ public class StressTestClient
             case "shotBroadcastEvent":
                 ISFSArray shotBroadcastEventData = dt.GetSFSArray("data");
                 Debug.Log("shotBroadcastEventData json = " + shotBroadcastEventData.ToJson());
-                ActionShotBroadcast.Invoke(JsonConvert.DeserializeObject<List<shotBroadcastEvent>>(shotBroadcastEventData.ToJson()));
+                ActionShotBroadcast.Invoke(JsonConvert.DeserializeObject<List<shotBroadcastDeserialize>>(shotBroadcastEventData.ToJson()).ConvertAll(d => new shotBroadcastEvent(d)));
                 break;
             case "responseStatsEvent":
                 ISFSArray responseStatsEventData = dt.GetSFSArray("data"); 

@@ -132,7 +132,7 @@ public class TutorialSceneManager : MonoBehaviour {
         // loaded.
         LoadAndSetWeaponModel(FirstWeaponType);
         // Reference direction for the look-around step; Update compares the camera's forward
-        // against it while in Level_1.
+        // against it while in Level_MoveCam.
         startAngleCamera = PlayerController.transform.forward;
 
         if (!MobileInput) {
@@ -166,8 +166,8 @@ public class TutorialSceneManager : MonoBehaviour {
         switch (State) {
             //Обучающие сценарии начало драмы
             case TutorialState.Level_1:
-                // Level_1 passes straight through to Level_MoveCam, so State never stays Level_1
-                // and the angle check in Update does not fire on that path.
+                // Level_1 passes straight through to Level_MoveCam, whose angle check in Update
+                // advances to Level_2.
                 GoToState(TutorialState.Level_MoveCam);
                 break;
             case TutorialState.Level_MoveCam:
@@ -343,7 +343,7 @@ public class TutorialSceneManager : MonoBehaviour {
     }
 
     private void Update() {
-        if (State == TutorialState.Level_1) {
+        if (State == TutorialState.Level_MoveCam) {
             // Angle is in degrees; with the default of 10, turning the camera more than 10 degrees
             // from the start direction advances to Level_2.
             float angle = Vector3.Angle(PlayerGO.GetComponent<PlayerPrefabController>().FPSCamera.transform.forward, startAngleCamera);

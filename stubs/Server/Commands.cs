@@ -55,16 +55,25 @@ namespace StandInServer
                 _server.Join(s, _server.GetOrCreateRoom(GameServer.LobbyRoom, "default", false));
                 return null;
             };
-            // The old test client's battle-room request: join (or open) the battle room of that map.
+            // The old test client's battle-room request: the battle of that map startBattle opens (or finds), its room
+            // holding the variables the client reads (the balance's room: its id, settings and spawn points), then joined.
             Handlers["battleRoomRequest"] = (s, p) =>
             {
                 string name = p.GetUtfString("roomId") ?? string.Empty;
                 if (!name.StartsWith("level")) name = "level_" + name;
+                var start = new SFSObject();
+                start.PutUtfString("level", name);
+                bool success = StartBattle(s, start).GetInt("result") == 0;
                 var r = Ok();
-                r.PutBool("success", true);
+                r.PutBool("success", success);
                 r.PutUtfString("battleRoomName", name);
                 s.Send("battleRoomRequest", r);
-                _server.Join(s, _server.GetOrCreateRoom(name, "DEATH_MATCH", true));
+                if (!success) return null;
+                var b = _battles[_pendingBattle[s]];
+                b.Room.Variables.PutUtfString("finalRoomId", b.Level);
+                b.Room.Variables.PutSFSObject("roomSettings", b.RoomData);
+                b.Room.Variables.PutSFSArray("spawnPoints", b.RoomData.GetSFSArray("spawnPoints"));
+                JoinPending(s);
                 return null;
             };
             // The jobs' own answers, one file of this partial class each (stubs/Server/Jobs/).

@@ -35,7 +35,10 @@ namespace StandInServer
         public string DataDir { get; }
 
         /// <summary>Zones a login is accepted to.</summary>
-        public ISet<string> Zones { get; } = new HashSet<string> { "Staya" };
+        public ISet<string> Zones { get; } = new HashSet<string> { GameZone };
+
+        /// <summary>The game's zone: a login to it gets the game's data (another zone's, the old stress client's, only the lobby).</summary>
+        public const string GameZone = "Staya";
 
         /// <summary>Logins the server refuses (a banned user).</summary>
         public ISet<string> BannedUsers { get; } = new HashSet<string>();
@@ -178,6 +181,7 @@ namespace StandInServer
             foreach (var old in _sessions.Where(o => o != s && o.LoggedIn && o.UserName == user).ToList()) old.Close();
 
             s.UserName = user;
+            s.Zone = zone;
             s.LoginParams = prms;
             s.LoggedIn = true;
             s.Player = admin ? null : GetOrCreatePlayer(user);
@@ -193,6 +197,7 @@ namespace StandInServer
                 return;
             }
             Join(s, GetOrCreateRoom(LobbyRoom, "default", false));
+            if (zone != GameZone) return;
             s.Send("staticBalance", StaticBalance);
             SFSObject player = s.Player.Data;
             player.PutLong("server_time", NowMs);

@@ -24,6 +24,7 @@ namespace StandInServer
         public GameServer Server { get; }
         public int Id { get; }
         public string UserName { get; internal set; }
+        public string Zone { get; internal set; }
         public bool LoggedIn { get; internal set; }
         public ISFSObject LoginParams { get; internal set; }
         public ServerRoom Room { get; internal set; }

@@ -25,7 +25,8 @@ namespace UnityEngine
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
             var handler = logMessageReceived;
-            if (handler == null || inHandler) return;
+            // As in the player, only the main thread's (the frames') messages reach this event.
+            if (handler == null || inHandler || !EngineLoop.OnMainThread) return;
             inHandler = true;
             try { handler(condition, stackTrace, type); }
             catch (System.Exception e) { System.Console.Out.WriteLine("[Exception] in logMessageReceived: " + e.Message); }

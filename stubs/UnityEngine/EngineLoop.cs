@@ -54,7 +54,7 @@ namespace UnityEngine
                 foreach (var go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingLoads.Clear();
             scenes.Clear(); prefabs.Clear(); Resources.Forget(null);
-            deferDepth = assetDepth = 0; activeScene = ""; loadingScene = null; QuitRequested = quitPending = false;
+            deferDepth = assetDepth = mainThread = 0; activeScene = ""; loadingScene = null; QuitRequested = quitPending = false;
             Time.Reset();
         }
 
@@ -74,8 +74,13 @@ namespace UnityEngine
         /// <summary>Sends OnApplicationFocus(focus) to every active behaviour (a host may call this).</summary>
         public static void SendApplicationFocus(bool focus) { foreach (var b in Behaviours()) if (b.enableCalled) Send(b, "OnApplicationFocus", focus); }
 
+        static int mainThread;
+        /// <summary>True on the thread that runs the frames (or before any frame ran).</summary>
+        internal static bool OnMainThread => mainThread == 0 || mainThread == Environment.CurrentManagedThreadId;
+
         static void Frame()
         {
+            mainThread = Environment.CurrentManagedThreadId;
             Time.Advance(DeltaTime);
             foreach (var b in Behaviours()) if (b.enableCalled && !b.startCalled) { b.startCalled = true; var r = Send(b, "Start"); if (r is IEnumerator e) b.StartCoroutine(e); }
             foreach (var b in Behaviours()) if (b.enableCalled && b.startCalled) Send(b, "FixedUpdate");

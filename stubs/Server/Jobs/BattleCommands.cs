@@ -203,17 +203,24 @@ namespace StandInServer
 
         private ISFSObject ReadyToJoin(Session s, ISFSObject p)
         {
-            if (!_pendingBattle.TryGetValue(s, out var room) || !_battles.TryGetValue(room, out var b)) return Error(1);
-            _pendingBattle.Remove(s);
+            if (!_pendingBattle.TryGetValue(s, out var room) || !_battles.ContainsKey(room)) return Error(1);
             s.Send("readyToJoin", Ok());
-            _server.Join(s, room);
+            JoinPending(s);
+            return null;
+        }
+
+        // Joins the player to the battle its start chose, as a fighter, and sends the room's players.
+        private void JoinPending(Session s)
+        {
+            var b = _battles[_pendingBattle[s]];
+            _pendingBattle.Remove(s);
+            _server.Join(s, b.Room);
             if (!b.Joined) b.EndsAt = GameServer.NowMs + Battle().GetInt("battleDuration") * 1000L;
             b.Joined = true;
             var data = s.Player.Data;
             b.Fighters.RemoveAll(f => f.Session == s);
             b.Fighters.Add(NewFighter(b, s.Id, data.GetUtfString("name"), s, data.GetUtfString("weaponActive")));
             SendPlayersData(b);
-            return null;
         }
 
         private Fighter NewFighter(BattleState b, int id, string name, Session s, string weapon)

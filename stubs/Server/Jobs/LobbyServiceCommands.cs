@@ -48,7 +48,7 @@ namespace StandInServer
             {
                 var reply = sync(s, p);
                 s.Send("syncClient", reply);
-                if (s.Player != null) PushDailies(s);
+                if (s.Player != null && s.Zone == GameServer.GameZone) PushDailies(s);
                 return null;
             };
             Handlers["getDailyQuests"] = (s, p) => DailyQuests(s.Player.Data);

@@ -43,13 +43,11 @@ namespace Game.Tests.Tools
             using (var run = new ClientRun())
             {
                 Assert.True(run.ToLobby());
-                var go = new GameObject("DebugCommand");
-                var view = go.AddComponent<DebugCommandView>();
-                view.InputField1 = Field("resource_tickets");
-                view.InputField2 = Field("17");
-                view.InputField3 = Field(string.Empty);
-                EngineLoop.Step();
-                go.GetComponent<Button>().onClick.Invoke();
+                // The settings' debugCommand view (not the debugCommand2 one beside it).
+                var view = UnityEngine.Object.FindObjectsOfType<DebugCommandView>().Single(v => !v.IsDebugCommand2);
+                view.InputField1.text = "resource_tickets";
+                view.InputField2.text = "17";
+                view.GetComponent<Button>().onClick.Invoke();
 
                 Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("resource_tickets")) == 17, 300));
             }
@@ -91,6 +89,8 @@ namespace Game.Tests.Tools
                 Assert.True(run.RunUntil(() => Record(run, d => d.GetSFSArray("weapon").Size()) == 0, 300));
                 Assert.Equal(0, Record(run, d => d.GetInt("tutorialStep")));
                 Assert.Equal(SystemInfo.deviceUniqueIdentifier, Record(run, d => d.GetUtfString("id")));
+                // The client connects again and starts as the new player: to the shooting range.
+                Assert.True(run.RunUntil(() => SceneManager.GetActiveScene().name == SceneSetup.TutorialScene), "the wiped player was not started again");
             }
         }
 
@@ -262,6 +262,11 @@ namespace Game.Tests.Tools
                     Assert.Equal(0, admin.Player.Data.GetSFSArray("weapon").Size());
                     Assert.Equal("player-one", admin.Player.Data.GetUtfString("id"));
                 }
+                // Reset starts the account again from the server's player file.
+                outputs = admin.Context.ItemOutputMessage.Count;
+                AdminSceneManager.Instance.ResetPlayer();
+                Assert.True(RunUntil(() => admin.Context.ItemOutputMessage.Count > outputs), "the reset sent nothing");
+                lock (admin.Server.Sync) Assert.NotEqual(0, admin.Player.Data.GetSFSArray("weapon").Size());
 
                 admin.Context.IsIDSearchSquad = true;
                 admin.Context.SquadUUIDInput = "squad_404";
@@ -273,7 +278,7 @@ namespace Game.Tests.Tools
         }
 
         [Fact]
-        public void TheOldStressClientsLogInAndJoinTheBattleRoomTheyAskFor()
+        public void TheOldStressClientsJoinTheBattleTheyAskForAndShoot()
         {
             string dir = Path.Combine(Path.GetTempPath(), "stress-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -292,9 +297,13 @@ namespace Game.Tests.Tools
                 manager.countBots.text = "2";
                 manager.minDelayStart.text = "100";
                 manager.maxDelayStart.text = "200";
+                var shooters = new System.Collections.Generic.HashSet<string>();
+                var shot = server.Commands.Handlers["shotEvent"];
+                server.Commands.Handlers["shotEvent"] = (x, p) => { shooters.Add(x.UserName); return shot(x, p); };
                 manager.StartTest();
-                Assert.True(RunUntil(() => { lock (server.Sync) return server.FindRoom("level_2")?.Users.Count == 2; }, 1500));
-                lock (server.Sync) Assert.All(server.FindRoom("level_2").Users, u => Assert.StartsWith("User_", u.UserName));
+                // Both join the battle of the map they ask for (level_1), its room holding the variables they read, and shoot.
+                Assert.True(RunUntil(() => { lock (server.Sync) return shooters.Count == 2; }, 1500), "the old bots did not shoot");
+                lock (server.Sync) Assert.All(server.Sessions.Where(x => shooters.Contains(x.UserName)), x => Assert.StartsWith("level_1", x.Room.Name));
             }
             finally
             {
@@ -303,13 +312,6 @@ namespace Game.Tests.Tools
                 server.Dispose();
                 Directory.Delete(dir, true);
             }
-        }
-
-        static InputField Field(string text)
-        {
-            var field = new GameObject("Input").AddComponent<InputField>();
-            field.text = text;
-            return field;
         }
     }
 }

@@ -38,6 +38,23 @@ namespace Game.Tests.Tutorial
                 Assert.Contains(Record(run, Steps), x => x.Contains("01_GameStart"));
                 Assert.Equal(0, Record(run, d => d.GetInt("tutorialStep")));
 
+                // Looking around (a drag) shows the first target; each target shown is aimed at and shot until it falls.
+                var player = range.PlayerPrefabController;
+                player.DragRecognizer.Raise(new DragGesture { Phase = ContinuousGesturePhase.Updated, DeltaMove = new Vector2(32f, 0f) });
+                Assert.True(run.RunUntil(() => dialogs.Dialog_2_Show, 100), "turning the camera did not advance the range");
+                player.DragRecognizer.Raise(new DragGesture { Phase = ContinuousGesturePhase.Ended });
+                foreach (var target in range.TargetsList)
+                {
+                    Assert.True(run.RunUntil(() => target.activeSelf, 300), target.name + " was not shown");
+                    var mob = target.GetComponentInChildren<PlayersDataBattle>();
+                    player.transform.rotation = Quaternion.LookRotation(target.transform.position - player.transform.position);
+                    range.ShotBegin();
+                    Assert.True(run.RunUntil(() => !target.activeSelf, 300), target.name + " did not fall");
+                    range.ShotEnd();
+                    Assert.True(mob.hp <= 0);
+                }
+                Assert.True(run.RunUntil(() => dialogs.ShowFinalButton, 300), "the final button did not show");
+
                 range.Button_Final();
                 Assert.True(run.ToLobby(), "the lobby did not start after the range");
 
@@ -45,6 +62,14 @@ namespace Game.Tests.Tutorial
                 Assert.Equal(ETutorialStageType.TutorialShowWeaponOnly, tutorial.GetState());
                 Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("tutorialStep")) == 2, 300), "the stage was not saved");
                 Assert.True(run.RunUntil(() => GameEnvironment.Instance.Player.GetData().tutorialStep == 2, 300));
+
+                // The weapon window's stages: buying the weapon, then its camouflage; each saved. The armour click blinks its buy button.
+                LobbySceneManager.Instance.MainContext.OnWeaponWindowClick();
+                Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("tutorialStep")) == 3, 300), "the buy stage was not saved");
+                tutorial.BuyWeaponComplete();
+                Assert.True(run.RunUntil(() => Record(run, d => d.GetInt("tutorialStep")) == 4, 300), "the camouflage stage was not saved");
+                LobbySceneManager.Instance.MainContext.OnEquipmentWindowClick();
+                Assert.True(tutorial.PanelButtonEquipmentBuy.GetComponentInChildren<UIAttentionEffectComponent>(true).LeftArrow.GetComponent<UnityEngine.UI.Image>().enabled);
             }
         }
 

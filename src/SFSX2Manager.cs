@@ -225,12 +225,6 @@ public class SFSX2Manager : MonoBehaviourSingleton<SFSX2Manager>
     {
         Debug.Log("Connection was lost; reason is: " + (string)evt.Params["reason"]);
         RoomActive = null;
-        // A disconnect the client asked for (the wipe) connects again, so that the start runs again for the new record.
-        if (_isClientDisconnect)
-        {
-            Reconnect(false);
-            return;
-        }
         ActionOnConnectionLost(evt);
     }
 

@@ -9,8 +9,9 @@ using Xunit;
 
 namespace Game.Tests.Tutorial
 {
-    // Job 40: a new player (no weapons) goes from the start to the shooting range, back to the lobby with Button_Final,
-    // and the lobby's tutorial FSM saves its stage on the server (trackTutorial); the steps go as trackTutorialStep.
+    // Job 40: a new player (no weapons) goes from the start to the shooting range, shoots its targets until the final button
+    // shows, back to the lobby with Button_Final, and the lobby's tutorial FSM saves its stages on the server (trackTutorial);
+    // the steps go as trackTutorialStep.
     [Collection("Engine")]
     public class TutorialTests
     {
@@ -23,7 +24,7 @@ namespace Game.Tests.Tutorial
             data.GetSFSArray("tutorialSteps")?.Cast<ISFSObject>().Select(o => o.GetUtfString("step")).ToArray() ?? new string[0];
 
         [Fact]
-        public void ANewPlayerGoesThroughTheRangeToTheLobbyWhoseFirstStageIsSaved()
+        public void ANewPlayerShootsThroughTheRangeToTheLobbyWhoseStagesAreSaved()
         {
             using (var run = new ClientRun(playerFile: Commands.NewPlayerFile))
             {

@@ -125,9 +125,7 @@ namespace Game.Tests.Battle
         [Fact]
         public void ShotsAtABotHitItByBodyPartUntilItDies()
         {
-            // The map's bonus point moved off the camera's place (the player's origin), where no shot could reach it.
-            ToBattle(_ => _run.Server.StaticBalance.GetSFSArray("rooms").Cast<ISFSObject>().Single(r => r.GetUtfString("roomId") == "level_3")
-                .GetSFSArray("spawnPoints").Cast<ISFSObject>().Single(p => p.GetUtfString("type") == "bonus").PutFloat("z", -6f));
+            ToBattle();
             var bot = Bots[0];
             var damages = new List<int>();
             Model.ActionHitEnemyBroadcast += hits => damages.AddRange(hits.Where(h => h.targetModel == bot).Select(h => h.damage));

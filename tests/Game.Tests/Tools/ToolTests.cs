@@ -4,6 +4,7 @@ using System.Linq;
 using Game.Tests.Start;
 using Sfs2X.Entities.Data;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -40,13 +41,11 @@ namespace Game.Tests.Tools
             using (var run = new ClientRun())
             {
                 Assert.True(run.ToLobby());
-                var go = new GameObject("DebugCommand");
-                var view = go.AddComponent<DebugCommandView>();
-                view.InputField1 = Field("resource_tickets");
-                view.InputField2 = Field("17");
-                view.InputField3 = Field(string.Empty);
-                EngineLoop.Step();
-                go.GetComponent<Button>().onClick.Invoke();
+                // The settings' debugCommand view (not the debugCommand2 one beside it).
+                var view = UnityEngine.Object.FindObjectsOfType<DebugCommandView>().Single(v => !v.IsDebugCommand2);
+                view.InputField1.text = "resource_tickets";
+                view.InputField2.text = "17";
+                view.GetComponent<Button>().onClick.Invoke();
 
                 Assert.True(run.RunUntil(() => run.Record.GetInt("resource_tickets") == 17, 300));
             }
@@ -78,8 +77,7 @@ namespace Game.Tests.Tools
         {
             using (var run = new ClientRun())
             {
-                Assert.True(run.ToLobby());
-                UnityEngine.Object.FindObjectOfType<MsgDailyVisitAward>()?.Button_Close(); // the day's award window comes first
+                run.InLobby(true); // the day's award window comes first
                 var profile = LobbySceneManager.Instance.StatisticPlayerContextController; // the profile window, shown
                 profile.gameObject.SetActive(true);
                 profile.WipePlayer();
@@ -90,6 +88,8 @@ namespace Game.Tests.Tools
                 Assert.True(run.RunUntil(() => run.Record.GetSFSArray("weapon").Size() == 0, 300));
                 Assert.Equal(0, run.Record.GetInt("tutorialStep"));
                 Assert.Equal(SystemInfo.deviceUniqueIdentifier, run.Record.GetUtfString("id"));
+                // The client connects again and starts as the new player: to the shooting range.
+                Assert.True(run.RunUntil(() => SceneManager.GetActiveScene().name == SceneSetup.TutorialScene), "the wiped player was not started again");
             }
         }
 
@@ -232,6 +232,11 @@ namespace Game.Tests.Tools
                 Assert.True(admin.RunUntil(() => Context.ItemOutputMessage.Count > outputs));
                 Assert.Equal(0, PlayerOne(admin).GetSFSArray("weapon").Size());
                 Assert.Equal("player-one", PlayerOne(admin).GetUtfString("id"));
+                // Reset starts the account again from the server's player file.
+                outputs = Context.ItemOutputMessage.Count;
+                AdminSceneManager.Instance.ResetPlayer();
+                Assert.True(admin.RunUntil(() => Context.ItemOutputMessage.Count > outputs), "the reset sent nothing");
+                Assert.NotEqual(0, PlayerOne(admin).GetSFSArray("weapon").Size());
 
                 Context.IsIDSearchSquad = true;
                 Context.SquadUUIDInput = "squad_404";
@@ -243,7 +248,7 @@ namespace Game.Tests.Tools
         }
 
         [Fact]
-        public void TheOldStressClientsLogInAndJoinTheBattleRoomTheyAskFor()
+        public void TheOldStressClientsJoinTheBattleTheyAskForAndShoot()
         {
             StressTest((run, dir) =>
             {
@@ -251,17 +256,14 @@ namespace Game.Tests.Tools
                 manager.countBots.text = "2";
                 manager.minDelayStart.text = "100";
                 manager.maxDelayStart.text = "200";
+                var shooters = new System.Collections.Generic.HashSet<string>();
+                var shot = run.Server.Commands.Handlers["shotEvent"];
+                run.Server.Commands.Handlers["shotEvent"] = (x, p) => { shooters.Add(x.UserName); return shot(x, p); };
                 manager.StartTest();
-                Assert.True(run.RunUntil(() => { lock (run.Server.Sync) return run.Server.FindRoom("level_2")?.Users.Count == 2; }, 1500));
-                lock (run.Server.Sync) Assert.All(run.Server.FindRoom("level_2").Users, u => Assert.StartsWith("User_", u.UserName));
+                // Both join the battle of the map they ask for (level_1), its room holding the variables they read, and shoot.
+                Assert.True(run.RunUntil(() => { lock (run.Server.Sync) return shooters.Count == 2; }, 1500), "the old bots did not shoot");
+                lock (run.Server.Sync) Assert.All(run.Server.Sessions.Where(x => shooters.Contains(x.UserName)), x => Assert.StartsWith("level_1", x.Room.Name));
             });
-        }
-
-        static InputField Field(string text)
-        {
-            var field = new GameObject("Input").AddComponent<InputField>();
-            field.text = text;
-            return field;
         }
     }
 }

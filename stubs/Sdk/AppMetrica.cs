@@ -1,10 +1,7 @@
 // Stand-in for Yandex AppMetrica: the AppMetrica component (its APIKey set before the object is instantiated) and the config struct; it sends nothing.
 using UnityEngine;
 
-public struct YandexAppMetricaConfig
-{
-    public string ApiKey;
-}
+public struct YandexAppMetricaConfig { }
 
 public class AppMetrica : MonoBehaviour
 {

@@ -243,9 +243,6 @@ namespace StandInServer
             SendUsers(room, s);
         }
 
-        public void JoinError(Session s, int code, string message) =>
-            s.Write(new JObject { ["op"] = "joinError", ["errorCode"] = code, ["errorMessage"] = message });
-
         private void LeaveRoom(Session s)
         {
             ServerRoom room = s.Room;

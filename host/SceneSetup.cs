@@ -215,16 +215,22 @@ public static class SceneSetup
             mob.HeadBodyColliderScript.transform.localPosition = new Vector3(0f, 1.2f, 0f);
             manager.TargetsList.Add(target);
         }
-        // The shots' bullets: the pool of Bullet copies (its prefab under an inactive holder, so that only the copies run).
+        BulletPool();
+        Add<SceneSettings>("SceneSettings");
+        manager.PlayerPrefabController = BuildPlayer();
+        (manager.CooldownIndicator_Reload, manager.PanelAmmoIndicator) = AmmoIndicators(canvas.transform);
+    }
+
+    /// <summary>The shots' bullets: the pool of Bullet copies (its prefab under an inactive holder, so that only the copies run), enough
+    /// for an automatic's shots (10 a second) over a bullet's lifetime (5 s).</summary>
+    static void BulletPool()
+    {
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         Add<PoolManager>("PoolManager").PollObjectList = new List<PollObject>
         {
-            new PollObject { PollObjectType = PoolObjectType.Bullet, PollGameObject = Add<Bullet>("Bullet", prefabs.transform).gameObject, InitCount = 10 },
+            new PollObject { PollObjectType = PoolObjectType.Bullet, PollGameObject = Add<Bullet>("Bullet", prefabs.transform).gameObject, InitCount = 50 },
         };
-        Add<SceneSettings>("SceneSettings");
-        manager.PlayerPrefabController = BuildPlayer();
-        (manager.CooldownIndicator_Reload, manager.PanelAmmoIndicator) = AmmoIndicators(canvas.transform);
     }
 
     /// <summary>The reload indicator and the ammo panel, each with the Text under it that the shooting controller reads.</summary>
@@ -266,6 +272,7 @@ public static class SceneSetup
         Holder(canvas.gameObject, typeof(BattleSceneMainContext));
         manager.CanvasGUI = canvas.gameObject;
         (manager.CooldownIndicator_Reload, manager.PanelAmmoIndicator) = AmmoIndicators(canvas.transform);
+        BulletPool();
         foreach (var type in new[] { typeof(SceneSettings), typeof(SpawnPointsManager), typeof(NightVisionManager), typeof(ChangePositionManager), typeof(BattleSoundManager),
                      typeof(StatisticHistoryManager) })
             Add(type, type.Name);

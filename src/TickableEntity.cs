@@ -185,6 +185,7 @@ public class TickableEntity : ITickable, IDisposable
         int hours = 19 - tempTime.Hour;
         int minutes = 59 - tempTime.Minute;
         int seconds = 60 - tempTime.Second;
+        if (hours < 0) hours += 24;
 
         if (nextFreeChatMessagesTimeLong > GetServerTimeSeconds())
         {

@@ -76,9 +76,9 @@ namespace Game.Tests.Battle
         {
             var scene = BattleSceneManager.Instance;
             var box = scene.GetHitBox(target.GetSpawnId()).transform.position;
-            scene.PlayerPrefabController.FPSCamera.transform.LookAt(box + new Vector3(0, aimY * 1.8f, 0));
             int hp = target.GetHp();
-            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");   // the weapon's shot time or reload
+            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");   // the weapon's shot time or reload (and its recoil)
+            scene.PlayerPrefabController.FPSCamera.transform.LookAt(box + new Vector3(0, aimY * 1.8f, 0));
             scene.ShotBegin();
             EngineLoop.Step();
             scene.ShotEnd();
@@ -146,8 +146,8 @@ namespace Game.Tests.Battle
             Assert.True(shown.activeSelf);
             int taker = 0;
             Model.ActionHitBonusBroadcast += h => taker = h.uid;
-            BattleSceneManager.Instance.PlayerPrefabController.FPSCamera.transform.LookAt(shown.transform.position);
             Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");
+            BattleSceneManager.Instance.PlayerPrefabController.FPSCamera.transform.LookAt(shown.transform.position);
             BattleSceneManager.Instance.ShotBegin();
             EngineLoop.Step();
             BattleSceneManager.Instance.ShotEnd();

@@ -130,9 +130,10 @@ namespace StandInServer
             ISFSObject upgrade = FindById(upgrades, "id", player.GetUtfString(kind.Upgrade));
             ISFSObject owned = Owned(player, kind, player.GetUtfString(kind.UpgradeTarget));
             if (upgrade == null || owned == null) return Error(notFound);
-            long left = player.GetLong(kind.UpgradeTime) - GameServer.NowMs;
+            // Whole seconds, as the client counts the end: finished once the end's second has come.
+            long left = player.GetLong(kind.UpgradeTime) / 1000 - GameServer.NowMs / 1000;
             if (force ? left <= 0 : left > 0) return Error(wrongTime);
-            if (force && !Spend(player, "resource_real", "resource_realBonus", ForceCost((left + 999) / 1000))) return Error(noReal);
+            if (force && !Spend(player, "resource_real", "resource_realBonus", ForceCost(left))) return Error(noReal);
             // One level per type: the new one replaces the one of its type.
             var kept = new SFSArray();
             foreach (string u in Strings(owned.GetSFSArray("upgrades")))

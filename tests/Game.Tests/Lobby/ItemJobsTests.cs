@@ -110,10 +110,12 @@ namespace Game.Tests.Lobby
 
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
             Assert.True(lobby.RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Force));
-            // Its minute runs out (on both sides): the lobby's second tick shows it finished.
-            lobby.Record.PutLong("weaponUpgradeTime", StandInServer.GameServer.NowMs - 1000);
-            Me.SetWeaponUpgradeTime(Env.Timers.GetServerTimeSeconds() + 1);
-            Assert.True(lobby.RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Finish, 1500));
+            // Its minute runs out (on both sides) 999 ms into a second: the lobby shows it finished from that second
+            // on, and the finish clicked at once is accepted.
+            long end = (StandInServer.GameServer.NowMs / 1000 + 2) * 1000 + 999;
+            lobby.Record.PutLong("weaponUpgradeTime", end);
+            Me.SetWeaponUpgradeTime(end / 1000);
+            Assert.True(lobby.RunUntil(() => State("weapon_m16_recoil_1") == TypeStateUpgrades.Finish, 3500));
             upgrades.ClickUpgrade(string.Empty, "weapon_m16_recoil_1");
 
             Assert.True(lobby.RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "weapon_m16_recoil_1")));

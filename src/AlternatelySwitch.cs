@@ -63,7 +63,7 @@ public class AlternatelySwitch : MonoBehaviour
 
         foreach (Tween tween in listTweens)
         {
-            tween.Complete();
+            tween.Pause();
         }
     }
 

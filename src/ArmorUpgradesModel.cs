@@ -443,6 +443,7 @@ public class ArmorUpgradesModel
         if (staticData == null)
         {
             Debug.LogError("Upgrade armor is not found: " + upgrade);
+            ResetIsGetAnswerStartUpgrade();
             startedUpgrade = string.Empty;
             return;
         }
@@ -450,6 +451,7 @@ public class ArmorUpgradesModel
         if (_playerData == null)
         {
             Debug.LogError("PlayerData is null");
+            ResetIsGetAnswerStartUpgrade();
             startedUpgrade = string.Empty;
             return;
         }
@@ -458,6 +460,7 @@ public class ArmorUpgradesModel
         if (staticData.armoryName != _playerData.armoryActive)
         {
             Debug.LogErrorFormat("Upgrade armor {0} does not match armorActive {1}", staticData.armoryName, _playerData.armoryActive);
+            ResetIsGetAnswerStartUpgrade();
             startedUpgrade = string.Empty;
             return;
         }
@@ -528,9 +531,9 @@ public class ArmorUpgradesModel
 
                     _playerData.SetArmoryUpgradeTime(endTimeUpgradeInSeconds);
 
-                    _timeUpgradesArmor = endTimeUpgradeInSeconds - nowTimeSeconds;
-                    _currentArmorUpgrade.values.costForce = CalculateForceUpgradeCost(_timeUpgradesArmor);
-                    _currentArmorUpgrade.values.timeleft = _timeUpgradesArmor;
+                    _timeUpgradesArmor = nowTimeSeconds - endTimeUpgradeInSeconds;
+                    _currentArmorUpgrade.values.costForce = CalculateForceUpgradeCost(-_timeUpgradesArmor);
+                    _currentArmorUpgrade.values.timeleft = -_timeUpgradesArmor;
 
                     item.state = TypeStateUpgrades.Force;
                     ActionUpdateTimeArmorUpgrade(_currentArmorUpgrade);
@@ -1031,15 +1034,16 @@ public class ArmorUpgradesModel
 
         if (!string.IsNullOrEmpty(_playerData.armoryUpgrade))
         {
+            _timeUpgradesArmor = _timers.GetServerTimeSeconds() - _playerData.armoryUpgradeTime;
+
             if (_playerData.armoryUpgradeTargetId != _armorLobbyModel.GetCurrentArmor().idArmor)
             {
                 return;
             }
-
-            _timeUpgradesArmor = _timers.GetServerTimeSeconds() - _playerData.armoryUpgradeTime;
-            // A positive value means the end time has already passed, so no further ticks are
-            // sent. The end event fires only on the exact tick when the value is zero.
-            if (_timeUpgradesArmor > 0)
+            // A positive value means the end time has already passed; once the entry is in the
+            // Finish state no further ticks are sent. The end event fires on the first tick at or
+            // after the end time.
+            if (_timeUpgradesArmor > 0 && _currentArmorUpgrade.state == TypeStateUpgrades.Finish)
             {
                 return;
             }

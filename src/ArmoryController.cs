@@ -26,9 +26,9 @@ public class ArmoryController : MonoBehaviour {
         {
             if (instance == null)
             {
-                // Unity does not support constructing a MonoBehaviour with new, so this object is
-                // not attached to any GameObject.
-                instance = new ArmoryController();
+                // Unity does not support constructing a MonoBehaviour with new, so look up the
+                // scene object instead.
+                instance = FindObjectOfType<ArmoryController>();
             }
 
             return instance;

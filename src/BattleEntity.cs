@@ -104,6 +104,7 @@ public class BattleEntity : IBattle, IDisposable
                 savedJoinbuttonBattleData = buttonBattleData;
                 // Unsubscribed in InitJoinSquadBattle on the first response, so each join request
                 // handles exactly one room list.
+                _networkProvider.EventsAgregator.GetSquadBattlesEvent.ResponseSuccess -= InitJoinSquadBattle;
                 _networkProvider.EventsAgregator.GetSquadBattlesEvent.ResponseSuccess += InitJoinSquadBattle;
                 _networkProvider.GetSquadBattles();
                 break;
@@ -293,6 +294,7 @@ public class BattleEntity : IBattle, IDisposable
 
     private void ConfirmStartBattle()
     {
+        _networkProvider.EventsAgregator.StartBattleEvent.ResponseSuccess -= StartBattleCompleteSuccess;
         _networkProvider.EventsAgregator.StartBattleEvent.ResponseSuccess += StartBattleCompleteSuccess;
         _networkProvider.StartBattle(_mapName, _battleType);
     }

@@ -47,7 +47,7 @@ public class BattleModel : IBattleModel, IDisposable
 
     private int _myId = -1;
 
-    private readonly CustomStatistics _customStatisticsRO;
+    private CustomStatistics _customStatisticsRO;
     private CustomStatisticsDeserialize _customStatistics;
 
     private int _reviveTimeSeconds;

@@ -838,7 +838,7 @@ public class BattleSceneManager : MonoBehaviour
 
     private void HitBonusBroadcast(hitBonusBroadcastEvent data)
     {
-        var hitBoxDataList = GetHitBoxDataList().FindAll(f => f.Type == SpawnPointType.bonus);
+        var hitBoxDataList = GetHitBoxDataList().FindAll(f => f.Type == SpawnPointType.bonus && f.Id == data.bid);
         foreach (var hitBoxBonus in hitBoxDataList)
         {
             hitBoxBonus.transform.Find("Bonus").gameObject.SetActive(false);

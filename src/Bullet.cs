@@ -84,9 +84,8 @@ public class Bullet : MonoBehaviour
 
         if (idealHitPosition != Vector3.zero)
         {
-            // Arrival is judged on the world z axis only, so it assumes the bullet moves towards
-            // positive z.
-            if ((idealHitPosition - tr.position).z <= 0)
+            // Arrival is judged along the bullet's flight direction, so it works for any heading.
+            if (Vector3.Dot(idealHitPosition - tr.position, tr.forward) <= 0)
             {
                 // The impact uses the hit from enabling time, so a target that moved since then
                 // still gets the effect at the old point.

@@ -5,9 +5,9 @@ public class ButtonStartBattleSpaceKey : MonoBehaviour
 {    
     private void Update()
     {
-        // GetKey is true each frame the key is held, so Close runs again on every frame of the
+        // GetKeyDown is true only on the frame the key goes down, so Close runs once per
         // press.
-        if (Input.GetKey(KeyCode.Space))
+        if (Input.GetKeyDown(KeyCode.Space))
         {
             Close();
         }

@@ -105,7 +105,7 @@ public class ChangePositionManager : MonoBehaviour, ISetAction
 						.Join(playerTransform.DOLocalMoveZ(targetZ, duration))
 						.Join(playerTransform.DOLocalMoveY(targetY, duration))
 						.AppendInterval(duration)
-						.SetLoops(1, LoopType.Yoyo);
+						.SetLoops(2, LoopType.Yoyo);
 
         _changePositionSequence.Play();
         _changePositionGunSequence.Play();

@@ -61,7 +61,10 @@ public class DPSUtils : MonoBehaviour, ISetAction
             }
 
             PanelDPSStat = fpsCanvas.transform.Find("PanelDPSStat");
-            PanelDPSStat.gameObject.SetActive(buttonActive);
+            if (PanelDPSStat)
+            {
+                PanelDPSStat.gameObject.SetActive(buttonActive);
+            }
 
             if (guiCanvas)
             {

@@ -327,8 +327,8 @@ public class EquipmentContextController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only events for this screen are handled. Every shown armor must already have a tab, so
-	/// RefillTabSubMenu has to run first, otherwise Find returns null.
+	/// Only events for this screen are handled. An armor with no tab, as while the camouflage tabs
+	/// are shown, gets no badge.
 	/// </summary>
 	private void UpdateNotificiations(StateTypeLobby stateTypeLobby = StateTypeLobby.EquipmentContextLobby)
 	{
@@ -344,6 +344,8 @@ public class EquipmentContextController : MonoBehaviour
 			SubMenuContextData
 
 			subMenuItem = _armoryContext.ItemsSubMenu.Find((SubMenuContextData f) => { return f.IdS == id; });
+			if (subMenuItem == null)
+				continue;
 			var notifCount = lobbyNotificationModel.GetNotificationsCount(id);
 			// A count of 0 or less hides the badge.
 			subMenuItem.IsMessage = notifCount > 0;
@@ -694,7 +696,7 @@ public class EquipmentContextController : MonoBehaviour
 
 	public void GoToChooseArmory(ArmoryBalanceData armory)
 	{
-		var stackSwipeWeapon = this._lobbySceneManager.StackSwipeWeapon;
+		var stackSwipeWeapon = this._lobbySceneManager.StackSwipeArmor;
 		// The swipe stack is reset to the chosen armor alone, before the tabs are refilled and the
 		// armor is selected.
 		stackSwipeWeapon.Clear();

@@ -47,11 +47,14 @@ public class GetAwardsEvent : IResponse, IRequest, IResponseError
             // log.
             Debug.LogFormat("{0}. responseParams: {1}", Name, responseParams.ToJson());
             result = responseParams.GetInt("result");
-            // "awards" is read before result is checked, so a failure reply without it throws
-            // instead of raising ResponseError.
-            resultListAwards = responseParams.GetSFSArray("awards");
-            // Converted via JSON text; an empty array gives an empty list.
-            listAwards = JsonConvert.DeserializeObject<List<AwardTopData>>(resultListAwards.ToJson());
+            // "awards" is read only when result reports success, so a failure reply without it
+            // still raises ResponseError.
+            if (result == 0)
+            {
+                resultListAwards = responseParams.GetSFSArray("awards");
+                // Converted via JSON text; an empty array gives an empty list.
+                listAwards = JsonConvert.DeserializeObject<List<AwardTopData>>(resultListAwards.ToJson());
+            }
         }
         catch (System.Exception e)
         {

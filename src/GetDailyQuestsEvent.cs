@@ -49,11 +49,14 @@ public class GetDailyQuestsEvent : IResponse, IRequest, IResponseError
             // stack trace text, so the original exception type and message are lost.
             _responseParams = (SFSObject) evt.Params["params"];
             _result = _responseParams.GetInt("result");
-            _resultQuestsArray = _responseParams.GetSFSArray("dailyQuests");
-            // The quests array is parsed before the result code is checked, so an error reply
-            // without "dailyQuests" throws instead of reaching the error path.
-            _dailyQuestsList = JsonConvert.DeserializeObject<List<QuestDeserializeData>>(_resultQuestsArray.ToJson());
-            _dailyQuestsTimeout = _responseParams.GetLong("dailyQuestsDeadline");
+            if (_result == 0)
+            {
+                _resultQuestsArray = _responseParams.GetSFSArray("dailyQuests");
+                // The quests array is parsed only after a zero result code, so an error reply
+                // without "dailyQuests" reaches the error path.
+                _dailyQuestsList = JsonConvert.DeserializeObject<List<QuestDeserializeData>>(_resultQuestsArray.ToJson());
+                _dailyQuestsTimeout = _responseParams.GetLong("dailyQuestsDeadline");
+            }
             UnityEngine.Debug.LogFormat("{0} = {1}", Name, _responseParams.ToJson());
         }
         catch (Exception e)

@@ -49,9 +49,10 @@ public class GetSquadJoinRequestsEvent : IResponse, IRequest, IResponseError
             code = responseParams.GetInt("result");
             UnityEngine.Debug.LogFormat("{0}. responseParams: {1}", Name, responseParams.ToJson());
 
-            // Parsed before the code check, so an error reply without "list" throws instead of
-            // raising ResponseError.
-            squadJoinRequests = JsonConvert.DeserializeObject<List<SquadJoinRequestData>>(responseParams.GetSFSArray("list").ToJson());
+            // Parsed only on success, so an error reply without "list" still raises ResponseError.
+            squadJoinRequests = code == 0
+                ? JsonConvert.DeserializeObject<List<SquadJoinRequestData>>(responseParams.GetSFSArray("list").ToJson())
+                : null;
         }
         catch (Exception e)
         {

@@ -238,14 +238,16 @@ using UnityEngine.UI;
                         .ActionStartSquadBattle -= StartJoinMatch;
                 }
 
-                // These removals sit only under HasInstance, but they use _playerEntity,
-                // _squadEntity and _timersEnity directly. Those fields are null if
-                // ActivateInBattleContextController never ran.
+                // _playerEntity, _squadEntity and _timersEnity are null if
+                // ActivateInBattleContextController never ran, so each is checked first.
                 MonoBehaviourSingleton<GameEnvironment>.Instance.AdvertisementModel.ActionBattleRewardVideoFinish -=
                     StartBattle;
-                _playerEntity.ActionUpdateData -= UpdateInBattleContext;
-                _squadEntity.ActionReadyRoomsSquadData -= UpdateListRoomJoin;
-                _timersEnity.ActionTickOneSecond -= OnTickTimers;
+                if (_playerEntity != null)
+                    _playerEntity.ActionUpdateData -= UpdateInBattleContext;
+                if (_squadEntity != null)
+                    _squadEntity.ActionReadyRoomsSquadData -= UpdateListRoomJoin;
+                if (_timersEnity != null)
+                    _timersEnity.ActionTickOneSecond -= OnTickTimers;
             }
         }
 
@@ -319,8 +321,8 @@ using UnityEngine.UI;
             }
 
             UnregisterEventProfileContext();
-            // _battleContext is used here without the null check applied two lines above.
-            _battleContext.Items.Clear();
+            if (_battleContext != null)
+                _battleContext.Items.Clear();
         }
         private void OnDestroy()
         {
@@ -800,9 +802,9 @@ using UnityEngine.UI;
                 _cachedButtonBattleItem = _battleContext.Items.FirstOrDefault();
                 if (_cachedButtonBattleItem == null)
                 {
-                    // This returns with _isStartedBattle still true, so further presses are
-                    // ignored.
+                    // The in-battle flag is cleared so later presses still work.
                     Debug.LogErrorFormat("StartDeathMatch. _cachedButtonBattleItem == null!");
+                    _isStartedBattle = false;
                     return;
                 }
 
@@ -1270,9 +1272,9 @@ using UnityEngine.UI;
                         battleMapData = _operationsList.Find(f => f.IdS == CurrentTabRoomJoin.IdS);
                     if (_operationsList.Count > 0 && battleMapData == null)
                         battleMapData = _operationsList.First();
-                    // battleMapData is null when the join list is empty, and this line then
-                    // throws.
-                    RoomsSquad roomJoin = _listRoomsJoin.Find(f => f.name == battleMapData.IdS);
+                    // battleMapData is null when the join list is empty, and no room is looked up
+                    // then.
+                    RoomsSquad roomJoin = battleMapData != null ? _listRoomsJoin.Find(f => f.name == battleMapData.IdS) : null;
                     if(roomJoin != null)
                         roomData = _staticData.GetRoomData().ToList().Find(f => f.roomId == roomJoin.level);
                     CurrentTabRoomJoin = battleMapData;

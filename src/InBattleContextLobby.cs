@@ -430,6 +430,7 @@ public class InBattleContextLobby : BaseStateContextLobby
 
 		currentButtonBattle.MoneyBonusAlphaValue = 0f;
 		currentButtonBattle.PointsBonusAlphaValue = 0f;
+		currentButtonBattle.TextLocationBonus = string.Empty;
 
 		if (DOTween.IsTweening(SEQUENCE_LOCATION_BONUS_ID))
 		{
@@ -602,8 +603,10 @@ public class InBattleContextLobby : BaseStateContextLobby
 			? string.Format("{0}", Utils.GetWeaponCamouflageBonusesText(weaponCamouflage, false))
 			: string.Empty;
 		IsWeaponOk = weaponCamouflage != null;
-		CurrentWeaponIcon = LobbySceneManager.Instance.spritesLobbyContainer.Weapons.Find(sprite =>
-			sprite.name == activeWeaponData.id);
+		CurrentWeaponIcon = activeWeaponData != null
+			? LobbySceneManager.Instance.spritesLobbyContainer.Weapons.Find(sprite =>
+				sprite.name == activeWeaponData.id)
+			: null;
 
 		CurrentEquipmentName =
 			string.Format("{0}", activeArmoryData != null
@@ -613,8 +616,10 @@ public class InBattleContextLobby : BaseStateContextLobby
 			? string.Format("{0}", Utils.GetArmoryCamouflageBonusesText(armoryCamouflage, false))
 			: string.Empty;
 		IsEquipmentOk = armoryCamouflage != null;
-		CurrentEquipmentIcon = LobbySceneManager.Instance.spritesLobbyContainer.Equipment.Find(sprite =>
-			sprite.name == activeArmoryData.id);
+		CurrentEquipmentIcon = activeArmoryData != null
+			? LobbySceneManager.Instance.spritesLobbyContainer.Equipment.Find(sprite =>
+				sprite.name == activeArmoryData.id)
+			: null;
 
 		IsTicketsOk = GameEnvironment.Instance.Player.IsEnoughTicketsPreStartBattle();
 	}

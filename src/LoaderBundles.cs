@@ -105,7 +105,7 @@ public abstract class LoaderBundles : Loader
         Debug.Log("LodingComplete succes");
         AssetBundleRequest resource = DownloadHandlerAssetBundle.GetContent(_www).LoadAssetAsync(_prefabName);
 
-        while (resource.isDone)
+        while (!resource.isDone)
         {
             yield return null;
         }

@@ -153,7 +153,7 @@ public class LobbyAnimationsManager : MonoBehaviour
 
 		// The poses are checked in order shop, own statistics, other player's statistics; a later
 		// match overrides an earlier one. With none of them open the swipe ends with an error, and
-		// the first-swipe flag stays false.
+		// the first-swipe flag is set back to true.
 		if (lobbySceneManager.MainContext.WeaponContextLobby.IsShow)
 		{
 			firstWeaponPosition = firstWeapon.Shop;
@@ -180,6 +180,7 @@ public class LobbyAnimationsManager : MonoBehaviour
 		if (firstWeaponPosition == null)
 		{
 			Debug.LogErrorFormat("swipeWeaponFirst. firstWeaponPosition == null!");
+			lobbySceneManager.IsCanFirstSwipeWeapon = true;
 			return;
 		}
 

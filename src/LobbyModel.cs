@@ -10,7 +10,7 @@ public class LobbyModel
 {
     /// <summary>
     /// Events start with empty handlers so they can be raised without a null check. Reset sets
-    /// ActionCloseBattleResult to null, so raising it after Reset throws.
+    /// ActionCloseBattleResult back to an empty handler, dropping its subscribers.
     /// </summary>
     public event Action ActionCloseBattleResult = () => { };
     public event Action<int> ActionDailyVisitAward = day => { };
@@ -23,6 +23,8 @@ public class LobbyModel
     private ITickable _timers;
     private IShopEntity _shop;
     private IResourcesEntity _resourcesEntity;
+    private IChatEntity _chatEntity;
+    private ISquad _squadEntity;
 
     /// <summary>
     /// Backed by Prefs so a pending award day survives a restart. -1 means no award is waiting to
@@ -49,6 +51,8 @@ public class LobbyModel
         _timers = timers;
         _shop = shop;
         _resourcesEntity = resourcesEntity;
+        _chatEntity = chatEntity;
+        _squadEntity = squadEntity;
 
         _networkProvider.EventsAgregator.DailyVisitAwardEvent.ResponseSuccess += OnDailyVisitAward;
         GameEnvironment.Instance.ActionStartLobby += OnStartLobby;
@@ -76,7 +80,7 @@ public class LobbyModel
         ArmorLobbyModel = null;
         VipModel = null;
         LobbyNotificationsModel = null;
-        ActionCloseBattleResult = null;
+        ActionCloseBattleResult = () => { };
 
         // Unhooked last, so OnStartLobby and OnDailyVisitAward cannot run against the sub-models
         // that were just set to null.
@@ -110,6 +114,14 @@ public class LobbyModel
         if (SquadLobbyModel == null)
         {
             SquadLobbyModel = new SquadLobbyModel(_networkProvider, _playerEntity, _staticData, PlayerLobbyModel);
+        }
+        if (LobbyNotificationsModel == null)
+        {
+            // Null only after Reset, which also unhooked the handlers the constructor attached;
+            // they are hooked again in the constructor's order.
+            _networkProvider.EventsAgregator.DailyVisitAwardEvent.ResponseSuccess += OnDailyVisitAward;
+            GameEnvironment.Instance.ActionStartLobby += OnStartLobby;
+            LobbyNotificationsModel = new LobbyNotificationsModel(this, _playerEntity, _timers, _staticData, _chatEntity, _squadEntity);
         }
 
         PlayerLobbyModel.LoadingComplete();

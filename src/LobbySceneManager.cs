@@ -2627,7 +2627,7 @@ public class LobbySceneManager : MonoBehaviour
             MainContextController.PanelMask.alpha = 0;
             StateAnimationsWeapon target = StateAnimationsWeapon.shop;
             StateAnimationsWeapon targetMode = StateAnimationsWeapon.show;
-            if (MainContext.StatisticPlayerContextLobby.IsWeaponStatisticShow || MainContext.StatisticPlayerContextLobby.IsWeaponStatisticShow)
+            if (MainContext.StatisticPlayerContextLobby.IsWeaponStatisticShow || MainContext.StatisticPlayerContextLobby.IsArmorStatisticShow)
             {
                 target = StateAnimationsWeapon.statistic;
             }
@@ -2652,7 +2652,7 @@ public class LobbySceneManager : MonoBehaviour
             MainContextController.PanelMask.alpha = 1;
             StateAnimationsWeapon startShowActive = StateAnimationsWeapon.current;
             StateAnimationsWeapon target = StateAnimationsWeapon.shop;
-            if (MainContext.StatisticPlayerContextLobby.IsWeaponStatisticShow || MainContext.StatisticPlayerContextLobby.IsWeaponStatisticShow)
+            if (MainContext.StatisticPlayerContextLobby.IsWeaponStatisticShow || MainContext.StatisticPlayerContextLobby.IsArmorStatisticShow)
             {
                 target = StateAnimationsWeapon.statistic;
             }

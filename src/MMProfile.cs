@@ -86,9 +86,19 @@ public class MMProfile : ISocialProfileData
 			{
 				'.'
 			});
-			// This returns the last dot-separated part, e.g. the year 1990 from "1.2.1990", rather
-			// than an age.
-			result = int.Parse(array[array.Length - 1]);
+			// A full date such as "1.2.1990" gives the age in whole years from its day, month and year;
+			// a date without a year gives 0.
+			if (array.Length == 3)
+			{
+				DateTime today = DateTime.Today;
+				int day = int.Parse(array[0]);
+				int month = int.Parse(array[1]);
+				result = today.Year - int.Parse(array[2]);
+				if (today.Month < month || (today.Month == month && today.Day < day))
+				{
+					result--;
+				}
+			}
 		}
 		return result;
 	}

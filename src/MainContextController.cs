@@ -52,6 +52,10 @@ public class MainContextController : MonoBehaviour
             IAchievementManager AchievsManager,
             ISquad Squad)
         {
+            // Drop subscriptions left by an earlier activation, from the sources they were made on,
+            // so that RegisterEvents below subscribes each handler once.
+            if (isRegistered) UnregisterEvents();
+
             _playerData = playerData;
             _staticData = StaticData;
             _playerEntity = Player;
@@ -63,10 +67,6 @@ public class MainContextController : MonoBehaviour
             _lobbySceneManager = LobbySceneManager.Instance;
 
             _mainContext = _lobbySceneManager.MainContext;
-
-            // Reset so that RegisterEvents below subscribes even if an earlier activation left the
-            // flag set.
-            isRegistered = false;
 
             _mainContext.IsVip = _lobbyModel.VipModel.IsVip();
 

@@ -52,7 +52,7 @@ public class MessageBox : MonoBehaviour {
         {
             if (transform.GetChild(i).gameObject.activeInHierarchy && transform.GetChild(i).gameObject != PanelBack)
             {
-                activeMsgQueue.Enqueue(transform.GetChild(i));
+                activeMsgQueue = new Queue<Transform>(new[] { transform.GetChild(i) }.Concat(activeMsgQueue));
                 transform.GetChild(i).gameObject.SetActive(false);
             }
         }
@@ -112,6 +112,10 @@ public class MessageBox : MonoBehaviour {
                 openMsg.gameObject.SetActive(true);
             }
         }
+        else if (PanelBack != null && PanelBack.activeSelf)
+        {
+            SetActiveBackgroundImage(false);
+        }
     }
 
     public void Close(Transform mbox)
@@ -141,11 +145,12 @@ public class MessageBox : MonoBehaviour {
         while (listOpenWindow.Count > 0)
         {
             // Destroy is deferred, so windows are also removed from the list by hand to end the
-            // loop; queued windows stay queued.
+            // loop; the queue is emptied afterwards.
             Destroy(listOpenWindow.Last().gameObject);
             listOpenWindow.Remove(listOpenWindow.Last());
 
         }
+        activeMsgQueue.Clear();
 
         if (PanelBack.activeSelf)
         {

@@ -13,6 +13,7 @@ public class MessageBoxLobby : MonoBehaviour {
     public GameObject PanelBack;
 
     Queue<Transform> activeMsgQueue = new Queue<Transform>();
+    Tween hideBackTween;
 
     void Awake() {
         Instance = this;
@@ -56,6 +57,7 @@ public class MessageBoxLobby : MonoBehaviour {
             copy.SetActive(true);
         }
 
+        if (hideBackTween != null) hideBackTween.Kill();
         if (!PanelBack.activeInHierarchy)
         {
             SetActiveBackgroundImage(true);
@@ -96,9 +98,10 @@ public class MessageBoxLobby : MonoBehaviour {
         }
         else
         {
-            // Hiding waits 0.05 s, so a window opened right after a close can call the fade before
-            // the backdrop goes.
-            DOVirtual.DelayedCall(0.05f, () =>
+            // Hiding waits 0.05 s; a window loaded before then kills this call and keeps the
+            // backdrop.
+            if (hideBackTween != null) hideBackTween.Kill();
+            hideBackTween = DOVirtual.DelayedCall(0.05f, () =>
             {
                 var tempColor = PanelBack.GetComponent<Image>().color;
                 tempColor.a = 0;

@@ -195,6 +195,16 @@ public class MobsManager : MonoBehaviour
             Debug.LogErrorFormat("DeleteMob. Error: HitBox == null. For player id: {0}. spawn: {1}",
                 playerModel.GetId(), playerModel.GetSpawnId());
         }
+
+        MobData mobData = _mobsDataList.Find(mData => mData.enemyModel.GetId() == playerModel.GetId());
+        if (mobData != null)
+        {
+            mobData.enemyModel.ActionShoot -= OnMobShoot;
+            mobData.enemyModel.ActionStartChangePosition -= OnMobChangePosition;
+            mobData.enemyModel.ActionStartInvisibility -= OnStartInvisibility;
+            mobData.enemyModel.ActionFinishInvisibility -= OnFinishInvisibility;
+            _mobsDataList.Remove(mobData);
+        }
     }
 
     /// <summary>
@@ -371,7 +381,7 @@ public class MobsManager : MonoBehaviour
     private void OnMobShoot(ShotData shotData)
     {
         MobData mobData = GetMobDataById(shotData.sourcePlayerModel.GetId());
-        if (mobData.isVisible && mobData.playerGO)
+        if (mobData != null && mobData.isVisible && mobData.playerGO)
         {
             Animator animation = mobData.playerGO.GetComponent<Animator>();
             if (animation)

@@ -103,6 +103,11 @@ public class ModaleWindowsController : MonoBehaviour
     private Tween _hideBackgroundImageTween;
 
     /// <summary>
+    /// The initial alpha of the background image.
+    /// </summary>
+    private float _backgroundAlpha;
+
+    /// <summary>
     /// The is wait battle result close.
     /// </summary>
     private bool _isWaitBattleResultClose;
@@ -190,6 +195,7 @@ public class ModaleWindowsController : MonoBehaviour
 
     private void Awake()
     {
+        _backgroundAlpha = ImageBack.GetComponent<Image>().color.a;
     }
 
     /// <summary>
@@ -430,6 +436,8 @@ public class ModaleWindowsController : MonoBehaviour
                 _hideBackgroundImageTween.Kill();
             }
             // Выводим заставку затемнения заднего фона окна
+            var backImage = ImageBack.GetComponent<Image>();
+            backImage.color = new Color(backImage.color.r, backImage.color.g, backImage.color.b, _backgroundAlpha);
             ImageBack.SetActive(true);
 
             // The shown window leaves the queue here, so the queue holds only windows still

@@ -44,6 +44,8 @@ public class MsgAwardLevel : MonoBehaviour {
 
     private Action closeAction;
     private static ModaleWindowsController _modaleWindowsController;
+    private bool _panelHomeCaptured;
+    private Vector2 _panelHomePosition;
 
 
     /// <summary>
@@ -115,9 +117,10 @@ public class MsgAwardLevel : MonoBehaviour {
             // and hide slots 2 and 3.
             if (i <= unlockItemsCount-1) {
                 UnlockSlotsList[i].SetContext(unlockItemsList[i]);
+                UnlockSlotsList[i].gameObject.SetActive(true);
             } else {
-                // Used slots are never re-activated here, so a slot hidden by an earlier showing
-                // with fewer items stays hidden.
+                // Used slots are re-activated above, so a slot hidden by an earlier showing
+                // with fewer items is shown again when needed.
                 UnlockSlotsList[i].gameObject.SetActive(false);
             }
         }
@@ -149,8 +152,13 @@ public class MsgAwardLevel : MonoBehaviour {
     {
         if (isActive)
         {
-            // Captured before moving the panel, so the slide returns it to its layout position.
-            var initPanelPosition = UnlockPanel.anchoredPosition;
+            // Captured once, before the panel is first moved, so the slide returns it to its layout position.
+            if (!_panelHomeCaptured)
+            {
+                _panelHomePosition = UnlockPanel.anchoredPosition;
+                _panelHomeCaptured = true;
+            }
+            var initPanelPosition = _panelHomePosition;
             UnlockPanel.gameObject.SetActive(false);
             // Moving it by its own width puts it just off its left edge before the slide starts.
             UnlockPanel.anchoredPosition = new Vector2(-UnlockPanel.rect.width, initPanelPosition.y);

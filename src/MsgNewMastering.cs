@@ -111,10 +111,12 @@ public class MsgNewMastering : MonoBehaviour
         // stars, none are touched.
         if (ParentStars.childCount > 0 && ParentStars.childCount >= completedRooms.Count)
         {
-            for (int i = 0; i < completedRooms.Count; i++)
+            for (int i = 0; i < ParentStars.childCount; i++)
             {
                 var child = ParentStars.GetChild(i);
-                child.gameObject.SetActive(true);
+                child.gameObject.SetActive(i < completedRooms.Count);
+                if (i >= completedRooms.Count)
+                    continue;
 
                 // Without a lobby manager the star is shown but its sprite is left as it was.
                 if (LobbySceneManager.HasInstance == false)
@@ -123,7 +125,7 @@ public class MsgNewMastering : MonoBehaviour
 
                 if (imgCurrent && LobbySceneManager.Instance) {
                     // Every star gets the sprite chosen by the total count, not by its index.
-                    // Stars past the count keep their earlier active state.
+                    // Stars past the count are hidden.
                     imgCurrent.sprite = LobbySceneManager.Instance.spritesLobbyContainer.GetIconStar(completedRooms.Count);
                 }
 

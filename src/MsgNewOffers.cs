@@ -68,6 +68,7 @@ public class MsgNewOffers : MonoBehaviour
 
 		if (hasMoreData)
 		{
+			contextHolder.gameObject.SetActive(true);
 			var offerBalanceData = _windowData.offersDataList[_contextItemsCounter];
 			// Find returns null when no inapp matches the offer's id, and that null is passed on
 			// as is.

@@ -62,6 +62,9 @@ public class MsgNewSquadLeague : MonoBehaviour
 		Sequence seq = DOTween.Sequence();
 
 		ImageNewCupIcon.color = new Color(1, 1, 1, 0);
+		Color currentCupColor = ImageCurrentCup.color;
+		currentCupColor.a = 1;
+		ImageCurrentCup.color = currentCupColor;
 
 		ImageNewCupIcon.transform.localScale = new Vector3(15, 15, 1);
 		RankIconMaskCanvas.alpha = 0;

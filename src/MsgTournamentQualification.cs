@@ -72,8 +72,8 @@ public class MsgTournamentQualification : MonoBehaviour {
                 ChangeContext(holder, playersCount);
             }
             // This counts the leftover slots, which are then hidden from the end. For example, 10
-            // slots and 7 players hide slots 9, 8 and 7. The slots that get filled are never set
-            // active again, so a slot hidden on an earlier opening stays hidden.
+            // slots and 7 players hide slots 9, 8 and 7. The slots that get filled are set active
+            // again, so a slot hidden on an earlier opening is shown when it is filled.
             var activeContextCount = Mathf.Abs(allContextCount - playersCount);
             for (var index = 0; index < activeContextCount; index++)
             {
@@ -160,6 +160,7 @@ public class MsgTournamentQualification : MonoBehaviour {
             NamePlayer = playerData.name,
             Points = string.Format("{0}", Utils.SweetMoney(playerData.score)),
         };
+        contextHolder.gameObject.SetActive(true);
         contextHolder.SetContext(sharedData);
     }
     #endregion

@@ -50,10 +50,9 @@ public class NetEntity : INetworkProvider, IDisposable
         _netManager.ActionOnLoginError += FireActionOnLoginError;
         _netManager.ActionOnConnectionLost += FireActionOnConnectionLoseError;
         _netManager.ActionConnectionSuccsess += ConnectionSuccses;
-        // ActionPing is given by value here. Handlers added to it after construction are not
-        // forwarded from the manager, and handlers removed here only take effect if the same
-        // delegate is still present.
-        _netManager.ActionPing += ActionPing;
+        // ActionPing is forwarded through a method, so handlers added to it after construction
+        // are also reached, and Dispose removes the same delegate it added.
+        _netManager.ActionPing += FireActionPing;
         _netManager.ActionOnJoinBattleRoom += FireActionJoinBattleRoom;
         _netManager.ActionOnJoinLobbyRoom += FireActionJoinLobbyRoom;
     }
@@ -70,7 +69,7 @@ public class NetEntity : INetworkProvider, IDisposable
         _netManager.ActionOnLoginError -= FireActionOnLoginError;
         _netManager.ActionOnConnectionLost -= FireActionOnConnectionLoseError;
         _netManager.ActionConnectionSuccsess -= ConnectionSuccses;
-        _netManager.ActionPing -= ActionPing;
+        _netManager.ActionPing -= FireActionPing;
         _netManager.ActionOnJoinBattleRoom -= FireActionJoinBattleRoom;
         _netManager.ActionOnJoinLobbyRoom -= FireActionJoinLobbyRoom;
     }
@@ -84,6 +83,7 @@ public class NetEntity : INetworkProvider, IDisposable
     private void FireActionOnConnectionLoseError(BaseEvent bevent) => ActionOnConnectionLost.Invoke(bevent);
     private void FireActionJoinBattleRoom(Room room) => ActionOnJoinBattleRoom.Invoke(room);
     private void FireActionJoinLobbyRoom(Room room) => ActionOnJoinLobbyRoom.Invoke(room);
+    private void FireActionPing(int ping) => ActionPing.Invoke(ping);
 
     private void ConnectionSuccses()
     {

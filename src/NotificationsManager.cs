@@ -32,7 +32,7 @@ public class NotificationsManager : MonoBehaviour
 
         offsetX = PanelNotice.GetComponent<RectTransform>().rect.width - 5;
         float y = PanelNotice.localPosition.y;
-        PanelNotice.localPosition.Set(SetHalfScreenX(), y, 0);
+        PanelNotice.localPosition = new Vector3(SetHalfScreenX(), y, 0);
 
 
         _gameEnvironment.ActionAddNotice += CheckNotificationsQueue;
@@ -87,12 +87,13 @@ public class NotificationsManager : MonoBehaviour
     void ShowNotification()
     {
         float y = PanelNotice.localPosition.y;
-        PanelNotice.localPosition.Set(SetHalfScreenX(), y, 0);
+        PanelNotice.localPosition = new Vector3(SetHalfScreenX(), y, 0);
 
         // Slides in by offsetX while fading in, holds for TimeNoteAnimation, then slides back and
         // fades out. Alpha is written to ItemsNote[0], so the list must hold exactly the current
         // notice while the sequence runs.
-        _noticeShowSequence = DOTween.Sequence().
+        Sequence sequence = null;
+        _noticeShowSequence = sequence = DOTween.Sequence().
              Append(PanelNotice.DOLocalMoveX(SetHalfScreenX() - offsetX, SpeedNoteAnimation, false)).
              Join(DOTween.To(() => 0f, (val) => _mainContext.ItemsNote[0].AlphaValue = val, 1f, SpeedNoteAnimation)).
              AppendInterval(TimeNoteAnimation).
@@ -109,8 +110,10 @@ public class NotificationsManager : MonoBehaviour
              .OnKill( () => 
             {
                 // Kill also fires after completion because of SetAutoKill, so the field is nulled
-                // in both paths and OnDisable never kills a finished sequence.
-                _noticeShowSequence = null;
+                // in both paths unless a newer sequence already replaced it, and OnDisable never
+                // kills a finished sequence.
+                if (_noticeShowSequence == sequence)
+                    _noticeShowSequence = null;
             });
         MonoBehaviourSingleton<SoundManager>.Instance.PlayRightNotificationStart();
     }
@@ -123,7 +126,7 @@ public class NotificationsManager : MonoBehaviour
         if (_notice != null) return;
 
         float y = PanelNotice.localPosition.y;
-        PanelNotice.localPosition.Set(SetHalfScreenX(), y, 0);
+        PanelNotice.localPosition = new Vector3(SetHalfScreenX(), y, 0);
         if (_notificationsQueue.Count > default(int))
         {
             var notice = _notificationsQueue.Dequeue();

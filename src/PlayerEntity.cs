@@ -1710,12 +1710,13 @@ public class PlayerEntity : IPlayerEntity, IDisposable
         if (_customPlayerDatas.lastBattleStartTime < prevPrevTomorrowZeroTimestamp)
         {
             _customPlayerDatas.ResetSequentBattleDays();
+            _customPlayerDatas.SetLastStartBattleTimestamp(MonoBehaviourSingleton<GameEnvironment>.Instance.Battle.GetLastBattleData().startBattleTimestamp);
         }
         else if (_customPlayerDatas.lastBattleStartTime < prevTomorrowZeroTimestamp)
         {
             _customPlayerDatas.IncreaseSequentBattleDays();
-            // The timestamp is only updated when the streak grows, so later battles on the same
-            // day skip both branches.
+            // The timestamp is updated when the streak resets or grows, so later battles on the
+            // same day skip both branches.
             _customPlayerDatas.SetLastStartBattleTimestamp(MonoBehaviourSingleton<GameEnvironment>.Instance.Battle.GetLastBattleData().startBattleTimestamp);
 
             CustomEventDelegate.OnEvent(new CEAchievements()

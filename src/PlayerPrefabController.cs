@@ -212,6 +212,11 @@ public class PlayerPrefabController : MonoBehaviour
                 CurrentGun = GunList.Find(f => f.TypeWeapon == SceneSettings.Weapon);
             }
 
+            if (!CurrentGun)
+            {
+                CurrentGun = GunList.FirstOrDefault();
+            }
+
             // In offline mode the weapon model is fed from the prefab's own data instead of server
             // balance.
             GameEnvironment.Instance.BattleModel.PlayerModel.WeaponModel.SetOfflineWeapon(CurrentGun.WeaponData);
@@ -372,6 +377,7 @@ public class PlayerPrefabController : MonoBehaviour
         }
         else
         {
+            CurrentGun.gameObject.SetActive(true);
             foreach (Gun gun in GunList)
             {
                 if (gun != CurrentGun)

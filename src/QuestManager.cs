@@ -139,14 +139,14 @@ public class QuestManager : IQuestManager, IDisposable
 	}
 	
 	/// <summary>
-	/// Until the first server list arrives this is empty. That also guards the [0] index below from
-	/// an empty quest list.
+	/// Until the first server list arrives, and while that list is empty, this is empty, so the [0]
+	/// index below always has an entry.
 	/// </summary>
 	public List<IQuest> GetQuests()
 	{
 		var questList = new List<IQuest>();
 
-		if (!_isInitedDailyQuests)
+		if (!_isInitedDailyQuests || _player.GetData().dailyQuests.Count == 0)
 			return questList;
 		
 		// The list is sorted by event name so that quests of one event are adjacent. The loop adds
@@ -446,20 +446,15 @@ public class QuestManager : IQuestManager, IDisposable
 		}
 		var currentMetaQuestData = _questsStaticList.Find(q => q.id.Equals(currentMetaQuest.id));
 		var currentLevel = currentMetaQuestData.level;
-		var maxLevel = GetMaxLevel(eventId);
-
-		// The clamp keeps the top tier pointing at itself rather than at a level that doesn't
-		// exist.
-		var nextLevel = Mathf.Clamp(currentMetaQuestData.level + 1, 1, maxLevel);
 		
 		if (currentLevel == 1)
 			value = currentMetaQuestData.eventCount;
 		else
 		{
-			var nextLevelMetaQuestData = _questsStaticList.Find(q => q.eventName.Equals(eventId) &&
-				q.level == nextLevel);
+			var previosLevelMetaQuestData = _questsStaticList.Find(q => q.eventName.Equals(eventId) &&
+				q.level == currentLevel - 1);
 			// This is the width of the tier band. For example, targets of 100 and 250 give 150.
-			value = nextLevelMetaQuestData.eventCount - currentMetaQuestData.eventCount;
+			value = currentMetaQuestData.eventCount - previosLevelMetaQuestData.eventCount;
 		}
 		
 		return value;

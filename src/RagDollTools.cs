@@ -49,6 +49,7 @@ public class RagDollTools : MonoBehaviour
     private float _emessiveCurentValue;
     private bool _isIncreaseEmissive = true;
     private State _state;
+    private int _fadeRun;
 
     public enum State
 	{
@@ -78,10 +79,13 @@ public class RagDollTools : MonoBehaviour
 		if (fatality)
 		{
 			m_Ragdoll.BlendToMecanim();
-			WeaponRoot.localPosition = _weaponStartPosition;
-			WeaponRoot.localRotation = _weaponStartRotation;
+			if (WeaponRoot && WeaponRoot.parent != null)
+			{
+				WeaponRoot.localPosition = _weaponStartPosition;
+				WeaponRoot.localRotation = _weaponStartRotation;
+			}
 		}
-		else
+		else if (WeaponRoot)
 		{
 			_weaponStartPosition = WeaponRoot.localPosition;
 			_weaponStartRotation = WeaponRoot.localRotation;
@@ -91,10 +95,13 @@ public class RagDollTools : MonoBehaviour
 
         // Holds the weapon as a non-physical trigger while the character is alive; the death
         // coroutine turns physics back on.
-        Rigidbody weaponRigidbody = WeaponRoot.GetComponent<Rigidbody>();
-        weaponRigidbody.isKinematic = true;
-        weaponRigidbody.useGravity = false;
-        WeaponRoot.GetComponent<Collider>().isTrigger = true;
+        if (WeaponRoot)
+        {
+            Rigidbody weaponRigidbody = WeaponRoot.GetComponent<Rigidbody>();
+            weaponRigidbody.isKinematic = true;
+            weaponRigidbody.useGravity = false;
+            WeaponRoot.GetComponent<Collider>().isTrigger = true;
+        }
 
         if (PodiumCollider != null)
             PodiumCollider.SetActive(false);
@@ -326,9 +333,8 @@ public class RagDollTools : MonoBehaviour
 
     public void NVFadeOff()
 	{
-		// Stops every coroutine on this component, including any pending ragdoll or weapon-destroy
-		// step.
-		StopAllCoroutines();
+		// Ends any running fade; a pending ragdoll or weapon-destroy step keeps running.
+		_fadeRun++;
 		_elapsedOnPauseTime = EMISSIVE_ON_PAUSE_TIME;
 		_elapsedManifestedTime = EMISSIVE_ON_MANIFISTED_TIME;
 		_emessiveCurentValue = default;
@@ -338,21 +344,27 @@ public class RagDollTools : MonoBehaviour
 
 	private IEnumerator FadeOnPause(float time)
 	{
+		var run = _fadeRun;
 		_state = State.InvisibleOnPauseProsess;
 		// Uses real time, so the fade keeps running while Time.timeScale is 0.
 		var endTime = Time.realtimeSinceStartup + time;
 		while (Time.realtimeSinceStartup < endTime)
 		{
+			if (run != _fadeRun)
+				yield break;
 			_elapsedOnPauseTime = endTime - Time.realtimeSinceStartup;
 			yield return null;
 		}
 
+		if (run != _fadeRun)
+			yield break;
 		_elapsedOnPauseTime = 0;
 		StartCoroutine(FadeOnManifested(_elapsedManifestedTime));
 	}
 
 	private IEnumerator FadeOnManifested(float time)
 	{
+		var run = _fadeRun;
 		_state = State.ManifestedProcess;
 		// Rate is taken over what is left of the range; starting at 0 over 0.5 s gives 2 per
 		// second, so at 0.25 s left the value is 1 - 2 * 0.25 = 0.5 rising, or 0.5 falling.
@@ -361,12 +373,16 @@ public class RagDollTools : MonoBehaviour
 		var endTime = Time.realtimeSinceStartup + time;
 		while (Time.realtimeSinceStartup < endTime)
 		{
+			if (run != _fadeRun)
+				yield break;
 			_elapsedManifestedTime = endTime - Time.realtimeSinceStartup;
 			_emessiveCurentValue = _isIncreaseEmissive ? EMISSIVE_LIMIT - deltaTime * _elapsedManifestedTime : deltaTime * _elapsedManifestedTime;
 			_bodyMainMaterial.SetFloat("_EmissiveIntensity", _emessiveCurentValue);
 			yield return null;
 		}
 
+		if (run != _fadeRun)
+			yield break;
 		_elapsedManifestedTime = 0;
 		// Sets the exact end value, since the last frame of the loop stops short of it.
 		_bodyMainMaterial.SetFloat("_EmissiveIntensity", _isIncreaseEmissive ? EMISSIVE_LIMIT : 0);

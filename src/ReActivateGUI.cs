@@ -18,9 +18,9 @@ public class ReActivateGUI : MonoBehaviour {
 		var allactive=new Dictionary<Transform, bool>();
 		foreach (var aTransform in allTranform)
 		{
-			// Stores activeInHierarchy, not activeSelf, so a child active itself under an inactive
-			// parent gets deactivated itself.
-			allactive.Add(aTransform, aTransform.gameObject.activeInHierarchy);
+			// Stores activeSelf, so a child active itself under an inactive
+			// parent keeps its own flag.
+			allactive.Add(aTransform, aTransform.gameObject.activeSelf);
 			aTransform.gameObject.SetActive(true);
 		}
 		

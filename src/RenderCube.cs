@@ -80,8 +80,8 @@ public class blinkerScript : MonoBehaviour
             print("You have forgotten to assign bkinking time for this object. It's 3 seconds by default");
             blinkTime = 3;
         }
-        // The first switch is compared against Time.time, so the first toggle comes roughly
-        // blinkTime seconds after the scene starts, not after this object starts.
+        // switchTime counts down each frame, so the first toggle comes blinkTime seconds after
+        // this object starts.
         switchTime = blinkTime;
     }
 
@@ -89,7 +89,7 @@ public class blinkerScript : MonoBehaviour
     void Update()
     {
         switchTime -= Time.deltaTime;
-        if (Time.time > switchTime)
+        if (switchTime <= 0)
         {
             if (showStatus)
             {
@@ -101,7 +101,7 @@ public class blinkerScript : MonoBehaviour
                 }
 
                 showStatus = false;
-                switchTime = Time.time + blinkTime;
+                switchTime = blinkTime;
             }
             else
             {
@@ -110,7 +110,7 @@ public class blinkerScript : MonoBehaviour
                     child.GetComponent<Renderer>().enabled = false;
                 }
                 showStatus = true;
-                switchTime = Time.time + blinkTime;
+                switchTime = blinkTime;
             }
         }
     }

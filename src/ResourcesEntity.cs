@@ -28,7 +28,8 @@ public class ResourcesEntity : IResourcesEntity
 			return _staticData.GetSettings().lobby.energyMax;
 		}
 
-		float countEnergy = 0;
+		float countEnergy = GetEnergy();
+		leftTimeSeconds = 0;
 
 		if (GetEnergy() < _staticData.GetSettings().lobby.energyMax)
 		{

@@ -188,7 +188,7 @@ public class RoomLobbyBalanceData
 
 		data.dailyQuests		= JsonConvert.DeserializeObject<List<QuestsBalanceDataDeserialize>>(jsonDailyQuests);
 		dailyQuests				= data.dailyQuests.Select( d => new QuestsBalanceData(d) ).ToList();
-		checkData(jsonDailyQuests);
+		checkData(dailyQuests);
 	
 	}
 	

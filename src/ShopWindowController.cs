@@ -823,7 +823,8 @@ public class ShopWindowController : MonoBehaviour
     /// </summary>
     public void ChooseTabByType(SubTabType tabType)
     {
-        ChooseTabByIndex(_listTabsSubMenu.Find(tab => tab.TabType == tabType).idTab);
+        TabsSubMenu foundTab = _listTabsSubMenu.Find(tab => tab.TabType == tabType);
+        ChooseTabByIndex(foundTab != null ? foundTab.idTab : 0);
     }
 
     /// <summary>

@@ -437,10 +437,18 @@ public class SoundManager : MonoBehaviourSingleton<SoundManager>
                 {
                     MasterAudio.MuteAllPlaylists();
                 }
+                else
+                {
+                    MasterAudio.UnmuteAllPlaylists();
+                }
 
                 if (!Prefs.GetSFXFlag())
                 {
                     SetMuteAllBusses(true);
+                }
+                else
+                {
+                    SetMuteAllBusses(false);
                 }
 
                 break;

@@ -122,10 +122,10 @@ public class SpritesLobbyContainer : MonoBehaviour
         List<RoomsBalanceData> allRoomsOfCurrentLocation = MonoBehaviourSingleton<GameEnvironment>.Instance.StaticData.GetRoomData().ToList().FindAll(f => f.location == locationData.location);
 
         // Takes the first room in StaticData order with a lower unlockExp, which need not be the
-        // closest one; with no such room this is null and the next line throws.
+        // closest one; with no such room this is null and the room's own preview is used twice.
         RoomsBalanceData upperRoomData = allRoomsOfCurrentLocation.Find(f => f.unlockExp < locationData.unlockExp);
 
-        Sprite[] locationIcons = new Sprite[] {GetIconPreviewMap(upperRoomData.roomIcon), GetIconPreviewMap(locationData.roomIcon)};
+        Sprite[] locationIcons = new Sprite[] {GetIconPreviewMap(upperRoomData != null ? upperRoomData.roomIcon : locationData.roomIcon), GetIconPreviewMap(locationData.roomIcon)};
         return locationIcons;
     }
 

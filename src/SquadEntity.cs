@@ -153,10 +153,10 @@ public class SquadEntity : ISquad, IDisposable
                         // before the squad data is loaded has nothing to compare against. The last
                         // squad league whose minRating the current rating reaches is taken as the
                         // league the squad is in now.
-                        LeaguesBalanceData lastLeaguesData = leaguesData.Last(lData=> lData.minRating <= _squadData.skillRating && lData.id.Contains("squad"));
+                        LeaguesBalanceData lastLeaguesData = _squadData == null ? null : leaguesData.Last(lData=> lData.minRating <= _squadData.skillRating && lData.id.Contains("squad"));
                         // The flag is true when the new league needs a higher minRating than the
                         // current one.
-                        ActionSquadLeagueChanged.Invoke(leagueId, lastLeaguesData.minRating < data.minRating);
+                        ActionSquadLeagueChanged.Invoke(leagueId, lastLeaguesData != null && lastLeaguesData.minRating < data.minRating);
                     }
                     else
                         Debug.LogErrorFormat("OnSquadMessageBroadcast. No league balance data for {0}", message.text);

@@ -40,9 +40,11 @@ public class StartUpgradeArmoryEvent : IRequest, IResponse, IResponseError
         {
             responseParams = (SFSObject)evt.Params["params"];
             result = responseParams.GetInt("result");
-            // "time" is read before the result is checked, so an error reply without "time" throws
-            // here instead of reaching ResponseError.
-            time = responseParams.GetLong("time");
+            // "time" is read only when the result reports success.
+            if (result == 0)
+            {
+                time = responseParams.GetLong("time");
+            }
         }
         catch (System.Exception e)
         {

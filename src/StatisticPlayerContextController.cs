@@ -763,6 +763,7 @@ public class StatisticPlayerContextController : MonoBehaviour
     {
         CustomEventDelegate.ActionCustomEvent += CheckLostConnection;
 
+        SmartLocalization.LanguageManager.Instance.OnChangeLanguage -= ChangeLanguage;
         SmartLocalization.LanguageManager.Instance.OnChangeLanguage += ChangeLanguage;
 
         GameEnvironment.Instance.Player.ActionUpdateData += UpdateProfileContext;
@@ -804,9 +805,12 @@ public class StatisticPlayerContextController : MonoBehaviour
 
         // Reopens whichever tab was showing. Because the placeholders were just reset, the click
         // handlers can reload them.
-        if (_statisticContext.IsWeaponStatisticShow) ClickWeaponStatistic();
-        if (_statisticContext.IsArmorStatisticShow) ClickArmorStatistic();
-        if (!_statisticContext.IsWeaponStatisticShow && !_statisticContext.IsArmorStatisticShow) ClickGeneralStatistic();
+        bool showWeapon = _statisticContext.IsWeaponStatisticShow;
+        bool showArmor = _statisticContext.IsArmorStatisticShow;
+        if (showWeapon || showArmor) _statisticContext.GoToStateTabs(StateTabsSettingWindow.general);
+        if (showWeapon) ClickWeaponStatistic();
+        if (showArmor) ClickArmorStatistic();
+        if (!showWeapon && !showArmor) ClickGeneralStatistic();
 
         ChangeLanguage(null);
         AddListItemsGeneralPlayerStatistic();

@@ -275,7 +275,8 @@ public class StoreWindowLogic : MonoBehaviour
     /// </summary>
     public void AnimationMapFirstEnd()
     {
-        PrepareStory();
+        if (!_prepareStory)
+            PrepareStory();
     }
     
     public void AnimationMapSecondEnd()

@@ -303,8 +303,8 @@ public class StoryController : MonoBehaviour
 			return;
 		}
 
-		// CheckFirstShow switches to the story state and marks military_1 as seen but never adds
-		// it to the queue, so CheckCurrentQueue does not show it.
+		// CheckFirstShow switches to the story state, marks military_1 as seen and adds it to the
+		// queue, so CheckCurrentQueue can show it.
 		CheckFirstShow();
 
 		// Проверка новой локации
@@ -402,6 +402,7 @@ public class StoryController : MonoBehaviour
 				Debug.Log("CheckFirstShow succes");
 				LobbySceneManager.Instance.MainContext.GoToState(StateTypeLobby.StoryContextLobby);
 				PlayerPrefsX.SetBool(EStoreEvents.military_1.ToString(), true);
+				_queueShow.Add(EStoreEvents.military_1);
 			}
 		}
 

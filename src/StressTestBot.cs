@@ -82,6 +82,9 @@ public class StressTestBot
 
         Debug.LogFormat("ObjectModelBot = {0}; RepeatBattle = {1}", ObjectModelBot.name, ObjectModelBot.isRepeatBattle);
         
+        if (IsReadyForBattle)
+            return;
+        
         // In squad mode the flag is raised first so the ready check below is skipped; the squad
         // callback then runs the weapon and name check, which decides readiness.
         if (ObjectModelBot.modeBattle == BattleType.squadmatch)
@@ -122,6 +125,10 @@ public class StressTestBot
                     CheckReadyForBattle();
                 }
             });
+        }
+        else if (!IsHaveName())
+        {
+            SetName(UnicName, CheckReadyForBattle);
         }
         else
         {

@@ -209,8 +209,9 @@ public class StressTestClient
         isVote = false;
         // Interval is in milliseconds and must be above zero, or Timer throws.
         playerTimer.Interval = timeAnswerStartAction;
-        // The handler is added on every battle room join, so after N joins each tick shoots and
-        // rotates N times.
+        // Any handler left from an earlier join is removed first, so each tick shoots and rotates
+        // once.
+        playerTimer.Elapsed -= new ElapsedEventHandler(timerStartShoot);
         playerTimer.Elapsed += new ElapsedEventHandler(timerStartShoot);
         playerTimer.AutoReset = true;
         playerTimer.Start();
@@ -355,17 +356,24 @@ public class StressTestClient
     }
     void Shoot()
     {
-        // Throws if numberMyTarget is outside spawnPoint, for example when a death removed entries
-        // after the target was chosen.
-        if (spawnPoint[numberMyTarget].id != ItsMe.spawn)
+        lock (spawnPoint)
         {
-            SShotData shot = new SShotData();
-            // Aims one unit above the target spawn point.
-            shot.direction = new Vector3(spawnPoint[numberMyTarget].x, spawnPoint[numberMyTarget].y + 1f, spawnPoint[numberMyTarget].z);
-            shot.spawn = spawnPoint[numberMyTarget].id;
-            shotDataList.Add(shot);
-            SendShotEvents(shotDataList);
-            shotDataList.Clear();
+            // Throws if numberMyTarget is outside spawnPoint, for example when a death removed entries
+            // after the target was chosen.
+            if (spawnPoint[numberMyTarget].id != ItsMe.spawn)
+            {
+                SShotData shot = new SShotData();
+                // Aims one unit above the target spawn point.
+                shot.direction = new Vector3(spawnPoint[numberMyTarget].x, spawnPoint[numberMyTarget].y + 1f, spawnPoint[numberMyTarget].z);
+                shot.spawn = spawnPoint[numberMyTarget].id;
+                shotDataList.Add(shot);
+                SendShotEvents(shotDataList);
+                shotDataList.Clear();
+            }
+            else
+            {
+                numberMyTarget = new System.Random((int)DateTime.Now.Ticks).Next(spawnPoint.Count);
+            }
         }
     }
     /// <summary>
@@ -416,21 +424,24 @@ public class StressTestClient
     /// </summary>
     public void AddedPlayerList(List<PlayersData> dataPlayers)
     {
-        spawnPoint.Clear();
-        playersSAID.Clear();
-        foreach (PlayersData pldt in dataPlayers)
+        lock (spawnPoint)
         {
-            spawnPoint.Add(roomBattleData.SpawnPoints.Find((i) => i.id == pldt.spawn));
-            playersSAID.Add(new SSpawnAndID() { ID = pldt.id, spawn = pldt.spawn });
-        }
-        // If this client is not in the list, ItsMe is a default with ID 0 and spawn 0.
-        ItsMe = playersSAID.Find((f) => f.ID == PlayerID);
-        // After a vote the new round's player list restarts shooting with a fresh random target.
-        if (isVote)
-        {
-            isVote = false;
-            numberMyTarget = new System.Random((int)DateTime.Now.Ticks).Next(spawnPoint.Count);
-            playerTimer.Start();
+            spawnPoint.Clear();
+            playersSAID.Clear();
+            foreach (PlayersData pldt in dataPlayers)
+            {
+                spawnPoint.Add(roomBattleData.SpawnPoints.Find((i) => i.id == pldt.spawn));
+                playersSAID.Add(new SSpawnAndID() { ID = pldt.id, spawn = pldt.spawn });
+            }
+            // If this client is not in the list, ItsMe is a default with ID 0 and spawn 0.
+            ItsMe = playersSAID.Find((f) => f.ID == PlayerID);
+            // After a vote the new round's player list restarts shooting with a fresh random target.
+            if (isVote)
+            {
+                isVote = false;
+                numberMyTarget = new System.Random((int)DateTime.Now.Ticks).Next(spawnPoint.Count);
+                playerTimer.Start();
+            }
         }
         Debug.LogFormat("Speed Shooting = {0:0,000} sec", timeAnswerStartAction);
     }
@@ -440,44 +451,50 @@ public class StressTestClient
     public void DefineDeath(List<hitEnemyBroadcast> dataHit)
     {
         List<hitEnemyBroadcast> deathDataList = dataHit.FindAll((f) => f.hp <= 0);
-        foreach (hitEnemyBroadcast deathData in deathDataList)
+        lock (spawnPoint)
         {
-            int dieID = deathData.tid;
-            int tes = deathData.sid;
-            if (dieID == PlayerID)
+            foreach (hitEnemyBroadcast deathData in deathDataList)
             {
-                playerTimer.Stop();
-            }
-            if (tes == PlayerID)
-            {
-                // The target is re-picked before the victim's spawn is removed below, so the index
-                // can point past the end of the shrunk list.
-                numberMyTarget = new System.Random((int)DateTime.Now.Ticks).Next(spawnPoint.Count);
-            }
-            if (playersSAID.Exists((f) => f.ID == dieID))
-            {
-                // Removes every spawn point with the victim's spawn id, so duplicates go too.
-                spawnPoint.RemoveAll((f) => f.id == playersSAID.Find((p) => p.ID == dieID).spawn);
+                int dieID = deathData.tid;
+                int tes = deathData.sid;
+                if (dieID == PlayerID)
+                {
+                    playerTimer.Stop();
+                }
+                if (playersSAID.Exists((f) => f.ID == dieID))
+                {
+                    // Removes every spawn point with the victim's spawn id, so duplicates go too.
+                    spawnPoint.RemoveAll((f) => f.id == playersSAID.Find((p) => p.ID == dieID).spawn);
+                }
+                if (tes == PlayerID)
+                {
+                    // The target is re-picked after the victim's spawn is removed above, so the index
+                    // stays within the shrunk list.
+                    numberMyTarget = new System.Random((int)DateTime.Now.Ticks).Next(spawnPoint.Count);
+                }
             }
         }
     }
     public void ReviveEnemy(List<reviveBroadcastEvent> dataRevive)
     {
-        foreach (reviveBroadcastEvent dataperev in dataRevive)
+        lock (spawnPoint)
         {
-            int reviveID = dataperev.id;
-            int reviveSpanwID = dataperev.spawn;
-            // Any old entry for this id is dropped first so each player has one spawn entry.
-            playersSAID.RemoveAll((f) => f.ID == reviveID);
-            playersSAID.Add(new SSpawnAndID() { ID = reviveID, spawn = reviveSpanwID });
-            spawnPoint.Add(roomBattleData.SpawnPoints.Find((i) => i.id == reviveSpanwID));
-            if (dataperev.id == PlayerID)
+            foreach (reviveBroadcastEvent dataperev in dataRevive)
             {
-                ItsMe = playersSAID.Find((f) => f.ID == PlayerID);
-                // When this client revives it picks a new target and resumes the timer stopped at
-                // death.
-                numberMyTarget = new System.Random((int)DateTime.Now.Ticks).Next(spawnPoint.Count);
-                playerTimer.Start();
+                int reviveID = dataperev.id;
+                int reviveSpanwID = dataperev.spawn;
+                // Any old entry for this id is dropped first so each player has one spawn entry.
+                playersSAID.RemoveAll((f) => f.ID == reviveID);
+                playersSAID.Add(new SSpawnAndID() { ID = reviveID, spawn = reviveSpanwID });
+                spawnPoint.Add(roomBattleData.SpawnPoints.Find((i) => i.id == reviveSpanwID));
+                if (dataperev.id == PlayerID)
+                {
+                    ItsMe = playersSAID.Find((f) => f.ID == PlayerID);
+                    // When this client revives it picks a new target and resumes the timer stopped at
+                    // death.
+                    numberMyTarget = new System.Random((int)DateTime.Now.Ticks).Next(spawnPoint.Count);
+                    playerTimer.Start();
+                }
             }
         }
     }

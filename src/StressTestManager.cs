@@ -161,6 +161,7 @@ public class StressTestManager : MonoBehaviour
 
     private void AddListBots(int count)
     {
+        countInitPrefab = 0;
         for (int i = 0; i < count; i++)
         {
             var obj = Instantiate(prefabSfsx);
@@ -173,9 +174,8 @@ public class StressTestManager : MonoBehaviour
     private void CheckReadyPrefabs()
     {
         countInitPrefab++;
-         // countInitPrefab is never reset, so a second start adds its readiness to the first run's
-         // count.
-         if (countInitPrefab >= countBots)
+         // countInitPrefab is reset on each start, so bots start once per run.
+         if (countInitPrefab == countBots)
          {
              // After one second, adds one bot every half second to spread the connection load.
              InvokeRepeating("AddBots", 1f, 0.5f);

@@ -476,9 +476,9 @@ public class StressTestSFSX : MonoBehaviour
                 actionUpdateUsername(updateUsernameResult);
                 Debug.Log("updateUsername SFSX = " + responseParams.ToJson());
                 break;
-            // actionSyncClient, actionRestoreEnergy, actionGetPlayer and actionReviveEvent are
-            // never assigned in this class. A "syncClient", "restoreEnergy", "getPlayer" or
-            // "reviveEvent" reply invokes a null delegate unless they are set elsewhere.
+            // actionSyncClient, actionRestoreEnergy, actionGetPlayer and actionReviveEvent only
+            // hold empty handlers in this class. A "syncClient", "restoreEnergy", "getPlayer" or
+            // "reviveEvent" reply invokes them and is otherwise ignored.
             case "syncClient":
                 actionSyncClient(responseParams.GetLong("time"));
                 break;
@@ -721,13 +721,13 @@ public class StressTestSFSX : MonoBehaviour
     private Action<int, string> actionCreateSquad;
     private Action<int, SquadData> actionFindSquad;
     private Action<int> actionJoinSquad;
-    private Action<int> actionRestoreEnergy;
+    private Action<int> actionRestoreEnergy = a => { };
     private Action<int> actionUpdateUsername;
-    private Action<int, AnotherPlayerData> actionGetPlayer;
+    private Action<int, AnotherPlayerData> actionGetPlayer = (a, b) => { };
     private Action<int> actionBuyWeapon;
     private Action<int> actionSetWeapon;
-    private Action<long> actionSyncClient;
+    private Action<long> actionSyncClient = a => { };
     private Action<int, string> actionStartBattle;
-    private Action<int> actionReviveEvent;
+    private Action<int> actionReviveEvent = a => { };
     private Action<int> actionReadyToJoin;
 }

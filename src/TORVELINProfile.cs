@@ -75,9 +75,20 @@ public class TORVELINProfile : ISocialProfileData
 			{
 				'.'
 			});
-            // The result is the final dot-separated segment as a number, e.g. "1.2.1990" gives
-            // 1990. A value without dots is parsed whole.
-            result = int.Parse(array[array.Length - 1]);
+            // A full "day.month.year" date gives the age in whole years as of today. A date
+            // without a year gives age 0.
+            if (array.Length == 3)
+            {
+                int day = int.Parse(array[0]);
+                int month = int.Parse(array[1]);
+                int year = int.Parse(array[2]);
+                DateTime now = DateTime.Now;
+                result = now.Year - year;
+                if (now.Month < month || (now.Month == month && now.Day < day))
+                {
+                    result--;
+                }
+            }
         }
         return result;
     }

@@ -18,9 +18,9 @@ public class TutorialBuyWeaponOnly : TutorialStateBase
     public override void Enter(TutorialLobbyManager entity)
     {
         Debug.Log(this + " Enter");
-        // Reopens the upgrades panel in case it was left open or closed when the player
+        // Closes the upgrades panel in case it was left open when the player
         // re-entered.
-        LobbySceneManager.Instance.WeaponContextController.SetActiveUpgradesPanel(true);//если был открыт
+        LobbySceneManager.Instance.WeaponContextController.SetActiveUpgradesPanel(false);//если был открыт
 
         //update 1.2.1
         LobbySceneManager.Instance.FingerGestue.gameObject.SetActive(false);

@@ -194,11 +194,11 @@ public class TutorialUIContext : Slash.Unity.DataBind.Core.Data.Context
 
     public bool IsStandartInput
     {
-        get { return this.isMobileInputProperty.Value; }
-        set { this.isMobileInputProperty.Value = value; }
+        get { return this.isStandartInputProperty.Value; }
+        set { this.isStandartInputProperty.Value = value; }
     }
 
-    private readonly Property<bool> isMobileInputProperty = new Property<bool>();
+    private readonly Property<bool> isStandartInputProperty = new Property<bool>();
 
     public bool ShowFinalButton
     {

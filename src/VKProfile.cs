@@ -88,8 +88,18 @@ public class VKProfile : ISocialProfileData
 			{
 				'.'
 			});
-			// The last segment of "d.m.yyyy" is returned, e.g. "1.2.1990" gives 1990.
-			result = int.Parse(array[array.Length - 1]);
+			// A full "d.m.yyyy" date gives the age in whole years; a date without a year gives 0.
+			if (array.Length == 3)
+			{
+				DateTime now = DateTime.Now;
+				int day = int.Parse(array[0]);
+				int month = int.Parse(array[1]);
+				result = now.Year - int.Parse(array[2]);
+				if (now.Month < month || (now.Month == month && now.Day < day))
+				{
+					result--;
+				}
+			}
 		}
 		return result;
 	}

@@ -40,7 +40,7 @@ public class ViewSquadContextController : MonoBehaviour
         bool isOpenSquad = squad.type.Equals("open");
         // Only the first pending request is compared; this assumes squadJoinRequest has at least
         // one entry.
-        bool isSendRequest = data.squadJoinRequest[0].id.Equals(squad.id);
+        bool isSendRequest = string.Equals(data.squadJoinRequest[0].id, squad.id);
 
         // Open squads keep Available and join directly; closed squads need a request.
         _joinSquadState = JoinSquadState.Available;

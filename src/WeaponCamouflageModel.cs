@@ -346,6 +346,7 @@ public class WeaponCamouflageModel
             return;
         }
         
+        _camouflagesDataList.RemoveAll(f => f.idTarget == idTarget);
         _camouflagesDataList.Add(new WeaponCamouflageModelData
         {
             idCamouflage = idCam,
@@ -520,7 +521,7 @@ public class WeaponCamouflageModel
             {
                 // With no weapon paint to show, the last unlocked camouflage in display order is
                 // picked.
-                _currentShowCamouflage = _camouflagesViewList.Last(f => !f.isLock);
+                _currentShowCamouflage = _camouflagesViewList.LastOrDefault(f => !f.isLock);
             }
         }
         else

@@ -511,8 +511,9 @@ public class WeaponUpgradesModel {
       // The target is recorded before the request because the success handler matches entries by
       // this id.
       _playerData.SetWeaponUpgradeTargetId(_playerData.weaponActive);
-      // Subscribed per request and removed in the handler, so each call gets exactly one response.
+      // Subscribed per request and removed in the handlers, so each call gets exactly one response.
       _networkProvider.EventsAgregator.StartUpgradeWeaponEvent.ResponseSuccess += SucсessStartWeaponUpgrade;
+      _networkProvider.EventsAgregator.StartUpgradeWeaponEvent.ResponseError += ErrorStartWeaponUpgrade;
       _networkProvider.StartUpgradeWeapon(upgrade);
       
       MonoBehaviourSingleton<SoundManager>.Instance.PlayUpgradeStart();
@@ -532,6 +533,7 @@ public class WeaponUpgradesModel {
    void SucсessStartWeaponUpgrade(int result, long timeEndUpgrade) {
       ResetIsGetAnswerStartUpgrade();
       _networkProvider.EventsAgregator.StartUpgradeWeaponEvent.ResponseSuccess -= SucсessStartWeaponUpgrade;
+      _networkProvider.EventsAgregator.StartUpgradeWeaponEvent.ResponseError -= ErrorStartWeaponUpgrade;
       if (result == 0) {
          if (!string.IsNullOrEmpty(startedUpgrade))
          {
@@ -548,9 +550,9 @@ public class WeaponUpgradesModel {
                      // time the server sends back is not used.
                      long endUpgrateTime = currentTime + _currentWeaponUpgrade.nextData.timeout;
                      _playerData.SetWeaponUpgradeTime(endUpgrateTime);
-                     _timeUpgradesWeapon = endUpgrateTime - currentTime;
-                     _currentWeaponUpgrade.values.costForce = CalculateForceUpgradeCost(_timeUpgradesWeapon);
-                     _currentWeaponUpgrade.values.timeleft = _timeUpgradesWeapon;
+                     _timeUpgradesWeapon = currentTime - endUpgrateTime;
+                     _currentWeaponUpgrade.values.costForce = CalculateForceUpgradeCost(endUpgrateTime - currentTime);
+                     _currentWeaponUpgrade.values.timeleft = endUpgrateTime - currentTime;
                      upgrade.state = TypeStateUpgrades.Force;
                      ActionUpdateTimeWeaponUpgrade(_currentWeaponUpgrade);
                      _playerData.SetWeaponUpgrade(upgrade.nextData.id);
@@ -580,6 +582,17 @@ public class WeaponUpgradesModel {
       } else {
          ActionErrorResult(result);
       }
+   }
+
+   /// <summary>
+   /// An error reply clears the success handler without calling it, so the start is undone here:
+   /// the gate opens again and the target recorded before the request is cleared.
+   /// </summary>
+   void ErrorStartWeaponUpgrade(int result, IResponse response) {
+      _networkProvider.EventsAgregator.StartUpgradeWeaponEvent.ResponseError -= ErrorStartWeaponUpgrade;
+      ResetIsGetAnswerStartUpgrade();
+      startedUpgrade = string.Empty;
+      _playerData.SetWeaponUpgradeTargetId(string.Empty);
    }
 
    /// <summary>
@@ -907,7 +920,7 @@ public class WeaponUpgradesModel {
          // This recomputation overwrites any value set at start, so the sign rule of the field
          // holds again after the first tick.
          _timeUpgradesWeapon = _timers.GetServerTimeSeconds() - _playerData.weaponUpgradeTime;
-         if (_timeUpgradesWeapon > 0) {   //улучшение закончилось
+         if (_timeUpgradesWeapon > 0 && (_currentWeaponUpgrade == null || _currentWeaponUpgrade.state == TypeStateUpgrades.Finish)) {   //улучшение закончилось
             return;
          } else if (_timeUpgradesWeapon < 0) {      //улучшение идет
             long value = _timeUpgradesWeapon * -1;
@@ -916,7 +929,7 @@ public class WeaponUpgradesModel {
             ActionUpdateTimeWeaponUpgrade(_currentWeaponUpgrade);
             return;
          }//переход в прокачку
-         // Reached only on a tick where the difference is exactly zero.
+         // Reached on the first tick where the difference is zero or more.
          _currentWeaponUpgrade.values.timeleft = 0;
          _currentWeaponUpgrade.state = TypeStateUpgrades.Finish;
          ActionEndWeaponUpgrade(_currentWeaponUpgrade.target);

@@ -582,9 +582,8 @@ public class ZoomController : MonoBehaviour
         // With a 55-degree travel over 3 steps, an angle of 41.5 gives round(16.5 / 18.3) = step
         // 1.
         int indexStep = Mathf.RoundToInt((ValueAngleZoom - MIN_ANGLE_ROTATION) / _distRotStep);
-        // This reads zoomList.Count before the null check on the next lines, so a null list fails
-        // here.
-        int lastIndex = zoomList.Count;
+        // A null list is treated as empty.
+        int lastIndex = zoomList != null ? zoomList.Count : 0;
 
         if (indexStep < 0)
         {
@@ -596,7 +595,7 @@ public class ZoomController : MonoBehaviour
         // Past the last step the FOV is _maxStepZoom, while the displayed zoom is the largest one
         // in the list.
         ValueZoom.fovValue = isNotMax ? zoomList[indexStep].fovValue : _maxStepZoom;
-        ValueZoom.zoom = isNotMax ? zoomList[indexStep].zoom : zoomList[lastIndex - 1].zoom;
+        ValueZoom.zoom = isNotMax ? zoomList[indexStep].zoom : (lastIndex > 0 ? zoomList[lastIndex - 1].zoom : 0);
 
         if (GunSound)
         {

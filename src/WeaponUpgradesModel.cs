@@ -914,12 +914,12 @@ public class WeaponUpgradesModel {
          return;
       }
       if (!string.IsNullOrEmpty(_playerData.weaponUpgrade)) {
-         if (_playerData.weaponUpgradeTargetId != _weaponLobbyModel.GetCurrentGun().idWeapon) {
-            return;
-         }
          // This recomputation overwrites any value set at start, so the sign rule of the field
          // holds again after the first tick.
          _timeUpgradesWeapon = _timers.GetServerTimeSeconds() - _playerData.weaponUpgradeTime;
+         if (_playerData.weaponUpgradeTargetId != _weaponLobbyModel.GetCurrentGun().idWeapon) {
+            return;
+         }
          if (_timeUpgradesWeapon > 0 && (_currentWeaponUpgrade == null || _currentWeaponUpgrade.state == TypeStateUpgrades.Finish)) {   //улучшение закончилось
             return;
          } else if (_timeUpgradesWeapon < 0) {      //улучшение идет

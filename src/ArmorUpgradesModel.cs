@@ -481,8 +481,9 @@ public class ArmorUpgradesModel
         // The target armor is stored before the request, because the success handler filters
         // entries by this id.
         _playerData.SetArmoryUpgradeTargetId(_playerData.armoryActive);
-        // One-shot subscription; the handler removes itself when the response arrives.
+        // One-shot subscription; the handlers remove themselves when the response arrives.
         _networkProvider.EventsAgregator.StartUpgradeArmoryEvent.ResponseSuccess += SucсessStartArmorUpgrade;
+        _networkProvider.EventsAgregator.StartUpgradeArmoryEvent.ResponseError += ErrorStartArmorUpgrade;
         _networkProvider.StartUpgradeArmory(upgrade);
 
         MonoBehaviourSingleton<SoundManager>.Instance.PlayUpgradeStart();
@@ -507,6 +508,7 @@ public class ArmorUpgradesModel
         ResetIsGetAnswerStartUpgrade();
 
         _networkProvider.EventsAgregator.StartUpgradeArmoryEvent.ResponseSuccess -= SucсessStartArmorUpgrade;
+        _networkProvider.EventsAgregator.StartUpgradeArmoryEvent.ResponseError -= ErrorStartArmorUpgrade;
         if (result != 0)
         {
             ActionErrorResult(result);
@@ -559,6 +561,18 @@ public class ArmorUpgradesModel
         {
             Debug.LogError("ArmorUpgrade is empty, but the server sent a positive response");
         }
+    }
+
+    /// <summary>
+    /// An error reply clears the success handler without calling it, so the start is undone here:
+    /// the pending-request guard is released and the target set before the request is cleared.
+    /// </summary>
+    private void ErrorStartArmorUpgrade(int result, IResponse response)
+    {
+        _networkProvider.EventsAgregator.StartUpgradeArmoryEvent.ResponseError -= ErrorStartArmorUpgrade;
+        ResetIsGetAnswerStartUpgrade();
+        startedUpgrade = string.Empty;
+        _playerData.SetArmoryUpgradeTargetId(string.Empty);
     }
 
     /// <summary>

@@ -202,6 +202,7 @@ public class ArmorCamouflageModel
             return;
         }
 
+        _camouflagesDataList.RemoveAll(f => f.idTarget == idTarget);
         _camouflagesDataList.Add(new ArmorCamouflageModelData
         {
             idCamouflage = idCam,

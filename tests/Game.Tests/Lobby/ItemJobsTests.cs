@@ -125,6 +125,47 @@ namespace Game.Tests.Lobby
         }
 
         [Fact]
+        public void AWeaponUpgradeTheServerRefusedStartsOnTheNextTry()
+        {
+            using var lobby = new ClientRun().InLobby();
+            OpenWeapons();
+            lobby.Record.PutInt("resource_money", 0); // spent elsewhere: the server answers UPGRADE_WEAPON_NOT_ENOUGH_MONEY
+            Weapons.WeaponUpgradesModel.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2");
+            MsgError error = null;
+            Assert.True(lobby.RunUntil(() => (error = UnityEngine.Object.FindObjectOfType<MsgError>()) != null));
+            lobby.Record.PutInt("resource_money", 5000);
+            bool relogged = false;
+            Env.ActionStartLobby += () => relogged = true;
+            error.Button_Close(); // the error's dialog logs in again
+            Assert.True(lobby.RunUntil(() => relogged));
+
+            Weapons.WeaponUpgradesModel.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2");
+            Assert.True(lobby.RunUntil(() => lobby.Record.GetUtfString("weaponUpgrade") == "weapon_m16_damage_2", 300));
+        }
+
+        [Fact]
+        public void AWeaponUpgradeThatEndsWhileAnotherWeaponIsShownCanBeFinished()
+        {
+            using var lobby = new ClientRun().InLobby();
+            var weapons = OpenWeapons();
+            var upgrades = Weapons.WeaponUpgradesModel;
+            WeaponUpgradeModelData Running() => upgrades._upgradesList.Find(u => u.nextData?.id == "weapon_m16_damage_2");
+            upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2");
+            Assert.True(lobby.RunUntil(() => Running().state == TypeStateUpgrades.Force));
+            long end = StandInServer.GameServer.NowMs / 1000 + 2;
+            lobby.Record.PutLong("weaponUpgradeTime", end * 1000);
+            Me.SetWeaponUpgradeTime(end);
+
+            weapons.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_svd")); // its time runs out meanwhile
+            Assert.True(lobby.RunUntil(() => Env.Timers.GetServerTimeSeconds() > end + 1, 3500));
+            weapons.GoToChooseGun(Env.StaticData.GetWeaponDataFromID("weapon_m16"));
+            Assert.True(lobby.RunUntil(() => Running().state == TypeStateUpgrades.Finish, 100));
+            upgrades.ClickUpgrade("weapon_m16_damage_1", "weapon_m16_damage_2");
+            Assert.True(lobby.RunUntil(() => upgrades._upgradesList.Exists(u => u.currentData?.id == "weapon_m16_damage_2")));
+            Assert.Contains("weapon_m16_damage_2", Upgrades(lobby.Record, "weapon", "weaponId", "weapon_m16"));
+        }
+
+        [Fact]
         public void BuyingArmourEquipsIt()
         {
             using var lobby = new ClientRun(setup: r => r.Record.PutInt("level", 3)).InLobby();

@@ -94,9 +94,19 @@ public class IOSProfile : ISocialProfileData
 			{
 				'.'
 			});
-			// The last dot-separated part of bdate is parsed as-is, so "1.2.1990" yields 1990, not
-			// an age in years. A non-numeric tail throws FormatException.
-			result = int.Parse(array[array.Length - 1]);
+			// A full "d.m.yyyy" date gives the age in whole years; a date without a year gives 0. A
+			// non-numeric part throws FormatException.
+			if (array.Length == 3)
+			{
+				DateTime now = DateTime.Now;
+				int day = int.Parse(array[0]);
+				int month = int.Parse(array[1]);
+				result = now.Year - int.Parse(array[2]);
+				if (now.Month < month || (now.Month == month && now.Day < day))
+				{
+					result--;
+				}
+			}
 		}
 
 		return result;

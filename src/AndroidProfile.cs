@@ -53,14 +53,23 @@ public class AndroidProfile : ISocialProfileData
     public int GetAge()
     {
         int _age = 0;
-        // An empty bdate gives age 0; otherwise the last dot-separated part is parsed, so
-        // "1.2.1990" returns 1990, a year and not an age.
+        // An empty bdate, or a date without a year, gives age 0; a full "d.m.yyyy" date gives the
+        // age in whole years.
         if (bdate != string.Empty)
         {
             string[] dateParams = bdate.Split('.');
-            // A non-numeric last part makes int.Parse throw, and a null bdate would throw at
-            // Split.
-            _age = int.Parse(dateParams[dateParams.Length - 1]);
+            // A non-numeric part makes int.Parse throw, and a null bdate would throw at Split.
+            if (dateParams.Length == 3)
+            {
+                System.DateTime now = System.DateTime.Now;
+                int day = int.Parse(dateParams[0]);
+                int month = int.Parse(dateParams[1]);
+                _age = now.Year - int.Parse(dateParams[2]);
+                if (now.Month < month || (now.Month == month && now.Day < day))
+                {
+                    _age--;
+                }
+            }
         }
         return _age;
     }

@@ -339,6 +339,17 @@ namespace Game.Tests.Lobby
         }
 
         [Fact]
+        public void ADayWithNoActiveQuestsGivesAnEmptyQuestList()
+        {
+            _run = new ClientRun(setup: r =>
+            {
+                foreach (ISFSObject row in r.Server.StaticBalance.GetSFSArray("dailyQuests").Cast<ISFSObject>()) row.PutBool("active", false);
+            }).InLobby(true);
+            Assert.True(_run.RunUntil(() => Me.dailyQuestsTimeout > 0)); // the day's (empty) list received
+            Assert.Empty(Env.QuestsManager.GetQuests());
+        }
+
+        [Fact]
         public void TimedVipWarnsInItsLastHoursAndEndsWithTheFinishedWindowOnceServerTimePassesIt()
         {
             long end = Now + 3600;

@@ -156,6 +156,44 @@ namespace Game.Tests.Battle
         }
 
         [Fact]
+        public void TakingOneBonusLeavesTheMapsOtherBonusUp()
+        {
+            ToLobby(r =>
+            {
+                // A second bonus point on level_3, off to the side of the first.
+                var rooms = r.Server.StaticBalance.GetSFSArray("rooms");
+                var level3 = Enumerable.Range(0, rooms.Size()).Select(rooms.GetSFSObject).Single(o => o.GetUtfString("roomId") == "level_3");
+                var point = new SFSObject();
+                point.PutInt("id", 6);
+                point.PutUtfString("type", "bonus");
+                point.PutUtfString("pos", "none");
+                point.PutDouble("x", -30.0);
+                point.PutDouble("y", 0.0);
+                point.PutDouble("z", -6.0);
+                point.PutInt("value", 50);
+                level3.GetSFSArray("spawnPoints").AddSFSObject(point);
+            });
+            ShowBattleWindow();
+            PressStart();
+            Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "battle");
+
+            var bonuses = BattleSceneManager.Instance.GetHitBoxDataList().Where(h => h.Type == SpawnPointType.bonus).ToList();
+            var taken = bonuses.Single(h => h.Id == 5).transform.Find("Bonus").gameObject;
+            var other = bonuses.Single(h => h.Id == 6).transform.Find("Bonus").gameObject;
+            Assert.True(Run(() => taken.activeSelf && other.activeSelf), "bonuses up");
+            int taker = 0;
+            Model.ActionHitBonusBroadcast += h => taker = h.uid;
+            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");
+            BattleSceneManager.Instance.PlayerPrefabController.FPSCamera.transform.LookAt(taken.transform.position);
+            BattleSceneManager.Instance.ShotBegin();
+            EngineLoop.Step();
+            BattleSceneManager.Instance.ShotEnd();
+            Assert.True(Run(() => taker == Me.GetId()), "bonus");
+            Assert.False(taken.activeSelf);
+            Assert.True(other.activeSelf);
+        }
+
+        [Fact]
         public void AbilitiesArePaidWithTicketsThenCoolDownForTheBalancesTime()
         {
             ToBattle(b =>

@@ -265,5 +265,25 @@ namespace Game.Tests.Battle
             Assert.True(main.IsShowBattleResult);
             Assert.True(main.BattleResultContext.IsWin);
         }
+
+        [Fact]
+        public void ARoundWhosePointsReachTheNextRankHidesTheRepeatButton()
+        {
+            // Rank 2 (100) and 195 more: 5 short of rank 3 (300).
+            ToLobby(r =>
+            {
+                r.Record.PutInt("pointsOnLevel", 195);
+                r.Server.StaticBalance.GetSFSObject("settings").GetSFSObject("battle").PutInt("battleDuration", 3);
+            });
+            ShowBattleWindow();
+            PressStart();
+            Assert.True(Run(() => BattleSceneManager.Instance != null && BattleSceneManager.Instance.Ready && Bots.Count == 2), "battle");
+            bool awarded = false;
+            Model.ActionAwardBattle += a => awarded = true;
+            Shoot(Bots[0], 0.5f);
+            Shoot(Bots[0], 0.5f);                                    // a kill: the round's points pass 300
+            Assert.True(Run(() => awarded), "award");
+            Assert.False(BattleSceneManager.Instance.MainPlayerContext.IsShowButtonRepeat);
+        }
     }
 }

@@ -147,6 +147,9 @@ public class MsgNewLeague : MonoBehaviour
 				Sequence seq = DOTween.Sequence();
 
 				ImageNewRankIcon.color = new Color(1, 1, 1, 0);
+				Color currentIconColor = ImageRankIcon.color;
+				currentIconColor.a = 1;
+				ImageRankIcon.color = currentIconColor;
 
 				// The new icon starts at 15x scale and transparent, then shrinks to 1x while
 				// fading in.

@@ -64,8 +64,8 @@ public class MsgVipEnds : MonoBehaviour {
     }
 
     /// <summary>
-    /// Slots with data only get a new context and are never activated again, so a slot hidden by an
-    /// earlier, shorter list stays hidden.
+    /// Slots with data get a new context and are activated again, so a slot hidden by an earlier,
+    /// shorter list is shown when it is filled.
     /// </summary>
     private void InitVips(List<VipItemContextData> vipsItemsList)
     {
@@ -78,6 +78,7 @@ public class MsgVipEnds : MonoBehaviour {
             if (i <= (unlockItemsCount - 1))
             {
                 VipsItemsList[i].SetContext(vipsItemsList[i]);
+                VipsItemsList[i].gameObject.SetActive(true);
             }
             else
             {

@@ -63,7 +63,7 @@ public class MsgVipFinished : MonoBehaviour {
     }
 
     /// <summary>
-    /// Slots with data are not reactivated, so hiding from an earlier, shorter list persists.
+    /// Slots with data are reactivated, so hiding from an earlier, shorter list does not persist.
     /// </summary>
     private void InitVips(List<VipItemContextData> vipsItemsList)
     {
@@ -74,6 +74,7 @@ public class MsgVipFinished : MonoBehaviour {
             if (i <= (unlockItemsCount - 1))
             {
                 VipsItemsList[i].SetContext(vipsItemsList[i]);
+                VipsItemsList[i].gameObject.SetActive(true);
             }
             else
             {

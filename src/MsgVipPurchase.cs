@@ -63,8 +63,7 @@ public class MsgVipPurchase : MonoBehaviour {
     }
 
     /// <summary>
-    /// Filled slots keep their active state from the previous opening, and slots past the list are
-    /// hidden. A null list throws.
+    /// Filled slots are activated again, and slots past the list are hidden. A null list throws.
     /// </summary>
     private void InitVips(List<VipItemContextData> unlockItemsList)
     {
@@ -75,6 +74,7 @@ public class MsgVipPurchase : MonoBehaviour {
             if (i <= (unlockItemsCount - 1))
             {
                 VipsItemsList[i].SetContext(unlockItemsList[i]);
+                VipsItemsList[i].gameObject.SetActive(true);
             }
             else
             {

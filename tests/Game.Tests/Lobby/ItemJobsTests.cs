@@ -232,6 +232,15 @@ namespace Game.Tests.Lobby
         }
 
         [Fact]
+        public void TheShopOpensOnItsFirstTabAndItsArrowTurnsToTheNext()
+        {
+            using var lobby = new ClientRun().InLobby();
+            var shop = Open(Env.MainContext.OnShopClick, () => Env.MainContext.ShopContextLobby.IsShow, Scene.ShopController);
+            shop.ChooseTabByArrow(true); // from money, the first tab, to gold
+            Assert.True(lobby.RunUntil(() => Env.MainContext.ShopContextLobby.ToggleRealWindows));
+        }
+
+        [Fact]
         public void AnAvatarIsBoughtThenSet()
         {
             using var lobby = new ClientRun().InLobby();

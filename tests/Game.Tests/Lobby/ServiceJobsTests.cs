@@ -164,6 +164,18 @@ namespace Game.Tests.Lobby
         }
 
         [Fact]
+        public void AWindowShownAfterAnotherClosedHasItsBackdropAgain()
+        {
+            _run = new ClientRun(editPlayer: p => { p["resource_energy"] = 4; p["resource_energyTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }).InLobby(true);
+            GameObject back = ModaleWindowsController.Instance.ImageBack;
+            Assert.True(_run.RunUntil(() => !back.activeSelf)); // faded out after the day's award window
+            LobbySceneManager.Instance.MainContextController.OnEnergyClick();
+            Assert.True(_run.RunUntil(() => Window<MsgEnergyResp>() != null));
+            Assert.True(back.activeSelf);
+            Assert.NotEqual(0f, back.GetComponent<UnityEngine.UI.Image>().color.a); // dimmed, not see-through
+        }
+
+        [Fact]
         public void QuickTicketPackBoughtInTheLobbyAddsTicketsForGold()
         {
             _run = new ClientRun(editPlayer: p => p["resource_realBonus"] = 5).InLobby(true);

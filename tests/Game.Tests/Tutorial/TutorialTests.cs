@@ -69,6 +69,19 @@ namespace Game.Tests.Tutorial
         }
 
         [Fact]
+        public void APlayerBackAtTheBuyStageSeesTheUpgradesPanelClosed()
+        {
+            using (var run = new ClientRun(editPlayer: p => p["tutorialStep"] = 3))
+            {
+                Assert.True(run.ToLobby());
+                var tutorial = UnityEngine.Object.FindObjectOfType<TutorialLobbyManager>();
+                Assert.True(run.RunUntil(() => tutorial.GetState() == ETutorialStageType.TutorialBuyWeaponOnly, 300));
+                EngineLoop.Step(10);
+                Assert.False(LobbySceneManager.Instance.MainContext.WeaponContextLobby.IsShowPanelUpgrades);
+            }
+        }
+
+        [Fact]
         public void AReturningPlayerWithWeaponsGoesStraightToTheLobby()
         {
             using (var run = new ClientRun())

@@ -217,6 +217,26 @@ namespace Game.Tests.Tools
         }
 
         [Fact]
+        public void AStressBotWithAWeaponButNoNameTakesItsNameAndStartsABattle()
+        {
+            string bot = SystemInfo.deviceUniqueIdentifier + "ATSBot0";
+            var started = new System.Collections.Generic.List<string>();
+            StressTest((run, dir) =>
+            {
+                var manager = UnityEngine.Object.FindObjectOfType<StressTestManager>();
+                manager.InputCountBots.text = "1";
+                manager.StartStressTest();
+                Assert.True(run.RunUntil(() => { lock (run.Server.Sync) return started.Contains(bot); }, 1500), "the bot did not start a battle");
+                lock (run.Server.Sync) Assert.Equal("ATSBot0", run.Server.GetOrCreatePlayer(bot).Data.GetUtfString("name"));
+            }, r =>
+            {
+                r.Server.GetOrCreatePlayer(bot).Data.PutUtfString("name", string.Empty); // the player's weapon, no name yet
+                var startBattle = r.Server.Commands.Handlers["startBattle"];
+                r.Server.Commands.Handlers["startBattle"] = (x, p) => { started.Add(x.UserName); return startBattle(x, p); };
+            });
+        }
+
+        [Fact]
         public void AWipedAccountStartsAgainAsANewPlayerAndAnUnknownSquadIsNotLoaded()
         {
             using (var admin = Admin())

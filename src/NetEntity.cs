@@ -126,7 +126,7 @@ public class NetEntity : INetworkProvider, IDisposable
         // sharing that prefix counts as a match. Substring throws if either name is shorter than
         // five characters, and a null ParentRoom or null active room throws before anything is
         // sent. On a mismatch the request is dropped with only an error log.
-        if (eventRequest.ParentRoom.Substring(0, ROOM_PREFIX_LENGHT) != _netManager.RoomActive.Name.Substring(0,5))
+        if (eventRequest.ParentRoom.Substring(0, ROOM_PREFIX_LENGHT) != _netManager.RoomActive.Name.Substring(0, ROOM_PREFIX_LENGHT))
         {
             Debug.LogError("комната отправки не соответвует требованиям актуальная комната "
                 + _netManager.RoomActive.Name + "; eventRequest name = "

@@ -29,7 +29,7 @@ public class AbilityChangePosition : Ability, IAbility
         {
             // Heals a percentage of max HP, capped at max. Example: maxHp 200, 25% gives +50; at
             // hp 180 the result clamps to 200.
-            playerData.hp = (int)Mathf.Clamp(playerData.hp + ((float)playerData.maxHp * ((float)_hpRegenPercent * 0.01f)), 0f, playerData.maxHp);
+            playerData.hp = (int)Mathf.Clamp(playerData.hp + (playerData.maxHp * (_hpRegenPercent * 0.01f)), 0f, playerData.maxHp);
         }
 
         playerBattleModel.CheckStartInvisiblity(false);

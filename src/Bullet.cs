@@ -76,7 +76,7 @@ public class Bullet : MonoBehaviour
         {
             // Lag in milliseconds speeds the bullet up to catch up, e.g. 100 ms lag makes it move
             // 1.1 times as far per frame.
-            concreteLagLatencyValue += (float)MonoBehaviourSingleton<GameEnvironment>.Instance.NetProvider.GetLagValue() * 0.001f;
+            concreteLagLatencyValue += MonoBehaviourSingleton<GameEnvironment>.Instance.NetProvider.GetLagValue() * 0.001f;
         }
 
         float distance = Speed * Time.deltaTime * concreteLagLatencyValue;

@@ -446,7 +446,7 @@ public class ZoomSlider : MonoBehaviour
 		{
 			// Half is a fifth of the steps, rounded down by the int cast. With 10 steps it is step
 			// 2, and with 4 steps it is step 0.
-			ZoomStep = (int)((float)MaxZoomSteps * 0.2f);
+			ZoomStep = (int)(MaxZoomSteps * 0.2f);
 		}
 		if (zoomStepValue == EZoomStep.Full)
 		{

@@ -59,7 +59,7 @@ public class MessageBox : MonoBehaviour {
  
         // Instantiated without a parent and reparented after, with worldPositionStays false so the
         // layout values stay.
-        GameObject copy = (GameObject)Instantiate(item.gameObject);
+        GameObject copy = Instantiate(item.gameObject);
         copy.transform.localScale = Vector3.zero;
         copy.transform.DOScale(1, 0.3f).SetEase(Ease.Flash);
         copy.GetComponent<RectTransform>().SetParent(item.parent, false);

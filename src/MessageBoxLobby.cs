@@ -32,7 +32,7 @@ public class MessageBoxLobby : MonoBehaviour {
             return default(T);
         }
 
-        GameObject copy = (GameObject)Instantiate(item.gameObject);
+        GameObject copy = Instantiate(item.gameObject);
         // Created inactive so OnEnable runs only when the window is actually shown.
         copy.SetActive(false);
         copy.transform.localScale = Vector3.zero;

@@ -644,8 +644,8 @@ public class MyProfileContextLobby : BaseStateContextLobby
 			this.LockedChevronSprite = chevronSprite;
 			
 			// Example: 150 current and 600 needed rank points fill the slider to 0.25.
-			this.LockedCupNeedExpSlider = (float)(int)currentRankPoints / (float)(int)needRankPoints;
-			this.LockedCupNeedExpText = string.Format("{0}/{1}", (int)currentRankPoints, (int)needRankPoints);
+			this.LockedCupNeedExpSlider = (float)currentRankPoints / (float)needRankPoints;
+			this.LockedCupNeedExpText = string.Format("{0}/{1}", currentRankPoints, needRankPoints);
 		}
 	}
 
@@ -655,7 +655,7 @@ public class MyProfileContextLobby : BaseStateContextLobby
 		this.LockPanelTitleText = titleText;
 		this.LockedChevronSprite = chevronSprite;
 
-		this.LockedCupNeedExpSlider = (float)(int)currentRankPoints / (float)(int)needRankPoints;
+		this.LockedCupNeedExpSlider = (float)currentRankPoints / (float)needRankPoints;
 		this.LockedCupNeedExpText = string.Format("{0}/{1}", Utils.SweetMoney(currentRankPoints), Utils.SweetMoney(needRankPoints));
 	}
 

@@ -1051,9 +1051,9 @@ public class PlayerContextController : MonoBehaviour
         // it shrinks, the multiplier follows the current scale, so a shot in the middle of
         // recovery builds on whatever scale is left.
         _crosshairRecoilSequence.
-            Append(DOTween.To(()=> (Vector3)PlayerContext.CrosshairScale, (valVector) => PlayerContext.CrosshairScale = valVector, Vector3.one * _crosshairRecoilMultiply, 0.2f).SetEase(Ease.OutBack)).
+            Append(DOTween.To(()=> PlayerContext.CrosshairScale, (valVector) => PlayerContext.CrosshairScale = valVector, Vector3.one * _crosshairRecoilMultiply, 0.2f).SetEase(Ease.OutBack)).
             Append(DOTween.To(
-                ()=> (Vector3)PlayerContext.CrosshairScale, 
+                ()=> PlayerContext.CrosshairScale, 
                 (valVector) =>
                 {
                     PlayerContext.CrosshairScale = valVector;

@@ -711,7 +711,7 @@ public class SquadContextController : MonoBehaviour
         }
         
         // Message time is milliseconds counted from the Unix start time returned by Utils.
-        var time = Utils.GetUnixStartTime().AddMilliseconds((double)message.time);
+        var time = Utils.GetUnixStartTime().AddMilliseconds(message.time);
 
         _squadContext.AddMessageSquadChat(message, time);
         _lobbySceneManager.GetSquadChatMessage();
@@ -735,7 +735,7 @@ public class SquadContextController : MonoBehaviour
         var savedMessageHistory = _squadEntity.GetSavedMessageHistory();
         foreach ( var message in savedMessageHistory )
         {
-            var time = Utils.GetUnixStartTime().AddMilliseconds( (double)message.time );
+            var time = Utils.GetUnixStartTime().AddMilliseconds( message.time );
 
             // Видим свое сообщение
             if ( _playerData.id == message. uid )

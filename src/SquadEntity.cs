@@ -222,7 +222,7 @@ public class SquadEntity : ISquad, IDisposable
             int battleDuration = battle.battleDuration;
 
             // время для добавления игрока в сквад бой
-            long joinableBattleDuration = (long)(battleDuration * battle.joinableDurationPartSquad);
+            long joinableBattleDuration = battleDuration * battle.joinableDurationPartSquad;
 
             foreach (RoomsSquad room in rooms)
             {

@@ -11,7 +11,7 @@ public class TraceBulletTest : MonoBehaviour
         if (Input.GetButtonDown("Fire1"))
         {
             // Tracer spawns at TraceFrom and is turned to face TraceTo.
-            GameObject f = (GameObject)Instantiate(TracerGameObject, TraceFrom.position, Quaternion.identity);
+            GameObject f = Instantiate(TracerGameObject, TraceFrom.position, Quaternion.identity);
             f.transform.LookAt(TraceTo.position);
             // Each tracer is destroyed after 3 seconds, so repeated presses cannot accumulate
             // objects.

@@ -37,10 +37,10 @@ public class VectorN
     public void transform(MatrixN mat){
 		VectorN tmp = new VectorN(size());
         double sum;
-        for (int i=0; i < (int)size(); i++)
+        for (int i=0; i < size(); i++)
         {
             sum = 0.0;
-            for (int k=0; k < (int)size(); k++)
+            for (int k=0; k < size(); k++)
             {
                 sum += mat.get(i,k)*get(k);
             }

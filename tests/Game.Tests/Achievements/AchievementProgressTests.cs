@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests.Achievements
 {
-    // Job 20: achievement progress is counted on the client from CEAchievements; the reward becomes
+    // Achievement progress is counted on the client from CEAchievements; the reward becomes
     // claimable once the count reaches the row's eventCount.
     [Collection("Engine")]
     public class AchievementProgressTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests.Battle
 {
-    // Jobs 35-39: battles from the lobby against the server stand-in in-process.
+    // Battles from the lobby against the server stand-in in-process.
     [Collection("Engine")]
     public class BattleJobsTests : IDisposable
     {

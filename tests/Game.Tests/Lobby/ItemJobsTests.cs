@@ -6,7 +6,7 @@ using static Game.Tests.Start.ClientRun;
 
 namespace Game.Tests.Lobby
 {
-    // The lobby's item jobs (program-flow.md section 3, rows 3 to 12), each from its UI entry point in the Lobby the
+    // The lobby's item jobs, each from its UI entry point in the Lobby the
     // host builds, against the server stand-in; asserts on the client's own model and the player's record.
     [Collection("Engine")]
     public class ItemJobsTests

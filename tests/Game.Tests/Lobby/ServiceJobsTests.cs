@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests.Lobby
 {
-    // Jobs 19-34 (program-flow.md §3): each from its lobby entry point, through the server stand-in, checked on the client's state.
+    // Each service job runs from its lobby entry point, through the server stand-in, checked on the client's state.
     [Collection("Engine")]
     public class ServiceJobsTests : IDisposable
     {

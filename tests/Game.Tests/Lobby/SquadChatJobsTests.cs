@@ -8,7 +8,7 @@ using static Game.Tests.Start.ClientRun;
 namespace Game.Tests.Lobby
 {
     /// <summary>
-    /// Squads and chat (program-flow rows 13-18), each from its lobby entry point through the server stand-in and back
+    /// Squads and chat, each from its lobby entry point through the server stand-in and back
     /// into the client's models. Other squad members are plain SmartFox clients (<see cref="Peer"/>).
     /// </summary>
     [Collection("Engine")]

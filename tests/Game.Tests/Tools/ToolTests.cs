@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Game.Tests.Tools
 {
-    // Jobs 41 to 44: attribution and download time from the web page's GameLauncher calls, a debug command from
+    // Attribution and download time from the web page's GameLauncher calls, a debug command from
     // DebugCommandView, the admin panel's own entry scene and the stress-test bots, against the server stand-in.
     [Collection("Engine")]
     public class ToolTests

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests.Tutorial
 {
-    // Job 40: a new player (no weapons) goes from the start to the shooting range, shoots its targets until the final button
+    // A new player (no weapons) goes from the start to the shooting range, shoots its targets until the final button
     // shows, back to the lobby with Button_Final, and the lobby's tutorial FSM saves its stages on the server (trackTutorial);
     // the steps go as trackTutorialStep.
     [Collection("Engine")]

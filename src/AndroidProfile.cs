@@ -61,14 +61,7 @@ public class AndroidProfile : ISocialProfileData
             // A non-numeric part makes int.Parse throw, and a null bdate would throw at Split.
             if (dateParams.Length == 3)
             {
-                System.DateTime now = System.DateTime.Now;
-                int day = int.Parse(dateParams[0]);
-                int month = int.Parse(dateParams[1]);
-                _age = now.Year - int.Parse(dateParams[2]);
-                if (now.Month < month || (now.Month == month && now.Day < day))
-                {
-                    _age--;
-                }
+                _age = Utils.GetAgeFromBirthDate(int.Parse(dateParams[0]), int.Parse(dateParams[1]), int.Parse(dateParams[2]));
             }
         }
         return _age;

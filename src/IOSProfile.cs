@@ -98,14 +98,7 @@ public class IOSProfile : ISocialProfileData
 			// non-numeric part throws FormatException.
 			if (array.Length == 3)
 			{
-				DateTime now = DateTime.Now;
-				int day = int.Parse(array[0]);
-				int month = int.Parse(array[1]);
-				result = now.Year - int.Parse(array[2]);
-				if (now.Month < month || (now.Month == month && now.Day < day))
-				{
-					result--;
-				}
+				result = Utils.GetAgeFromBirthDate(int.Parse(array[0]), int.Parse(array[1]), int.Parse(array[2]));
 			}
 		}
 

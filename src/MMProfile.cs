@@ -90,14 +90,7 @@ public class MMProfile : ISocialProfileData
 			// a date without a year gives 0.
 			if (array.Length == 3)
 			{
-				DateTime today = DateTime.Today;
-				int day = int.Parse(array[0]);
-				int month = int.Parse(array[1]);
-				result = today.Year - int.Parse(array[2]);
-				if (today.Month < month || (today.Month == month && today.Day < day))
-				{
-					result--;
-				}
+				result = Utils.GetAgeFromBirthDate(int.Parse(array[0]), int.Parse(array[1]), int.Parse(array[2]));
 			}
 		}
 		return result;

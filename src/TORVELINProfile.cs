@@ -79,15 +79,7 @@ public class TORVELINProfile : ISocialProfileData
             // without a year gives age 0.
             if (array.Length == 3)
             {
-                int day = int.Parse(array[0]);
-                int month = int.Parse(array[1]);
-                int year = int.Parse(array[2]);
-                DateTime now = DateTime.Now;
-                result = now.Year - year;
-                if (now.Month < month || (now.Month == month && now.Day < day))
-                {
-                    result--;
-                }
+                result = Utils.GetAgeFromBirthDate(int.Parse(array[0]), int.Parse(array[1]), int.Parse(array[2]));
             }
         }
         return result;

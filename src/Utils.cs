@@ -195,6 +195,20 @@ public static class Utils
         return defaultValue;
     }
 
+    /// <summary>
+    /// The age in whole years, as of today, of someone born on the given day, month and year.
+    /// </summary>
+    public static int GetAgeFromBirthDate(int day, int month, int year)
+    {
+        DateTime now = DateTime.Now;
+        int age = now.Year - year;
+        if (now.Month < month || (now.Month == month && now.Day < day))
+        {
+            age--;
+        }
+        return age;
+    }
+
     /// <summary>The gun model's name for a weapon type, offline: "weapon_svd" gives "svd".</summary>
     public static string ParseWeaponTypeForModel3d(WeaponType weaponType)
     {

@@ -91,14 +91,7 @@ public class VKProfile : ISocialProfileData
 			// A full "d.m.yyyy" date gives the age in whole years; a date without a year gives 0.
 			if (array.Length == 3)
 			{
-				DateTime now = DateTime.Now;
-				int day = int.Parse(array[0]);
-				int month = int.Parse(array[1]);
-				result = now.Year - int.Parse(array[2]);
-				if (now.Month < month || (now.Month == month && now.Day < day))
-				{
-					result--;
-				}
+				result = Utils.GetAgeFromBirthDate(int.Parse(array[0]), int.Parse(array[1]), int.Parse(array[2]));
 			}
 		}
 		return result;

@@ -85,6 +85,20 @@ namespace Game.Tests.Battle
             Assert.True(Run(() => target.GetHp() != hp), "hit");
         }
 
+        // A shot at a bonus: the server gives it to this player and the map hides it.
+        private static void ShootBonus(GameObject bonus)
+        {
+            int taker = 0;
+            Model.ActionHitBonusBroadcast += h => taker = h.uid;
+            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");
+            BattleSceneManager.Instance.PlayerPrefabController.FPSCamera.transform.LookAt(bonus.transform.position);
+            BattleSceneManager.Instance.ShotBegin();
+            EngineLoop.Step();
+            BattleSceneManager.Instance.ShotEnd();
+            Assert.True(Run(() => taker == Me.GetId()), "bonus");
+            Assert.False(bonus.activeSelf);
+        }
+
         [Fact]
         public void StartDeathmatchFromTheLobbyJoinsTheRoomWithBotsAndSpendsTheMapsEnergy()
         {
@@ -144,15 +158,7 @@ namespace Game.Tests.Battle
             var bonus = BattleSceneManager.Instance.GetHitBoxDataList().Single(h => h.Type == SpawnPointType.bonus);
             var shown = bonus.transform.Find("Bonus").gameObject;
             Assert.True(shown.activeSelf);
-            int taker = 0;
-            Model.ActionHitBonusBroadcast += h => taker = h.uid;
-            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");
-            BattleSceneManager.Instance.PlayerPrefabController.FPSCamera.transform.LookAt(shown.transform.position);
-            BattleSceneManager.Instance.ShotBegin();
-            EngineLoop.Step();
-            BattleSceneManager.Instance.ShotEnd();
-            Assert.True(Run(() => taker == Me.GetId()), "bonus");
-            Assert.False(shown.activeSelf);
+            ShootBonus(shown);
         }
 
         [Fact]
@@ -181,15 +187,7 @@ namespace Game.Tests.Battle
             var taken = bonuses.Single(h => h.Id == 5).transform.Find("Bonus").gameObject;
             var other = bonuses.Single(h => h.Id == 6).transform.Find("Bonus").gameObject;
             Assert.True(Run(() => taken.activeSelf && other.activeSelf), "bonuses up");
-            int taker = 0;
-            Model.ActionHitBonusBroadcast += h => taker = h.uid;
-            Assert.True(Run(() => Me.IsShootAvailable()), "ready to shoot");
-            BattleSceneManager.Instance.PlayerPrefabController.FPSCamera.transform.LookAt(taken.transform.position);
-            BattleSceneManager.Instance.ShotBegin();
-            EngineLoop.Step();
-            BattleSceneManager.Instance.ShotEnd();
-            Assert.True(Run(() => taker == Me.GetId()), "bonus");
-            Assert.False(taken.activeSelf);
+            ShootBonus(taken);
             Assert.True(other.activeSelf);
         }
 

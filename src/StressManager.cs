@@ -39,9 +39,6 @@ public class StressManager : MonoBehaviour
 
     private void Start()
     {
-        // Subscribed before the log file exists; the LogError calls below reach HandleLog while
-        // file is still null.
-        Application.logMessageReceived += HandleLog;
         ContextHolder contextHolder = CanvasGUI.GetComponent<ContextHolder>();
         if (contextHolder != null)
         {
@@ -59,6 +56,8 @@ public class StressManager : MonoBehaviour
         STClient = new List<StressTestClient>();
         logList = new List<string>();
         CreateFolderAndFile();
+        // Subscribed once the log file exists, as HandleLog writes every message to it.
+        Application.logMessageReceived += HandleLog;
     }
 
     public void StartTest()

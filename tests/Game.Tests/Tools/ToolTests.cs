@@ -270,20 +270,28 @@ namespace Game.Tests.Tools
         [Fact]
         public void TheOldStressClientsJoinTheBattleTheyAskForAndShoot()
         {
-            StressTest((run, dir) =>
+            var console = Console.Out;
+            var seen = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(seen));   // the engine's own report of a log handler that threw
+            try
             {
-                var manager = UnityEngine.Object.FindObjectOfType<StressManager>();
-                manager.countBots.text = "2";
-                manager.minDelayStart.text = "100";
-                manager.maxDelayStart.text = "200";
-                var shooters = new System.Collections.Generic.HashSet<string>();
-                var shot = run.Server.Commands.Handlers["shotEvent"];
-                run.Server.Commands.Handlers["shotEvent"] = (x, p) => { shooters.Add(x.UserName); return shot(x, p); };
-                manager.StartTest();
-                // Both join the battle of the map they ask for (level_1), its room holding the variables they read, and shoot.
-                Assert.True(run.RunUntil(() => { lock (run.Server.Sync) return shooters.Count == 2; }, 1500), "the old bots did not shoot");
-                lock (run.Server.Sync) Assert.All(run.Server.Sessions.Where(x => shooters.Contains(x.UserName)), x => Assert.StartsWith("level_1", x.Room.Name));
-            });
+                StressTest((run, dir) =>
+                {
+                    var manager = UnityEngine.Object.FindObjectOfType<StressManager>();
+                    manager.countBots.text = "2";
+                    manager.minDelayStart.text = "100";
+                    manager.maxDelayStart.text = "200";
+                    var shooters = new System.Collections.Generic.HashSet<string>();
+                    var shot = run.Server.Commands.Handlers["shotEvent"];
+                    run.Server.Commands.Handlers["shotEvent"] = (x, p) => { shooters.Add(x.UserName); return shot(x, p); };
+                    manager.StartTest();
+                    // Both join the battle of the map they ask for (level_1), its room holding the variables they read, and shoot.
+                    Assert.True(run.RunUntil(() => { lock (run.Server.Sync) return shooters.Count == 2; }, 1500), "the old bots did not shoot");
+                    lock (run.Server.Sync) Assert.All(run.Server.Sessions.Where(x => shooters.Contains(x.UserName)), x => Assert.StartsWith("level_1", x.Room.Name));
+                });
+            }
+            finally { Console.SetOut(console); }
+            Assert.DoesNotContain("[Exception] in logMessageReceived", seen.ToString());
         }
     }
 }

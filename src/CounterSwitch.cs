@@ -38,17 +38,18 @@ public class CounterSwitch : MonoBehaviour
 
     public void SetCountAndRestart(float currentValue, float addValue, float delay = 0, System.Action complete = null)
     {
+        // Killed before the new values are set, as its OnKill moves CurrentResourses to the old target.
+        if (_floatSequence != null)
+        {
+            _floatSequence.Kill();
+        }
+
         CurrentResourses = currentValue;
         CountResourses = currentValue + addValue;
 
         if (_componentText == null)
         {
             return;
-        }
-
-        if (_floatSequence != null)
-        {
-            _floatSequence.Kill();
         }
 
         _floatSequence = DOTween.Sequence();

@@ -120,13 +120,6 @@ public class LoadingSceneManager : MonoBehaviour
         
         // Single mode replaces every open scene, including this additive loading scene.
         loaderScene.LoadSceneAsync(LoadingComplete, LoadSceneMode.Single);
-
-        // The success action runs here and again in LoadingComplete, so it fires twice per load
-        // and must tolerate that.
-        if (LoadingScene.SuccesAction != null)
-        {
-            LoadingScene.SuccesAction();                     
-        }   
     }
     
     private void LoadingComplete()

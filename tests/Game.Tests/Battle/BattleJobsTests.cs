@@ -102,7 +102,12 @@ namespace Game.Tests.Battle
         [Fact]
         public void StartDeathmatchFromTheLobbyJoinsTheRoomWithBotsAndSpendsTheMapsEnergy()
         {
-            ToBattle();
+            int loaded = 0;
+            Application.LogCallback count = (message, stack, type) => { if (message == "Loading scene complete") loaded++; };
+            Application.logMessageReceived += count;
+            try { ToBattle(); }
+            finally { Application.logMessageReceived -= count; }
+            Assert.Equal(1, loaded);                                 // the map loader's success action, once
             Assert.Equal(BattleMode.DEATH_MATCH, Model.GetBattleMode());
             Assert.Equal("level_3", GameEnvironment.Instance.Battle.GetStartedMapName());
             Assert.Equal(1, Model.GetMapEnergyPrice());

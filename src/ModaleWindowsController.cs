@@ -512,7 +512,9 @@ public class ModaleWindowsController : MonoBehaviour
     /// </summary>
     public void Close()
     {
-        if (LastModaleWindow != null)
+        // A second Close during the scale-down starts no second one, whose DestroyAndCheck would
+        // destroy the next window.
+        if (LastModaleWindow != null && !_lastModaleWindowCloseTween.IsActive())
         {
             // The window is destroyed only when the 0.15 s scale-down ends; ShowHighPriority and
             // CloseAll look at this tween to cut that delay short.

@@ -176,6 +176,19 @@ namespace Game.Tests.Lobby
         }
 
         [Fact]
+        public void AWindowClosedTwiceInItsCloseAnimationLeavesTheNextQueuedWindowShown()
+        {
+            _run = new ClientRun(editPlayer: p => { p["resource_energy"] = 4; p["resource_energyTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }).InLobby();
+            Assert.True(_run.RunUntil(() => Window<MsgDailyVisitAward>() != null));
+            LobbySceneManager.Instance.MainContextController.OnEnergyClick();   // queued behind the day's award window
+            ModaleWindowsController.Instance.Close();
+            ModaleWindowsController.Instance.Close();                           // a double tap
+            Assert.True(_run.RunUntil(() => Window<MsgEnergyResp>() != null));
+            EngineLoop.Step(15);
+            Assert.NotNull(Window<MsgEnergyResp>());
+        }
+
+        [Fact]
         public void QuickTicketPackBoughtInTheLobbyAddsTicketsForGold()
         {
             _run = new ClientRun(editPlayer: p => p["resource_realBonus"] = 5).InLobby(true);

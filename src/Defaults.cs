@@ -546,7 +546,7 @@ public enum ServerErrorsType
     ADMIN_CHANGE_RESOURCE_WRONG_VALUE = 324, // Некорректное значение ресурса
     TRACK_TUTORIAL_STEP_TOO_LOW = 327, // Шаг туториала можно отправлять только для большего значения
     UPDATE_SQUADNAME_SAME_NAME = 328, // Новое имя совпадает со старым именем
-    START_BATTLE_SQUAD_EMPTY = 239, // Сквад не найден
+    START_BATTLE_SQUAD_EMPTY = 329, // Сквад не найден
 }
 
 /// <summary>

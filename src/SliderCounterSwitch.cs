@@ -39,6 +39,10 @@ public class SliderCounterSwitch : MonoBehaviour
     /// </summary>
     public void SetCountAndRestart(float currentValue, float addValue)
     {
+        // Killed before the new values are set, as its OnKill moves CurrentValue to the old target.
+        if (floatTween != null)
+            floatTween.Kill();
+
         CurrentValue = currentValue;
         CountValue = currentValue + addValue;
 
@@ -46,23 +50,21 @@ public class SliderCounterSwitch : MonoBehaviour
         if (componentSlider == null)
             return;
 
-        if (floatTween != null)
-            floatTween.Kill();
-
         floatTween = DOVirtual.Float(CurrentValue, CountValue, time, SetSlider)
           .OnKill(() => CurrentValue = CountValue);
     }
 
     public void SetCountAndRestart(float currentValue, float addValue, System.Action complete)
     {
+        // Killed before the new values are set, as its OnKill moves CurrentValue to the old target.
+        if (floatTween != null)
+            floatTween.Kill();
+
         CurrentValue = currentValue;
         CountValue = currentValue + addValue;
 
         if (componentSlider == null)
             return;
-
-        if (floatTween != null)
-            floatTween.Kill();
 
         // complete runs only if the tween finishes; Skip, a restart or disabling kills it without
         // calling complete.

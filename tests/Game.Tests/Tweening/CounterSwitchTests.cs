@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests.Tweening
 {
-    /// <summary>CounterSwitch, the battle result's counting text, run by the engine's frames.</summary>
+    /// <summary>CounterSwitch and SliderCounterSwitch, the battle result's counting text and bar, run by the engine's frames.</summary>
     [Collection("Engine")]
     public class CounterSwitchTests : IDisposable
     {
@@ -16,16 +16,24 @@ namespace Game.Tests.Tweening
         public void ACountRestartedWhileTheLastRunsCountsUpFromItsOwnStart()
         {
             var counter = new GameObject("money", typeof(Text)).AddComponent<CounterSwitch>();
+            var bar = new GameObject("mastering", typeof(Slider)).AddComponent<SliderCounterSwitch>();
             counter.SetCountAndRestart(0, 100);
             counter.SetCountAndRestart(100, 50);     // as a result row adds its money to the base
+            bar.SetCountAndRestart(0, 0.5f);
+            bar.SetCountAndRestart(0.5f, 0.25f);
             var shown = new System.Collections.Generic.List<int>();
+            var filled = new System.Collections.Generic.List<float>();
             for (int i = 0; i < 90; i++)
             {
                 EngineLoop.Step();
                 shown.Add(int.Parse(counter.GetComponent<Text>().text));
+                filled.Add(bar.GetComponent<Slider>().value);
             }
-            Assert.Contains(shown, n => n > 100 && n < 150);   // counted through, not shown at its end at once
-            Assert.Equal("150", counter.GetComponent<Text>().text);
+            // Counted through, not shown at the end at once.
+            Assert.Contains(shown, n => n > 100 && n < 150);
+            Assert.Contains(filled, v => v > 0.5f && v < 0.75f);
+            Assert.Equal(150, shown[^1]);
+            Assert.Equal(0.75f, filled[^1], 3);
         }
     }
 }

@@ -29,6 +29,9 @@ namespace Game.Tests.Lobby
 
         public void Dispose() => _run?.Dispose();
 
+        // A player file with 4 energy, its restore time counted from now.
+        private static void FourEnergyNow(Newtonsoft.Json.Linq.JObject p) { p["resource_energy"] = 4; p["resource_energyTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }
+
         private static T Window<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(w => w.gameObject.activeInHierarchy);
 
         // Runs frames until a window of type T shows, closing with its own button each modal window shown before it.
@@ -151,7 +154,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void EnergyRefillFromTheEnergyButtonFillsEnergyForGold()
         {
-            _run = new ClientRun(editPlayer: p => { p["resource_energy"] = 4; p["resource_energyTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }).InLobby(true);
+            _run = new ClientRun(editPlayer: FourEnergyNow).InLobby(true);
             long gold = Me.resource_real + Me.resource_realBonus;
             LobbySceneManager.Instance.MainContextController.OnEnergyClick();
             Assert.True(_run.RunUntil(() => Window<MsgEnergyResp>() != null));
@@ -166,7 +169,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void AWindowShownAfterAnotherClosedHasItsBackdropAgain()
         {
-            _run = new ClientRun(editPlayer: p => { p["resource_energy"] = 4; p["resource_energyTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }).InLobby(true);
+            _run = new ClientRun(editPlayer: FourEnergyNow).InLobby(true);
             GameObject back = ModaleWindowsController.Instance.ImageBack;
             Assert.True(_run.RunUntil(() => !back.activeSelf)); // faded out after the day's award window
             LobbySceneManager.Instance.MainContextController.OnEnergyClick();
@@ -178,7 +181,7 @@ namespace Game.Tests.Lobby
         [Fact]
         public void AWindowClosedTwiceInItsCloseAnimationLeavesTheNextQueuedWindowShown()
         {
-            _run = new ClientRun(editPlayer: p => { p["resource_energy"] = 4; p["resource_energyTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds(); }).InLobby();
+            _run = new ClientRun(editPlayer: FourEnergyNow).InLobby();
             Assert.True(_run.RunUntil(() => Window<MsgDailyVisitAward>() != null));
             LobbySceneManager.Instance.MainContextController.OnEnergyClick();   // queued behind the day's award window
             ModaleWindowsController.Instance.Close();
